@@ -1,0 +1,22 @@
+using VELNOZO.CRM.Common;
+using VELNOZO.CRM.Presentation.ViewModels;
+using VELNOZO.CRM.Presentation.ViewModels.ComboBoxClasses;
+using VELNOZO.CRM.Presentation.ViewModels.Dialog_Classes;
+using VELNOZO.CRM.Service;
+using VELNOZO.CRM.Service.Contracts.DTO;
+using VELNOZO.CRM.Utils;
+using GalaSoft.MvvmLight.Messaging;
+using Newtonsoft.Json;
+using System.Windows;
+using System.Windows.Controls;
+using Xceed.Wpf.Toolkit;
+
+namespace VELNOZO.CRM.Presentation.View {
+    /// <summary>
+    /// Interaction logic for EditEnvOrdersDlgNew.xaml
+    /// </summary>
+    public partial class EditEnvOrdersDlgNew : Window {
+        public delegate void RunMailings(EditEnvOrdersDlgNew eeod);
+        public delegate void RunSelectedAreas(EditEnvOrdersDlgNew eeod, int mailing_id);
+    }
+}

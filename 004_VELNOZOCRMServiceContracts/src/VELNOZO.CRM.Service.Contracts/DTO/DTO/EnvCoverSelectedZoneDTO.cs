@@ -1,0 +1,6 @@
+namespace VELNOZO.CRM.Service.Contracts.DTO;
+
+public class EnvCoverSelectedZoneDTO
+{
+    public string ZoneName { get; set; }
+}

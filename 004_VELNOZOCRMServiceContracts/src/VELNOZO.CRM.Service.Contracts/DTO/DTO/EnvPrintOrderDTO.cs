@@ -1,0 +1,6 @@
+namespace VELNOZO.CRM.Service.Contracts.DTO
+{   
+    public class EnvPrintOrderDTO
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace VELNOZO.CRM.Service.Contracts.DTO;
+
+public class SoloMonthsData
+{
+    public string RunNumber { get; set; }
+    public string DocketData { get; set; }
+}

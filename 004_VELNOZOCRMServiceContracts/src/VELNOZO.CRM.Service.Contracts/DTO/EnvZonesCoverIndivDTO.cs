@@ -1,0 +1,18 @@
+namespace VELNOZO.CRM.Service.Contracts.DTO
+{
+    public class EnvZonesCoverIndivDTO
+    {
+        public int ID { get; set; }
+        public string Name { get; set; }
+        public string TAG { get; set; }
+        public int Circ { get; set; }
+        public bool IsChecked { get; set; }
+        public string Camp { get; set; }
+        public string ZonesID { get; set; }
+        public string Active { get; set; }
+        public int MailingID { get; set; }
+        public int CoverID { get; set; }
+        public int CoverTypeID { get; set; }
+        public int DesignOptID { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace VELNOZO.CRM.Service.Contracts.DTO
+{
+    public class OutPutZone
+    {
+        public string Zone { get; set; }
+        public int  AreaId { get; set; }
+    }
+}

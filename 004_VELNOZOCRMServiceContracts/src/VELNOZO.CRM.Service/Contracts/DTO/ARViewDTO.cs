@@ -1,0 +1,7 @@
+namespace VELNOZO.CRM.Service.Contracts.DTO
+{
+    public class ARViewDTO
+    {
+        
+    }
+}

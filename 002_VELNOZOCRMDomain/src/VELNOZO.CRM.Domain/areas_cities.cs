@@ -56,5 +56,10 @@ namespace VELNOZO.CRM.Domain
                 }
             }
         }
+    
+        public int EntityId
+        {
+            get { return fk_areaid; }
+        }
     }
 }

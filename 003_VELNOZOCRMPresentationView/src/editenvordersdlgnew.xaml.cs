@@ -5,11 +5,9 @@ using System.Windows;
 using System.Windows.Controls;
 using VELNOZO.CRM.Presentation.ViewModels.Command;
 using VELNOZO.CRM.Service.Contracts.DTO;
-using VELNOZO.CRM.Common.Types;
 using VELNOZO.CRM.Common;
 using System.Linq.Expressions;
 using System.Windows.Controls.Primitives;
-using VELNOZO.CRM.Common.CommonTasks;
 namespace VELNOZO.CRM.Presentation.View
 {
     public partial class EditEnvOrdersDlgNew : Window

@@ -1,5 +1,6 @@
 using VELNOZO.CRM.Utils;
 using System;
+using System.Configuration;
 using System.IO;
 using System.Net;
 
@@ -32,7 +33,7 @@ namespace VELNOZO.CRM.Services
             email_template = email_template.Replace("{0}", WebUtility.HtmlEncode(contactname)).Replace("{1}", link).Replace("{2}", WebUtility.HtmlEncode(rep_name)).Replace("{3}", WebUtility.HtmlEncode(rep_email)).Replace("{title}", WebUtility.HtmlEncode(emailTitle));
             if (email != "")
             {
-                CRMDrive crmdrive = new Utils.CRMDrive("https://crmfilestore.example", CRMDriveSecret);
+                CRMDrive crmdrive = new Utils.CRMDrive(ConfigurationManager.AppSettings["CRMDriveUri"], CRMDriveSecret);
 
                 MemoryStream stream = new MemoryStream(crmdrive.GetFile1(AttachmentID));
 
@@ -52,7 +53,7 @@ namespace VELNOZO.CRM.Services
             email_template = email_template.Replace("{contactname}", WebUtility.HtmlEncode(contactname)).Replace("{QuoteOrProposal}", WebUtility.HtmlEncode(QuoteOrProposal)).Replace("{companyname}", WebUtility.HtmlEncode(companyname)).Replace("{forReason}", WebUtility.HtmlEncode(forReason)).Replace("{atTime}", WebUtility.HtmlEncode(atTime)).Replace("{rep_name}", WebUtility.HtmlEncode(rep_name)).Replace("{title}", WebUtility.HtmlEncode(emailTitle));
             if (email != "")
             {
-                CRMDrive crmdrive = new Utils.CRMDrive("https://crmfilestore.example", CRMDriveSecret);
+                CRMDrive crmdrive = new Utils.CRMDrive(ConfigurationManager.AppSettings["CRMDriveUri"], CRMDriveSecret);
 
                 MemoryStream stream = new MemoryStream(crmdrive.GetFile1(AttachmentID));
 
@@ -71,7 +72,7 @@ namespace VELNOZO.CRM.Services
             email_template = email_template.Replace("{contactname}", WebUtility.HtmlEncode(contactname)).Replace("{QuoteOrProposal}", WebUtility.HtmlEncode(QuoteOrProposal)).Replace("{companyname}", WebUtility.HtmlEncode(companyname)).Replace("{forReason}", WebUtility.HtmlEncode(forReason)).Replace("{atTime}", WebUtility.HtmlEncode(atTime)).Replace("{rep_name}", WebUtility.HtmlEncode(rep_name)).Replace("{title}", WebUtility.HtmlEncode(emailTitle)).Replace("{action_text}", "Edit " + (QuoteOrProposal == "quote" ? "Quote" : "Contract")).Replace("{action_link}", link);
             if (rep_email != "")
             {
-                CRMDrive crmdrive = new Utils.CRMDrive("https://crmfilestore.example", CRMDriveSecret);
+                CRMDrive crmdrive = new Utils.CRMDrive(ConfigurationManager.AppSettings["CRMDriveUri"], CRMDriveSecret);
 
                 MemoryStream stream = new MemoryStream(crmdrive.GetFile1(AttachmentID));
 
@@ -86,7 +87,7 @@ namespace VELNOZO.CRM.Services
 
             string email_template = VELNOZO.CRM.Services.ResourceEmailTemplate.ResourceManager.GetObject("email_contract_declinrd_to_rep_by_manager").ToString();
             
-            string link = "https://crmstaging.example/#!/clients/"+clientid+"/quote?contractId="+Uri.EscapeDataString(contractnum ?? "")+"&amp;contract=true";
+            string link = ConfigurationManager.AppSettings["CRMWebUri"] + "/#!/clients/"+clientid+"/quote?contractId="+Uri.EscapeDataString(contractnum ?? "")+"&amp;contract=true";
 
             email_template = email_template.Replace("{QuoteOrProposal}", WebUtility.HtmlEncode(contractnum)).Replace("{companyname}", WebUtility.HtmlEncode(client)).Replace("{atTime}", WebUtility.HtmlEncode(attime)).Replace("{Reason}", WebUtility.HtmlEncode(reason)).Replace("{action_link}", link).Replace("{action_text}","View Proposal").Replace("{title}",WebUtility.HtmlEncode(title));
             try

@@ -70,7 +70,7 @@ namespace VELNOZO.CRM.Services
                 sessionManager.BeginSession(companyFile, ENOpenMode.omDontCare);
                 sessionBegun = true;
                 IMsgSetRequest lMsgSetRequest = GetLatestMsgSetRequest(sessionManager);
-                IVendorQueryRq vendorQueryRq = lMsgSetRequest.AppendVendorQueryRq();
+                IVendorQuery vendorQueryRq = lMsgSetRequest.AppendVendorQueryRq();
                 vendorQueryRq.ORVendorListQuery.VendorListFilter.ActiveStatus.SetValue(ENActiveStatus.asActiveOnly);
 
                 IMsgSetResponse lMsgSetResponse = sessionManager.DoRequests(lMsgSetRequest);
@@ -145,7 +145,7 @@ namespace VELNOZO.CRM.Services
                 sessionManager.BeginSession(company, ENOpenMode.omDontCare);
                 sessionBegun = true;
                 IMsgSetRequest lMsgSetRequest = GetLatestMsgSetRequest(sessionManager);
-                ICustomerQueryRq customerQueryRq = lMsgSetRequest.AppendCustomerQueryRq();
+                ICustomerQuery customerQueryRq = lMsgSetRequest.AppendCustomerQueryRq();
                 customerQueryRq.ORCustomerListQuery.CustomerListFilter.ActiveStatus.SetValue(ENActiveStatus.asActiveOnly);
 
 

@@ -4,7 +4,6 @@ using System.Data;
 using VELNOZO.CRM.Service.Contracts.DTO;
 using System.Collections.Generic;
 using System.Linq;
-using VELNOZO.CRM.Domain.DTO;
 using System.Web;
 
 namespace VELNOZO.CRM.Utils

@@ -3,7 +3,6 @@ using System.Data;
 using System.Data.SqlClient;
 using VELNOZO.CRM.Service.Contracts.DTO;
 using VELNOZO.CRM.Service.Contracts;
-using Atlassian.Jira;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using Newtonsoft.Json.Serialization;

@@ -1,4 +1,3 @@
-using Atlassian.Jira;
 using VELNOZO.CRM.Domain;
 using VELNOZO.CRM.Service.Contracts;
 using System;
@@ -895,7 +894,7 @@ left join releaseschedule rs on rs.id = sd.release_id
                 {
                     continue;
                 }
-                string name = prefix + names.Count;
+                string name = (prefix.StartsWith("@") ? prefix : "@" + prefix) + names.Count;
                 int number;
                 if (int.TryParse(item, out number))
                 {

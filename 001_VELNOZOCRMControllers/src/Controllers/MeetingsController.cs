@@ -223,8 +223,8 @@ namespace VELNOZO.CRM.Controllers
                 MeetingDto det = (MeetingDto)meetings[i];
 
                 DateTime meetingDate = det.TimeDate;
-                String loggedBy = det.LoggedBy;
-                string selectedRep = det.SelectedRep;
+                String loggedBy = det.LoggedBy.ToString();
+                string selectedRep = det.SelectedRep == null ? null : det.SelectedRep.shortname;
                 int lead_id = det.LeadId;
                 contactdetail contact = null;
 
@@ -262,7 +262,7 @@ namespace VELNOZO.CRM.Controllers
                     else
                     {
 
-                        string url = "https://maps.googleapis.com/maps/api/geocode/json?address=" + Uri.EscapeDataString(address ?? "") + "+" + Uri.EscapeDataString(city ?? "") + "+" + Uri.EscapeDataString(province) + "&key=" + Config.GOOGLE_API_KEY;
+                        string url = System.Configuration.ConfigurationManager.AppSettings["GoogleGeocodeUri"] + "?address=" + Uri.EscapeDataString(address ?? "") + "+" + Uri.EscapeDataString(city ?? "") + "+" + Uri.EscapeDataString(province) + "&key=" + Config.GOOGLE_API_KEY;
 
                         string result = getGoogleMapResponseFromUrl(url);
 
@@ -277,7 +277,7 @@ namespace VELNOZO.CRM.Controllers
                         double ms = (DateTime.Now.ToUniversalTime() - dt).TotalSeconds;
 
 
-                        url = "https://maps.googleapis.com/maps/api/timezone/json?location=" + lat.ToString() + "," + lng.ToString() + "&timestamp=" + ms.ToString() + "&key=" + Config.GOOGLE_API_KEY;
+                        url = System.Configuration.ConfigurationManager.AppSettings["GoogleTimeZoneUri"] + "?location=" + lat.ToString() + "," + lng.ToString() + "&timestamp=" + ms.ToString() + "&key=" + Config.GOOGLE_API_KEY;
 
                         result = getGoogleMapResponseFromUrl(url);
 

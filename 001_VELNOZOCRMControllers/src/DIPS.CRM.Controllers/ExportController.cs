@@ -13,7 +13,6 @@ using System.IO.Compression;
 using System.Linq;
 using VELNOZO.CRM.Common.Base.Controllers;
 using System.Threading.Tasks;
-using VELNOZO.CRM.Common.Base.Windows;
 using VELNOZO.CRM.Presentation.ViewModel.Controllers;
 using GalaSoft.MvvmLight.Messaging;
 using VELNOZO.CRM.Utils;

@@ -4,25 +4,14 @@ using System.Data.SqlClient;
 using System.Linq;
 using System.Windows;
 
-using VELNOZO.CRM.Common.Events;
-using VELNOZO.CRM.Common.Events.Payloads;
-using VELNOZO.CRM.Common.ExtensionHelpers;
-using VELNOZO.CRM.Presentation.ViewModel.Reports.GallerySetup.LayoutPartialViews;
-using VELNOZO.CRM.Service.Contract;
-using VELNOZO.CRM.Utils.Constants;
-using VELNOZO.CRM.Presentation.ViewModel.Builders.Reports;
-using VELNOZO.CRM.Common.Functional;
 using VELNOZO.CRM.Domain;
 using VELNOZO.CRM.Common.Base.Controllers;
 using VELNOZO.CRM.Presentation.ViewModel.Reports;
 using System.Runtime.CompilerServices;
-using VELNOZO.CRM.Presentation.View.Messages;
 using Microsoft.Reporting.WinForms;
 
 using System.Data.SqlClient;
 using VELNOZO.CRM.Presentation.ViewModel.Controllers;
-using VELNOZO.CRM.QB.BaseQDB;
-using VELNOZO.CRM.Common.Services.Events;
 
 namespace VELNOZO.CRM.Controllers
 {

@@ -13,7 +13,6 @@ using VELNOZO.CRM.Presentation.View.Controls;
 using VELNOZO.CRM.Presentation.View.Reports;
 using VELNOZO.CRM.Presentation.ViewModel.Controllers;
 using VELNOZO.CRM.Presentation.ViewModel.Reports;
-using VELNOZO.CRM.Services.Interfaces;
 using VELNOZO.CRM.Service.Contracts.DTO;
 using VELNOZO.CRM.Utils;
 using GalaSoft.MvvmLight.Messaging;

@@ -6,14 +6,10 @@ using System.Windows.Documents;
 
 using VELNOZO.CRM.Service.Contracts.DTO;
 using VELNOZO.CRM.Presentation.ViewModels;
-using Spaxsys.Shell;
-using Spaxsys.Utils.Exceptions;
-using Spaxsys.Utils.Serialization;
 
 using VELNOZO.CRM.Utils;
 using VELNOZO.CRM.Common;
 using Telerik.Windows.Controls;
-using Telerik.Windows.Data;
 
 
 namespace VELNOZO.CRM.Presentation.View

@@ -7,7 +7,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Media;
-using Xceed.Wpf.Toolkit;
 
 namespace VELNOZO.CRM.Presentation.View
 {

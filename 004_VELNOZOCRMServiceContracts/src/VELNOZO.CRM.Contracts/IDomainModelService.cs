@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using VELNOZO.CRM.Domain;
+using Production = VELNOZO.CRM.Domain.Production;
 using VELNOZO.CRM.Service.Contracts.DTO;
 
 namespace VELNOZO.CRM.Service.Contracts

@@ -122,7 +122,7 @@ namespace VELNOZO.CRM.Services
 
             foreach (ClientDetailsDto client in ret.ToList())
             {
-                string clientId = client.id;
+                int clientId = client.id;
                 string strLastActive = sQLUtils.GetAbsValueOfLastActivity(clientId);
                 client.LastActivity = strLastActive;
             }

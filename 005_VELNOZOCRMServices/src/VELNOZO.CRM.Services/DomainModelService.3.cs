@@ -25,9 +25,7 @@ namespace VELNOZO.CRM.Services
     using System.Windows.Forms;
 
     using VELNOZO.CRM.Domain.Production;
-    using VELNOZO.CRM.Domain.Production.ReportDataSets.clientaddressesTableAdapters;
 
-    using VELNOZO.CRM.Domain.Production.ReportDataSets.reportsListTableAdapters;
     using VELNOZO.CRM.Services.Comparers;
     using System.Data.Objects;
 
@@ -266,6 +264,30 @@ namespace VELNOZO.CRM.Services
                     .ToDto();
         }
 
+        /// <summary>Signed contracts with their client, rep and mailing, for the contest report.</summary>
+        public IEnumerable<object> GetContestReportData()
+        {
+            return (from sd in database.salesdetails
+                    join sh in database.salesheaders on sd.salesheader_id equals sh.id
+                    join cd in database.contactdetails on sh.lead_id equals cd.id
+                    join u in database.users on sh.assignedto equals u.id
+                    join rs in database.releaseschedules on sd.release_id equals rs.id
+                    where sd.active == "Y" && sd.signedcontract == "Y" && sd.contractdate != null
+                    select new { cd.companyname, sd.contractdate, u.shortname, sd.subtotal, u.fname, u.lname, rs.displaycode })
+                .ToList()
+                .Select(x => new contest
+                {
+                    Companyname = x.companyname,
+                    Contractdate = x.contractdate.Value,
+                    Rep = x.shortname,
+                    Subtotal = x.subtotal ?? 0,
+                    Name = x.fname + " " + x.lname,
+                    Display = x.displaycode
+                })
+                .OrderBy(x => x.Rep).ThenBy(x => x.Contractdate)
+                .ToList();
+        }
+
         public IEnumerable<LeadDto> GetAllLeads()
         {
             var distinct = (from p in database.contactdetails
@@ -283,6 +305,8 @@ namespace VELNOZO.CRM.Services
                                          Email1 = x.cd.email,
                                          Email2 = x.cd.email2
                                      })
+                .ToList()
+                .Distinct(new LeadDtoComparer())
                 .ToList();
         }
 

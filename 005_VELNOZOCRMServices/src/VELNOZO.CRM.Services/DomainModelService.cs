@@ -80,9 +80,29 @@ namespace VELNOZO.CRM.Services
 
         public IEnumerable<MeetingDto> GetMeetingsByLeadId(int leadId)
         {
-            var rss = (from m in database.meetings
+            return GetMeetingDtos(database.meetings.Where(m => m.leadid == leadId));
+        }
+
+        public IEnumerable<MeetingDto> GetMeetingDetails(DateTime startDate, DateTime endDate)
+        {
+            return GetMeetingDtos(database.meetings.Where(m => m.timedate >= startDate && m.timedate <= endDate));
+        }
+
+        public IEnumerable<MeetingDto> GetMeetingDetailsByUser(DateTime startDate, DateTime endDate, int? userId)
+        {
+            return GetMeetingDtos(database.meetings.Where(m => m.timedate >= startDate && m.timedate <= endDate && m.userid == userId));
+        }
+
+        /// <summary>Meetings of the leads that user <paramref name="id"/> logged (telemarketing).</summary>
+        public IEnumerable<MeetingDto> GetMeetingDetailsForLeads(DateTime startDate, DateTime endDate, int id)
+        {
+            return GetMeetingDtos(database.meetings.Where(m => m.timedate >= startDate && m.timedate <= endDate && m.contactdetail.loggedby == id));
+        }
+
+        private IEnumerable<MeetingDto> GetMeetingDtos(IQueryable<meeting> meetings)
+        {
+            var rss = (from m in meetings
                        join contact in database.contactdetails on m.leadid equals contact.id
-                       where m.leadid == leadId
                        select new MeetingDto
                        {
                            //defding on requireed properties and sorting in the latest order by time.

@@ -8,6 +8,7 @@ using VELNOZO.CRM.Domain;
 using VELNOZO.CRM.Service.Contracts;
 using VELNOZO.CRM.Service.Contracts.DTO;
 using VELNOZO.CRM.Domain.ProductionTableAdapters;
+using Production = VELNOZO.CRM.Domain.Production;
 using VELNOZO.CRM.Utils;
 namespace VELNOZO.CRM.Services
 {
@@ -199,6 +200,11 @@ namespace VELNOZO.CRM.Services
             }).ToList();
         }
 
+        public IEnumerable<object> GetSalesDetailsByClient(int salesHeaderId, int mailingYear)
+        {
+            return GetSalesDetailsByClientData(salesHeaderId, mailingYear);
+        }
+
         private decimal GetArtWorkRateBySalesDetailID(int Id)
         {
             var sqlUtils = new SQLUtils(m_conn_str_for_adapter);
@@ -248,6 +254,12 @@ namespace VELNOZO.CRM.Services
             var contactdetail = service.GetBySpecification<contactdetail, int>(p => p.id == Id).First();
 
             return contactdetail;
+        }
+
+        /// <summary>Date of the latest note logged for the contact.</summary>
+        public DateTime? GetMaxContactDate(int contactId)
+        {
+            return database.leadnotes.Where(n => n.leadid == contactId).Max(n => (DateTime?)n.loggedDate);
         }
 
         public IEnumerable<source> GetAllSources()
@@ -398,7 +410,7 @@ namespace VELNOZO.CRM.Services
 
         public List<ViewProductionData_Result> GetProductionData(int releaseid)
         {
-            return service.GetBySpecification<ViewProductionData_Result, int>(p => p.release_id == releaseid).ToList();
+            return database.ViewProductionData(releaseid).ToList();
         }
 
         public DataTable GetProductionDetails(int releaseid)

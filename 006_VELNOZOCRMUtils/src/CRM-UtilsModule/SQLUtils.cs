@@ -1,5 +1,3 @@
-using Atlassian.Jira;
-using VELNOZO.CRM.Domain.Entities;
 using VELNOZO.CRM.Service.Contracts;
 using System;
 using System.Collections.Generic;
@@ -152,26 +150,6 @@ namespace VELNOZO.CRM.Utils
             da.Fill(tmp_dt);
 
             return tmp_dt;
-        }
-
-        private static string ToIdList(string ids)
-        {
-            if (ids == null)
-            {
-                return ids;
-            }
-
-            List<string> items = new List<string>();
-            foreach (string item in ids.Split(','))
-            {
-                int id;
-                if (int.TryParse(item.Trim(' ', '\''), out id))
-                {
-                    items.Add(id.ToString());
-                }
-            }
-
-            return string.Join(",", items);
         }
 
         private void NewCustomerRet(string st_date, string end_date, string selected_reps)

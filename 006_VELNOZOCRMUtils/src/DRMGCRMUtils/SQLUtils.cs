@@ -227,7 +227,7 @@ namespace VELNOZO.CRM.Utils
                 {
                     continue;
                 }
-                string name = "@" + prefix + names.Count.ToString();
+                string name = (prefix.StartsWith("@") ? prefix : "@" + prefix) + names.Count.ToString();
                 cmd.Parameters.AddWithValue(name, int.Parse(value));
                 names.Add(name);
             }

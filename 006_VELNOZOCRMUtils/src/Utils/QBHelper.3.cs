@@ -403,6 +403,18 @@ namespace VELNOZO.CRM.Utils
             return retlist;
         }
 
+        // insert orders of the header in one mailing that reach the campaign
+        private List<ExpQBInvoicesOrders> GetInsEnvOrdersBatch(int year, int header_id, int em_id, string campaign)
+        {
+            return GetInsEnvOrders(year, header_id, 0, 0, string.Empty, em_id, campaign);
+        }
+
+        // cover orders of the header in one mailing that reach the campaign
+        private List<ExpQBInvoicesOrders> GetCovEnvOrdersBatch(int year, int header_id, int em_id, string campaign)
+        {
+            return GetCovEnvOrders(year, header_id, 0, 0, string.Empty, em_id, campaign);
+        }
+
         private List<ExpQBInvoicesOrders> GetDigEnvOrdersBatch(int year, int header_id, int month)
         {
             List<ExpQBInvoicesOrders> retlist = new List<ExpQBInvoicesOrders>();

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Data;
 using System.Data.SqlClient;
 
-using Atlassian.Jira;
 using VELNOZO.CRM.Domain;
 using VELNOZO.CRM.Service.Contracts.DTO;
 

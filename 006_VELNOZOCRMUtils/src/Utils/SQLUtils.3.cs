@@ -7,9 +7,8 @@ using System.Windows;
 
 namespace VELNOZO.CRM.Utils
 {
-    public class SQLUtils
+    public partial class SQLUtils
     {
-        private string m_conn_str;
 
         private static List<string> SplitSqlList(string list)
         {
@@ -47,7 +46,7 @@ namespace VELNOZO.CRM.Utils
             List<string> names = new List<string>();
             foreach (string item in SplitSqlList(list))
             {
-                string name = "@" + prefix + names.Count;
+                string name = (prefix.StartsWith("@") ? prefix : "@" + prefix) + names.Count;
                 cmd.Parameters.AddWithValue(name, item);
                 names.Add(name);
             }

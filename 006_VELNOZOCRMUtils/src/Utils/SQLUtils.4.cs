@@ -190,7 +190,7 @@ namespace VELNOZO.CRM.Utils
 				a.Fill(first);
 				JointTable1(second);
 
-				final = GetFinalEnvSalesPerMailing();
+				final = GetFinal();
 			}
 			catch (Exception)
 			{

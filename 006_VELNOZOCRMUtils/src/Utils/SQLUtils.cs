@@ -1,6 +1,4 @@
-using Atlassian.Jira;
 using VELNOZO.CRM.Service.Contracts.DTO;
-using VELNOZO.CRMService.Domain.Entities;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -10,9 +8,8 @@ using System.Xml.Schema;
 
 namespace VELNOZO.CRM.Utils
 {
-    public class SQLUtils
+    public partial class SQLUtils
     {
-        string m_conn_str;
         private void UpdateCoversRepTableNew(List<CoversREPDTO> orders_list, List<CoverDockets> dockets_list , int year , DataTable dt)
         {
             List<ApprDockets> appr_list = GetAllAppr();

@@ -183,28 +183,6 @@ left join PrintStock ps on ps.ID = epo.print_stock where epo.run_number = @run_n
             return table;
         }
 
-        private static string AddInListParameters(SqlCommand cmd, string prefix, string list)
-        {
-            List<string> names = new List<string>();
-            if (!string.IsNullOrWhiteSpace(list))
-            {
-                foreach (string raw in list.Split(','))
-                {
-                    string item = raw.Trim();
-                    string name = prefix + names.Count.ToString();
-                    int number;
-                    if (item.Length >= 2 && item.StartsWith("'") && item.EndsWith("'"))
-                        cmd.Parameters.AddWithValue(name, item.Substring(1, item.Length - 2).Replace("''", "'"));
-                    else if (int.TryParse(item, out number))
-                        cmd.Parameters.AddWithValue(name, number);
-                    else
-                        cmd.Parameters.AddWithValue(name, item);
-                    names.Add(name);
-                }
-            }
-            return string.Join(",", names);
-        }
-
         public DataTable GetZonesByCoverOrderID(int id)
         {
             string select_str = @"select ea.zone, ea.Year, ea.circulation from envelope_cover_order co

@@ -8,7 +8,6 @@ using System.Windows.Documents;
 using Microsoft.Win32;
 using System.Dynamic;
 using System.Xml;
-using VELNOZO.CRM.Service.Contracts.Entity;
 
 namespace VELNOZO.CRM.Utils
 {

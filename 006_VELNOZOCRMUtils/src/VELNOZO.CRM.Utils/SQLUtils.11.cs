@@ -7,9 +7,8 @@ using System.Linq;
 
 namespace VELNOZO.CRM.Utils
 {
-    public class SQLUtils
+    public partial class SQLUtils
     {
-        string m_conn_str;
         
         public void UpdateFinOrderData(int order_id,EnvelopsOrder eo,  List<EnvelopsOrder> eolist)
         {

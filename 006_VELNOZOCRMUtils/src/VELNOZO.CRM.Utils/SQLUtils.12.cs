@@ -1,5 +1,4 @@
 using VELNOZO.CRM.Service.Contracts.DTO;
-using VELNOZO.CRM.Service.Contracts.Response;
 using System;
 using System.Collections.Generic;
 using System.Data;

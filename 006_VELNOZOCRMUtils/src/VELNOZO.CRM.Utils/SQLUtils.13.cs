@@ -17,10 +17,8 @@ using System.Net.Http;
 using System.Reflection.Emit;
 using System.Runtime.ConstrainedExecution;
 using Newtonsoft.Json;
-using Telerik.Windows.Controls.ScheduleView;
 using System.Security.Cryptography;
 using VELNOZO.CRM.Utils;
-using Atlassian.Jira;
 
 namespace VELNOZO.CRM.Utils
 {

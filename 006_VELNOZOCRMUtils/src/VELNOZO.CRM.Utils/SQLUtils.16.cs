@@ -9,21 +9,14 @@ using System.Windows.Forms;
 using System.Xml.Serialization;
 using System.Security.Cryptography;
 using System.Runtime;
-using VELNOZO.CRM.Service.Contracts.Utils;
-using VELNOZO.CRM.Service.Contracts.POCO;
 using System.Net.Http;
 using Newtonsoft.Json;
 using System.Net.Http.Headers;
-using Atlassian.Jira;
 
 namespace VELNOZO.CRM.Utils
 {
     public partial class SQLUtils
     {
-        private static string ToIdList(string list)
-        {
-            return string.Join(",", list.Split(',').Select(s => long.Parse(s.Trim(), NumberStyles.Integer, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture)));
-        }
 
         public DataTable GetSoloSalesPerMailingReportDataUnformatted(string mailings, string reps, int rep_group, string camp, string year, string sl_payments, int payment_method)
         {

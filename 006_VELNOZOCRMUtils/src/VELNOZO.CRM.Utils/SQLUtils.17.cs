@@ -7,9 +7,8 @@ using System.Net.Http;
 
 namespace VELNOZO.CRM.Utils
 {
-    public class SQLUtils
+    public partial class SQLUtils
     {
-        string m_conn_str;
         public System.Data.DataTable GetSalesPerCamp(
             bool solo_only, int selected_show, 
             string reps, 
@@ -100,31 +99,6 @@ namespace VELNOZO.CRM.Utils
             da.Fill(dt);
 
             return dt;
-        }
-
-        private static string AddInListParameters(SqlCommand cmd, string prefix, string list)
-        {
-            var names = new List<string>();
-            if (string.IsNullOrEmpty(list))
-            {
-                return string.Empty;
-            }
-            foreach (string item in list.Split(','))
-            {
-                string value = item.Trim();
-                if (value.Length == 0)
-                {
-                    continue;
-                }
-                if (value.Length >= 2 && value[0] == '\'' && value[value.Length - 1] == '\'')
-                {
-                    value = value.Substring(1, value.Length - 2).Replace("''", "'");
-                }
-                string name = "@" + prefix + names.Count.ToString();
-                cmd.Parameters.AddWithValue(name, value);
-                names.Add(name);
-            }
-            return string.Join(",", names);
         }
 
         public void SaveCoversPreset(List<CoverAvailablePresetSavingCandidates> l_preset, int user_id) 

@@ -5,9 +5,8 @@ using System.Data;
 using System.Data.SqlClient;
 namespace VELNOZO.CRM.Utils
 {
-    public class SQLUtils
+    public partial class SQLUtils
     {
-        private string m_conn_str;
 
         public DetailEnvOrder GetEnvDetailsOrderByID(int id)
         {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Data.SqlClient;
 using System.Data;
-using VELNOZO.CRM.Service.Contracts.Response;
 using VELNOZO.CRM.Service.Contracts.DTO;
 
 namespace VELNOZO.CRM.Utils
@@ -561,6 +560,85 @@ where  rs.active = 'Y' and rs.publication_id = " + publ.ToString() + " and rs.re
                 x.IsChecked = false;
                 x.Name = dt.Rows[i]["displaycode"].ToString();
                 x.Type = "M";
+                x.Banner = dt.Rows[i]["Banner"].ToString();
+                som_details.Add(x);
+            }
+            return som_details;
+        }
+
+        // solo dockets of the month's mailings (type: the quoted SOM detail type, e.g. 'S') with what the SOMs already ordered
+        private List<SOMEDTO> GetSOMSOLOCandidates(string type, int year, int month, string search)
+        {
+            string str = @"select distinct edo.DocketNumber as KeyNum, isnull(eo.solo,0) as circulation, cd.companyname as displaycode,
+IsNull((select sum(som.psc_ordered) from statement_of_mailing som
+   left join statement_of_mailing_details somd on somd.SOMID = som.ID
+   where somd.Key_number = edo.DocketNumber and somd.type = " + type + @"),0) as ORD,
+STUFF((select distinct ',' + som.som from statement_of_mailing som
+   left join statement_of_mailing_details somd on somd.SOMID = som.ID
+   where somd.Key_number = edo.DocketNumber and somd.type = " + type + @"
+   for XML PATH('')), 1, 1, '') as SOM, '' as banner
+from EnvelopeDocket edo
+left join envelope_order eo on eo.order_num = edo.DocketOrderID and eo.mailing_id = edo.DocketMailingID
+left join envelope_mailing em on em.id = eo.mailing_id
+left join salesheader sh on sh.id = eo.header_id
+left join contactdetails cd on cd.id = sh.lead_id
+where isnull(eo.solo,0) > 0 and em.mailingyear = @year and Month(em.date) = @month";
+            if (search.Trim() != string.Empty)
+            {
+                str += " and (cd.companyname like('%' + @search + '%') or edo.DocketNumber like('%' + @search + '%')) ";
+            }
+            return GetSOMCandidatesList(str, type.Trim('\''), year, month, null, search);
+        }
+
+        // cover dockets of the month's mailings (campaign: one campaign, empty for all) with what the SOMs already ordered
+        private List<SOMEDTO> GetSOMCoversCandidates(int year, int month, string camp, string search)
+        {
+            string str = @"select distinct ecd.DocketNum as KeyNum, ea.circulation, ecd.Zone as displaycode,
+IsNull((select sum(som.psc_ordered) from statement_of_mailing som
+   left join statement_of_mailing_details somd on somd.SOMID = som.ID
+   where somd.Key_number = ecd.DocketNum and somd.type = 'C'),0) as ORD,
+STUFF((select distinct ',' + som.som from statement_of_mailing som
+   left join statement_of_mailing_details somd on somd.SOMID = som.ID
+   where somd.Key_number = ecd.DocketNum and somd.type = 'C'
+   for XML PATH('')), 1, 1, '') as SOM, '' as banner
+from envelope_cover_docket ecd
+left join envelope_mailing em on em.id = ecd.MailingID
+left join envelope_area ea on ea.zone = ecd.Zone and ea.Year = em.mailingyear
+where em.mailingyear = @year and Month(em.date) = @month";
+            if ((camp ?? "").Trim() != string.Empty)
+            {
+                str += " and ea.campaign = @camp ";
+            }
+            if (search.Trim() != string.Empty)
+            {
+                str += " and (ecd.Zone like('%' + @search + '%') or ecd.DocketNum like('%' + @search + '%')) ";
+            }
+            return GetSOMCandidatesList(str, "C", year, month, camp, search);
+        }
+
+        private List<SOMEDTO> GetSOMCandidatesList(string str, string type, int year, int month, string camp, string search)
+        {
+            DataTable dt = new DataTable();
+            SqlConnection conn = new SqlConnection(m_conn_str);
+            SqlCommand cmd = new SqlCommand(str, conn);
+            cmd.Parameters.AddWithValue("@year", year);
+            cmd.Parameters.AddWithValue("@month", month);
+            cmd.Parameters.AddWithValue("@camp", camp ?? string.Empty);
+            cmd.Parameters.AddWithValue("@search", search);
+            SqlDataAdapter adp_header = new SqlDataAdapter(cmd);
+            adp_header.Fill(dt);
+            List<SOMEDTO> som_details = new List<SOMEDTO>();
+            for (int i = 0; i < dt.Rows.Count; i++)
+            {
+                SOMEDTO x = new SOMEDTO();
+                x.Key = Convert.ToInt32(dt.Rows[i]["KeyNum"].ToString());
+                string circ = dt.Rows[i]["circulation"].ToString();
+                x.Circulation = circ.Trim() == string.Empty ? 0 : Convert.ToInt32(circ);
+                x.QTYOrdered = Convert.ToInt32(dt.Rows[i]["ORD"].ToString());
+                x.SOM = dt.Rows[i]["SOM"].ToString();
+                x.IsChecked = false;
+                x.Name = dt.Rows[i]["displaycode"].ToString();
+                x.Type = type;
                 x.Banner = dt.Rows[i]["Banner"].ToString();
                 som_details.Add(x);
             }

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web;
-using AtlassianJiraTest;
-using Atlassian.Jira;
 using Newtonsoft.Json;
 using System.Data.SqlClient;
 using System.Data;

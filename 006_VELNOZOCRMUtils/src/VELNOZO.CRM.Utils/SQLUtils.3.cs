@@ -1,6 +1,4 @@
-using Atlassian.Jira;
 using VELNOZO.CRM.Domain;
-using VELNOZO.CRM.Service.Contracts.Client;
 using VELNOZO.CRM.Service.Contracts.DTO;
 using System;
 using System.Data;
@@ -314,16 +312,6 @@ where Year(dg.Month) = " + year + @" @monthscondstr @productcondstr @repscondstr
         }
 
         // keeps only the numeric entries of a comma separated id list
-        private static string ToSafeIdList(string ids)
-        {
-            if (string.IsNullOrWhiteSpace(ids))
-                return ids;
-
-            long value;
-            return string.Join(",", ids.Split(',')
-                .Select(x => x.Trim())
-                .Where(x => long.TryParse(x, out value)));
-        }
         #endregion
     }
 }

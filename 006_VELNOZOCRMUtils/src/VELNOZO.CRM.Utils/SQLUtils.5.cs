@@ -1,4 +1,3 @@
-using Atlassian.Jira;
 using VELNOZO.CRM.Service.Contracts;
 using VELNOZO.CRM.Service.Contracts.DTO;
 using System;
@@ -619,18 +618,6 @@ from RSProdMeta rspm order by rspm.SortRank"
             }
             else
                 return DateTime.Now;
-        }
-
-        private static string ToSafeIdList(string values)
-        {
-            List<string> ids = new List<string>();
-            foreach (string part in (values ?? string.Empty).Split(','))
-            {
-                int value;
-                if (int.TryParse(part.Trim(), out value))
-                    ids.Add(value.ToString());
-            }
-            return string.Join(",", ids);
         }
 
         private static string ToSafeTableName(string table)

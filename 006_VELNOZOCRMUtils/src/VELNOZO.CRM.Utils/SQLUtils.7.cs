@@ -1,4 +1,3 @@
-using Atlassian.Jira;
 using VELNOZO.CRM.Domain;
 using VELNOZO.CRM.Service.Contracts;
 using System;
@@ -12,9 +11,8 @@ using System.Net.WebSockets;
 
 namespace VELNOZO.CRM.Utils
 {
-    public class SQLUtils
+    public partial class SQLUtils
     {
-        string m_conn_str;
         public DataTable GetOutputView(DateTime? fdate, DateTime? tdate, string filter, string mailingList, string campList, string panelList)
         {
             string filtercondstr = "";

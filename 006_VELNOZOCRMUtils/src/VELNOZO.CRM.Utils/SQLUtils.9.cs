@@ -1,19 +1,12 @@
-using Atlassian.Jira;
-using Atlassian.Jira.Linq;
-using VELNOZO.CRM.Data;
 using VELNOZO.CRM.Domain;
 using VELNOZO.CRM.Service.Contracts.DTO;
 using VELNOZO.CRM.Service.Contracts.Workflow;
-using VELNOZO.CRM.Service.Implementations;
-using VELNOZO.CRM.Service.Utils;
 using Microsoft.Win32;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Entity;
-using System.Data.Entity.Infrastructure;
-using System.Data.Entity.Migrations;
 using System.Data.SqlClient;
 using System.Linq;
 using System.Text;
@@ -21,13 +14,7 @@ using System.Web.Configuration;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using Telerik.Windows.Controls.ScheduleView;
 using Telerik.Windows.Controls;
-using Telerik.Windows.Controls.Data.Export;
-using Telerik.Windows.Documents.Spreadsheet.Model;
-using Telerik.Windows.Documents.Spreadsheet.Utilities;
-using Telerik.Windows.Documents.Spreadsheet.Expressions.Functions;
-using VELNOZO.CRM.Services;
 
 namespace VELNOZO.CRM.Utils
 {

@@ -16,19 +16,6 @@ namespace VELNOZO.CRM.Utils
             return value == null ? "" : value.ToString();
         }
 
-        private static string AddInListParameters(SqlCommand cmd, string prefix, string values)
-        {
-            string[] parts = (values ?? "").Split(',');
-            List<string> names = new List<string>();
-            for (int i = 0; i < parts.Length; i++)
-            {
-                string name = "@" + prefix + i.ToString();
-                cmd.Parameters.AddWithValue(name, parts[i].Trim());
-                names.Add(name);
-            }
-            return string.Join(",", names);
-        }
-
         public List<int> GetReleasesBySalesIds(string ids)
         {
             SqlConnection conn = new SqlConnection(m_conn_str);

@@ -658,23 +658,5 @@ order by companyname
             return tab;
         }
 
-        private static string AddListParameters(SqlCommand cmd, string prefix, string list)
-        {
-            List<string> names = new List<string>();
-            int num = 0;
-            foreach (string item in list.Split(','))
-            {
-                if (item.Trim() == string.Empty)
-                    continue;
-
-                string name = "@" + prefix + num.ToString();
-                cmd.Parameters.AddWithValue(name, item.Trim());
-                names.Add(name);
-                num++;
-            }
-
-            return string.Join(",", names);
-        }
-
     }
 }

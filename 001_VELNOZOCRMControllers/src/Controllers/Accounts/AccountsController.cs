@@ -5,22 +5,15 @@ using System.Windows;
 using AvalonDock;
 using VELNOZO.CRM.Common;
 using VELNOZO.CRM.Service.Contracts;
-using VELNOZO.CRM.Service.Contracts.Services;
 using VELNOZO.CRM.Presentation.ViewModel;
 using VELNOZO.CRM.Presentation.ViewModel.Controllers;
 using VELNOZO.CRM.Service.Contracts.DTO;
 using GalaSoft.MvvmLight.Messaging;
 using VELNOZO.CRM.Common.Base;
-using VELNOZO.CRM.Service.Contracts.Services.Leads;
 using VELNOZO.CRM.Presentation.View;
-using VELNOZO.CRM.Presentation.View.Users;
-using VELNOZO.CRM.Presentation.ViewModel.Leads.ManageLeadsList;
-using VELNOZO.CRM.Presentation.ViewModel.MyAccountModule;
-using VELNOZO.CRM.Service.Contracts.Services.InvoicesBills;
 using VELNOZO.CRM.Common.Base.Controllers;
 using Spaxsys.Controls;
 using VELNOZO.CRM.Utils;
-using VELNOZO.CRM.QB;
 
 namespace VELNOZO.CRM.Controllers
 {

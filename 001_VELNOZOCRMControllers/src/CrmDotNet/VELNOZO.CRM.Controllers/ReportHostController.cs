@@ -8,7 +8,6 @@ using VELNOZO.CRM.Common.Base.Controllers;
 using VELNOZO.CRM.Presentation.View;
 using VELNOZO.CRM.Presentation.ViewModel;
 using VELNOZO.CRM.Presentation.ViewModel.Reports;
-using VELNOZO.CRM.Presentation.ViewModel.Services;
 using VELNOZO.CRM.Service.Contracts;
 using VELNOZO.CRM.Service.Contracts.DTO;
 using Microsoft.Reporting.WinForms;

@@ -3,23 +3,17 @@ using System.Collections.Generic;
 using System.Windows;
 using VELNOZO.CRM.Common;
 using VELNOZO.CRM.Common.Base.Controllers;
-using VELNOZO.CRM.Common.Base.ViewModels;
-using VELNOZO.CRM.Driver.Utils;
-using VELNOZO.CRM.Driver.ViewModels;
 using VELNOZO.CRM.Presentation.View.Reports;
 using VELNOZO.CRM.Presentation.ViewModel;
 using VELNOZO.CRM.Presentation.ViewModel.Common;
 using VELNOZO.CRM.Presentation.ViewModel.Controllers;
 using VELNOZO.CRM.Presentation.ViewModel.Reports;
-using VELNOZO.CRM.QB;
 using VELNOZO.CRM.Service.Contracts;
 using VELNOZO.CRM.Service.Contracts.DTO;
 using VELNOZO.CRM.Utils;
-using VELNOZO.CRM.Utils.Contracts;
 using GalaSoft.MvvmLight.Messaging;
 using Microsoft.Reporting.WinForms;
 using Spaxsys.Controls;
-using Spaxsys.UtilityLibrary;
 
 namespace VELNOZO.CRM.Controllers
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Windows;
-using Spaxsys.Controls.TextBoxes;
 using Telerik.Windows.Controls;
 using VELNOZO.CRM.Utils;
 using VELNOZO.CRM.Service.Contracts;

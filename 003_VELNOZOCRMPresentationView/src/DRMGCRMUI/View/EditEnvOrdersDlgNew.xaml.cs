@@ -9,7 +9,6 @@ using GalaSoft.MvvmLight.Messaging;
 using Newtonsoft.Json;
 using System.Windows;
 using System.Windows.Controls;
-using Xceed.Wpf.Toolkit;
 
 namespace VELNOZO.CRM.Presentation.View {
     /// <summary>

@@ -8,12 +8,10 @@ using System.Data;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Controls.DataVisualization.Charting;
 using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Xml;
-using Telerik.Windows.Controls.DataVisualization.Charting;
 
 namespace VELNOZO.CRM.Presentation.View
 {

@@ -6,7 +6,6 @@ using System.Xml;
 using System.Linq;
 using System.Collections.Generic;
 
-using Xceed.Wpf.Toolkit;
 
 using VELNOZO.CRM.Presentation.ViewModels;
 using VELNOZO.CRM.Service.Contracts;

@@ -9,7 +9,7 @@ namespace VELNOZO.CRM.Presentation.View {
     /// <summary>
     /// EditEnvOrdersDlgNew
     /// </summary>
-    public partial class EditEnvOrdersDlgNew : System.Windows.Window, System.Windows.Markup.IComponentConnector, System.Windows.Markup.IStyleConnector {
+    public partial class EditEnvOrdersDlgNew : System.Windows.Window {
         private VELNOZO.CRM.Service.Contracts.DTO.EnvSizes GetSize(string docket_num) 
         {
             VELNOZO.CRM.Service.Contracts.DTO.EnvSizes current_size = null;

@@ -1,4 +1,3 @@
-using VELNOZO.CRM.Common.Util;
 using VELNOZO.CRM.Domain;
 using VELNOZO.CRM.Presentation.View.helper;
 using VELNOZO.CRM.Presentation.ViewModels;
@@ -9,7 +8,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Controls.DataVisualization;
 
 namespace VELNOZO.CRM.Presentation.View
 {

@@ -4,7 +4,6 @@ using System.Windows.Media;
 using VELNOZO.CRM.Common;
 using VELNOZO.CRM.Presentation.ViewModels.Model;
 using VELNOZO.CRM.Presentation.Services.ServiceClient;
-using VELNOZO.CRM.Common.Global;
 using VELNOZO.CRM.Service.Contracts.DTO;
 
 namespace VELNOZO.CRM.Presentation.View

@@ -10,11 +10,9 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Xml;
 using VELNOZO.CRM.Common;
-using VELNOZO.CRM.Common.Utils;
 using VELNOZO.CRM.Presentation.ViewModels;
 using VELNOZO.CRM.Presentation.ViewModels.Model;
 using VELNOZO.CRM.Presentation.Services.ServiceClient;
-using VELNOZO.CRM.Common.Global;
 using VELNOZO.CRM.Service.Contracts.DTO;
 
 namespace VELNOZO.CRM.Presentation.View

@@ -1,4 +1,3 @@
-using Spaxsys.Controls.Xtra;
 using VELNOZO.CRM.Services;
 using VELNOZO.CRM.Service.Contracts.DTO;
 using Microsoft.Win32;

@@ -371,7 +371,7 @@ namespace VELNOZO.CRM.Service.Contracts.DTO
 
     public class ContactDetailsNS
     {
-        public int ContactDetailId { get; set; }
+        public int? ContactDetailId { get; set; }
         public int NSInternalID { get; set; }
 
         [Required]

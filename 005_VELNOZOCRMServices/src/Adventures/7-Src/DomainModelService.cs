@@ -217,6 +217,11 @@ namespace VELNOZO.CRM.Services
 
 
 
+        public IEnumerable<ClientDetailsDto> GetLeadsLoggedBy(string stageValue, int userId, int skip, int take, int col)
+        {
+            return GetClientListByStage(stageValue, 0, int.MaxValue, "", col).Where(cd => cd.loggedby == userId).Skip(skip).Take(take).ToList();
+        }
+
         public int GetLeadsRowCount(int userId, string stage, int skip, int take, string searchText)
         {
             if (searchText == null)

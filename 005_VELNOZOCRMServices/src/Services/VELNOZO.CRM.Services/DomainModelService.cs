@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data.Entity.Infrastructure;
 using System.Linq;
 using VELNOZO.CRM.Domain;
 using VELNOZO.CRM.Service.Contracts;

@@ -157,7 +157,7 @@ where rs.mailingGroup <> -1 and  rs.mailingGroup = " + parent_id + " and rs.Mail
                     sqlQuery = @"select @interstausparamstr c.id as categid
 ,sd.mag_sales_modify_date as DateModified
 ,case when datediff(day,sd.mag_sales_modify_date,GetDate()) <= 7 then 1 else 0 end as DateModifiedHighlight
-,p.jira_id,'https://issues.example/browse/' + p.jira_id as JiraLink, rs.id as relid, sd.acct_note, sd.id as SID, cs.statusName as statusName, rs.displaycode as Mailing, rs.id as releaseid, p.id as prodid, cd.id as leadid, cd.Division, cd.companyname, sd.signedcontract as SignContr, sd.adsize, sd.cleapDeals as CleapDeals, sd.runOut,contractCanceled = case(sd.contractCanceled) When 'P' THEN 'Pending'  ELSE 'Active' END , rs.mailingnum,
+,p.jira_id,@jirabrowseuri + p.jira_id as JiraLink, rs.id as relid, sd.acct_note, sd.id as SID, cs.statusName as statusName, rs.displaycode as Mailing, rs.id as releaseid, p.id as prodid, cd.id as leadid, cd.Division, cd.companyname, sd.signedcontract as SignContr, sd.adsize, sd.cleapDeals as CleapDeals, sd.runOut,contractCanceled = case(sd.contractCanceled) When 'P' THEN 'Pending'  ELSE 'Active' END , rs.mailingnum,
 sd.exclusive, category, sh.exclusive,  p.art_in, p.proof, p.art_so, p.comment, p.file_name,
 u.shortname, u1.shortname as Coord, u3.shortname as DigCoord, pr.page, sd.coverlogo, p.artso_method, (Isnull(sd.ArtworkRate, 0) + @subtotalstr) as subtotal, @suntotalstrparamstr ptd.ptd_shortname, sd.entry_date, rs.circulation, p.finapprdate, case p.finappr when 1 then 'Yes' when 0 then 'No' else '' end as Approved,sd.salesheader_id,rs.due_date,rs.CPWeek,cd.ARC, cd.Tier, @showfinstr, do.Name as DesignOpt
 ,bt.Name as BookingType, bt.ID as BookingTypeID, u1.UserName, u1.Email as CoordEmail 
@@ -189,7 +189,7 @@ where sd.release_id <> -1 and  release_id = " + releaseid + "and ((sd.contractCa
                     sqlQuery = @"select @interstausparamstr c.id as categid, rs.id as relid
 ,sd.mag_sales_modify_date as DateModified
 ,case when datediff(day,sd.mag_sales_modify_date,GetDate()) <= 7 then 1 else 0 end as DateModifiedHighlight
-,p.jira_id,'https://issues.example/browse/' + p.jira_id as JiraLink, sd.acct_note, sd.id as SID, cs.statusName as statusName,  rs.displaycode as Mailing, rs.id as releaseid, p.id as prodid, cd.id as leadid, cd.Division, cd.companyname, sd.signedcontract as SignContr, sd.adsize, sd.cleapDeals as CleapDeals, sd.runOut,contractCanceled = case(sd.contractCanceled) When 'P' THEN 'Pending'  ELSE 'Active' END , rs.mailingnum,
+,p.jira_id,@jirabrowseuri + p.jira_id as JiraLink, sd.acct_note, sd.id as SID, cs.statusName as statusName,  rs.displaycode as Mailing, rs.id as releaseid, p.id as prodid, cd.id as leadid, cd.Division, cd.companyname, sd.signedcontract as SignContr, sd.adsize, sd.cleapDeals as CleapDeals, sd.runOut,contractCanceled = case(sd.contractCanceled) When 'P' THEN 'Pending'  ELSE 'Active' END , rs.mailingnum,
 sd.exclusive, sh.exclusive, category, p.art_in, p.proof, p.art_so, p.comment, p.file_name,
 u.shortname, u1.shortname as Coord, u3.shortname as DigCoord,  pr.page, sd.coverlogo, p.artso_method, (Isnull(sd.ArtworkRate, 0) + @subtotalstr) as subtotal, @suntotalstrparamstr ptd.ptd_shortname,  rs.circulation, p.finapprdate, case p.finappr when 1 then 'Yes' when 0 then 'No' else '' end as Approved,sd.salesheader_id,sd.entry_date,rs.due_date,rs.CPWeek,cd.ARC, cd.Tier, @showfinstr, do.Name as DesignOpt
 ,bt.Name as BookingType, bt.ID as BookingTypeID,  u1.UserName, u1.Email as CoordEmail 
@@ -220,7 +220,7 @@ where rs.mailingGroup <> -1 and  rs.mailingGroup = " + releaseid + "and ((sd.con
                     sqlQuery = @"select @interstausparamstr c.id as categid, rs.id as relid
 ,sd.mag_sales_modify_date as DateModified
 ,case when datediff(day,sd.mag_sales_modify_date,GetDate()) <= 7 then 1 else 0 end as DateModifiedHighlight
-,p.jira_id,'https://issues.example/browse/' + p.jira_id as JiraLink, sd.acct_note, sd.id as SID, cs.statusName as statusName,  rs.displaycode as Mailing, rs.id as releaseid, p.id as prodid, cd.id as leadid, cd.Division, cd.companyname, sd.signedcontract as SignContr, sd.adsize, sd.cleapDeals as CleapDeals, sd.runOut,contractCanceled = case(sd.contractCanceled) When 'P' THEN 'Pending'  ELSE 'Active' END , rs.mailingnum,
+,p.jira_id,@jirabrowseuri + p.jira_id as JiraLink, sd.acct_note, sd.id as SID, cs.statusName as statusName,  rs.displaycode as Mailing, rs.id as releaseid, p.id as prodid, cd.id as leadid, cd.Division, cd.companyname, sd.signedcontract as SignContr, sd.adsize, sd.cleapDeals as CleapDeals, sd.runOut,contractCanceled = case(sd.contractCanceled) When 'P' THEN 'Pending'  ELSE 'Active' END , rs.mailingnum,
 sd.exclusive, sh.exclusive, category, p.art_in, p.proof, p.art_so, p.comment, p.file_name,
 u.shortname, u1.shortname as Coord, u3.shortname as DigCoord, pr.page, sd.coverlogo, p.artso_method, (Isnull(sd.ArtworkRate, 0) + @subtotalstr) as subtotal, @suntotalstrparamstr ptd.ptd_shortname, sd.entry_date, rs.circulation, p.finapprdate, case p.finappr when 1 then 'Yes' when 0 then 'No' else '' end as Approved,sd.salesheader_id,rs.due_date,rs.CPWeek,cd.ARC, cd.Tier, @showfinstr, do.Name as DesignOpt
 ,bt.Name as BookingType, bt.ID as BookingTypeID,  u1.UserName, u1.Email as CoordEmail 
@@ -253,6 +253,7 @@ where rs.mailingGroup <> -1 and  rs.mailingGroup = " + parent_id + " and rs.Mail
 
                 var command = new SqlCommand(sqlQuery, conn);
                 command.Parameters.AddWithValue("@user_division", user_division ?? "");
+                command.Parameters.AddWithValue("@jirabrowseuri", System.Configuration.ConfigurationManager.AppSettings["JiraBrowseUri"] ?? "");
                 var adapter = new SqlDataAdapter(command);
 
                 adapter.Fill(dtraders);
@@ -295,7 +296,7 @@ where rs.mailingGroup <> -1 and  rs.mailingGroup = " + parent_id + " and rs.Mail
 
         public List<ViewProductionDetailsSingle_Result> GetProductionDetailsSingle(int releaseid)
         {
-            return this.service.GetBySpecification<ViewProductionDetailsSingle_Result, int>(p => p.rsid == releaseid).ToList();
+            return database.ViewProductionDetailsSingle(releaseid).ToList();
         }
 
         public IEnumerable<salesheader> GetSalesHeaderByLeadId(int? leadId)

@@ -679,25 +679,5 @@ namespace VELNOZO.CRM.Utils
             return dtCategs;
         }
 
-        private static string AddInListParameters(SqlCommand command, string prefix, string values)
-        {
-            List<string> names = new List<string>();
-            if (values == null)
-                return string.Empty;
-            string[] items = values.Split(',');
-            for (int i = 0; i < items.Length; i++)
-            {
-                string item = items[i].Trim();
-                if (item.Length == 0)
-                    continue;
-                if (item.Length >= 2 && item[0] == '\'' && item[item.Length - 1] == '\'')
-                    item = item.Substring(1, item.Length - 2).Replace("''", "'");
-                string name = "@" + prefix + i.ToString();
-                command.Parameters.AddWithValue(name, item);
-                names.Add(name);
-            }
-            return string.Join(",", names);
-        }
-
     }
 }

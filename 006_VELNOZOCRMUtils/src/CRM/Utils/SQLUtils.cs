@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Data;
-using VELNOZO.CRM.Service.Contracts.Domain;
 using System.Linq;
 using VELNOZO.CRM.Service.Contracts.Workflow;
 using System.Windows.Media;

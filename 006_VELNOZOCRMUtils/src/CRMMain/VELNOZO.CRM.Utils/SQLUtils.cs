@@ -1,4 +1,3 @@
-using Atlassian.Jira;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -967,6 +966,31 @@ namespace VELNOZO.CRM.Utils
             }
 
             return contact_id;
+        }
+
+        private OpportunityViewModel formOpportunityViewModel(DataRow row)
+        {
+            OpportunityViewModel data = new OpportunityViewModel();
+            data.ID = Convert.ToInt32(row["id"]);
+            data.StageID = row["recent_stage_id"] == DBNull.Value ? 0 : Convert.ToInt32(row["recent_stage_id"]);
+            data.LeadSourceID = row["leadsource_id"] == DBNull.Value ? (int?)null : Convert.ToInt32(row["leadsource_id"]);
+            data.LeadSourceDetailID = row["leadsourcedetails_id"] == DBNull.Value ? (int?)null : Convert.ToInt32(row["leadsourcedetails_id"]);
+            data.Name = row["name"] == DBNull.Value ? null : row["name"].ToString();
+            data.Value = row["value"] == DBNull.Value ? (decimal?)null : Convert.ToDecimal(row["value"]);
+            data.CloseDate = row["close_date"] == DBNull.Value ? (DateTime?)null : Convert.ToDateTime(row["close_date"]);
+            data.Active = row["active"] == DBNull.Value ? (bool?)null : Convert.ToBoolean(row["active"]);
+            data.Closed = row["closed"] == DBNull.Value ? (bool?)null : Convert.ToBoolean(row["closed"]);
+            data.Won = row["won"] == DBNull.Value ? (bool?)null : Convert.ToBoolean(row["won"]);
+            data.ContractNum = row["contract_num"] == DBNull.Value ? null : row["contract_num"].ToString();
+            return data;
+        }
+
+        private OpportunityStagesViewModel formOpportunityStagesViewModel(DataRow row)
+        {
+            OpportunityStagesViewModel data = new OpportunityStagesViewModel();
+            data.Closed = row["closed"] == DBNull.Value ? (bool?)null : Convert.ToBoolean(row["closed"]);
+            data.Won = row["won"] == DBNull.Value ? (bool?)null : Convert.ToBoolean(row["won"]);
+            return data;
         }
     }
 }

@@ -173,6 +173,35 @@ namespace VELNOZO.CRM.Utils
         }
 
         /*
+            This function is used to get the campaigns and the quantities by kind of a docket's envelope orders.
+        */
+        public PrintOrderSummaryExt GetPrintOrderSummaryExt(string type, string docket_num, string mailing, int qty)
+        {
+            PrintOrderSummaryExt s = new PrintOrderSummaryExt();
+            int docket = 0;
+            int.TryParse(docket_num, out docket);
+            s.Campaign = GetCapmForEnvPrintOrderPrint(docket);
+            string q = "select sum(isnull(eoa.quantity,0) + isnull(eoa.quantity_a,0)) as InsertQty, isnull(eo.solo,0) as SoloQty, isnull(eo.print_only,0) as POQty, isnull(eo.AddressedMail,0) as AddressQty, isnull(eo.MediaDistribution,0) as MediaQty, isnull(eo.MOBO,0) as MOBOQty, isnull(eo.Fulfillment,0) as FullfillmentQty from envelopedocket edo\r\ninner join envelope_order eo on eo.order_num = edo.DocketOrderID and eo.mailing_id = edo.DocketMailingID\r\nleft join envelope_order_area eoa on eoa.order_id = eo.order_num and eoa.mailing_id = eo.mailing_id\r\nwhere edo.DocketNumber = @docket group by eo.id, eo.solo, eo.print_only, eo.AddressedMail, eo.MediaDistribution, eo.MOBO, eo.Fulfillment";
+            DataTable dt = new DataTable();
+            SqlConnection con4 = new SqlConnection(m_conn_str);
+            SqlCommand cmd4 = new SqlCommand(q, con4);
+            cmd4.Parameters.AddWithValue("@docket", docket);
+            SqlDataAdapter ad4 = new SqlDataAdapter(cmd4);
+            ad4.Fill(dt);
+            for (int i = 0; i < dt.Rows.Count; i++)
+            {
+                s.InsertQty += Convert.ToInt32(dt.Rows[i]["InsertQty"]);
+                s.SoloQty += Convert.ToInt32(dt.Rows[i]["SoloQty"]);
+                s.POQty += Convert.ToInt32(dt.Rows[i]["POQty"]);
+                s.AddressQty += Convert.ToInt32(dt.Rows[i]["AddressQty"]);
+                s.MediaQty += Convert.ToInt32(dt.Rows[i]["MediaQty"]);
+                s.MOBOQty += Convert.ToInt32(dt.Rows[i]["MOBOQty"]);
+                s.FullfillmentQty += Convert.ToInt32(dt.Rows[i]["FullfillmentQty"]);
+            }
+            return s;
+        }
+
+        /*
             This function is used to get campaigns for env print print order.
         */
         private string GetCapmForEnvPrintOrderPrint(int docket_num)

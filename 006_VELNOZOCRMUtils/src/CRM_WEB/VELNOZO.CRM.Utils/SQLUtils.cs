@@ -807,59 +807,6 @@ and eo.mailing_id in(@mailingstr) and eo.stock_id = @stockstr"
             return ret_lst;
         }
 
-        private static string AddListParameters(SqlCommand cmd, string prefix, string list)
-        {
-            List<string> names = new List<string>();
-            foreach (string value in SplitSqlList(list ?? ""))
-            {
-                string name = "@" + prefix + names.Count.ToString();
-                cmd.Parameters.AddWithValue(name, value);
-                names.Add(name);
-            }
-            return names.Count == 0 ? "NULL" : string.Join(", ", names);
-        }
-
-        private static List<string> SplitSqlList(string list)
-        {
-            List<string> items = new List<string>();
-            StringBuilder current = new StringBuilder();
-            bool inQuote = false;
-            bool quoted = false;
-            for (int i = 0; i < list.Length; i++)
-            {
-                char c = list[i];
-                if (inQuote)
-                {
-                    if (c != '\'')
-                        current.Append(c);
-                    else if (i + 1 < list.Length && list[i + 1] == '\'')
-                    {
-                        current.Append('\'');
-                        i++;
-                    }
-                    else
-                        inQuote = false;
-                }
-                else if (c == '\'')
-                {
-                    inQuote = true;
-                    quoted = true;
-                }
-                else if (c == ',')
-                {
-                    if (quoted || current.Length > 0)
-                        items.Add(current.ToString());
-                    current.Clear();
-                    quoted = false;
-                }
-                else if (!char.IsWhiteSpace(c))
-                    current.Append(c);
-            }
-            if (quoted || current.Length > 0)
-                items.Add(current.ToString());
-            return items;
-        }
-
         #endregion
 
     }

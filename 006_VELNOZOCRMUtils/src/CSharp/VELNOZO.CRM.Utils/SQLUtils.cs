@@ -9,7 +9,6 @@ using System.Web;
 
 using VELNOZO.CRM.Service.Contracts.DTO;
 
-using VELNOZO.CRM.Domain.MailBuilder;
 
 #region ORIG
 

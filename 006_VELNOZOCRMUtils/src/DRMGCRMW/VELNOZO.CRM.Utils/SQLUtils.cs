@@ -1,4 +1,3 @@
-using VELNOZO.CRM.Service.Contracts.Data;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -7,9 +6,8 @@ using System.Linq;
 
 namespace VELNOZO.CRM.Utils
 {
-    public class SQLUtils
+    public partial class SQLUtils
     {
-        private string m_conn_str;
         public DataTable GetPresetedCompaniesForReport(string filter, int list_id, int user_id)
         {
             string qry = "";
@@ -505,24 +503,6 @@ namespace VELNOZO.CRM.Utils
             }
            
             return dt;
-        }
-
-        private static string AddListParameters(SqlCommand cmd, string prefix, string values)
-        {
-            List<string> names = new List<string>();
-            string[] items = values.Split(',');
-            for (int i = 0; i < items.Length; i++)
-            {
-                string item = items[i].Trim();
-                if (item.Length >= 2 && item.StartsWith("'") && item.EndsWith("'"))
-                {
-                    item = item.Substring(1, item.Length - 2);
-                }
-                string name = "@" + prefix + i.ToString();
-                cmd.Parameters.AddWithValue(name, item);
-                names.Add(name);
-            }
-            return string.Join(",", names);
         }
 
         public DataTable MakePivotRate(List<int> list, string temp_table, string filter, bool isSummary)

@@ -330,7 +330,7 @@ namespace VELNOZO.CRM.Utils
 		{
 
 			DropTempTable("NewRetTemp");
-			NewCustomerRetNew(st_date, end_date, selected_reps);
+			NewCustomerRet(st_date, end_date, selected_reps);
 			return GetFinalNewRet();
 			
 		}
@@ -338,7 +338,7 @@ namespace VELNOZO.CRM.Utils
 		public DataTable GetExtCustomerRetData(string st_date, string end_date, string selected_reps)
 		{
 			DropTempTable("ExtRetTemp");
-			ExtCustomerRetNew(st_date, end_date, selected_reps);
+			ExtCustomerRet(st_date, end_date, selected_reps);
 			return GetFinalExtRet();
 
 		}

@@ -7,7 +7,6 @@ using System.Linq;
 using System.Text;
 using System.Net.Http;
 using Telerik.Windows.Controls;
-using Telerik.Windows.Controls.ScheduleView;
 using System.Net.Http.Headers;
 using Newtonsoft.Json;
 using System.Windows.Threading;

@@ -8,11 +8,10 @@ using VELNOZO.CRM.Service.Contracts.DTO;
 
 namespace VELNOZO.CRM.Utils
 {
-    public class SQLUtils
+    public partial class SQLUtils
     {
         #region Priveate Data
 
-        string m_conn_str;
 
         #endregion
 
@@ -659,26 +658,6 @@ group by category,rs.displaycode, sd.exclusive";
             }
 
             con.Close();
-        }
-
-        private static string ToIdList(string ids)
-        {
-            if (ids == null)
-            {
-                return string.Empty;
-            }
-
-            List<string> id_list = new List<string>();
-            foreach (string part in ids.Split(','))
-            {
-                int id;
-                if (int.TryParse(part.Trim().Trim('\''), out id))
-                {
-                    id_list.Add(id.ToString());
-                }
-            }
-
-            return string.Join(",", id_list);
         }
     }
 }

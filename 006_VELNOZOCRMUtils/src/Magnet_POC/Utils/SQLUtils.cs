@@ -9,7 +9,6 @@ namespace VELNOZO.CRM.Utils
     using System.Data.SqlClient;
 
     using VELNOZO.CRM.Domain;
-    using VELNOZO.CRM.Domain.Entities;
 
     using Newtonsoft.Json;
     using Newtonsoft.Json.Linq;

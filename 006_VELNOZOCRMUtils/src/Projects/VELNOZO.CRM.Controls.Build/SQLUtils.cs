@@ -1,6 +1,5 @@
-using VELNOZO.CRM.Core;
 using VELNOZO.CRM.Service.Contracts;
-using VELNOZO.CRM.Service.Contracts.DAO;
+using DTO = VELNOZO.CRM.Service.Contracts.DTO;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -3,11 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using System.Linq;
-using VELNOZO.CRM.Service.Contracts.DTO.APT;
-using VELNOZO.CRM.Service.Contracts.DTOs;
 using VELNOZO.CRM.Service.Contracts.DTO;
-using VELNOZO.CRM.Service.Contracts.DTO.Salesloft;
-using Atlassian.Jira;
 
 namespace VELNOZO.CRM.Utils
 {

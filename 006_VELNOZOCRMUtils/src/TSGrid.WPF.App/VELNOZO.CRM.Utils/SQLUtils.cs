@@ -9,6 +9,7 @@ using System.Net.Mail;
 
 
 using VELNOZO.CRM.Service.Contracts;
+using VELNOZO.CRM.Service.Contracts.DTO;
 
 namespace VELNOZO.CRM.Utils
 { 

@@ -1,7 +1,4 @@
-using Atlassian.Jira;
 using VELNOZO.CRM.Domain;
-using VELNOZO.CRM.Domain.Extensions;
-using VELNOZO.CRM.Service.Contracts.Jira;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
@@ -110,6 +107,20 @@ namespace VELNOZO.CRM.Utils
                 "END:VCALENDAR"
             };
             return ics_lines;
+        }
+
+        // the rep's latest active sales header of the lead (LeadSourceID, LeadSourceName, LeadSourceDetailsName ...), null when none
+        public DataRow GetLastActiveSalesHeader(int rep_id, int lead_id)
+        {
+            string qry = "select top 1 * from salesheader where active = 'Y' and assignedto = @rep_id and lead_id = @lead_id order by id desc";
+            DataTable dt = new DataTable();
+            SqlConnection conn = new SqlConnection(m_conn_str);
+            SqlCommand cmd = new SqlCommand(qry, conn);
+            cmd.Parameters.AddWithValue("@rep_id", rep_id);
+            cmd.Parameters.AddWithValue("@lead_id", lead_id);
+            SqlDataAdapter adapter = new SqlDataAdapter(cmd);
+            adapter.Fill(dt);
+            return dt.Rows.Count > 0 ? dt.Rows[0] : null;
         }
 
         public string generateEmailNotification(int rep_id, int contact_id, DateTime SelectedTime,

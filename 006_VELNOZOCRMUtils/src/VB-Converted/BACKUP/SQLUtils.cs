@@ -451,17 +451,34 @@ namespace VELNOZO.CRM.Utils
             return final_data_tbl;
         }
 
+        // the zones still free in the covers of a report that GetCoversDataNew built
+        public DataTable GetAvalCoversOnlyNew(int year, DataTable covers_dt)
+        {
+            List<string> cover_ids = new List<string>();
+            foreach (DataRow r in covers_dt.Rows)
+            {
+                string id = r["CoverID"].ToString();
+                if (id.Trim() != string.Empty && !cover_ids.Contains(id))
+                    cover_ids.Add(id);
+            }
+            return GetAvalCoversOnly(ToSafeIdList(string.Join(",", cover_ids)));
+        }
+
         public DataTable GetCoversData(string mailings, string camp, string year, string selected_covers)
         {
+            return GetCoversDataNew(mailings, camp, year, selected_covers, GetZonesForCovers(camp, year));
+        }
+
+        // the covers report over the zones that the picker chose
+        public DataTable GetCoversDataNew(string mailings, string camp, string year, string selected_covers, List<EnvelopsArea> zones_list)
+        {
             List<EnvelopsMailing> mailings_list;
-            List<EnvelopsArea> zones_list;
             List<EnvCoverDTO> covers;
             List<CoverDockets> cover_dockets_for_the_period;
             List<CoversREPDTO> orders_list;
 
             DeleteCoversRepData();
             mailings_list = GetMailingsForCovers(mailings);
-            zones_list = GetZonesForCovers(camp, year);
             covers = GetCoversForReport();
 
             cover_dockets_for_the_period = GetCoverDocketsByYear(Convert.ToInt32(year));

@@ -45,6 +45,36 @@ namespace VELNOZO.CRM.Utils
             comm.ExecuteNonQuery();
             conn.Close();
         }
+        public List<SalesOrderContracts> getContractDetails(string ContractNum)
+        {
+            List<SalesOrderContracts> summaryList = new List<SalesOrderContracts>();
+            string comm_str = "select soc.* from SalesOrderContracts soc inner join ContractDetailsTable cdt on cdt.ID = soc.ContractID where cdt.ContractNum = @ContractNum";
+            DataTable dt = new DataTable();
+            SqlConnection conn = new SqlConnection(m_conn_str);
+            SqlCommand comm = new SqlCommand(comm_str, conn);
+            comm.Parameters.AddWithValue("@ContractNum", ContractNum ?? "");
+            SqlDataAdapter adapter = new SqlDataAdapter(comm);
+            adapter.Fill(dt);
+            int val = 0;
+            for (int i = 0; i < dt.Rows.Count; i++)
+            {
+                SalesOrderContracts summary = new SalesOrderContracts();
+                if (int.TryParse(dt.Rows[i]["ID"].ToString(), out val))
+                {
+                    summary.ID = val;
+                }
+                if (int.TryParse(dt.Rows[i]["Order_ID"].ToString(), out val))
+                {
+                    summary.Order_ID = val;
+                }
+                summary.ContractNum = ContractNum;
+                summary.Type = dt.Rows[i]["Type"].ToString();
+                summary.Note = dt.Rows[i]["Note"].ToString();
+                summaryList.Add(summary);
+            }
+            return summaryList;
+        }
+
         public List<SalesOrderContracts> getContractDetailsWithoutContractID()
         {
             List<SalesOrderContracts> summaryList = new List<SalesOrderContracts>();

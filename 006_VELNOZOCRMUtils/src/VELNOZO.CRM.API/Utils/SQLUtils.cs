@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
-using Atlassian.Jira;
 using System.Windows.Forms;
 using VELNOZO.CRM.Domain;
 using Newtonsoft.Json;

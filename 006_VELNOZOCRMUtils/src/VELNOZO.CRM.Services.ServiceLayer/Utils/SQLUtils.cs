@@ -1,13 +1,5 @@
-using Atlassian.Jira;
-using VELNOZO.CRM.Domain.Entities;
 using VELNOZO.CRM.Service.Contracts.DTO;
-using VELNOZO.CRM.Service.Contracts.DTO.API;
-using VELNOZO.CRM.Service.Contracts.Interfaces;
-using VELNOZO.CRM.Service.Contracts.Proxies;
-using VELNOZO.CRM.Service.Contracts.Services;
 using VELNOZO.CRM.Utils;
-using VELNOZO.CRM.Utils.General;
-using VELNOZO.CRM.Utils.UI.AddDocketPO;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;

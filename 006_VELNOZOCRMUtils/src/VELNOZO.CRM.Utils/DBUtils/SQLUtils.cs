@@ -1,6 +1,4 @@
 using VELNOZO.CRM.Service.Contracts.DTO;
-using VELNOZO.CRM.Service.Contracts.JSON;
-using VELNOZO.CRM.Service.Contracts.Utils;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

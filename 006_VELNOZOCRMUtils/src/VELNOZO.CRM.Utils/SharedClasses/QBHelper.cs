@@ -6,7 +6,6 @@ using System.Text;
 using System.Data;
 using System.Data.SqlClient;
 using VELNOZO.CRM.Service.Contracts.DTO;
-using Atlassian.Jira;
 using Newtonsoft.Json;
 using System.Net.Http;
 using System.Windows.Forms;
@@ -22,7 +21,7 @@ namespace VELNOZO.CRM.Utils
     {
         #region Envelope related Queries
 
-        private List<ExpQBInvoicesOrders> GetInsEnvOrders(int year, int header_id, int publ_id, int month, string month_str)
+        private List<ExpQBInvoicesOrders> GetInsEnvOrders(int year, int header_id, int publ_id, int month, string month_str, int em_id = 0, string campaign = null)
         {
             List<ExpQBInvoicesOrders> qb_order_list = new List<ExpQBInvoicesOrders>();
             List<EnvelopsOrder> eo_list = new List<EnvelopsOrder>();
@@ -42,10 +41,12 @@ left join paymentmethod pm on pm.id = eo.paymentmethodid
 left join EnvelopeDocketStatus eds on edo.DocketNumber = eds.DocketID 
 and eds.ID = (SELECT MAX(EnvelopeDocketStatus.ID) AS DDD  FROM EnvelopeDocketStatus where edo.DocketNumber = DocketID)
 
-where em.mailingyear = " + year.ToString() + " and eo.header_id = " + header_id.ToString() + " and (eo.status is null or eo.status = '') and Month(em.date) = " + month.ToString() + "  group by edo.Banner, pm.paymentmethod, eo.reason, eo.tracking, eo.order_num, eo.changeorder, eo.size,  eo.mailing_id, eo.custom_stock, eo.tcirculation, eo.print_only, eo.solo, eo.id, eo.stock_id, eo.paymentdetail, edo.DocketNumber, edo.PrevDockNum, eo.header_id, em.Code,  pt_text, ptd_text, es.description, es.size , contract_number, custom_stock, rate, rate_po, rate_solo, hst, subtotal, total, bill_amount, bill_date, eo.contract_date, cheque_number, shipping, date_created, date_modified, enteredby, status, terms, commission, eds.CreativeCompleted, eds.CreativeRevision, eds.CreativeReceived, eds.OnProof, eds.Approved, eds.SToPrint, eds.Printing,eds.Bindery";
+where em.mailingyear = " + year.ToString() + " and eo.header_id = " + header_id.ToString() + " and (eo.status is null or eo.status = '') " + (em_id > 0 ? "and eo.mailing_id = " + em_id.ToString() + " and exists(select 1 from envelope_order_area ca left join envelope_area cea on cea.id = ca.area_id where ca.order_id = eo.order_num and ca.mailing_id = eo.mailing_id and cea.campaign = @campaign)" : "and Month(em.date) = " + month.ToString()) + "  group by edo.Banner, pm.paymentmethod, eo.reason, eo.tracking, eo.order_num, eo.changeorder, eo.size,  eo.mailing_id, eo.custom_stock, eo.tcirculation, eo.print_only, eo.solo, eo.id, eo.stock_id, eo.paymentdetail, edo.DocketNumber, edo.PrevDockNum, eo.header_id, em.Code,  pt_text, ptd_text, es.description, es.size , contract_number, custom_stock, rate, rate_po, rate_solo, hst, subtotal, total, bill_amount, bill_date, eo.contract_date, cheque_number, shipping, date_created, date_modified, enteredby, status, terms, commission, eds.CreativeCompleted, eds.CreativeRevision, eds.CreativeReceived, eds.OnProof, eds.Approved, eds.SToPrint, eds.Printing,eds.Bindery";
             DataTable dt = new DataTable();
             SqlConnection conn = new SqlConnection(m_crm_conn_str);
-            SqlDataAdapter da = new SqlDataAdapter(new SqlCommand(sel, conn));
+            SqlCommand sel_cmd = new SqlCommand(sel, conn);
+            sel_cmd.Parameters.AddWithValue("@campaign", campaign ?? string.Empty);
+            SqlDataAdapter da = new SqlDataAdapter(sel_cmd);
             da.Fill(dt);
 
             for (int i = 0; i < dt.Rows.Count; i++)
@@ -541,7 +542,7 @@ where eco.id in (@idsparam) and (eco.status is null or eco.status = '') order by
             return ret_list;
         }
 
-        private List<ExpQBInvoicesOrders> GetCovEnvOrders(int year, int header_id, int publ_id, int month, string month_str)
+        private List<ExpQBInvoicesOrders> GetCovEnvOrders(int year, int header_id, int publ_id, int month, string month_str, int em_id = 0, string campaign = null)
         {
             List<ExpQBInvoicesOrders> ret_list = new List<ExpQBInvoicesOrders>();
 
@@ -554,10 +555,12 @@ left join users u1 on u1.id = eco.ModBy
 left join paymenttypedetail ptd on ptd.ptd_id = eco.paymentdetail
 left join paymenttype pt on pt.pt_id = ptd.ptd_paymenttype_id
 left join paymentmethod pm on pm.id = eco.paymentmethodid
-where eco.header = " + header_id.ToString() + " and em.mailingyear = " + year.ToString() + " and Month(em.date) = " + month.ToString() + " and (eco.status is null or eco.status = '') order by eco.order_num ";
+where eco.header = " + header_id.ToString() + " and em.mailingyear = " + year.ToString() + " " + (em_id > 0 ? "and eco.mailing_id = " + em_id.ToString() + " and exists(select 1 from envelope_cover_order_area ca left join envelope_area cea on cea.id = ca.ZoneID where ca.OrderID = eco.ID and cea.campaign = @campaign)" : "and Month(em.date) = " + month.ToString()) + " and (eco.status is null or eco.status = '') order by eco.order_num ";
             DataTable dt = new DataTable();
             SqlConnection conn = new SqlConnection(m_crm_conn_str);
-            SqlDataAdapter da = new SqlDataAdapter(new SqlCommand(sel, conn));
+            SqlCommand sel_cmd = new SqlCommand(sel, conn);
+            sel_cmd.Parameters.AddWithValue("@campaign", campaign ?? string.Empty);
+            SqlDataAdapter da = new SqlDataAdapter(sel_cmd);
             da.Fill(dt);
 
             for (int i = 0; i < dt.Rows.Count; i++)

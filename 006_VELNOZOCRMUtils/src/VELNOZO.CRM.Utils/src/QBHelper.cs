@@ -519,25 +519,6 @@ namespace VELNOZO.CRM.Utils
             cn.Close();
         }
 
-        private static string AddIdListParameters(SqlCommand cmd, string ids)
-        {
-            List<string> names = new List<string>();
-            string[] parts = (ids ?? String.Empty).Split(',');
-            for (Int32 i = 0; i < parts.Length; i++)
-            {
-                string v = parts[i].Trim();
-                if (v == String.Empty) { continue; }
-                if (v.Length >= 2 && v.StartsWith("'") && v.EndsWith("'"))
-                {
-                    v = v.Substring(1, v.Length - 2).Replace("''", "'");
-                }
-                string name = "@idlist" + names.Count;
-                cmd.Parameters.AddWithValue(name, v);
-                names.Add(name);
-            }
-            return String.Join(",", names);
-        }
-
         public void DeleteInvoice(string ids)
         {
 

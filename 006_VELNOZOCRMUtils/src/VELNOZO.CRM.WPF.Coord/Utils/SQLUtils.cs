@@ -17,9 +17,8 @@ using System.Xml.XPath;
 
 namespace VELNOZO.CRM.Utils
 {
-    public class SQLUtils
+    public partial class SQLUtils
     {
-        private string m_conn_str;
 
         //==== Get SoloDrops List ====
         public List<SoloDropViewDataDTO> GetSoloDropView(int year, string coordList, string repList, int selectedShipDueFilterID, int selectedArtDeadlineFilterID,

@@ -8,9 +8,8 @@ using System.Text;
 
 namespace VELNOZO.CRM.Utils
 {
-    public class SQLUtils
+    public partial class SQLUtils
     {
-        private string m_conn_str;
 
         public List<MagTagReleaseDto> GetMagTagByMailingYear(int mailingYear)
         {

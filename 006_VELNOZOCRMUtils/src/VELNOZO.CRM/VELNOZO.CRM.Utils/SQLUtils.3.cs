@@ -7,7 +7,6 @@ using System.Data;
 using System.Data.SqlClient;
 
 using System.Windows.Controls;
-using Telerik.Windows.Controls.ScheduleView;
 using System.Web;
 using System.Dynamic;
 

@@ -9,7 +9,6 @@ using Telerik.Windows.Controls;
 using System.Windows;
 using System.Linq;
 using System.Linq.Expressions;
-using Atlassian.Jira;
 using VELNOZO.CRM.Service.Contracts.DTO;
 
 namespace VELNOZO.CRM.Utils

@@ -5,43 +5,12 @@ using System.Windows.Forms;
 using System.Data.SqlClient;
 using System.Data;
 using System.Net.Mail;
-using Atlassian.Jira;
 using VELNOZO.CRM.Service.Contracts;
-using VELNOZO.CRM.Domain.Entities;
-using VELNOZO.CRM.Domain.Entities.SalesBook;
 
 namespace VELNOZO.CRM.Utils
 {
     public partial class SQLUtils
     {
-        private static string AddInListParameters(SqlCommand command, string prefix, string list)
-        {
-            List<string> names = new List<string>();
-            foreach (string part in list.Split(','))
-            {
-                string item = part.Trim();
-                if (item.Length == 0)
-                {
-                    continue;
-                }
-                string name = "@" + prefix + names.Count.ToString();
-                int number;
-                if (int.TryParse(item, out number))
-                {
-                    command.Parameters.AddWithValue(name, number);
-                }
-                else if (item.Length >= 2 && item.StartsWith("'") && item.EndsWith("'"))
-                {
-                    command.Parameters.AddWithValue(name, item.Substring(1, item.Length - 2).Replace("''", "'"));
-                }
-                else
-                {
-                    throw new FormatException("Invalid list value: " + item);
-                }
-                names.Add(name);
-            }
-            return string.Join(",", names);
-        }
 
         public DataTable GetSalesListData(string magtagsids, int year, string selected_publ, string selected_client, string selected_months, string selected_reps, int selected_status, string filter, int sales_gr, bool is_track_search, string track_search, string selected_entered, string st_date, string end_date, string tags, string categs, string pages, bool isfr, string div)
         {

@@ -1,9 +1,5 @@
-using Atlassian.Jira;
 using VELNOZO.CRM.Domain;
-using VELNOZO.CRM.Domain.reports;
-using VELNOZO.CRM.Domain.vm;
 using VELNOZO.CRM.Service.Contracts.DTO;
-using VELNOZO.CRM.Utils.DataAccess;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -782,16 +778,6 @@ where cd.id = " + lead_id.ToString();
 
             return true;
 
-        }
-
-        private static string ToSafeIdList(string ids)
-        {
-            if (ids == null)
-            {
-                return null;
-            }
-
-            return new string(ids.Where(ch => char.IsDigit(ch) || ch == ',' || ch == ' ' || ch == '-').ToArray());
         }
 
     }

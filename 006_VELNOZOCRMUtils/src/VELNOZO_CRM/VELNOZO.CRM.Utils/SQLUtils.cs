@@ -1,5 +1,4 @@
 using System;
-using Atlassian.Jira;
 using System.Collections.Generic;
 using System.ComponentModel.Design;
 using System.Data;
@@ -7,7 +6,6 @@ using System.Data.SqlClient;
 using System.Linq;
 using System.Windows.Forms;
 using Telerik.Windows.Controls;
-using Telerik.Windows.Controls.ScheduleView;
 using VELNOZO.CRM.Service.Contracts.DTO;
 using System.Data;
 using System.Data.SqlClient;
@@ -18,7 +16,6 @@ namespace VELNOZO.CRM.Utils
 {
     public partial class SQLUtils
     {
-        private string m_conn_str;
 
         public DataTable GetInsertionOrderData(int mailing_id, string campaign, string z_code, int circ)
         {
@@ -87,13 +84,6 @@ namespace VELNOZO.CRM.Utils
             myCommand.ExecuteNonQuery();
 
             myConnection.Close();
-        }
-
-        private static string ToIdList(string ids)
-        {
-            return string.Join(",", (ids ?? string.Empty).Split(',')
-                .Where(id => id.Trim().Length > 0)
-                .Select(id => int.Parse(id.Trim()).ToString()));
         }
 
         public void UpdateSoloReqDate(int EnvelopeDocketID, DateTime SoloReqDateValue)

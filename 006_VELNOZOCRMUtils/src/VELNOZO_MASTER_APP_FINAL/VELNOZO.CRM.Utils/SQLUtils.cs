@@ -1,5 +1,3 @@
-using VELNOZO.CRM.Domain.Context;
-using VELNOZO.CRM.Domain.Entities.Client_Status_Utils;
 using VELNOZO.CRM.Service.Contracts.DTO;
 using System;
 using System.Collections.Generic;

@@ -547,20 +547,6 @@ where mailingGroup in(@mailings_str) and releaseschedule.active = 'Y'";
             return dt;
         }
 
-        private static string AddInListParameters(SqlCommand cmd, string prefix, string list)
-        {
-            List<string> names = new List<string>();
-            foreach (string item in list.Split(','))
-            {
-                string value = item.Trim();
-                if (value == string.Empty) continue;
-                string name = "@" + prefix + names.Count.ToString();
-                cmd.Parameters.AddWithValue(name, value);
-                names.Add(name);
-            }
-            return string.Join(",", names);
-        }
-
         public DataTable GetNonActiveCl()
         {
             string sql = @"select distinct cd.*, s.display as leadsourcedisplay, u.shortname, c.display as category, cl.display as CallInDisp 

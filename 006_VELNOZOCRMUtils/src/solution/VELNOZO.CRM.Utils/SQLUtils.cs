@@ -5,7 +5,6 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Windows.Forms;
 
-using Atlassian.Jira;
 
 namespace VELNOZO.CRM.Utils
 {
@@ -14,10 +13,6 @@ namespace VELNOZO.CRM.Utils
     /// </summary>
     public partial class SQLUtils
     {
-        private static string ToIdList(string ids)
-        {
-            return string.Join(",", ids.Split(',').Select(id => long.Parse(id.Trim(), NumberStyles.Integer, CultureInfo.InvariantCulture)));
-        }
 
         public DataTable GetClientsByRepNew(string stage, int rep, int st_gr)
         {

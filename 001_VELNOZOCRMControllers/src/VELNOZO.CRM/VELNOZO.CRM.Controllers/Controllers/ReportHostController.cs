@@ -1,14 +1,10 @@
 using AvalonDock;
 using VELNOZO.CRM.Common.Base.Controllers;
 using VELNOZO.CRM.Domain;
-using VELNOZO.CRM.Domain.Services;
-using VELNOZO.CRM.Presentation.ViewModel.Adm;
 using VELNOZO.CRM.Presentation.ViewModel.Controllers;
 using VELNOZO.CRM.Presentation.ViewModel.Reports;
-using VELNOZO.CRM.Presentation.View.Orders;
 using VELNOZO.CRM.Presentation.View.Reports;
 using VELNOZO.CRM.Service.Contracts.DTO;
-using VELNOZO.CRM.Services.Service;
 using VELNOZO.CRM.Utils;
 using Microsoft.Reporting.WinForms;
 using System;

@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using VELNOZO.CRM.Service;
 using VELNOZO.CRM.Service.Contracts.DTO;
 using VELNOZO.CRM.Presentation.ViewModels;
-using Xceed.Wpf.Toolkit;
 using VELNOZO.CRM.Utils;
 using GalaSoft.MvvmLight.Messaging;
 using Newtonsoft.Json;

@@ -1,4 +1,3 @@
-using VELNOZO.CRM.Common.Constants;
 using System.Windows;
 using System.Windows.Controls;
 using Telerik.Windows.Controls;

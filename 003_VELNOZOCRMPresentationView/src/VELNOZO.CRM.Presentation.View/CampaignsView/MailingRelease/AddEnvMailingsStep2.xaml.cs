@@ -1,16 +1,12 @@
-using VELNOZO.CRM.Common.Utils.Enum;
 using VELNOZO.CRM.Presentation.ViewModels.ViewModel.CampaignsViewModel.MailingRelease;
 using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Xml;
-using SpaxsysUpdate;
-using Telerik.Windows.Data;
 using System.IO.Compression;
 using VELNOZO.CRM.Presentation.ViewModels;
 using VELNOZO.CRM.Utils.Helper;
 using VELNOZO.CRM.Presentation.ViewModels.ViewModel;
-using VELNOZO.CRM.Common.Utils.Constant;
 using static VELNOZO.CRM.Utils.Constant.UIConstant;
 using VELNOZO.CRM.Utils.Constant;
 

@@ -654,17 +654,5 @@ FROM         production where salesdetail_id = " + sales_id.ToString();
             }
             return value.Replace("'", "''");
         }
-
-        private static string ToIdList(string ids)
-        {
-            if (string.IsNullOrWhiteSpace(ids))
-            {
-                return ids;
-            }
-            return string.Join(",", ids.Split(',')
-                .Select(s => s.Trim())
-                .Where(s => s.Length > 0)
-                .Select(s => long.Parse(s).ToString()));
-        }
     }
 }

@@ -6,20 +6,6 @@ namespace VELNOZO.CRM.Utils
 {
 public partial class SQLUtils
 {
-    private static string AddListParameters(SqlCommand cmd, string prefix, string list)
-    {
-        string[] items = list.Split(',');
-        string[] names = new string[items.Length];
-        for (int i = 0; i < items.Length; i++)
-        {
-            string item = items[i].Trim();
-            if (item.Length >= 2 && item[0] == '\'' && item[item.Length - 1] == '\'')
-                item = item.Substring(1, item.Length - 2).Replace("''", "'");
-            names[i] = prefix + i.ToString();
-            cmd.Parameters.AddWithValue(names[i], item);
-        }
-        return string.Join(",", names);
-    }
 
     private static string QuoteTableName(string name)
     {

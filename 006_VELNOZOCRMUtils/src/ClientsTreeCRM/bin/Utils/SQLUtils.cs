@@ -5,9 +5,8 @@ using System.Text.RegularExpressions;
 
 namespace VELNOZO.CRM.Utils
 {
-    public class SQLUtils
+    public partial class SQLUtils
     {
-        private string m_conn_str;
 
         public DataTable GetClients(string stage, int st_gr)
         {

@@ -1,4 +1,3 @@
-using Atlassian.Jira;
 using VELNOZO.CRM.Domain;
 using VELNOZO.CRM.Service.Contracts.DTO;
 using Newtonsoft.Json;
@@ -594,25 +593,6 @@ namespace VELNOZO.CRM.Utils
             result = Convert.ToInt32(value.Trim());
 
             return result;
-        }
-
-        private static string AddIntListParameters(SqlCommand command, string prefix, string values)
-        {
-            string[] items = (values ?? string.Empty).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
-            string[] names = new string[items.Length];
-
-            for (int i = 0; i < items.Length; i++)
-            {
-                names[i] = prefix + i.ToString();
-                command.Parameters.Add(names[i], SqlDbType.Int).Value = int.Parse(items[i].Trim());
-            }
-
-            return string.Join(",", names);
-        }
-
-        private static object ToSqlText(object value)
-        {
-            return value == null ? string.Empty : value.ToString();
         }
 
         private static void AddPOTextParameters(SqlCommand command, EnvPrintOrderDetailsDTO po_details)

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 
 using VELNOZO.CRM.Domain;
 
-using Atlassian.Jira;
 
 
 

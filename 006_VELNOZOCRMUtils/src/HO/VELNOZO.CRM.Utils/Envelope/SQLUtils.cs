@@ -6,9 +6,8 @@ using System.Collections.Generic;
 
 namespace VELNOZO.CRM.Utils
 {
-	public class SQLUtils
+	public partial class SQLUtils
 	{
-        string m_conn_str;
 
 		private void SaveOrderInfo(int header_id, XmlDocument doc)
 		{

@@ -1,7 +1,8 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Data;
 using System.Data.SqlClient;
-using Atlassian.Jira;
 
 namespace VELNOZO.CRM.Utils
 {
@@ -200,7 +201,7 @@ namespace VELNOZO.CRM.Utils
                 cmd.ExecuteNonQuery();
                 conn.Close();
                 JointTable1(covers_table);
-                dataTable = GetFinalEnvSalesPerMailing();
+                dataTable = GetFinal();
             }
 
             catch (Exception)
@@ -380,6 +381,32 @@ namespace VELNOZO.CRM.Utils
             SqlDataAdapter adapt = new SqlDataAdapter(new SqlCommand(query, conn) { CommandTimeout = 0 });
             adapt.Fill(ds);
             return ds;
+        }
+
+        // adds the cover rows to InsertRepDataTable, in the columns that the table and the rows share
+        private void JointTable1(DataTable dt)
+        {
+            SqlConnection conn = new SqlConnection(m_conn_str);
+            DataTable target = new DataTable();
+            new SqlDataAdapter(new SqlCommand("select top 0 * from InsertRepDataTable", conn)).Fill(target);
+            List<string> cols = new List<string>();
+            foreach (DataColumn c in dt.Columns)
+            {
+                if (target.Columns.Contains(c.ColumnName))
+                    cols.Add(c.ColumnName);
+            }
+            if (cols.Count == 0)
+                return;
+            SqlCommand cmd_i = new SqlCommand("Insert into InsertRepDataTable ([" + string.Join("], [", cols) + "]) Values (@p" + string.Join(", @p", Enumerable.Range(0, cols.Count)) + ")", conn);
+            conn.Open();
+            foreach (DataRow r in dt.Rows)
+            {
+                cmd_i.Parameters.Clear();
+                for (int k = 0; k < cols.Count; k++)
+                    cmd_i.Parameters.AddWithValue("@p" + k, r[cols[k]]);
+                cmd_i.ExecuteNonQuery();
+            }
+            conn.Close();
         }
 
         private void JointTables(DataTable dt)

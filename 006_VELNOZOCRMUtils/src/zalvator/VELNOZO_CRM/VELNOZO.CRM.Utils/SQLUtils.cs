@@ -8,7 +8,6 @@ using System.Data;
 using VELNOZO.CRM.Service.Contracts;
 using VELNOZO.CRM.Service.Contracts.DTO;
 using Telerik.Windows.Controls;
-using Atlassian.Jira;
 
 using System.Windows.Forms;
 
@@ -709,6 +708,25 @@ namespace VELNOZO.CRM.Utils
         #endregion
 
         #region TEMP DeleteWebOrders
+        // an order can be deleted while nothing has set its status yet (salesdetails: contractCanceled)
+        private bool IsRepCanDelOrder(int id, String type)
+        {
+            String sql_query = "select status from digital_order where id = @id";
+            if (type.ToUpper() == "M")
+                sql_query = "select contractCanceled as status from salesdetails where id = @id";
+            else if (type.ToUpper() == "E")
+                sql_query = "select status from envelope_order where id = @id";
+            else if (type.ToUpper() == "C")
+                sql_query = "select status from envelope_cover_order where id = @id";
+            DataTable dt = new DataTable();
+            SqlConnection cn = new SqlConnection(m_conn_str);
+            SqlCommand cmd = new SqlCommand(sql_query, cn);
+            cmd.Parameters.AddWithValue("@id", id);
+            SqlDataAdapter adapter = new SqlDataAdapter(cmd);
+            adapter.Fill(dt);
+            return dt.Rows.Count > 0 && dt.Rows[0]["status"].ToString().Trim() == String.Empty;
+        }
+
         /// <summary>
         /// Удаление заказов выбранных в Приемнике
         /// </summary>

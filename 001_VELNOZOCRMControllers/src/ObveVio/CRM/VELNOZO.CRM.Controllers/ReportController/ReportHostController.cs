@@ -9,29 +9,8 @@ using VELNOZO.CRM.Presentation.ViewModel.Controllers;
 using VELNOZO.CRM.Presentation.ViewModel.Reports;
 using VELNOZO.CRM.Presentation.ViewModel.Base;
 using VELNOZO.CRM.Presentation.View;
-using VELNOZO.CRM.Presentation.View.Reports.SalesPerformanceReports;
 using VELNOZO.CRM.Presentation.View.Reports;
-using VELNOZO.CRM.Presentation.View.Reports.OrdersReports;
-using VELNOZO.CRM.Presentation.View.Reports.EnvelopeReports;
-using VELNOZO.CRM.Presentation.View.Reports.RepPerformance.EnvProduction;
-using VELNOZO.CRM.Presentation.View.Reports.RepPerformance.CoversByRep;
-using VELNOZO.CRM.Presentation.View.Reports.SummaryReports;
-using VELNOZO.CRM.Presentation.View.Reports.MailingReports;
-using VELNOZO.CRM.Presentation.View.Reports.SalesProfileReports;
-using VELNOZO.CRM.Presentation.View.Reports.DigitalSalesPlacement;
-using VELNOZO.CRM.Presentation.View.Reports.DigitalRev;
-using VELNOZO.CRM.Presentation.View.Reports.MailingLogistics;
-using VELNOZO.CRM.Presentation.View.Reports.MailingReports.RepPerf;
-using VELNOZO.CRM.Presentation.View.Reports.AccountHoldsReport;
-using VELNOZO.CRM.Presentation.View.Reports.ActivityReports;
-using VELNOZO.CRM.Presentation.View.Reports.SalesPerf;
 using VELNOZO.CRM.Utils;
-using VELNOZO.CRM.Utils.PresentationUtils;
-using VELNOZO.CRM.Presentation.ViewModel.Base.ViewModels;
-using VELNOZO.CRM.Presentation.ViewModel.ViewModels.Reports;
-using VELNOZO.CRM.Presentation.ViewModel.Reports.ActivityReports;
-using VELNOZO.CRM.Presentation.ViewModel.Reports.AccountHoldsReport;
-using VELNOZO.CRM.Presentation.ViewModel.Reports.SalesPerf;
 
 namespace VELNOZO.CRM.Controllers
 {

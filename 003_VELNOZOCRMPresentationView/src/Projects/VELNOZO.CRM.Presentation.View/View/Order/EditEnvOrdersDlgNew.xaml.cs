@@ -9,11 +9,10 @@ using VELNOZO.CRM.Presentation.Const;
 using VELNOZO.CRM.ServiceProxy;
 using VELNOZO.CRM.Presentation.ViewModels;
 using System.Text.RegularExpressions;
-using Telerik.Windows.Controls.GridView;
 
 namespace VELNOZO.CRM.Presentation.View
 {
-    public partial class EditEnvOrdersDlgNew : Window, System.Windows.Markup.IComponentConnector, System.Windows.Markup.IStyleConnector
+    public partial class EditEnvOrdersDlgNew : Window
     {
         private void checkBoxRunOut5_Click(object sender, RoutedEventArgs e)
         {

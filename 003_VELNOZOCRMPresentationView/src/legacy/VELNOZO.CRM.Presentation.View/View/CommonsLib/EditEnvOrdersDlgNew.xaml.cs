@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using Telerik.Windows.Controls;
-using Telerik.Windows.Controls.GridView;
 using VELNOZO.CRM.Service.Contracts;
 
 using VELNOZO.CRM.Utils;
@@ -12,7 +11,6 @@ using VELNOZO.CRM.Utils.Common;
 using VELNOZO.CRM.Service.Contracts.DTO;
 using VELNOZO.CRM.Utils.Reports;
 using VELNOZO.CRM.Presentation.ViewModels;
-using VELNOZO.CRM.Common.Utilities.Tools;
 namespace VELNOZO.CRM.Presentation.View
 {
     public partial class EditEnvOrdersDlgNew : Window

@@ -424,12 +424,12 @@ namespace VELNOZO.CRM.Services
 
 		public List<ViewSaleDetails_Result> GetSalesDetails(int salesheaderid, int archiveid)
 		{
-			return service.GetBySpecification<ViewSaleDetails_Result, int>(p => p.salesheader_id == salesheaderid && p.archive == archiveid).ToList();
+			return database.ViewSaleDetails(salesheaderid, archiveid).ToList();
 		}
 
 		public List<ViewSale_Result> GetSalesData(int leadId)
 		{
-			return service.GetBySpecification<ViewSale_Result, int>(p => p.lead_id == leadId).ToList();
+			return database.ViewSale(leadId).ToList();
 		}
 
 		public bool Save()

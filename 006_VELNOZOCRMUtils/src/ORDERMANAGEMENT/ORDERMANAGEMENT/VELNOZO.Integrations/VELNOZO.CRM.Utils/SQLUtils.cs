@@ -1,11 +1,6 @@
 namespace VELNOZO.CRM.Utils
 {
-    using Atlassian.Jira;
     using VELNOZO.CRM.Service.Contracts.DTO;
-    using VELNOZO.CRM.Service.Contracts.Requests;
-    using VELNOZO.CRM.Service.Contracts.Responses;
-    using VELNOZO.CRM.Service.Contracts.ServiceHelpers;
-    using VELNOZO.CRM.Utils.Models;
     using Microsoft.SqlServer.Server;
     using Newtonsoft.Json;
     using System;

@@ -1,4 +1,3 @@
-using Atlassian.Jira;
 using VELNOZO.CRM.Service.Contracts.DTO;
 using System;
 using System.Collections.Generic;

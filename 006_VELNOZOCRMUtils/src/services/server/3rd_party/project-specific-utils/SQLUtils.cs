@@ -16,7 +16,6 @@ namespace VELNOZO.CRM.Utils
     {
         private CustomFieldValueCollection cs;
 
-        string m_conn_str = "";
 
 
 

@@ -535,7 +535,7 @@ namespace VELNOZO.CRM.Utils
         private static string ToSafeIdList(string ids)
         {
             List<string> safeIds = new List<string>();
-            foreach (string part in ids.Split(','))
+            foreach (string part in (ids ?? string.Empty).Split(','))
             {
                 int id;
                 if (int.TryParse(part.Trim(), out id))

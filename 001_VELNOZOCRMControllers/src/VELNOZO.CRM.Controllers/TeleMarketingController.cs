@@ -1,0 +1,52 @@
+using System.Collections.Generic;
+using System.Linq;
+using GalaSoft.MvvmLight.Messaging;
+using VELNOZO.CRM.Common;
+using VELNOZO.CRM.Common.Base.Controllers;
+using VELNOZO.CRM.Presentation.View;
+using VELNOZO.CRM.Presentation.ViewModel.Controllers;
+using VELNOZO.CRM.Service.Contracts;
+using VELNOZO.CRM.Service.Contracts.DTO;
+
+namespace VELNOZO.CRM.Controllers
+{
+    /// <summary>
+    ///     Telemarketing: the lead lists and the leads waiting to be assigned to a rep
+    /// </summary>
+    public class TeleMarketingController : ControllerBase, ITeleMarketingController
+    {
+        private readonly IDomainModelService domainModelService;
+
+        public TeleMarketingController()
+        {
+            domainModelService = Unity.ResolveFor<IDomainModelService>();
+            Messenger.Default.Register<Messages>(this, Messagehandler);
+        }
+
+        private void Messagehandler(Messages message)
+        {
+            switch (message)
+            {
+                case Messages.ShowLeadsList:
+                    Unity.ResolveFor<ClientListController>().ShowDocument("Leads", new LeadsListView());
+                    break;
+                case Messages.ShowLeadsListXP:
+                    Unity.ResolveFor<ClientListController>().ShowDocument("Leads XP", new LeadsListViewXP());
+                    break;
+                case Messages.ShowLeadsToAssign:
+                    Unity.ResolveFor<ClientListController>().ShowDocument("Leads To Assign", new LeadsToAssignView { DataContext = getAllLeadsToAssign() });
+                    break;
+            }
+        }
+
+        public List<ContactDetailDto> getAllLeadsToAssign()
+        {
+            int count = domainModelService.GetLeadsToBeAssignedRowCount("");
+            return domainModelService.GetLeadsToBeAssigned(0, count, "").ToList();
+        }
+
+        public override void Dispose()
+        {
+        }
+    }
+}

@@ -1,0 +1,26 @@
+// Object-layer metadata of the entity classes in this assembly (attribute-based Entity Framework mapping):
+// the schema marker and the relationships that their navigation properties name. The conceptual, storage and
+// mapping files they match are Model.csdl/.ssdl/.msl (brateviaEntities) and CRM.csdl/.ssdl/.msl (crmCoreEntities).
+using System.Data.Metadata.Edm;
+using System.Data.Objects.DataClasses;
+
+[assembly: EdmSchemaAttribute()]
+[assembly: EdmRelationshipAttribute("brateviaModel", "categorysalesheader", "category", RelationshipMultiplicity.One, typeof(VELNOZO.CRM.Domain.category), "salesheader", RelationshipMultiplicity.Many, typeof(VELNOZO.CRM.Domain.salesheader), true)]
+[assembly: EdmRelationshipAttribute("brateviaModel", "contactdetailcategorygroup", "categorygroup", RelationshipMultiplicity.One, typeof(VELNOZO.CRM.Domain.categorygroup), "contactdetail", RelationshipMultiplicity.Many, typeof(VELNOZO.CRM.Domain.contactdetail), true)]
+[assembly: EdmRelationshipAttribute("brateviaModel", "contactdetailclientstatus", "clientstatus", RelationshipMultiplicity.ZeroOrOne, typeof(VELNOZO.CRM.Domain.clientstatus), "contactdetail", RelationshipMultiplicity.Many, typeof(VELNOZO.CRM.Domain.contactdetail), true)]
+[assembly: EdmRelationshipAttribute("brateviaModel", "companypublication", "company", RelationshipMultiplicity.ZeroOrOne, typeof(VELNOZO.CRM.Domain.company), "publication", RelationshipMultiplicity.Many, typeof(VELNOZO.CRM.Domain.publication), true)]
+[assembly: EdmRelationshipAttribute("brateviaModel", "salesheadercontactdetail", "contactdetail", RelationshipMultiplicity.One, typeof(VELNOZO.CRM.Domain.contactdetail), "salesheader", RelationshipMultiplicity.Many, typeof(VELNOZO.CRM.Domain.salesheader), true)]
+[assembly: EdmRelationshipAttribute("brateviaModel", "meetingcontactdetail", "contactdetail", RelationshipMultiplicity.ZeroOrOne, typeof(VELNOZO.CRM.Domain.contactdetail), "meeting", RelationshipMultiplicity.Many, typeof(VELNOZO.CRM.Domain.meeting), true)]
+[assembly: EdmRelationshipAttribute("brateviaModel", "sourcecontactdetail", "source", RelationshipMultiplicity.ZeroOrOne, typeof(VELNOZO.CRM.Domain.source), "contactdetail", RelationshipMultiplicity.Many, typeof(VELNOZO.CRM.Domain.contactdetail), true)]
+[assembly: EdmRelationshipAttribute("brateviaModel", "mailinggroupreleaseschedule", "mailinggroup", RelationshipMultiplicity.One, typeof(VELNOZO.CRM.Domain.mailinggroup), "releaseschedule", RelationshipMultiplicity.Many, typeof(VELNOZO.CRM.Domain.releaseschedule), true)]
+[assembly: EdmRelationshipAttribute("brateviaModel", "usermeeting", "user", RelationshipMultiplicity.ZeroOrOne, typeof(VELNOZO.CRM.Domain.user), "meeting", RelationshipMultiplicity.Many, typeof(VELNOZO.CRM.Domain.meeting), true)]
+[assembly: EdmRelationshipAttribute("brateviaModel", "pagerequestsalesdetail", "pagerequest", RelationshipMultiplicity.ZeroOrOne, typeof(VELNOZO.CRM.Domain.pagerequest), "salesdetail", RelationshipMultiplicity.Many, typeof(VELNOZO.CRM.Domain.salesdetail), true)]
+[assembly: EdmRelationshipAttribute("brateviaModel", "paymenttypepaymenttypedetail", "paymenttype", RelationshipMultiplicity.One, typeof(VELNOZO.CRM.Domain.paymenttype), "paymenttypedetail", RelationshipMultiplicity.ZeroOrOne, typeof(VELNOZO.CRM.Domain.paymenttypedetail), true)]
+[assembly: EdmRelationshipAttribute("brateviaModel", "salesdetailpaymenttypedetail", "paymenttypedetail", RelationshipMultiplicity.One, typeof(VELNOZO.CRM.Domain.paymenttypedetail), "salesdetail", RelationshipMultiplicity.Many, typeof(VELNOZO.CRM.Domain.salesdetail), true)]
+[assembly: EdmRelationshipAttribute("brateviaModel", "publicationreleaseschedule", "publication", RelationshipMultiplicity.One, typeof(VELNOZO.CRM.Domain.publication), "releaseschedule", RelationshipMultiplicity.Many, typeof(VELNOZO.CRM.Domain.releaseschedule), true)]
+[assembly: EdmRelationshipAttribute("brateviaModel", "salesdetailreleaseschedule", "releaseschedule", RelationshipMultiplicity.One, typeof(VELNOZO.CRM.Domain.releaseschedule), "salesdetail", RelationshipMultiplicity.Many, typeof(VELNOZO.CRM.Domain.salesdetail), true)]
+[assembly: EdmRelationshipAttribute("brateviaModel", "salesdetailsalesheader", "salesheader", RelationshipMultiplicity.One, typeof(VELNOZO.CRM.Domain.salesheader), "salesdetail", RelationshipMultiplicity.Many, typeof(VELNOZO.CRM.Domain.salesdetail), true)]
+[assembly: EdmRelationshipAttribute("brateviaModel", "salesheaderuser", "user", RelationshipMultiplicity.One, typeof(VELNOZO.CRM.Domain.user), "salesheader", RelationshipMultiplicity.Many, typeof(VELNOZO.CRM.Domain.salesheader), true)]
+[assembly: EdmRelationshipAttribute("brateviaModel", "salesheaderusercoord", "user", RelationshipMultiplicity.One, typeof(VELNOZO.CRM.Domain.user), "salesheader", RelationshipMultiplicity.Many, typeof(VELNOZO.CRM.Domain.salesheader), true)]
+[assembly: EdmRelationshipAttribute("crmCoreModel", "NoteUser", "User", RelationshipMultiplicity.One, typeof(VELNOZO.CRM.Domain.User), "Note", RelationshipMultiplicity.Many, typeof(VELNOZO.CRM.Domain.Note), true)]
+[assembly: EdmRelationshipAttribute("crmCoreModel", "Usercontactdetail", "User", RelationshipMultiplicity.ZeroOrOne, typeof(VELNOZO.CRM.Domain.User), "contactdetail", RelationshipMultiplicity.Many, typeof(VELNOZO.CRM.Domain.Contactdetail), true)]

@@ -1,0 +1,14 @@
+using System;
+
+namespace VELNOZO.CRM.Service.Contracts.DTO
+{
+    public class MagStatusEditorDTO
+    {
+        public DateTime? CPWeek { get; set; }
+        public string DisplayCode { get; set; }
+        public DateTime? DueDate { get; set; }
+        public int ID { get; set; }
+        public bool IsChecked { get; set; }
+        public string StatusName { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace VELNOZO.CRM.Service.Contracts.DTO
+{
+    public class QuotesClientsStages
+    {
+        public int ID { get; set; }
+        public string Name { get; set; }
+    }
+}

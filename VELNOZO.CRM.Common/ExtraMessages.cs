@@ -1,0 +1,91 @@
+namespace VELNOZO.CRM.Common
+{
+    /// <summary>
+    /// The further messages of the menus and pickers (tools, profile, accounts and the ExtraMessages reports).
+    /// </summary>
+    public enum ExtraMessages
+    {
+        // profile
+        UserManagementNew,
+        JiraSetting,
+        ManageJiraTags,
+        EditManageMDISource,
+
+        // tools
+        CommissionRate,
+        ReassignWindow,
+        ClientChangePsw,
+        SHRPresets,
+        CompPresets,
+        CurrYear,
+        EnvSchedule,
+        UserBudget,
+        UserProfile,
+        MagStatusesEditor,
+        MagazineSchedule,
+        Announcements,
+        EditAnnouncements,
+        Reassign,
+        LeadSources,
+        Categories,
+        AssignZoneToRep,
+        MakeArc,
+        QBTracking,
+        PromotionSetup,
+        buildCoverDockets,
+
+        // accounts
+        OpenQBMap,
+
+        // reports
+        ReportMsgTCW,
+        ReportMsgAdminAvgDollarRate,
+        ReportMsgAdminAvgDollarRateByMailings,
+        ReportMsgContinueMailingPicker,
+        ReportMsgCancelMailingPicker,
+        ReportMessageExclusivePage,
+        ReportMessageExclusive,
+        ReportMsgCancelExclPages,
+        ReportMessageRevenue,
+        ReportMessageRevenueReportByMailings,
+        ReportSumRevenueMailing,
+        ReportMessageTimeReport,
+        ReportMessageTimeReportSummary,
+        ReportMessageComparisonReportByreps,
+        ReportMessageComparisonReportByPubl,
+        ReportMsgCateg50,
+        ReportMsgComp50,
+        ReportMessageEnvFlyersReq,
+        ReportMessageContinueFlyers,
+        ReportMessageMoneySaverEnvProduction,
+        ReportMessageCoversReport,
+        ReportMessageEnvRevenueSummarySize,
+        ReportMessageEnvRevenueSummary,
+        ReportMessageEnvRevenueDetails,
+        ReportMessageJobOutstanding,
+        ReportMessageDistributionSummary,
+        ReportMessageStationDistr,
+        ReportMessageIndividualFlyersReq,
+        ReportMsgInsertOrderWeight,
+        ReportMsgInsertOrderSummary,
+        ReportMsgInsertOrder,
+        ReportMsgCancelOrderPick,
+        ReportMsgInsertCoverOrder,
+        ReportMsgCancelOrderCoverPick,
+        ReportMsgNotInByMailingEnv,
+        ReportMsgCancelNotInPick,
+        ReportMsgSalesByRepSum,
+        ReportMsgSalesByRepSum1,
+        ReportMsgRetentionReport,
+        ReportMsgEnvSalesPerCamp,
+        ReportEnvSalesPerMailing,
+        ReportEnvSalesPerMailingReps,
+        ReportSoloSalesPerMailing,
+        ReportEnvCovers,
+        ReportSalesActivity,
+        ReportOpenOrders,
+        ReportAccnHolds,
+        ReportDigitalSales,
+        ReportInactiveClients
+    }
+}

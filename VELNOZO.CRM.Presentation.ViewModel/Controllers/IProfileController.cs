@@ -1,0 +1,20 @@
+using System.Collections.ObjectModel;
+using System.Xml;
+using AvalonDock;
+using VELNOZO.CRM.Domain;
+using VELNOZO.CRM.Presentation.ViewModel.Model;
+
+namespace VELNOZO.CRM.Presentation.ViewModel.Controllers
+{
+    /// <summary>
+    /// Log in, users and the profile of the logged user; the other controllers read the profile through it.
+    /// </summary>
+    public interface IProfileController
+    {
+        UserProfile CurrentUserProfile { get; }
+        XmlDocument GridViewsData { get; set; }
+        void SetDocManager(DockingManager dockManager, ObservableCollection<DocumentContent> documentsList);
+        void UpdateUser(user userToUpdate);
+        void RefrAnn();
+    }
+}

@@ -1,0 +1,15 @@
+using System.Data;
+using VELNOZO.CRM.Service.Contracts.DTO;
+
+namespace VELNOZO.CRM.Presentation.ViewModel.Controllers
+{
+    /// <summary>
+    /// Report pickers and printing.
+    /// </summary>
+    public interface IReportHostController
+    {
+        int ShowRepSelectionWindow(bool show_rep_part);
+        string ShowShowMailingListPickerWindow();
+        void PrintCoverDocket(DataTable dt, CoversDocketData item);
+    }
+}

@@ -1,0 +1,807 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using GalaSoft.MvvmLight;
+using VELNOZO.CRM.Domain;
+using VELNOZO.CRM.Presentation.ViewModel.Controllers;
+using VELNOZO.CRM.Service.Contracts.DTO;
+using VELNOZO.CRM.Utils;
+
+namespace VELNOZO.CRM.Presentation.ViewModel.Reports
+{
+    /// <summary>
+    ///     Base of the report pickers' models: the owner window of the dialog, how it was closed and the lists
+    ///     that several pickers offer (reps, years)
+    /// </summary>
+    public class ReportPickerModel : ViewModelBase
+    {
+        public ReportPickerModel()
+        {
+            DialogResult = System.Windows.Forms.DialogResult.Cancel;
+        }
+
+        public Window MainWindow
+        {
+            get { return Application.Current.MainWindow; }
+        }
+
+        public System.Windows.Forms.DialogResult DialogResult { get; set; }
+
+        protected static SQLUtils Sql
+        {
+            get { return new SQLUtils(Config.getSqlConnectionString(null)); }
+        }
+
+        /// <summary>
+        ///     The active reps (users table) as the pickers list them
+        /// </summary>
+        protected static List<RepsDTO> ActiveReps()
+        {
+            DataTable dta = Sql.GetActiveSalesmans();
+            var lst = new List<RepsDTO>();
+            for (int i = 0; i < dta.Rows.Count; i++)
+            {
+                string sp = dta.Rows[i]["supervisorID"].ToString().Trim();
+                lst.Add(new RepsDTO
+                {
+                    ID = Convert.ToInt32(dta.Rows[i]["id"].ToString()),
+                    FName = dta.Rows[i]["fname"].ToString(),
+                    LName = dta.Rows[i]["lname"].ToString(),
+                    SName = dta.Rows[i]["shortname"].ToString(),
+                    FullName = dta.Rows[i]["fname"] + " " + dta.Rows[i]["lname"],
+                    user_div = dta.Rows[i]["user_division"].ToString(),
+                    SuperID = sp == string.Empty ? 0 : Convert.ToInt32(sp)
+                });
+            }
+            return lst;
+        }
+
+        /// <summary>
+        ///     The ids of the checked items, comma separated (the form the report queries take)
+        /// </summary>
+        public static string IdList<T>(IEnumerable<T> items, Func<T, bool> isChecked, Func<T, object> id)
+        {
+            return items == null ? string.Empty : string.Join(",", items.Where(isChecked).Select(p => id(p).ToString()));
+        }
+
+        protected static user AsUser(RepsDTO rep)
+        {
+            return rep == null ? null : new user { id = rep.ID, fname = rep.FName, lname = rep.LName, shortname = rep.SName };
+        }
+    }
+
+    /// <summary>
+    ///     A picker of a date range (the dates of most pickers)
+    /// </summary>
+    public class DateRangePickerModel : ReportPickerModel
+    {
+        public DateRangePickerModel()
+        {
+            StartDate = new DateTime(DateTime.Today.Year, 1, 1);
+            EndDate = DateTime.Today;
+        }
+
+        public DateTime StartDate { get; set; }
+        public DateTime EndDate { get; set; }
+    }
+
+    public class NewClientPickerModel : DateRangePickerModel
+    {
+        public NewClientPickerModel(IReportHostController controller, int userid, int mdiversion)
+        {
+        }
+    }
+
+    public class DatePickerViewModel : ReportPickerModel
+    {
+        private readonly int m_userid;
+
+        public DatePickerViewModel(IReportHostController controller, int mdiversion, int userid)
+        {
+            m_userid = userid;
+            SelectedStartDate = new DateTime(DateTime.Today.Year, 1, 1);
+            SelectedEndDate = DateTime.Today;
+            RepsList = ActiveReps();
+            SelectedRep = RepsList.FirstOrDefault(p => p.ID == userid);
+            IsAllUsers = mdiversion != 1;
+        }
+
+        public DateTime SelectedStartDate { get; set; }
+        public DateTime SelectedEndDate { get; set; }
+        public List<RepsDTO> RepsList { get; private set; }
+        public RepsDTO SelectedRep { get; set; }
+        public bool IsAllUsers { get; set; }
+        public bool IsAllMRep { get; set; }
+        public bool IsAllRepsEnbl { get; set; }
+
+        public user SelectedUser
+        {
+            get { return AsUser(SelectedRep); }
+        }
+
+        public int SelectedSalesRepId
+        {
+            get { return SelectedRep == null ? 0 : SelectedRep.ID; }
+        }
+
+        // the checked reps of the multi-rep list; none checked = all
+        public string SelectedReps
+        {
+            get { return IsAllMRep ? string.Empty : IdList(RepsList, p => p.IsChecked, p => p.ID); }
+        }
+
+        public string RepsSingleIds
+        {
+            get { return SelectedReps; }
+        }
+
+        public Visibility IsTypeVisible { get; set; }
+        public Visibility MRepsVisible { get; set; }
+        public Visibility JointVis { get; set; }
+        public Visibility RepTypeVisible { get; set; }
+        public Visibility IsSourceVisible { get; set; }
+        public Visibility IsRepListVisible { get; set; }
+        public Visibility IsPaymentTypeVisible { get; set; }
+        public Visibility IsMultipleVisible { get; set; }
+    }
+
+    public class AreaPickerViewModel : ReportPickerModel
+    {
+        private int m_year;
+
+        public AreaPickerViewModel(IReportHostController controller)
+        {
+            RepsList = ActiveReps();
+            GridList = new List<ReleaseDto>();
+        }
+
+        public string Title { get; set; }
+        public List<int> MailingYear { get; set; }
+
+        public int SelectedMailingYear
+        {
+            get { return m_year; }
+            set
+            {
+                m_year = value;
+                GridList = Service.GetReleaseListByMailingYear(value);
+                RaisePropertyChanged("GridList");
+            }
+        }
+
+        public List<ReleaseDto> GridList { get; set; }
+        public ReleaseDto SelectedMailing { get; set; }
+        public PublicationsDTO SelectedPubl { get; set; }
+        public bool IsAllPubl { get; set; }
+        public string AreaFilter { get; set; }
+        public List<RepsDTO> RepsList { get; private set; }
+        public RepsDTO SelectedRep { get; set; }
+        public Visibility IsReps { get; set; }
+        public bool IsAllRepsEnbl { get; set; }
+        public bool IsRepsEnbl { get; set; }
+
+        private static Service.Contracts.IDomainModelService Service
+        {
+            get { return Common.Base.Controllers.ControllerBase.Container.ResolveFor<Service.Contracts.IDomainModelService>(); }
+        }
+    }
+
+    public class MailingListPickerViewModel : DateRangePickerModel
+    {
+        private int m_year;
+
+        public MailingListPickerViewModel(IReportHostController controller, int logId, int mdiVersion, bool isTeam)
+        {
+            GridList = new List<MailingDto>();
+            TeamsList = ActiveReps().Where(p => p.SuperID == 0).ToList();
+            RepsList = ActiveReps();
+            TagsList = new List<MagazinesTagsDto>();
+            SelectedRep = RepsList.FirstOrDefault(p => p.ID == logId);
+        }
+
+        public List<int> MailingYear { get; set; }
+
+        public int SelectedMailingYear
+        {
+            get { return m_year; }
+            set
+            {
+                m_year = value;
+                DataTable tbl = Sql.GetMailingsByListPublsAndYear(SelectedPubl == null ? "" : SelectedPubl.id.ToString(), value);
+                GridList = tbl.AsEnumerable().Select(r => new MailingDto
+                {
+                    MailingGroupId = Convert.ToInt32(r["MailingID"].ToString()),
+                    DisplayName = r["MC"].ToString()
+                }).ToList();
+                RaisePropertyChanged("GridList");
+            }
+        }
+
+        public publication SelectedPubl { get; set; }
+        public List<MailingDto> GridList { get; set; }
+        public List<RepsDTO> TeamsList { get; private set; }
+        public RepsDTO SelectedTeam { get; set; }
+        public List<RepsDTO> RepsList { get; private set; }
+        public RepsDTO SelectedRep { get; set; }
+        public List<MagazinesTagsDto> TagsList { get; set; }
+        public bool IsRepsAsCoords { get; set; }
+        public bool IsAllPaymentTypes { get; set; }
+
+        public int SelectedSalesRepId
+        {
+            get { return SelectedRep == null ? 0 : SelectedRep.ID; }
+        }
+
+        public IEnumerable<MailingDto> GetSeletectedMailings()
+        {
+            return GridList.Where(p => p.IsChecked);
+        }
+
+        public string MailingListIds
+        {
+            get { return IdList(GridList, p => p.IsChecked, p => p.MailingGroupId); }
+        }
+
+        public string RepsIds
+        {
+            get { return IdList(RepsList, p => p.IsChecked, p => p.ID); }
+        }
+
+        public string TagsIds
+        {
+            get { return IdList(TagsList, p => p.IsChecked, p => p.ID); }
+        }
+
+        public string TagsNames
+        {
+            get { return IdList(TagsList, p => p.IsChecked, p => p.Name); }
+        }
+
+        public Visibility IsPayMethod { get; set; }
+        public Visibility RBVisibility { get; set; }
+        public Visibility ControlsStackVislibility { get; set; }
+        public Visibility IsRepsForSalesPerMailingVisible { get; set; }
+        public Visibility IsRegularUsersVisible { get; set; }
+        public Visibility IsExtraUsersVisible { get; set; }
+        public Visibility IsSignOffVisible { get; set; }
+        public Visibility IsPaymentTypeVisible { get; set; }
+        public Visibility IsMultiYearVisible { get; set; }
+        public Visibility IsRegularYearVisible { get; set; }
+        public Visibility MagTagVis { get; set; }
+        public Visibility IsShowAllPaymentTypes { get; set; }
+        public Visibility IsTeam { get; set; }
+        public Visibility NoticeVisible { get; set; }
+        public Visibility DataParameters { get; set; }
+        public Visibility IsVisibleSctiveMailings { get; set; }
+    }
+
+    /// <summary>
+    ///     A picker with a year list (from MailingYear), a rep list with a default rep and an OK key
+    /// </summary>
+    public class YearRepPickerModel : DateRangePickerModel
+    {
+        public YearRepPickerModel()
+        {
+            RepsList = ActiveReps();
+        }
+
+        public List<int> MailingYear { get; set; }
+        public int SelectedMailingYear { get; set; }
+        public List<RepsDTO> RepsList { get; set; }
+        public RepsDTO SelectedRep { get; set; }
+        public int ButtonCode { get; set; }
+
+        public int ButtonKey
+        {
+            get { return ButtonCode; }
+            set { ButtonCode = value; }
+        }
+
+        public void MakeDefaultUser(int user_id)
+        {
+            SelectedRep = RepsList.FirstOrDefault(p => p.ID == user_id);
+        }
+    }
+
+    public class MailingListPickerViewNewModel : YearRepPickerModel
+    {
+        public MailingListPickerViewNewModel(IReportHostController controller)
+        {
+        }
+    }
+
+    public class AccountHoldsReportModel : YearRepPickerModel
+    {
+        public AccountHoldsReportModel(IReportHostController controller, int role_id, int userid)
+        {
+            MakeDefaultUser(userid);
+        }
+    }
+
+    public class DigitalSalesPicketModel : YearRepPickerModel
+    {
+        public DigitalSalesPicketModel(IReportHostController controller, IClientListController clientListController, int division_mgr, int user_id)
+        {
+            MakeDefaultUser(user_id);
+        }
+    }
+
+    public class CampaignContributionPickerModel : YearRepPickerModel
+    {
+        public CampaignContributionPickerModel(IReportHostController controller, IClientListController clientListController)
+        {
+            Years = clientListController.GetYears();
+        }
+
+        public List<EnvelopsYears> Years { get; private set; }
+        public EnvelopsYears SelectedYear { get; set; }
+    }
+
+    public class CompanyStatisticModel : YearRepPickerModel
+    {
+        public CompanyStatisticModel(IReportHostController controller)
+        {
+        }
+    }
+
+    public class MailingListPickerForAverageViewModel : YearRepPickerModel
+    {
+        public MailingListPickerForAverageViewModel(IReportHostController controller, int mdiVersion, int userid)
+        {
+            MakeDefaultUser(userid);
+        }
+
+        public bool IsCheckedInSales { get; set; }
+        public Visibility IsCategLVisible { get; set; }
+        public Visibility RBVisible { get; set; }
+        public Visibility IsShowAllMailingsVisible { get; set; }
+        public Visibility IsAverageControlsVisible { get; set; }
+    }
+
+    public class RepSelectionViewModel : ReportPickerModel
+    {
+        public RepSelectionViewModel(IReportHostController controller, int mdiversion, int userid, bool all)
+        {
+            List<RepsDTO> reps = ActiveReps();
+            ContactList = reps.Select(AsUser).ToList();
+            AlterUserList = ContactList;
+            SelectedContact = ContactList.FirstOrDefault(p => p.id == userid);
+        }
+
+        public List<user> ContactList { get; private set; }
+        public user SelectedContact { get; set; }
+        public user SelectedCoord { get; set; }
+        public List<user> AlterUserList { get; private set; }
+        public user SelectedAlter { get; set; }
+        public bool IsClearCoord { get; set; }
+        public bool IsClearAlterUser { get; set; }
+        public Visibility IsCoordPartVisible { get; set; }
+    }
+
+    public class CategoryPickerViewModel : ReportPickerModel
+    {
+        public CategoryPickerViewModel(IReportHostController controller)
+        {
+        }
+    }
+
+    public class SumTimePickerModel : DateRangePickerModel
+    {
+        public SumTimePickerModel(IReportHostController controller)
+        {
+        }
+    }
+
+    /// <summary>
+    ///     Sales by rep summary: dates or mailing year, reps / team, publications, campaigns, payment types
+    /// </summary>
+    public class SalesByRepSumPickerModel : YearRepPickerModel
+    {
+        public SalesByRepSumPickerModel(IReportHostController controller, int div_mgr, int user_id)
+        {
+            TeamsList = new List<RepsDTO> { new RepsDTO { ID = -99, FullName = "All" } };
+            TeamsList.AddRange(RepsList.Where(p => p.SuperID == 0));
+            SelectedTeam = TeamsList[0];
+            PublList = new List<PublicationsDTO>();
+            CampsList = new List<CampaignsDTO>();
+            PaymentsList = new List<PaymentMethodsDTO>();
+        }
+
+        public List<RepsDTO> TeamsList { get; private set; }
+        public RepsDTO SelectedTeam { get; set; }
+        public List<PublicationsDTO> PublList { get; set; }
+        public List<CampaignsDTO> CampsList { get; set; }
+        public List<PaymentMethodsDTO> PaymentsList { get; set; }
+        public bool IsAllDates { get; set; }
+        public bool SoloIncluded { get; set; }
+        public bool SoloOnly { get; set; }
+        public bool CoversIncl { get; set; }
+        public string DIV { get; set; }
+
+        public string SelectedRepsStr
+        {
+            get { return IdList(RepsList, p => p.IsChecked, p => p.ID); }
+        }
+
+        public string SelectedPublStr
+        {
+            get { return IdList(PublList, p => p.IsChecked, p => p.ID); }
+        }
+
+        public string SelectedCampsStr
+        {
+            get { return IdList(CampsList, p => p.IsChecked, p => p.Campaign); }
+        }
+
+        public string SelectedPayments
+        {
+            get { return IdList(PaymentsList, p => p.IsChecked, p => p.ID); }
+        }
+
+        public string SelectedPaymentsStr
+        {
+            get { return IdList(PaymentsList, p => p.IsChecked, p => p.Name); }
+        }
+    }
+
+    public class SalesByRepSumModel1 : SalesByRepSumPickerModel
+    {
+        public SalesByRepSumModel1(IReportHostController controller, int div_mgr, int user_id)
+            : base(controller, div_mgr, user_id)
+        {
+            EnvMailings = new List<EnvelopsMailing>();
+        }
+
+        public PublicationsDTO SelectedPubl { get; set; }
+        public List<EnvelopsMailing> EnvMailings { get; set; }
+        public bool InclCovers { get; set; }
+        public bool MagOnly { get; set; }
+        public bool EnvOnly { get; set; }
+        public bool IncludeEM { get; set; }
+
+        public string EnvMailingsCodes
+        {
+            get { return IdList(EnvMailings, p => p.IsChecked, p => p.Code); }
+        }
+
+        public string EnvMailingsStr
+        {
+            get { return IdList(EnvMailings, p => p.IsChecked, p => p.Id); }
+        }
+
+        // the magazine mailings of the selected year and publications
+        public void MagMailingsPupulate()
+        {
+            DataTable tbl = Sql.GetMailingsByListPublsAndYear(SelectedPublStr, SelectedMailingYear);
+            EnvMailings = tbl.AsEnumerable().Select(r => new EnvelopsMailing
+            {
+                Id = Convert.ToInt32(r["MailingID"].ToString()),
+                Code = r["MC"].ToString(),
+                Name = r["MC"].ToString()
+            }).ToList();
+        }
+    }
+
+    /// <summary>
+    ///     Pickers over the envelope years, campaigns and mailings (envelope, solo, cover, insertion reports)
+    /// </summary>
+    public class EnvYearPickerModel : DateRangePickerModel
+    {
+        public EnvYearPickerModel()
+        {
+            Years = new List<EnvelopsYears>();
+            Campaigns = new List<CampaignsDTO>();
+            Mailings = new List<EnvelopsMailing>();
+            RepsList = ActiveReps();
+        }
+
+        public List<EnvelopsYears> Years { get; private set; }
+        public EnvelopsYears SelectedYear { get; set; }
+        public List<CampaignsDTO> Campaigns { get; set; }
+        public CampaignsDTO SelectedCampaign { get; set; }
+        public List<EnvelopsMailing> Mailings { get; set; }
+        public EnvelopsMailing SelectedMailing { get; set; }
+        public List<RepsDTO> RepsList { get; set; }
+        public RepsDTO SelectedRep { get; set; }
+        public bool IsAllCamps { get; set; }
+        public bool IsAllReps { get; set; }
+        public int ShowFlag { get; set; }
+
+        public void PopulateYears(List<EnvelopsYears> years)
+        {
+            Years = years;
+            SelectedYear = years.LastOrDefault();
+        }
+    }
+
+    public class EnvSalesPerCampPickerModel : EnvYearPickerModel
+    {
+        public EnvSalesPerCampPickerModel(IReportHostController controller)
+        {
+        }
+    }
+
+    public class EnvSalesPerMailingPickerModel : EnvYearPickerModel
+    {
+        public EnvSalesPerMailingPickerModel(IReportHostController controller, int division_mgr, int user_id)
+        {
+            SelectedRep = RepsList.FirstOrDefault(p => p.ID == user_id);
+        }
+
+        public int REPID { get; set; }
+        public bool IsRepsEnbl { get; set; }
+        public bool IsTeamEnbl { get; set; }
+        public bool IsSwitchReps { get; set; }
+        public bool IsUnfEnbl { get; set; }
+        public bool IsUnformatted { get; set; }
+        public Visibility IsShowVisible { get; set; }
+        public Visibility IsShowVisible1 { get; set; }
+        public Visibility IsPaymentMethod { get; set; }
+    }
+
+    public class SoloSalesPerMailingPickerModel : EnvSalesPerMailingPickerModel
+    {
+        public SoloSalesPerMailingPickerModel(IReportHostController controller, int division_mgr, int user_id)
+            : base(controller, division_mgr, user_id)
+        {
+        }
+    }
+
+    public class CoversOrderPickerModel : EnvYearPickerModel
+    {
+        public CoversOrderPickerModel(IReportHostController controller)
+        {
+        }
+    }
+
+    public class NotInMailingEnvPickerModel : EnvYearPickerModel
+    {
+        public NotInMailingEnvPickerModel(IReportHostController controller, int division_mgr, int user_id, bool full, string division)
+        {
+        }
+
+        public bool IsEnblAllReps { get; set; }
+        public bool RepsEnbl { get; set; }
+    }
+
+    public class InseryionOrderPickerModel : EnvYearPickerModel
+    {
+        public InseryionOrderPickerModel(IReportHostController controller, bool full, string division)
+        {
+            Zones = new List<EnvelopsArea>();
+        }
+
+        public List<EnvelopsArea> Zones { get; set; }
+        public bool IsAllZones { get; set; }
+        public bool IsAllPanels { get; set; }
+        public Visibility IsCompletedOnlyVisible { get; set; }
+
+        // the checked zones (none with "all zones")
+        public string Z_S
+        {
+            get { return IsAllZones ? string.Empty : IdList(Zones, p => p.IsChecked, p => p.Id); }
+        }
+    }
+
+    public class InsertionAndCoverOrderPickerModel : InseryionOrderPickerModel
+    {
+        public InsertionAndCoverOrderPickerModel(IReportHostController controller, bool full, string division)
+            : base(controller, full, division)
+        {
+        }
+
+        public int CircSelected { get; set; }
+        public bool WithMoney { get; set; }
+    }
+
+    public class RetentionPickerModel : YearRepPickerModel
+    {
+        public RetentionPickerModel(IReportHostController controller, int div_mgr, int user_id)
+        {
+            MakeDefaultUser(user_id);
+        }
+    }
+
+    public class SalesActivityPickerModel : YearRepPickerModel
+    {
+        public SalesActivityPickerModel(IReportHostController controller, int div_mgr, int user_id)
+        {
+            MakeDefaultUser(user_id);
+        }
+    }
+
+    public class InactiveClientsPickerModel : YearRepPickerModel
+    {
+        public InactiveClientsPickerModel(IReportHostController controller, int div_mgr, int user_id)
+        {
+            MakeDefaultUser(user_id);
+        }
+    }
+
+    public class ExclusiveRepPickerModel : YearRepPickerModel
+    {
+        public ExclusiveRepPickerModel(IReportHostController controller)
+        {
+        }
+
+        public List<AreasDTO> AreasList { get; set; }
+        public Visibility IsPageRep { get; set; }
+        public Visibility IsCategRep { get; set; }
+    }
+
+    /// <summary>
+    ///     Flyers required / envelope revenue / distribution pickers: year, publication, campaign(s), mailing(s), zones, reps
+    /// </summary>
+    public class FlyersRequiredPickerModel : EnvYearPickerModel
+    {
+        public FlyersRequiredPickerModel(IReportHostController controller, int mdiversion, int log_id, bool preset, int team_id,
+            bool allow_send_mail, string div, bool spec_camp)
+        {
+            SID = log_id;
+            ZonesList = new List<EnvelopsArea>();
+            MRepsList = RepsList;
+            CoversList = new List<EnvCoverDTO>();
+            Publications = new List<EnvelopsPublication>();
+        }
+
+        public string TitlePicker { get; set; }
+        public List<EnvelopsPublication> Publications { get; private set; }
+        public EnvelopsPublication SelectedPublication { get; set; }
+        public List<EnvelopsArea> ZonesList { get; set; }
+        public List<RepsDTO> MRepsList { get; set; }
+        public RepsDTO MSelectedRep { get; set; }
+        public List<EnvCoverDTO> CoversList { get; set; }
+        public DataGridSelectionMode SelMode { get; set; }
+        public int SID { get; set; }
+        public int CircType { get; set; }
+        public bool IsSalesMan { get; set; }
+        public bool SwitchReps { get; set; }
+        public bool IsMUsersEnabled { get; set; }
+        public bool MIsTeam { get; set; }
+        public bool IsHause { get; set; }
+        public bool BookingOnly { get; set; }
+
+        public List<EnvelopsMailing> EnvReleaseList
+        {
+            get { return Mailings; }
+        }
+
+        public List<EnvelopsMailing> M_L
+        {
+            get { return Mailings.Where(p => p.IsChecked).ToList(); }
+        }
+
+        public new user SelectedRep
+        {
+            get { return AsUser(base.SelectedRep); }
+        }
+
+        public List<RepsDTO> MultiSelectedUsers { get; set; }
+
+        public string SelectedMultiCamp
+        {
+            get { return IdList(Campaigns, p => p.IsChecked, p => p.Campaign); }
+        }
+
+        public string SelectedMailingCode
+        {
+            get { return SelectedMailing == null ? string.Empty : SelectedMailing.Code; }
+        }
+
+        public string SelectedReleases
+        {
+            get { return IdList(Mailings, p => p.IsChecked, p => p.Id); }
+        }
+
+        public string SelectedReleasesCode
+        {
+            get { return IdList(Mailings, p => p.IsChecked, p => p.Code); }
+        }
+
+        public string SelectedCoversStr
+        {
+            get { return IdList(CoversList, p => p.IsChecked, p => p.ID); }
+        }
+
+        public void PopulatePubl(List<EnvelopsPublication> l)
+        {
+            Publications = l;
+            SelectedPublication = l.FirstOrDefault();
+        }
+
+        // the covers picker variant lists the covers to choose from
+        public void SetCoversPicker()
+        {
+            DataTable dt = Sql.GetCovers();
+            CoversList = dt.AsEnumerable().Select(r => new EnvCoverDTO { ID = Convert.ToInt32(r["ID"].ToString()), Name = r["Name"].ToString() }).ToList();
+        }
+
+        public Visibility IsZoneVisible { get; set; }
+        public Visibility CircVisible { get; set; }
+        public Visibility IsRepsVisible { get; set; }
+        public Visibility IsSingleRepsVisible { get; set; }
+        public Visibility IsMUserVisible { get; set; }
+        public Visibility VisBooking { get; set; }
+        public Visibility IsPanelVisible { get; set; }
+        public Visibility CoversVis { get; set; }
+        public Visibility IsStatFilter { get; set; }
+        public Visibility IsMultiCampaignVisible { get; set; }
+        public Visibility IsCampaignVisible { get; set; }
+    }
+
+    /// <summary>
+    ///     Comparison report pickers: the year, the years to compare, the months and the reps / publications
+    /// </summary>
+    public class ComparisonPickerModel : ReportPickerModel
+    {
+        public ComparisonPickerModel()
+        {
+            int year = DateTime.Today.Year;
+            MailingYearsCompare = Enumerable.Range(year - 4, 5).Select(y => new MailingYearsDTO { Year = y }).ToList();
+            SelectedYear = MailingYearsCompare.Last();
+            MonthsList = Enumerable.Range(1, 12).Select(m => new MonthDTO
+            {
+                NMonth = m,
+                MName = System.Globalization.CultureInfo.InvariantCulture.DateTimeFormat.GetMonthName(m)
+            }).ToList();
+            RepsList = ActiveReps();
+        }
+
+        public MailingYearsDTO SelectedYear { get; set; }
+        public List<MailingYearsDTO> MailingYearsCompare { get; set; }
+        public List<MonthDTO> MonthsList { get; set; }
+        public List<RepsDTO> RepsList { get; set; }
+    }
+
+    public class ComparisonPickerPublModel : ComparisonPickerModel
+    {
+        public ComparisonPickerPublModel()
+        {
+            PublList = new List<PublicationsDTO>();
+        }
+
+        public List<PublicationsDTO> PublList { get; set; }
+    }
+
+    public class CheckConnectionModel : ReportPickerModel
+    {
+        private readonly IReportHostController m_controller;
+
+        public CheckConnectionModel(IReportHostController controller)
+        {
+            m_controller = controller;
+        }
+
+        // 1 when the CRM database answers
+        public int Result
+        {
+            get
+            {
+                try
+                {
+                    using (var conn = new System.Data.SqlClient.SqlConnection(Config.getSqlConnectionString(null)))
+                    {
+                        conn.Open();
+                        return 1;
+                    }
+                }
+                catch (Exception)
+                {
+                    return 0;
+                }
+            }
+        }
+    }
+
+    public class SalesAnalysisViewModel : ReportPickerModel
+    {
+        public SalesAnalysisViewModel(IReportHostController controller)
+        {
+        }
+
+        public List<KeyValuePair<string, double>> ChartData { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+using GalaSoft.MvvmLight;
+
+namespace VELNOZO.CRM.Presentation.ViewModel
+{
+    public class UserTreeViewModel : ViewModelBase
+    {
+    }
+}

@@ -1,0 +1,191 @@
+// Stand-in for the Microsoft ReportViewer (WinForms) renderer, Microsoft.Reporting.WinForms: LocalReport holds the
+// report definition (path or embedded resource name), its data sources and parameters. It does not lay out RDLC:
+// Render returns a plain text/CSV rendering of the parameters and data sources, whatever format is asked for.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Data;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+
+namespace Microsoft.Reporting.WinForms
+{
+    public enum ProcessingMode
+    {
+        Local,
+        Remote
+    }
+
+    public class ReportParameter
+    {
+        public ReportParameter() { Values = new List<string>(); }
+
+        public ReportParameter(string name, string value) : this()
+        {
+            Name = name;
+            Values.Add(value);
+        }
+
+        public string Name { get; set; }
+
+        public IList<string> Values { get; private set; }
+    }
+
+    public class ReportDataSource
+    {
+        public ReportDataSource() { }
+
+        public ReportDataSource(string name, object dataSourceValue)
+        {
+            Name = name;
+            Value = dataSourceValue;
+        }
+
+        public string Name { get; set; }
+
+        public object Value { get; set; }
+    }
+
+    public class ReportDataSourceCollection : Collection<ReportDataSource>
+    {
+    }
+
+    // Rendering of this stand-in never warns; the type is there for Render's out parameter.
+    public sealed class Warning
+    {
+        public string Message { get; internal set; }
+    }
+
+    public class LocalReport
+    {
+        private readonly List<ReportParameter> _parameters = new List<ReportParameter>();
+
+        public LocalReport()
+        {
+            DataSources = new ReportDataSourceCollection();
+        }
+
+        public string ReportPath { get; set; }
+
+        public string ReportEmbeddedResource { get; set; }
+
+        public ReportDataSourceCollection DataSources { get; private set; }
+
+        // the viewer that shows this report listens here to redraw its summary
+        internal event EventHandler Refreshed;
+
+        public void SetParameters(IEnumerable<ReportParameter> parameters)
+        {
+            if (parameters == null) return;
+            foreach (var p in parameters)
+                SetParameters(p);
+        }
+
+        public void SetParameters(ReportParameter parameter)
+        {
+            if (parameter == null) return;
+            _parameters.RemoveAll(p => p.Name == parameter.Name);
+            _parameters.Add(parameter);
+        }
+
+        internal IList<ReportParameter> Parameters
+        {
+            get { return _parameters; }
+        }
+
+        public void Refresh()
+        {
+            Refreshed?.Invoke(this, EventArgs.Empty);
+        }
+
+        internal string ReportName
+        {
+            get
+            {
+                if (!string.IsNullOrEmpty(ReportEmbeddedResource)) return ReportEmbeddedResource;
+                if (!string.IsNullOrEmpty(ReportPath)) return Path.GetFileName(ReportPath.Replace('\\', '/'));
+                return "(no report)";
+            }
+        }
+
+        public byte[] Render(string format, string deviceInfo, out string mimeType, out string encoding,
+            out string fileNameExtension, out string[] streams, out Warning[] warnings)
+        {
+            mimeType = "text/csv";
+            encoding = "utf-8";
+            fileNameExtension = "csv";
+            streams = new string[0];
+            warnings = new Warning[0];
+
+            var sb = new StringBuilder();
+            sb.AppendLine(Csv(new[] { "Report", ReportName }));
+            foreach (var p in _parameters)
+                sb.AppendLine(Csv(new[] { p.Name }.Concat(p.Values)));
+            foreach (var ds in DataSources)
+            {
+                sb.AppendLine();
+                sb.AppendLine(Csv(new[] { "DataSource", ds.Name }));
+                var table = ToTable(ds.Value);
+                sb.AppendLine(Csv(table.Columns.Cast<DataColumn>().Select(c => c.ColumnName)));
+                foreach (DataRow row in table.Rows)
+                    sb.AppendLine(Csv(row.ItemArray.Select(v => Convert.ToString(v, CultureInfo.InvariantCulture))));
+            }
+            return new UTF8Encoding(false).GetBytes(sb.ToString());
+        }
+
+        internal static int CountRows(object value)
+        {
+            return ToTable(value).Rows.Count;
+        }
+
+        // a data source value (DataTable, DataView, DataSet, list of objects) as a table
+        private static DataTable ToTable(object value)
+        {
+            switch (value)
+            {
+                case null:
+                    return new DataTable();
+                case DataTable dt:
+                    return dt;
+                case DataView dv:
+                    return dv.ToTable();
+                case DataSet ds:
+                    return ds.Tables.Count > 0 ? ds.Tables[0] : new DataTable();
+                case IListSource ls:
+                    return ToTable(ls.GetList());
+                case IEnumerable items:
+                {
+                    var table = new DataTable();
+                    PropertyDescriptorCollection props = null;
+                    foreach (var item in items)
+                    {
+                        if (item == null) continue;
+                        if (props == null)
+                        {
+                            props = TypeDescriptor.GetProperties(item);
+                            foreach (PropertyDescriptor pd in props)
+                                table.Columns.Add(pd.Name, typeof(object));
+                        }
+                        table.Rows.Add(props.Cast<PropertyDescriptor>().Select(pd => pd.GetValue(item)).ToArray());
+                    }
+                    return table;
+                }
+                default:
+                    return ToTable(new[] { value });
+            }
+        }
+
+        private static string Csv(IEnumerable<string> fields)
+        {
+            return string.Join(",", fields.Select(f =>
+            {
+                f = f ?? "";
+                return f.IndexOfAny(new[] { ',', '"', '\r', '\n' }) >= 0 ? "\"" + f.Replace("\"", "\"\"") + "\"" : f;
+            }));
+        }
+    }
+}

@@ -1,0 +1,68 @@
+// Stand-in for the Microsoft ReportViewer (WinForms) control, Microsoft.Reporting.WinForms.ReportViewer: a plain
+// WinForms control that holds a LocalReport; RefreshReport shows only a summary (report name, parameters, rows per
+// data source), not a laid-out report.
+using System;
+using System.Drawing;
+using System.Text;
+using System.Windows.Forms;
+
+namespace Microsoft.Reporting.WinForms
+{
+    public class ReportViewer : UserControl
+    {
+        private readonly Label _summary;
+        private LocalReport _localReport;
+
+        public ReportViewer()
+        {
+            _summary = new Label
+            {
+                Dock = DockStyle.Fill,
+                AutoSize = false,
+                Padding = new Padding(8),
+                BackColor = Color.White,
+                Font = new Font(FontFamily.GenericSansSerif, 9f)
+            };
+            Controls.Add(_summary);
+            ProcessingMode = ProcessingMode.Local;
+            SetLocalReport(new LocalReport());
+        }
+
+        public ProcessingMode ProcessingMode { get; set; }
+
+        public LocalReport LocalReport
+        {
+            get { return _localReport; }
+        }
+
+        private void SetLocalReport(LocalReport report)
+        {
+            if (_localReport != null) _localReport.Refreshed -= OnReportRefreshed;
+            _localReport = report;
+            _localReport.Refreshed += OnReportRefreshed;
+            _summary.Text = "";
+        }
+
+        private void OnReportRefreshed(object sender, EventArgs e)
+        {
+            RefreshReport();
+        }
+
+        public void Reset()
+        {
+            SetLocalReport(new LocalReport());
+        }
+
+        public void RefreshReport()
+        {
+            var report = _localReport;
+            var sb = new StringBuilder();
+            sb.AppendLine("Report: " + report.ReportName);
+            foreach (var p in report.Parameters)
+                sb.AppendLine("  " + p.Name + " = " + string.Join(", ", p.Values));
+            foreach (var ds in report.DataSources)
+                sb.AppendLine(ds.Name + ": " + LocalReport.CountRows(ds.Value) + " rows");
+            _summary.Text = sb.ToString();
+        }
+    }
+}

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using VELNOZO.CRM.Presentation.ViewModels.Command;
 using VELNOZO.CRM.Service.Contracts.DTO;
 using VELNOZO.CRM.Common;
 using System.Linq.Expressions;

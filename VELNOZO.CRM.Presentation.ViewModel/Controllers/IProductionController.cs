@@ -1,3 +1,4 @@
+using VELNOZO.CRM.Presentation.ViewModel.Model;
 using System.Collections.Generic;
 using VELNOZO.CRM.Service.Contracts.DTO;
 
@@ -9,5 +10,11 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Controllers
     public interface IProductionController
     {
         List<RSProductionsDTO> getRSProductionView();
+        UserProfile GetCurrentUserProfile();
+        ArtProductionData GetArtProductionData(int prod_id);
+        List<FranchiseProductionDataDTO> GetWholeFranchiseData(string division);
+        List<RSProductionsDTO> GetRsData(string type, int key_id, int parent_key_id, string division, bool is_fr);
+        List<RSProductionMetaDTO> GetRSMetaData(int id);
+        List<RSMetaHistory> GetMetaHistory(int prod_id);
     }
 }

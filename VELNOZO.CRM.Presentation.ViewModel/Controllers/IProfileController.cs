@@ -1,3 +1,5 @@
+using VELNOZO.CRM.Service.Contracts.DTO;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Xml;
 using AvalonDock;
@@ -16,5 +18,12 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Controllers
         void SetDocManager(DockingManager dockManager, ObservableCollection<DocumentContent> documentsList);
         void UpdateUser(user userToUpdate);
         void RefrAnn();
+        List<DashMyLeadsDTO> PopulateLeadsDashList();
+        List<DashMyClientDTO> PopulateClientDashList();
+        DashNewClientSum PopulateDashNewCliet();
+        List<DashQuotes> PopulateDashQoutes();
+        List<DashTotal> PopulateDashTotal();
+        DashPipe PopulateDashPipe(List<DashQuotes> q_l, List<DashTotal> t_l);
+        List<DashCallIn2> GetdashCallIn2();
     }
 }

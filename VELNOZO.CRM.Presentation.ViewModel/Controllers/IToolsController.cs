@@ -10,5 +10,8 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Controllers
     {
         List<RepsDTO> GetRepsByTeam(int team_id);
         List<QuotesProducts> GetProductListForBudget(int year);
+        List<EnvelopsYears> GetYears();
+        List<ParentToolsDataDTO> GetAllLS();
+        List<ChildToolsDataDTO> GetAllLSDetails();
     }
 }

@@ -66,6 +66,8 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
         public int TeamID { get; set; }
         public string RepsIds { get; set; }
         public string TagsIds { get; set; }
+        public string TagsNames { get; set; }
+        public string TeamName { get; set; }
     }
 
     /// <summary>
@@ -82,6 +84,11 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
         public IReportHostController Controller { get; private set; }
 
         public ReportHostModel Model { get; set; }
+
+        /// <summary>
+        ///     A report rendered without a tab (printing to PDF)
+        /// </summary>
+        public LocalReport LocalReport { get; set; }
 
         public void LoadEventHandler(ReportEventArgs e)
         {

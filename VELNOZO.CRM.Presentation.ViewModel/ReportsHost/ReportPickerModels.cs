@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using GalaSoft.MvvmLight;
+using VELNOZO.CRM.Common.Base.Controllers;
 using VELNOZO.CRM.Domain;
 using VELNOZO.CRM.Presentation.ViewModel.Controllers;
 using VELNOZO.CRM.Service.Contracts.DTO;
@@ -183,9 +184,9 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
         public bool IsAllRepsEnbl { get; set; }
         public bool IsRepsEnbl { get; set; }
 
-        private static Service.Contracts.IDomainModelService Service
+        private static global::VELNOZO.CRM.Service.Contracts.IDomainModelService Service
         {
-            get { return Common.Base.Controllers.ControllerBase.Container.ResolveFor<Service.Contracts.IDomainModelService>(); }
+            get { return global::VELNOZO.CRM.Common.Base.Controllers.ControllerBase.Container.ResolveFor<global::VELNOZO.CRM.Service.Contracts.IDomainModelService>(); }
         }
     }
 
@@ -436,14 +437,17 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
             get { return IdList(CampsList, p => p.IsChecked, p => p.Campaign); }
         }
 
+        // no payment method chosen = all of them
+        public PaymentMethodsDTO SelectedPaymentMethod { get; set; }
+
         public string SelectedPayments
         {
-            get { return IdList(PaymentsList, p => p.IsChecked, p => p.ID); }
+            get { return SelectedPaymentMethod == null ? string.Empty : SelectedPaymentMethod.PaymentMethodID.ToString(); }
         }
 
         public string SelectedPaymentsStr
         {
-            get { return IdList(PaymentsList, p => p.IsChecked, p => p.Name); }
+            get { return SelectedPaymentMethod == null ? "All" : SelectedPaymentMethod.PaymentMethod; }
         }
     }
 

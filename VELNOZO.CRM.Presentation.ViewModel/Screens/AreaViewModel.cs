@@ -1,8 +1,35 @@
-using GalaSoft.MvvmLight;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using VELNOZO.CRM.Presentation.ViewModel.Base;
+using VELNOZO.CRM.Presentation.ViewModel.Controllers;
+using VELNOZO.CRM.Domain;
 
 namespace VELNOZO.CRM.Presentation.ViewModel
 {
-    public class AreaViewModel : ViewModelBase
+    /// <summary>
+    /// Areas tab (tools menu): the area rows.
+    /// </summary>
+    public class AreaViewModel : ScreenViewModelBase
     {
+        private readonly IToolsController controller;
+
+        public AreaViewModel(IToolsController controller)
+        {
+            this.controller = controller;
+            this.Title = "Areas";
+        }
+
+        private ObservableCollection<area> m_dataGridList;
+
+        public ObservableCollection<area> DataGridList
+        {
+            get { return this.m_dataGridList; }
+            set
+            {
+                this.m_dataGridList = value;
+                this.RaisePropertyChanged("DataGridList");
+            }
+        }
     }
 }

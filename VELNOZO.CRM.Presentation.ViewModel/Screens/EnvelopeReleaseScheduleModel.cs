@@ -1,8 +1,25 @@
-using GalaSoft.MvvmLight;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using VELNOZO.CRM.Presentation.ViewModel.Base;
+using VELNOZO.CRM.Presentation.ViewModel.Controllers;
+using VELNOZO.CRM.Service.Contracts.DTO;
 
 namespace VELNOZO.CRM.Presentation.ViewModel
 {
-    public class EnvelopeReleaseScheduleModel : ViewModelBase
+    /// <summary>
+    /// Envelope release schedule dialog: the mailing years it offers.
+    /// </summary>
+    public class EnvelopeReleaseScheduleModel : ScreenViewModelBase
     {
+        private readonly IToolsController controller;
+
+        public EnvelopeReleaseScheduleModel(IToolsController controller)
+        {
+            this.controller = controller;
+            this.EnvMailingYears = controller.GetYears();
+        }
+
+        public List<EnvelopsYears> EnvMailingYears { get; set; }
     }
 }

@@ -1,8 +1,24 @@
-using GalaSoft.MvvmLight;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using VELNOZO.CRM.Presentation.ViewModel.Base;
+using VELNOZO.CRM.Presentation.ViewModel.Controllers;
+using VELNOZO.CRM.Service.Contracts.DTO;
 
 namespace VELNOZO.CRM.Presentation.ViewModel
 {
-    public class GenerateCoverDocketModel : ViewModelBase
+    /// <summary>
+    /// Generate cover dockets dialog: the dockets generated for the year.
+    /// </summary>
+    public class GenerateCoverDocketModel : ScreenViewModelBase
     {
+        private readonly IToolsController controller;
+
+        public GenerateCoverDocketModel(IToolsController controller)
+        {
+            this.controller = controller;
+        }
+
+        public List<CoverDockets> docketsList_new = new List<CoverDockets>();
     }
 }

@@ -1,8 +1,21 @@
-using GalaSoft.MvvmLight;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using VELNOZO.CRM.Presentation.ViewModel.Base;
+using VELNOZO.CRM.Presentation.ViewModel.Controllers;
 
 namespace VELNOZO.CRM.Presentation.ViewModel
 {
-    public class JiraSetingModel : ViewModelBase
+    /// <summary>
+    /// Jira settings of the user and the publications (dialog of the profile menu).
+    /// </summary>
+    public class JiraSetingModel : ScreenViewModelBase
     {
+        private readonly IProfileController controller;
+
+        public JiraSetingModel(IProfileController controller)
+        {
+            this.controller = controller;
+        }
     }
 }

@@ -1,8 +1,21 @@
-using GalaSoft.MvvmLight;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using VELNOZO.CRM.Presentation.ViewModel.Base;
+using VELNOZO.CRM.Presentation.ViewModel.Controllers;
 
 namespace VELNOZO.CRM.Presentation.ViewModel
 {
-    public class MeetingsViewModel : ViewModelBase
+    /// <summary>
+    /// Meetings calendar tab.
+    /// </summary>
+    public class MeetingsViewModel : ScreenViewModelBase
     {
+        private readonly IMeetingsController controller;
+
+        public MeetingsViewModel(IMeetingsController controller)
+        {
+            this.controller = controller;
+        }
     }
 }

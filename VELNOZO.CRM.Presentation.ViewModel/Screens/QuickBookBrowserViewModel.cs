@@ -1,8 +1,21 @@
-using GalaSoft.MvvmLight;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using VELNOZO.CRM.Presentation.ViewModel.Base;
+using VELNOZO.CRM.Presentation.ViewModel.Controllers;
 
 namespace VELNOZO.CRM.Presentation.ViewModel
 {
-    public class QuickBookBrowserViewModel : ViewModelBase
+    /// <summary>
+    /// QuickBooks company files.
+    /// </summary>
+    public class QuickBookBrowserViewModel : ScreenViewModelBase
     {
+        private readonly IAccountsController controller;
+
+        public QuickBookBrowserViewModel(IAccountsController controller)
+        {
+            this.controller = controller;
+        }
     }
 }

@@ -1,8 +1,22 @@
-using GalaSoft.MvvmLight;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using VELNOZO.CRM.Presentation.ViewModel.Base;
+using VELNOZO.CRM.Presentation.ViewModel.Controllers;
 
 namespace VELNOZO.CRM.Presentation.ViewModel
 {
-    public class QuickBookCustomersViewModel : ViewModelBase
+    /// <summary>
+    /// QuickBooks customers tab.
+    /// </summary>
+    public class QuickBookCustomersViewModel : ScreenViewModelBase
     {
+        private readonly IAccountsController controller;
+
+        public QuickBookCustomersViewModel(IAccountsController controller)
+        {
+            this.controller = controller;
+            this.Title = "QuickBooks Customers";
+        }
     }
 }

@@ -1,8 +1,22 @@
-using GalaSoft.MvvmLight;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using VELNOZO.CRM.Presentation.ViewModel.Base;
+using VELNOZO.CRM.Presentation.ViewModel.Controllers;
 
 namespace VELNOZO.CRM.Presentation.ViewModel
 {
-    public class QuickBookVendorsViewModel : ViewModelBase
+    /// <summary>
+    /// QuickBooks vendors tab.
+    /// </summary>
+    public class QuickBookVendorsViewModel : ScreenViewModelBase
     {
+        private readonly IAccountsController controller;
+
+        public QuickBookVendorsViewModel(IAccountsController controller)
+        {
+            this.controller = controller;
+            this.Title = "QuickBooks Vendors";
+        }
     }
 }

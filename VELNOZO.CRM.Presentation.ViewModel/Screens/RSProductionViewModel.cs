@@ -1,8 +1,110 @@
-using GalaSoft.MvvmLight;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Threading;
+using VELNOZO.CRM.Presentation.ViewModel.Base;
+using VELNOZO.CRM.Presentation.ViewModel.Controllers;
+using VELNOZO.CRM.Service.Contracts.DTO;
 
 namespace VELNOZO.CRM.Presentation.ViewModel
 {
-    public class RSProductionViewModel : ViewModelBase
+    /// <summary>
+    /// Release schedule / page-count view: the rows of the selected key (type, key, parent key) and the details
+    /// (meta data, approval) of the selected row.
+    /// </summary>
+    public class RSProductionViewModel : ScreenViewModelBase
     {
+        private readonly IProductionController controller;
+        private readonly string division;
+        private readonly bool isFr;
+        private List<RSProductionsDTO> rsList;
+        private List<RSProductionsDTO> origList;
+        private RSProductionsDTO selectedItem;
+        private List<RSProductionMetaDTO> metaData;
+        private DispatcherTimer timer;
+
+        public RSProductionViewModel(IProductionController controller, string division, bool is_fr)
+        {
+            this.controller = controller;
+            this.division = division;
+            this.isFr = is_fr;
+        }
+
+        public string Type { get; set; }
+
+        public int KeyID { get; set; }
+
+        public int ParentKeyID { get; set; }
+
+        public string Title777 { get; set; }
+
+        public int UserID { get; set; }
+
+        public string UserName { get; set; }
+
+        public List<RSProductionsDTO> RSList
+        {
+            get { return this.rsList; }
+            set
+            {
+                this.rsList = value;
+                this.RaisePropertyChanged("RSList");
+            }
+        }
+
+        public RSProductionsDTO SelectedItem
+        {
+            get { return this.selectedItem; }
+            set
+            {
+                this.selectedItem = value;
+                this.RaisePropertyChanged("SelectedItem");
+            }
+        }
+
+        public List<RSProductionMetaDTO> MetaData
+        {
+            get { return this.metaData; }
+            set
+            {
+                this.metaData = value;
+                this.RaisePropertyChanged("MetaData");
+            }
+        }
+
+        /// <summary>
+        /// Reads the rows again; a positive interval (seconds) keeps refreshing them until StopTimer.
+        /// </summary>
+        public void Refresh(int seconds)
+        {
+            this.RSList = this.controller.GetRsData(this.Type, this.KeyID, this.ParentKeyID, this.division, this.isFr);
+            if (seconds > 0 && this.timer == null)
+            {
+                this.timer = new DispatcherTimer { Interval = System.TimeSpan.FromSeconds(seconds) };
+                this.timer.Tick += (s, e) => this.Refresh(0);
+                this.timer.Start();
+            }
+        }
+
+        /// <summary>
+        /// Keeps the rows as read, to tell later which ones were changed.
+        /// </summary>
+        public void MakeOrig()
+        {
+            this.origList = this.RSList == null ? new List<RSProductionsDTO>() : this.RSList.ToList();
+        }
+
+        public void InitDetails()
+        {
+            this.MetaData = this.SelectedItem == null ? new List<RSProductionMetaDTO>() : this.controller.GetRSMetaData(this.SelectedItem.ReleaseID0);
+        }
+
+        public void StopTimer()
+        {
+            if (this.timer != null)
+            {
+                this.timer.Stop();
+                this.timer = null;
+            }
+        }
     }
 }

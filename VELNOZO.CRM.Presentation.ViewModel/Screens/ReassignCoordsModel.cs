@@ -1,8 +1,21 @@
-using GalaSoft.MvvmLight;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using VELNOZO.CRM.Presentation.ViewModel.Base;
+using VELNOZO.CRM.Presentation.ViewModel.Controllers;
 
 namespace VELNOZO.CRM.Presentation.ViewModel
 {
-    public class ReassignCoordsModel : ViewModelBase
+    /// <summary>
+    /// Reassign coordinators (dialog of the tools menu).
+    /// </summary>
+    public class ReassignCoordsModel : ScreenViewModelBase
     {
+        private readonly IToolsController controller;
+
+        public ReassignCoordsModel(IToolsController controller)
+        {
+            this.controller = controller;
+        }
     }
 }

@@ -1,8 +1,21 @@
-using GalaSoft.MvvmLight;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using VELNOZO.CRM.Presentation.ViewModel.Base;
+using VELNOZO.CRM.Presentation.ViewModel.Controllers;
 
 namespace VELNOZO.CRM.Presentation.ViewModel
 {
-    public class ReassignHistoryWindowModel : ViewModelBase
+    /// <summary>
+    /// History of the coordinators reassignments.
+    /// </summary>
+    public class ReassignHistoryWindowModel : ScreenViewModelBase
     {
+        private readonly IToolsController controller;
+
+        public ReassignHistoryWindowModel(IToolsController controller)
+        {
+            this.controller = controller;
+        }
     }
 }

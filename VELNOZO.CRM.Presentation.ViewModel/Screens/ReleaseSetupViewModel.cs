@@ -1,8 +1,21 @@
-using GalaSoft.MvvmLight;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using VELNOZO.CRM.Presentation.ViewModel.Base;
+using VELNOZO.CRM.Presentation.ViewModel.Controllers;
 
 namespace VELNOZO.CRM.Presentation.ViewModel
 {
-    public class ReleaseSetupViewModel : ViewModelBase
+    /// <summary>
+    /// Release schedule wizard.
+    /// </summary>
+    public class ReleaseSetupViewModel : ScreenViewModelBase
     {
+        private readonly IToolsController controller;
+
+        public ReleaseSetupViewModel(IToolsController controller)
+        {
+            this.controller = controller;
+        }
     }
 }

@@ -1,8 +1,21 @@
-using GalaSoft.MvvmLight;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using VELNOZO.CRM.Presentation.ViewModel.Base;
+using VELNOZO.CRM.Presentation.ViewModel.Controllers;
 
 namespace VELNOZO.CRM.Presentation.ViewModel
 {
-    public class UserManagementModelNew : ViewModelBase
+    /// <summary>
+    /// User management dialog.
+    /// </summary>
+    public class UserManagementModelNew : ScreenViewModelBase
     {
+        private readonly IProfileController controller;
+
+        public UserManagementModelNew(IProfileController controller)
+        {
+            this.controller = controller;
+        }
     }
 }

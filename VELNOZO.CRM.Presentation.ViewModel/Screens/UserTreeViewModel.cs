@@ -1,8 +1,21 @@
-using GalaSoft.MvvmLight;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using VELNOZO.CRM.Presentation.ViewModel.Base;
+using VELNOZO.CRM.Presentation.ViewModel.Controllers;
 
 namespace VELNOZO.CRM.Presentation.ViewModel
 {
-    public class UserTreeViewModel : ViewModelBase
+    /// <summary>
+    /// User / supervisor tree (team mapping dialog).
+    /// </summary>
+    public class UserTreeViewModel : ScreenViewModelBase
     {
+        private readonly IProfileController controller;
+
+        public UserTreeViewModel(IProfileController controller)
+        {
+            this.controller = controller;
+        }
     }
 }

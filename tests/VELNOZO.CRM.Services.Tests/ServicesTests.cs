@@ -2,7 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
+using System.Reflection;
 using System.Resources;
+using System.Data.Objects;
+using System.Data.Objects.DataClasses;
+using System.Xml.Linq;
 using VELNOZO.CRM.Domain;
 using VELNOZO.CRM.Service.Contracts.DTO;
 using VELNOZO.CRM.Services;
@@ -65,6 +69,25 @@ namespace VELNOZO.CRM.Services.Tests
             var rows = new[] { new LeadDto { Id = 7, Companyname = "A" }, new LeadDto { Id = 7, Companyname = "A" }, new LeadDto { Id = 8 } };
 
             Assert.Equal(new[] { 7, 8 }, rows.Distinct(new LeadDtoComparer()).Select(l => l.Id));
+        }
+
+        [Theory]
+        [InlineData(typeof(brateviaEntities), "Model")]
+        [InlineData(typeof(crmCoreEntities), "CRM")]
+        public void Every_entity_set_of_a_context_is_in_the_embedded_model_its_connection_string_names(Type context, string model)
+        {
+            Assembly domain = context.Assembly;
+            foreach (string part in new[] { ".csdl", ".ssdl", ".msl" })
+                Assert.Contains(model + part, domain.GetManifestResourceNames());
+            XNamespace edm = "http://schemas.microsoft.com/ado/2008/09/edm";
+            var sets = XDocument.Load(domain.GetManifestResourceStream(model + ".csdl")).Descendants(edm + "EntitySet")
+                .ToDictionary(e => (string)e.Attribute("Name"), e => (string)e.Attribute("EntityType"));
+
+            foreach (PropertyInfo set in context.GetProperties().Where(p => p.PropertyType.IsGenericType && p.PropertyType.GetGenericTypeDefinition() == typeof(ObjectSet<>)))
+            {
+                var entityType = (EdmEntityTypeAttribute)set.PropertyType.GetGenericArguments()[0].GetCustomAttributes(typeof(EdmEntityTypeAttribute), false).Single();
+                Assert.Equal(entityType.NamespaceName + "." + entityType.Name, sets[set.Name]);
+            }
         }
 
         private static contactdetail Contact(int id, salesdetail sale)

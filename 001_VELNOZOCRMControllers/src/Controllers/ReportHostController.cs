@@ -524,6 +524,7 @@ namespace VELNOZO.CRM.Controllers
                 contentToClose.Close();
             DocumentContent content = new DocumentContent();
 
+            m_report_view_model = viewModel;
             InitilizeReportView(type);
             WinFormReportHost host = new WinFormReportHost
                 {

@@ -120,7 +120,7 @@ namespace VELNOZO.CRM.Controllers
             ReportParameter p15 = new ReportParameter("Inventory", invent_qty);
             ReportParameter p16 = new ReportParameter("Banner", banner);
             string z1="", z2 = "", z3 = "", z4 = "", z5 = "";
-            sql.GetZonesHiddenPars(ref z1, ref z2, ref z3, ref z4, ref z5);
+            sql.GetZonesHiddenPars(out z1, out z2, out z3, out z4, out z5);
             ReportParameter p17 = new ReportParameter("Z1", z1);
             ReportParameter p18 = new ReportParameter("Z2", z2);
             ReportParameter p19 = new ReportParameter("Z3", z3);

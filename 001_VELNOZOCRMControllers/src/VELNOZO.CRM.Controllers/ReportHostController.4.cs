@@ -576,8 +576,8 @@ namespace VELNOZO.CRM.Controllers
 
                 AvalonDock.DocumentContent document = new AvalonDock.DocumentContent();
 
-                WinFormReportHost rep = new WinFormReportHost() { DataContext = printQuotePrint };
-                document.Content = rep;
+                WinFormReportHost rep_host = new WinFormReportHost() { DataContext = printQuotePrint };
+                document.Content = rep_host;
                 document.Title = title;
                 document.Closed += NewDocumentClosed;
 

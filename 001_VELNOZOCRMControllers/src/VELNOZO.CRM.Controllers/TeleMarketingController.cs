@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Windows.Data;
 using GalaSoft.MvvmLight.Messaging;
 using VELNOZO.CRM.Common;
 using VELNOZO.CRM.Common.Base.Controllers;
@@ -7,6 +8,7 @@ using VELNOZO.CRM.Presentation.View;
 using VELNOZO.CRM.Presentation.ViewModel.Controllers;
 using VELNOZO.CRM.Service.Contracts;
 using VELNOZO.CRM.Service.Contracts.DTO;
+using VELNOZO.CRM.Utils;
 
 namespace VELNOZO.CRM.Controllers
 {
@@ -28,15 +30,25 @@ namespace VELNOZO.CRM.Controllers
             switch (message)
             {
                 case Messages.ShowLeadsList:
-                    Unity.ResolveFor<ClientListController>().ShowDocument("Leads", new LeadsListView());
+                    var leads = new LeadsListView();
+                    Unity.ResolveFor<ClientListController>().ShowDocument("Leads", leads);
+                    leads.PopulateData(Leads());
                     break;
                 case Messages.ShowLeadsListXP:
-                    Unity.ResolveFor<ClientListController>().ShowDocument("Leads XP", new LeadsListViewXP());
+                    var leadsXP = new LeadsListViewXP();
+                    Unity.ResolveFor<ClientListController>().ShowDocument("Leads XP", leadsXP);
+                    leadsXP.PopulateData(Leads());
                     break;
                 case Messages.ShowLeadsToAssign:
                     Unity.ResolveFor<ClientListController>().ShowDocument("Leads To Assign", new LeadsToAssignView { DataContext = getAllLeadsToAssign() });
                     break;
             }
+        }
+
+        // the leads (contacts not yet at the client stage)
+        private ListCollectionView Leads()
+        {
+            return new ListCollectionView(new SQLUtils(domainModelService.GetConnStrForAfapter()).GetClientsNew("L", 0).DefaultView);
         }
 
         public List<ContactDetailDto> getAllLeadsToAssign()

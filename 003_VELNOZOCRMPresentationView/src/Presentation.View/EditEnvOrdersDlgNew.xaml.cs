@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 
 using VELNOZO.CRM.Service.Contracts.DTO;
-using VELNOZO.CRM.Presentation.ViewModels;
 
 using VELNOZO.CRM.Utils;
 using VELNOZO.CRM.Common;

@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Media;
 
-using VELNOZO.CRM.Presentation.ViewModels;
 using VELNOZO.CRM.Service.Contracts.DTO;
 
 

@@ -1,4 +1,3 @@
-using VELNOZO.CRM.Presentation.ViewModels;
 using VELNOZO.CRM.Service.Contracts.DTO;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using VELNOZO.CRM.Presentation.ViewModels;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;

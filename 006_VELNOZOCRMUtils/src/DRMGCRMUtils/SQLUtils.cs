@@ -41,7 +41,7 @@ namespace VELNOZO.CRM.Utils
             else
             {
                 exc_zones_param = " and zone not in (@param) ";
-                exc_zones_param = exc_zones_param.Replace("@param", AddZoneListParameters(cmd, "exc_zone", exception_zones));
+                exc_zones_param = exc_zones_param.Replace("@param", AddListParameters(cmd, "exc_zone", exception_zones));
             }
 
             if (filter.Trim() == string.Empty)
@@ -229,23 +229,6 @@ namespace VELNOZO.CRM.Utils
                 }
                 string name = (prefix.StartsWith("@") ? prefix : "@" + prefix) + names.Count.ToString();
                 cmd.Parameters.AddWithValue(name, int.Parse(value));
-                names.Add(name);
-            }
-            return string.Join(",", names);
-        }
-
-        private static string AddZoneListParameters(SqlCommand cmd, string prefix, string zones)
-        {
-            var names = new List<string>();
-            foreach (string part in (zones ?? "").Split(','))
-            {
-                string value = part.Trim();
-                if (value.Length >= 2 && value.StartsWith("'") && value.EndsWith("'"))
-                {
-                    value = value.Substring(1, value.Length - 2).Replace("''", "'");
-                }
-                string name = "@" + prefix + names.Count.ToString();
-                cmd.Parameters.AddWithValue(name, value);
                 names.Add(name);
             }
             return string.Join(",", names);

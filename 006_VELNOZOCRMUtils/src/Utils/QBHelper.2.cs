@@ -26,20 +26,6 @@ namespace VELNOZO.CRM.Utils
 
             return true;
         }
-        private static string AddIdsParameters(SqlCommand cmd, string ids)
-        {
-            List<string> names = new List<string>();
-            string[] parts = (ids ?? "").Split(',');
-            for (int i = 0; i < parts.Length; i++)
-            {
-                if (parts[i].Trim() == string.Empty)
-                    continue;
-                string name = "@id" + i;
-                cmd.Parameters.AddWithValue(name, parts[i].Trim());
-                names.Add(name);
-            }
-            return string.Join(", ", names);
-        }
         public List<ExpQBInvoicesOrders> GetMagazinesOrders1(int year, int header_id, int publ_id, int month, string month_str, int flag, string ids)
         {
             List<ExpQBInvoicesOrders> qb_orders = new List<ExpQBInvoicesOrders>();
@@ -92,7 +78,7 @@ namespace VELNOZO.CRM.Utils
 	                        paymenttypedetail ptd on ptd.ptd_id = sd.paymenttypedetail_id left join 
 	                        paymenttype pt on pt.pt_id = ptd.ptd_paymenttype_id
 	                        left join PaymentMethod pm on pm.ID = sd.PaymentMethodID
-                            where sd.id in(" + AddIdsParameters(cmd1, ids) + ")  order by rs.displaycode";
+                            where sd.id in(" + AddIdListParameters(cmd1, ids) + ")  order by rs.displaycode";
             }
             DataTable tb1 = new DataTable();
             SqlConnection con1 = new SqlConnection(this.m_crm_conn_str);
@@ -225,7 +211,7 @@ left join EnvelopeDocketStatus eds on edo.DocketNumber = eds.DocketID
 and eds.ID = (SELECT MAX(EnvelopeDocketStatus.ID) AS DDD  FROM EnvelopeDocketStatus where edo.DocketNumber = DocketID)
 
 where eo.id in (@idsparam)  and (eo.status is null or eo.status = '')  group by edo.Banner, pm.paymentmethod, eo.reason, eo.tracking, eo.order_num, eo.changeorder, eo.size,  eo.mailing_id, eo.custom_stock, eo.tcirculation, eo.print_only, eo.solo, eo.id, eo.stock_id, eo.paymentdetail, edo.DocketNumber, edo.PrevDockNum, eo.header_id, em.Code,  pt_text, ptd_text, es.description, es.size , contract_number, custom_stock, rate, rate_po, rate_solo, hst, subtotal, total, bill_amount, bill_date, eo.contract_date, cheque_number, shipping, date_created, date_modified, enteredby, status, terms, commission, eds.CreativeCompleted, eds.CreativeRevision, eds.CreativeReceived, eds.OnProof, eds.Approved, eds.SToPrint, eds.Printing,eds.Bindery";
-                            query1 = query1.Replace("@idsparam", AddIdsParameters(cmd1, ids)); 
+                            query1 = query1.Replace("@idsparam", AddIdListParameters(cmd1, ids)); 
                                 
             DataTable tb1 = new DataTable();
             SqlConnection con1 = new SqlConnection(m_crm_conn_str);

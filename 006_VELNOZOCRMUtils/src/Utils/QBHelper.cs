@@ -214,7 +214,7 @@ namespace VELNOZO.CRM.Utils
             return item;
         }
 
-        public QBMaps GetIssueMap(string publ, string tag)
+        public QBMaps GetIssueMap(string publ, string tag = "")
         {
             string result_str = "";
             if (tag == string.Empty)

@@ -9,8 +9,8 @@ namespace VELNOZO.CRM.Utils
     /// </summary>
     public static class Config
     {
-        // major.minor.release.build: CheckLastVer reads the release (chars 4-5), the updater the last three digits
-        public const string VERSION = "1.0.37.100";
+        // major.minor.release-build: CheckLastVer reads the release (chars 4-5), the updater the last three digits (the build)
+        public const string VERSION = "1.0.37-100";
 
         // PaymentOptionID of a contract paid on terms ("Terms Pending")
         public const int PAYMENT_OPTION_TERMS = 2;

@@ -25,13 +25,19 @@ namespace VELNOZO.CRM.Utils
     public partial class SQLUtils
     {
 
+        // every division
+        public DataTable GetDataForIndicFlyers(int mailing_id, string users, string campaign)
+        {
+            return GetDataForIndicFlyersFR(mailing_id, users, campaign, null);
+        }
+
          public DataTable GetDataForIndicFlyersFR(int mailing_id, string users, string campaign, string div)
         {
             DropTempTable("IndivFlyersRequest_Temp");
             DropTempTable("IndivFlyersRequest_Temp_Final");
 
-            string div_str = " and ea.division = @div ";
-            string ser_div_str = " and u.user_division = @div ";
+            string div_str = div == null ? "" : " and ea.division = @div ";
+            string ser_div_str = div == null ? "" : " and u.user_division = @div ";
 
             string query = string.Empty;
             string[] userIds = new string[0];

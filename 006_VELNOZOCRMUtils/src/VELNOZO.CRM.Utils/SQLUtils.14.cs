@@ -176,7 +176,7 @@ left join EnvelopeDocketStatus eds on ed.DocketNumber = eds.DocketID
             List<string> zoneParamNames = new List<string>();
             if (executeZCode)
             {
-                zoneCodes = SplitZoneCodes(z_code);
+                zoneCodes = SplitSqlList(z_code);
                 for (int i = 0; i < zoneCodes.Count; i++)
                     zoneParamNames.Add("@zc" + i);
                 sqlCmd = sqlCmd.Replace("@zcodestr", string.Join(",", zoneParamNames));
@@ -201,19 +201,6 @@ left join EnvelopeDocketStatus eds on ed.DocketNumber = eds.DocketID
                 UpdateGroups(covers);
 
             return GetInsOrderFinalData1(show_flag, circ_filter);
-        }
-
-        private static List<string> SplitZoneCodes(string zoneCodeList)
-        {
-            List<string> codes = new List<string>();
-            foreach (string part in zoneCodeList.Split(','))
-            {
-                string code = part.Trim();
-                if (code.Length >= 2 && code.StartsWith("'") && code.EndsWith("'"))
-                    code = code.Substring(1, code.Length - 2).Replace("''", "'");
-                codes.Add(code);
-            }
-            return codes;
         }
     }
 }

@@ -641,7 +641,7 @@ namespace VELNOZO.CRM.Utils
         }
 
 
-        public DataTable GetCurrentEnvScheduleAllDataByYear(int year)
+        public DataTable GetCurrentEnvScheduleAllDataByYear(int year, int mailingId = 0)
         {
             var query = "select ers.id as IDPK, --ers.stage_ID, \r\n" +
                                 "ers.year, ers.mailing_id, em.code, ers.campaign, ers.panel, --erst.display, \r\n" +
@@ -651,7 +651,7 @@ namespace VELNOZO.CRM.Utils
                                 "from envelope_release_schedule ers \r\n" +
                                 "inner join envelope_mailing em on em.id = ers.mailing_id\r\n" +
                                 "--left join envelope_release_stage erst on erst.ID = ers.stage_ID\r\n" +
-                                "where  year = "+year.ToString()+ " AND dbo.[CheckCampaignPanelActive](ers.year, ers.campaign, ers.panel)=1 order by em.code, ers.campaign, ers.panel;";
+                                "where  year = "+year.ToString()+ (mailingId > 0 ? " AND ers.mailing_id = " + mailingId.ToString() : "") + " AND dbo.[CheckCampaignPanelActive](ers.year, ers.campaign, ers.panel)=1 order by em.code, ers.campaign, ers.panel;";
 
             var dt = new DataTable();
 
@@ -662,13 +662,13 @@ namespace VELNOZO.CRM.Utils
 
         } 
 
-        public DataTable GetZoneMailingActivationByYear(int year)
+        public DataTable GetZoneMailingActivationByYear(int year, int mailingId = 0)
         {
             var query = "select zm.Id, zm.MailingYear,  zm.ZoneName,  em.Code AS MailingCode, zm.Active as ZoneActive ,   \r\n" +
                     "zm.MailingId, zm.ZoneId, zm.Campaign, zm.Panel, zm.Active as ZoneMailingActive, dbo.CheckZoneMailingBooked(zm.MailingId, zm.ZoneId) as ZoneBooked \r\n" +
 					"from EnvZoneLevelActivationPerMailing zm   \r\n" +
                     "inner join envelope_mailing em on em.id = zm.MailingId    \r\n" +
-                    "where zm.MailingYear = " + year.ToString() + " AND dbo.[CheckCampaignPanelActive](zm.MailingYear, zm.campaign, zm.panel)=1 order by em.code, zm.Campaign, zm.ZoneName";
+                    "where zm.MailingYear = " + year.ToString() + (mailingId > 0 ? " AND zm.MailingId = " + mailingId.ToString() : "") + " AND dbo.[CheckCampaignPanelActive](zm.MailingYear, zm.campaign, zm.panel)=1 order by em.code, zm.Campaign, zm.ZoneName";
              
             var dt = new DataTable();
             SqlConnection con = new SqlConnection(m_conn_str);

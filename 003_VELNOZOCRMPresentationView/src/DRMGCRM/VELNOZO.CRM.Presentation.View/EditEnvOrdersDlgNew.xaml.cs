@@ -4,7 +4,6 @@ using Telerik.Windows.Controls;
 using VELNOZO.CRM.Utils;
 using VELNOZO.CRM.Service.Contracts;
 using VELNOZO.CRM.Common;
-using VELNOZO.CRM.Presentation.ViewModels;
 using VELNOZO.CRM.Services;
 using VELNOZO.CRM.Service.Contracts.DTO;
 

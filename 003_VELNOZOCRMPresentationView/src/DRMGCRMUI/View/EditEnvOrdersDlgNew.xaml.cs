@@ -1,7 +1,4 @@
 using VELNOZO.CRM.Common;
-using VELNOZO.CRM.Presentation.ViewModels;
-using VELNOZO.CRM.Presentation.ViewModels.ComboBoxClasses;
-using VELNOZO.CRM.Presentation.ViewModels.Dialog_Classes;
 using VELNOZO.CRM.Service;
 using VELNOZO.CRM.Service.Contracts.DTO;
 using VELNOZO.CRM.Utils;

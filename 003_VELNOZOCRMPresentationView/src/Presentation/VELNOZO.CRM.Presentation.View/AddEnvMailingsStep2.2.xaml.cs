@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Linq;
-using VELNOZO.CRM.Presentation.ViewModels.Product;
 using System.Data.SqlClient;
 using System.Data;
 

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Xps.Packaging;
-using VELNOZO.CRM.Presentation.ViewModels;
 using VELNOZO.CRM.Common;
 using VELNOZO.CRM.Domain;
 using VELNOZO.CRM.Service.Contracts;

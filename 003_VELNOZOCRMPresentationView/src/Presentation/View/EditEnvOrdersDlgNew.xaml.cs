@@ -1,16 +1,6 @@
 using VELNOZO.CRM.Presentation.ViewModel.Controllers;
-using VELNOZO.CRM.Presentation.ViewModel.Data;
-using VELNOZO.CRM.Presentation.ViewModel.JournalItems;
-using VELNOZO.CRM.Presentation.ViewModels.ClientList;
-using VELNOZO.CRM.Presentation.ViewModels.Envelopes;
-using VELNOZO.CRM.Presentation.ViewModels.PrintOrders;
 using VELNOZO.CRM.Service.Contracts.DTO;
-using VELNOZO.CRM.Service.Contracts.DTO.Mailings;
-using VELNOZO.CRM.Service.Contracts.DTO.MediaVendorPayment;
-using VELNOZO.CRM.Service.Contracts.DTO.PrintOrders;
-using VELNOZO.CRM.Service.Contracts.Service;
 using VELNOZO.CRM.Utils;
-using VELNOZO.CRM.Utils.WPF;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
@@ -241,17 +231,17 @@ namespace VELNOZO.CRM.Presentation.View
                     env_orderType_enum = EnvOrderTypeAllowedQtyEnum.Insertion;
                     break;
                 case "Print Only":
-                    env_orderType_enum = EnvOrderTypeAllowedQtyEnum.PO;
+                    env_orderType_enum = EnvOrderTypeAllowedQtyEnum.PrintOnly;
                     break;
                 case "Solo":
                     env_orderType_enum = EnvOrderTypeAllowedQtyEnum.Solo;
                     break;
                 case "Addressed Print & Mail":
                 case "Addressed MOBO":
-                    env_orderType_enum = EnvOrderTypeAllowedQtyEnum.AddrMail;
+                    env_orderType_enum = EnvOrderTypeAllowedQtyEnum.Addressed;
                     break;
                 case "Media Distribution":
-                    env_orderType_enum = EnvOrderTypeAllowedQtyEnum.MedDist;
+                    env_orderType_enum = EnvOrderTypeAllowedQtyEnum.MediaDistribution;
                     break;
                 case "MOBO":
                     env_orderType_enum = EnvOrderTypeAllowedQtyEnum.MOBO;
@@ -263,7 +253,7 @@ namespace VELNOZO.CRM.Presentation.View
                     env_orderType_enum = EnvOrderTypeAllowedQtyEnum.MOBO;
                     break;
                 case "POBO":
-                    env_orderType_enum = EnvOrderTypeAllowedQtyEnum.POBO;
+                    env_orderType_enum = (EnvOrderTypeAllowedQtyEnum.PrintOnly | EnvOrderTypeAllowedQtyEnum.MOBO);
                     break;
                 default:
                     env_orderType_enum = EnvOrderTypeAllowedQtyEnum.Insertion;

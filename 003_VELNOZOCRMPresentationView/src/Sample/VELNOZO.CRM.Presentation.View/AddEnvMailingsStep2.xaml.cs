@@ -7,7 +7,6 @@ using System.Linq;
 using System.Collections.Generic;
 
 
-using VELNOZO.CRM.Presentation.ViewModels;
 using VELNOZO.CRM.Service.Contracts;
 using VELNOZO.CRM.Service.Contracts.DTO;
 using VELNOZO.CRM.Utils;

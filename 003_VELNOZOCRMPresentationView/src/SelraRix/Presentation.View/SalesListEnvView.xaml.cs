@@ -1,8 +1,5 @@
 using VELNOZO.CRM.Common;
 using VELNOZO.CRM.Presentation.View.Controls;
-using VELNOZO.CRM.Presentation.ViewModels.SalesListFamily;
-using VELNOZO.CRM.Service.Contracts.Dto.SalesListFamily.SalesListEnvClient;
-using VELNOZO.CRM.Service.Contracts.Dto.SalesListFamily.SalesListSaleBuilder;
 using System;
 using System.Collections.Generic;
 using System.Linq;

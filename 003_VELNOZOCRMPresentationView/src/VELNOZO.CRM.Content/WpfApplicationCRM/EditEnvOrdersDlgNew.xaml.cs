@@ -1,6 +1,4 @@
 using VELNOZO.CRM.Domain;
-using VELNOZO.CRM.Presentation.View.helper;
-using VELNOZO.CRM.Presentation.ViewModels;
 using VELNOZO.CRM.Service.Contracts.DTO;
 using VELNOZO.CRM.Utils;
 using System;
@@ -464,7 +462,7 @@ namespace VELNOZO.CRM.Presentation.View
 
         private void AllowQuantityInputBySelectedOrderType()
         {
-            if ((selected_env_orderType_enum & EnvOrderTypeAllowedQtyEnum.SOLO) == EnvOrderTypeAllowedQtyEnum.SOLO)
+            if ((selected_env_orderType_enum & EnvOrderTypeAllowedQtyEnum.Solo) == EnvOrderTypeAllowedQtyEnum.Solo)
             {
                 textBoxSolo1.IsEnabled = true;
                 textBoxSolo2.IsEnabled = true;
@@ -473,7 +471,7 @@ namespace VELNOZO.CRM.Presentation.View
                 textBoxSolo5.IsEnabled = true;
                 textBoxSolo6.IsEnabled = true;
             }
-            if ((selected_env_orderType_enum & EnvOrderTypeAllowedQtyEnum.ADDRESSED_MAIL) == EnvOrderTypeAllowedQtyEnum.ADDRESSED_MAIL)
+            if ((selected_env_orderType_enum & EnvOrderTypeAllowedQtyEnum.Addressed) == EnvOrderTypeAllowedQtyEnum.Addressed)
             {
                 textBoxAddressedMail1.IsEnabled = true;
                 textBoxAddressedMail2.IsEnabled = true;
@@ -482,7 +480,7 @@ namespace VELNOZO.CRM.Presentation.View
                 textBoxAddressedMail5.IsEnabled = true;
                 textBoxAddressedMail6.IsEnabled = true;
             }
-            if ((selected_env_orderType_enum & EnvOrderTypeAllowedQtyEnum.MEDIA_DISTRIBUTION) == EnvOrderTypeAllowedQtyEnum.MEDIA_DISTRIBUTION)
+            if ((selected_env_orderType_enum & EnvOrderTypeAllowedQtyEnum.MediaDistribution) == EnvOrderTypeAllowedQtyEnum.MediaDistribution)
             {
                 textBoxMediaDistribution1.IsEnabled = true;
                 textBoxMediaDistribution2.IsEnabled = true;
@@ -500,7 +498,7 @@ namespace VELNOZO.CRM.Presentation.View
                 textBoxMOBO5.IsEnabled = true;
                 textBoxMOBO6.IsEnabled = true;
             }
-            if ((selected_env_orderType_enum & EnvOrderTypeAllowedQtyEnum.FULFILLMENT) == EnvOrderTypeAllowedQtyEnum.FULFILLMENT)
+            if ((selected_env_orderType_enum & EnvOrderTypeAllowedQtyEnum.Fulfillment) == EnvOrderTypeAllowedQtyEnum.Fulfillment)
             {
                 textBoxFulfillment1.IsEnabled = true;
                 textBoxFulfillment2.IsEnabled = true;
@@ -513,7 +511,7 @@ namespace VELNOZO.CRM.Presentation.View
 
         private void AllowInsertionZones()
         {
-            if (((selected_env_orderType_enum & EnvOrderTypeAllowedQtyEnum.QTY) == EnvOrderTypeAllowedQtyEnum.QTY) || ((env_orderType_enum & EnvOrderTypeAllowedQtyEnum.QTY) == EnvOrderTypeAllowedQtyEnum.QTY))
+            if (((selected_env_orderType_enum & EnvOrderTypeAllowedQtyEnum.Insertion) == EnvOrderTypeAllowedQtyEnum.Insertion) || ((env_orderType_enum & EnvOrderTypeAllowedQtyEnum.Insertion) == EnvOrderTypeAllowedQtyEnum.Insertion))
             {
                 btnAddAreas1.IsEnabled = true;
                 btnAddAreas2.IsEnabled = true;
@@ -540,7 +538,7 @@ namespace VELNOZO.CRM.Presentation.View
 
         private void RestrictandResetQuantityInputBySelectedOrderType()
         {
-            if ((selected_env_orderType_enum & EnvOrderTypeAllowedQtyEnum.SOLO) != EnvOrderTypeAllowedQtyEnum.SOLO)
+            if ((selected_env_orderType_enum & EnvOrderTypeAllowedQtyEnum.Solo) != EnvOrderTypeAllowedQtyEnum.Solo)
             {
                 textBoxSolo1.IsEnabled = false;
                 textBoxSolo1.Text = "0";
@@ -556,7 +554,7 @@ namespace VELNOZO.CRM.Presentation.View
                 textBoxSolo6.Text = "0";
                 textBoxSoloRate.Text = "0.0";
             }
-            if ((selected_env_orderType_enum & EnvOrderTypeAllowedQtyEnum.ADDRESSED_MAIL) != EnvOrderTypeAllowedQtyEnum.ADDRESSED_MAIL)
+            if ((selected_env_orderType_enum & EnvOrderTypeAllowedQtyEnum.Addressed) != EnvOrderTypeAllowedQtyEnum.Addressed)
             {
                 textBoxAddressedMail1.IsEnabled = false;
                 textBoxAddressedMail1.Text = "0";
@@ -572,7 +570,7 @@ namespace VELNOZO.CRM.Presentation.View
                 textBoxAddressedMail6.Text = "0";
                 textBoxAddressedMailRate.Text = "0.0";
             }
-            if ((selected_env_orderType_enum & EnvOrderTypeAllowedQtyEnum.MEDIA_DISTRIBUTION) != EnvOrderTypeAllowedQtyEnum.MEDIA_DISTRIBUTION)
+            if ((selected_env_orderType_enum & EnvOrderTypeAllowedQtyEnum.MediaDistribution) != EnvOrderTypeAllowedQtyEnum.MediaDistribution)
             {
                 textBoxMediaDistribution1.IsEnabled = false;
                 textBoxMediaDistribution1.Text = "0";
@@ -604,7 +602,7 @@ namespace VELNOZO.CRM.Presentation.View
                 textBoxMOBO6.Text = "0";
                 textBoxMOBORate.Text = "0.0";
             }
-            if ((selected_env_orderType_enum & EnvOrderTypeAllowedQtyEnum.FULFILLMENT) != EnvOrderTypeAllowedQtyEnum.FULFILLMENT)
+            if ((selected_env_orderType_enum & EnvOrderTypeAllowedQtyEnum.Fulfillment) != EnvOrderTypeAllowedQtyEnum.Fulfillment)
             {
                 textBoxFulfillment1.IsEnabled = false;
                 textBoxFulfillment1.Text = "0";
@@ -625,9 +623,9 @@ namespace VELNOZO.CRM.Presentation.View
         private void RestrictInitialQuantityInputByOrderTypes()
         {
             //do not restrict newly added order, because we want to allow all option with a default value of zero b4 they are empty
-            if (env_orderType_enum != EnvOrderTypeAllowedQtyEnum.NONE)
+            if (env_orderType_enum != EnvOrderTypeAllowedQtyEnum.None)
             {
-                if ((env_orderType_enum & EnvOrderTypeAllowedQtyEnum.QTY) != EnvOrderTypeAllowedQtyEnum.QTY)
+                if ((env_orderType_enum & EnvOrderTypeAllowedQtyEnum.Insertion) != EnvOrderTypeAllowedQtyEnum.Insertion)
                 {
                     btnAddAreas1.IsEnabled = false;
                     btnAddAreas2.IsEnabled = false;
@@ -650,7 +648,7 @@ namespace VELNOZO.CRM.Presentation.View
                     btnRemoveMailing5.IsEnabled = false;
                     btnRemoveMailing6.IsEnabled = false;
                 }
-                if ((env_orderType_enum & EnvOrderTypeAllowedQtyEnum.SOLO) != EnvOrderTypeAllowedQtyEnum.SOLO)
+                if ((env_orderType_enum & EnvOrderTypeAllowedQtyEnum.Solo) != EnvOrderTypeAllowedQtyEnum.Solo)
                 {
                     textBoxSolo1.IsEnabled = false;
                     textBoxSolo1.Text = "0";
@@ -665,7 +663,7 @@ namespace VELNOZO.CRM.Presentation.View
                     textBoxSolo6.IsEnabled = false;
                     textBoxSolo6.Text = "0";
                 }
-                if ((env_orderType_enum & EnvOrderTypeAllowedQtyEnum.ADDRESSED_MAIL) != EnvOrderTypeAllowedQtyEnum.ADDRESSED_MAIL)
+                if ((env_orderType_enum & EnvOrderTypeAllowedQtyEnum.Addressed) != EnvOrderTypeAllowedQtyEnum.Addressed)
                 {
                     textBoxAddressedMail1.IsEnabled = false;
                     textBoxAddressedMail1.Text = "0";
@@ -680,7 +678,7 @@ namespace VELNOZO.CRM.Presentation.View
                     textBoxAddressedMail6.IsEnabled = false;
                     textBoxAddressedMail6.Text = "0";
                 }
-                if ((env_orderType_enum & EnvOrderTypeAllowedQtyEnum.MEDIA_DISTRIBUTION) != EnvOrderTypeAllowedQtyEnum.MEDIA_DISTRIBUTION)
+                if ((env_orderType_enum & EnvOrderTypeAllowedQtyEnum.MediaDistribution) != EnvOrderTypeAllowedQtyEnum.MediaDistribution)
                 {
                     textBoxMediaDistribution1.IsEnabled = false;
                     textBoxMediaDistribution1.Text = "0";
@@ -710,7 +708,7 @@ namespace VELNOZO.CRM.Presentation.View
                     textBoxMOBO6.IsEnabled = false;
                     textBoxMOBO6.Text = "0";
                 }
-                if ((env_orderType_enum & EnvOrderTypeAllowedQtyEnum.FULFILLMENT) != EnvOrderTypeAllowedQtyEnum.FULFILLMENT)
+                if ((env_orderType_enum & EnvOrderTypeAllowedQtyEnum.Fulfillment) != EnvOrderTypeAllowedQtyEnum.Fulfillment)
                 {
                     textBoxFulfillment1.IsEnabled = false;
                     textBoxFulfillment1.Text = "0";

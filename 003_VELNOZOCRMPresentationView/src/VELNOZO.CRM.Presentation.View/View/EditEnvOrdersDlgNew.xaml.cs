@@ -1,20 +1,13 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using VELNOZO.CRM.Presentation.ViewModels;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Messaging;
 using Telerik.Windows.Controls;
-using VELNOZO.CRM.ServiceContracts;
-using VELNOZO.CRM.ServiceContracts.DTO;
 using VELNOZO.CRM.Services;
 using System.Collections.Generic;
-using VELNOZO.CRM.Utils.Exceptions;
 using VELNOZO.CRM.Domain;
-using VELNOZO.CRM.Utils.Syrup.ProxyLib;
-using VELNOZO.CRM.Utils.Logger;
 using VELNOZO.CRM.Utils;
-using ViewModelBase = VELNOZO.CRM.Presentation.ViewModels.ViewModelBase;
 
 namespace VELNOZO.CRM.Presentation.View
 {

@@ -1,13 +1,10 @@
-using VELNOZO.CRM.Presentation.ViewModels;
 using VELNOZO.CRM.Service;
 using VELNOZO.CRM.Service.Contracts.DTO;
-using VELNOZO.CRM.SystemSvc;
 using VELNOZO.CRM.Utils;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
 using GalaSoft.MvvmLight.Threading;
-using IndexToFactoryV1.Classes;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -16,7 +13,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Documents;
-using static VELNOZO.CRM.Presentation.View.Controls.DateFactory;
 
 namespace VELNOZO.CRM.Presentation.View
 
@@ -45,22 +41,22 @@ namespace VELNOZO.CRM.Presentation.View
                     break;
                 case "Addressed Print & Mail":
                 case "Addressed MOBO":
-                    rv = EnvOrderTypeAllowedQtyEnum.PrintMOBO;
+                    rv = EnvOrderTypeAllowedQtyEnum.Addressed;
                     break;
                 case "Media Distribution":
-                    rv = EnvOrderTypeAllowedQtyEnum.MediaDist;
+                    rv = EnvOrderTypeAllowedQtyEnum.MediaDistribution;
                     break;
                 case "MOBO":
                     rv = EnvOrderTypeAllowedQtyEnum.MOBO;
                     break;
                 case "Fulfillment":
-                    rv = EnvOrderTypeAllowedQtyEnum.Fullfillment;
+                    rv = EnvOrderTypeAllowedQtyEnum.Fulfillment;
                     break;
                 case "MOBOCPC":
-                    rv = EnvOrderTypeAllowedQtyEnum.AddrMedia;
+                    rv = (EnvOrderTypeAllowedQtyEnum.Addressed | EnvOrderTypeAllowedQtyEnum.MediaDistribution);
                     break;
                 case "POBO":
-                    rv = EnvOrderTypeAllowedQtyEnum.AddrMedia;
+                    rv = (EnvOrderTypeAllowedQtyEnum.Addressed | EnvOrderTypeAllowedQtyEnum.MediaDistribution);
                     break;
                 default:
                     rv = EnvOrderTypeAllowedQtyEnum.Insertion;

@@ -7,8 +7,6 @@ using System.Windows.Threading;
 using WcfClient = VELNOZO.CRM.Service.Contracts.DTO;
 using VELNOZO.CRM.Domain;
 using VELNOZO.CRM.Services;
-using VELNOZO.CRM.Presentation.ViewModels;
-using VELNOZO.CRM.Presentation.ViewModels.Common;
 using VELNOZO.CRM.Utils;
 
 namespace VELNOZO.CRM.Presentation.View

@@ -2,9 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using VELNOZO.CRM.Common;
-using VELNOZO.CRM.Presentation.ViewModels.Model;
-using VELNOZO.CRM.Presentation.Services.ServiceClient;
-using VELNOZO.CRM.Presentation.ViewModels;
 using VELNOZO.CRM.Service.Contracts.DTO;
 
 namespace VELNOZO.CRM.Presentation.View

@@ -10,9 +10,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Xml;
 using VELNOZO.CRM.Common;
-using VELNOZO.CRM.Presentation.ViewModels;
-using VELNOZO.CRM.Presentation.ViewModels.Model;
-using VELNOZO.CRM.Presentation.Services.ServiceClient;
 using VELNOZO.CRM.Service.Contracts.DTO;
 
 namespace VELNOZO.CRM.Presentation.View

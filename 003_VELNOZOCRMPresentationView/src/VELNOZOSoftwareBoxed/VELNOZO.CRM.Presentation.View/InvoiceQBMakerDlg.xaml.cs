@@ -159,7 +159,7 @@ namespace VELNOZO.CRM.Presentation.View
             }
             else if (this.DefPublFlag == 1)
             {
-                List<ExpQBInvoicesOrders> l_env = m_qb_helper.GetInsEnvOrdersGorFlag1(this.IDS, monthi, monthi_str);
+                List<ExpQBInvoicesOrders> l_env = m_qb_helper.GetInsEnvOrders1ForFlag1(this.IDS, monthi, monthi_str);
                 this.dataGridOrders.ItemsSource = null;
                 this.dataGridOrders.ItemsSource = l_env;
 
@@ -327,7 +327,7 @@ namespace VELNOZO.CRM.Presentation.View
             m_qb_helper.CRMConnStr = this.CRMConnStr;
             m_qb_helper.ISTest = this.IsTest;
             int curr = 0;
-            List<ExpQBInvoicesMailingsYear> l = m_qb_helper.GetQNInvlicesYear(ref curr);
+            List<ExpQBInvoicesMailingsYear> l = m_qb_helper.GetQNInvlicesYear(out curr);
             ExpQBInvoicesMailingsYear item = null;
             item = l.Where(p => p.Year == curr).FirstOrDefault();
             this.comboBoxYear.ItemsSource = l;

@@ -1,4 +1,3 @@
-using VELNOZO.CRM.Presentation.ViewModels;
 using VELNOZO.CRM.Service.Contracts.DTO;
 using System.Collections.ObjectModel;
 using System.Linq;

@@ -63,31 +63,31 @@ namespace VELNOZO.CRM.Presentation.View
             SMB = 0.0M;
 
             //Disable some  text boxes if order type not applicable to the document that this dialog service  
-            if(((int) orderTypeEnum & (int) EnvOrderTypeAllowedQtyEnum.Z) != (int) EnvOrderTypeAllowedQtyEnum.Z)
+            if(((int) orderTypeEnum & (int) EnvOrderTypeAllowedQtyEnum.Insertion) != (int) EnvOrderTypeAllowedQtyEnum.Insertion)
             {
                 this.textBoxZ.IsEnabled = false;
                 this.tbRateZ.IsEnabled = false;
             }
 
-            if (((int)orderTypeEnum & (int)EnvOrderTypeAllowedQtyEnum.PO) != (int)EnvOrderTypeAllowedQtyEnum.PO)
+            if (((int)orderTypeEnum & (int)EnvOrderTypeAllowedQtyEnum.PrintOnly) != (int)EnvOrderTypeAllowedQtyEnum.PrintOnly)
             {
                 this.textBoxPO.IsEnabled = false;
                 this.tbRatePO.IsEnabled = false;
             }
 
-            if (((int)orderTypeEnum & (int)EnvOrderTypeAllowedQtyEnum.SO) != (int)EnvOrderTypeAllowedQtyEnum.SO)
+            if (((int)orderTypeEnum & (int)EnvOrderTypeAllowedQtyEnum.Solo) != (int)EnvOrderTypeAllowedQtyEnum.Solo)
             {
                 this.textBoxSO.IsEnabled = false;
                 this.tbRateSO.IsEnabled = false;
             }
 
-            if (((int)orderTypeEnum & (int)EnvOrderTypeAllowedQtyEnum.ADDRESS_MAIL) != (int)EnvOrderTypeAllowedQtyEnum.ADDRESS_MAIL)
+            if (((int)orderTypeEnum & (int)EnvOrderTypeAllowedQtyEnum.Addressed) != (int)EnvOrderTypeAllowedQtyEnum.Addressed)
             {
                 this.textBoxAddr_Mail.IsEnabled = false;
                 this.tbRateAddr_Mail.IsEnabled = false;
             }
 
-            if (((int)orderTypeEnum & (int)EnvOrderTypeAllowedQtyEnum.MEDIA_DIST) != (int)EnvOrderTypeAllowedQtyEnum.MEDIA_DIST)
+            if (((int)orderTypeEnum & (int)EnvOrderTypeAllowedQtyEnum.MediaDistribution) != (int)EnvOrderTypeAllowedQtyEnum.MediaDistribution)
             {
                 this.textBoxMedia_Dist.IsEnabled = false;
                 this.tbRateMedia_Dist.IsEnabled = false;
@@ -99,7 +99,7 @@ namespace VELNOZO.CRM.Presentation.View
                 this.tbRateMOBO.IsEnabled = false;
             }
 
-            if (((int)orderTypeEnum & (int)EnvOrderTypeAllowedQtyEnum.FULFILLMENT) != (int)EnvOrderTypeAllowedQtyEnum.FULFILLMENT)
+            if (((int)orderTypeEnum & (int)EnvOrderTypeAllowedQtyEnum.Fulfillment) != (int)EnvOrderTypeAllowedQtyEnum.Fulfillment)
             {
                 this.textBoxFulfillment.IsEnabled = false;
                 this.tbRateFulfillment.IsEnabled = false;

@@ -1,11 +1,9 @@
-using VELNOZO.CRM.Presentation.ViewModels;
 using VELNOZO.CRM.Service.Contracts.DTO;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using VELNOZO.CRM.Presentation.ViewModels.JobInfo;
 
 namespace VELNOZO.CRM.Presentation.View
 {

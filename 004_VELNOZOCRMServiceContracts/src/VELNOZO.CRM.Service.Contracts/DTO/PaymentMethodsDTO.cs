@@ -5,6 +5,6 @@ namespace VELNOZO.CRM.Service.Contracts.DTO
     public class PaymentMethodsDTO
     {
         public string PaymentMethod { get; set; }
-        public int PaymentMethodID { get; set; }
+        public int? PaymentMethodID { get; set; }
     }
 }

@@ -4,5 +4,6 @@ namespace VELNOZO.CRM.Service.Contracts.DTO
 {
     public class ProvincesDTO
     {
+        public string ShortName { get; set; }
     }
 }

@@ -179,7 +179,7 @@ left join EnvelopeDocketStatus eds on ed.DocketNumber = eds.DocketID
       List<string> zcode_list = new List<string>();
       if (bFlag == true)
       {
-        zcode_list = SplitCodeList(z_code);
+        zcode_list = SplitSqlList(z_code);
         List<string> zcode_params = new List<string>();
         for (int i = 0; i < zcode_list.Count; i++)
         {
@@ -207,40 +207,6 @@ left join EnvelopeDocketStatus eds on ed.DocketNumber = eds.DocketID
         UpdateGroups(group_list);
       }
       return GetInsOrderFinalData1(show_flag, circ_filter);
-    }
-
-    private static List<string> SplitCodeList(string list)
-    {
-      List<string> items = new List<string>();
-      StringBuilder current = new StringBuilder();
-      bool quoted = false;
-      for (int i = 0; i < list.Length; i++)
-      {
-        char ch = list[i];
-        if (ch == '\'')
-        {
-          if (quoted && i + 1 < list.Length && list[i + 1] == '\'')
-          {
-            current.Append('\'');
-            i++;
-          }
-          else
-          {
-            quoted = !quoted;
-          }
-        }
-        else if (!quoted && ch == ',')
-        {
-          items.Add(current.ToString());
-          current.Clear();
-        }
-        else if (quoted || !char.IsWhiteSpace(ch))
-        {
-          current.Append(ch);
-        }
-      }
-      items.Add(current.ToString());
-      return items;
     }
   }
 }

@@ -48,7 +48,7 @@ namespace VELNOZO.CRM.Utils
             SqlCommand select_command = new SqlCommand();
             select_command.Connection = conn;
             if (make_z_cond == true)
-                cmd_text = cmd_text.Replace("@zcodestr", AddZoneCodeParameters(select_command, z_code, "@zcode"));
+                cmd_text = cmd_text.Replace("@zcodestr", AddListParameters(select_command, "@zcode", z_code));
             select_command.CommandText = cmd_text;
             select_command.Parameters.AddWithValue("@campaign", campaign);
             SqlDataAdapter da = new SqlDataAdapter(select_command);
@@ -69,22 +69,6 @@ namespace VELNOZO.CRM.Utils
                 UpdateGroups(groups);
 
             return GetInsOrderFinalData1(show_flag, circ_filter);
-        }
-
-        private static string AddZoneCodeParameters(SqlCommand command, string list, string prefix)
-        {
-            string[] items = list.Split(',');
-            List<string> names = new List<string>();
-            for (int i = 0; i < items.Length; i++)
-            {
-                string item = items[i].Trim();
-                if (item.Length >= 2 && item.StartsWith("'") && item.EndsWith("'"))
-                    item = item.Substring(1, item.Length - 2).Replace("''", "'");
-                string name = prefix + i.ToString();
-                command.Parameters.AddWithValue(name, item);
-                names.Add(name);
-            }
-            return string.Join(",", names);
         }
 
         private void UpdateGroups(List<string> gr)
@@ -215,7 +199,7 @@ namespace VELNOZO.CRM.Utils
             if (camp.Trim() != string.Empty)
                 camp_param_str = " and ea.campaign = @camp ";
             if (z_code.Trim() != string.Empty)
-                zone_param_str = " and ea.code in(" + AddZoneCodeParameters(select_command, z_code, "@zcode") + ") ";
+                zone_param_str = " and ea.code in(" + AddListParameters(select_command, "@zcode", z_code) + ") ";
 
             string cmd_text = "select distinct ea.zone + ' ' + ea.name + ' ' + ea.tag as DDD, 'ENVELOPE' as companyname, '' as statusName, em.code, '' as Name, ecd.DocketNum, ecd.Name As DName, ecd.Location, ecd.Instr, ea.circulation As HCIRC, ea.circulationAPT As ACIRC   from UnstuffCoversOrder un\r\nleft join envelope_area ea on ea.zone = un.zones\r\nleft join envelope_mailing em on em.id = un.mailing_id\r\nleft join envelope_cover ec on ec.ID = un.cover_id\r\nleft join envelope_cover_docket ecd on ecd.MailingID = un.mailing_id and ecd.Zone = un.zones and ecd.Year = @year left join salesheader sh on sh.id = un.header left join contactdetails cd on cd.id = sh.lead_id left join clientstatus cs on cs.statusId = cd.clientStatus where ea.Year = @year @camp_param_str @zone_param_str";
             cmd_text = cmd_text.Replace("@camp_param_str", camp_param_str);

@@ -47,7 +47,6 @@ namespace VELNOZO.CRM.Utils
         }
         public List<SalesOrderContracts> getContractDetails(string ContractNum)
         {
-            List<SalesOrderContracts> summaryList = new List<SalesOrderContracts>();
             string comm_str = "select soc.* from SalesOrderContracts soc inner join ContractDetailsTable cdt on cdt.ID = soc.ContractID where cdt.ContractNum = @ContractNum";
             DataTable dt = new DataTable();
             SqlConnection conn = new SqlConnection(m_conn_str);
@@ -55,34 +54,24 @@ namespace VELNOZO.CRM.Utils
             comm.Parameters.AddWithValue("@ContractNum", ContractNum ?? "");
             SqlDataAdapter adapter = new SqlDataAdapter(comm);
             adapter.Fill(dt);
-            int val = 0;
-            for (int i = 0; i < dt.Rows.Count; i++)
-            {
-                SalesOrderContracts summary = new SalesOrderContracts();
-                if (int.TryParse(dt.Rows[i]["ID"].ToString(), out val))
-                {
-                    summary.ID = val;
-                }
-                if (int.TryParse(dt.Rows[i]["Order_ID"].ToString(), out val))
-                {
-                    summary.Order_ID = val;
-                }
-                summary.ContractNum = ContractNum;
-                summary.Type = dt.Rows[i]["Type"].ToString();
-                summary.Note = dt.Rows[i]["Note"].ToString();
-                summaryList.Add(summary);
-            }
+            List<SalesOrderContracts> summaryList = ReadSalesOrderContracts(dt);
+            summaryList.ForEach(p => p.ContractNum = ContractNum);
             return summaryList;
         }
 
         public List<SalesOrderContracts> getContractDetailsWithoutContractID()
         {
-            List<SalesOrderContracts> summaryList = new List<SalesOrderContracts>();
             string comm_str = "select * from SalesOrderContracts where ContractID IS NULL";
             DataTable dt = new DataTable();
             SqlConnection conn = new SqlConnection(m_conn_str);
             SqlDataAdapter adapter = new SqlDataAdapter(new SqlCommand(comm_str, conn));
             adapter.Fill(dt);
+            return ReadSalesOrderContracts(dt);
+        }
+
+        private static List<SalesOrderContracts> ReadSalesOrderContracts(DataTable dt)
+        {
+            List<SalesOrderContracts> summaryList = new List<SalesOrderContracts>();
             if (dt.Rows.Count > 0)
             {
                 int val = 0;

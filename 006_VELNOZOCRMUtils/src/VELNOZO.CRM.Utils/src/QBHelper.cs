@@ -495,7 +495,7 @@ namespace VELNOZO.CRM.Utils
             cn.Close();
         }
 
-        public void DeleteLinesForEnv(string ids, string type)
+        public int DeleteLinesForEnv(string ids, string type)
         {
 
             SqlConnection cn = new SqlConnection(m_qb_conn_str);
@@ -507,9 +507,10 @@ namespace VELNOZO.CRM.Utils
             cmd.Parameters.AddWithValue("@type", type ?? String.Empty);
             cn.Open();
             cmd.CommandText = s_update;
+            int deleted = 0;
             try
             {
-                cmd.ExecuteNonQuery();
+                deleted = cmd.ExecuteNonQuery();
 
             }
             catch (Exception ex)
@@ -517,6 +518,7 @@ namespace VELNOZO.CRM.Utils
                 MessageBox.Show(ex.Message);
             }
             cn.Close();
+            return deleted;
         }
 
         public void DeleteInvoice(string ids)

@@ -215,7 +215,7 @@ namespace VELNOZO.CRM.Presentation.View
             m_qb_helper.CRMConnStr = CRMConnStr;
             m_qb_helper.ISTest = IsTest;
             int curr = 0;
-            List<ExpQBInvoicesMailingsYear> tmp1 = m_qb_helper.GetQNInvlicesYear(ref curr);
+            List<ExpQBInvoicesMailingsYear> tmp1 = m_qb_helper.GetQNInvlicesYear(out curr);
             ExpQBInvoicesMailingsYear tmp = tmp1.Where(p => p.Year == curr).FirstOrDefault();
             comboBoxYear.ItemsSource = tmp1;
             comboBoxYear.SelectedItem = tmp;
@@ -474,7 +474,7 @@ namespace VELNOZO.CRM.Presentation.View
                         il.SalesTaxCodeRefFullName = "";
                         string tmp_name = "";
                         string tmp_lid;
-                        tmp_lid = m_qb_helper.GetEnvMapData(tmp.SizeID, ref tmp_name);
+                        tmp_lid = m_qb_helper.GetEnvMapData(tmp.SizeID, out tmp_name);
                         il.ItemRefListID = tmp_lid;
                         il.ItemRefFullName = tmp_name;
                         l.Add(il);
@@ -502,7 +502,7 @@ namespace VELNOZO.CRM.Presentation.View
                         il.SalesTaxCodeRefFullName = "";
                         string tmp_name = "";
                         string tmp_lid;
-                        tmp_lid = m_qb_helper.GetEnvMapData(888, ref tmp_name);
+                        tmp_lid = m_qb_helper.GetEnvMapData(888, out tmp_name);
                         il.ItemRefListID = tmp_lid;
                         il.ItemRefFullName = tmp_name;
                         il.Desc = tmp_name;
@@ -534,7 +534,7 @@ namespace VELNOZO.CRM.Presentation.View
                         string t = tmp.Banner.ToString();
                         string t2 = "888" + t;
                         string tmp_lid;
-                        tmp_lid = m_qb_helper.GetEnvMapData(Convert.ToInt32(t2), ref tmp_name);
+                        tmp_lid = m_qb_helper.GetEnvMapData(Convert.ToInt32(t2), out tmp_name);
                         il.ItemRefListID = tmp_lid;
                         il.ItemRefFullName = tmp_name;
                         il.Desc = tmp_name;
@@ -566,7 +566,7 @@ namespace VELNOZO.CRM.Presentation.View
                     string tmp_lid;
                     string t = tmp.CoverID.ToString();
                     string t2 = "999" + t;        // unknown
-                    tmp_lid = m_qb_helper.GetEnvMapData(Convert.ToInt32(t2), ref tmp_name);
+                    tmp_lid = m_qb_helper.GetEnvMapData(Convert.ToInt32(t2), out tmp_name);
                     il.ItemRefListID = tmp_lid;
                     il.ItemRefFullName = tmp_name;
                     l.Add(il);
@@ -657,7 +657,7 @@ namespace VELNOZO.CRM.Presentation.View
                         qbitem.Total = (tt + tt1).ToString();
                         string tmp_name = "";
                         string tmp_lid;
-                        tmp_lid = m_qb_helper.GetEnvMapData(o.SizeID, ref tmp_name);
+                        tmp_lid = m_qb_helper.GetEnvMapData(o.SizeID, out tmp_name);
                         qbitem.ItemRefListID = tmp_lid;
                         qbitem.ItemRefFullName = tmp_name;
                         qbitem.Type = "I";
@@ -689,7 +689,7 @@ namespace VELNOZO.CRM.Presentation.View
                         qbitem.Total = (tt + tt1).ToString();
                         string tmp_name = "";
                         string tmp_lid;
-                        tmp_lid = m_qb_helper.GetEnvMapData(888, ref tmp_name);
+                        tmp_lid = m_qb_helper.GetEnvMapData(888, out tmp_name);
                         qbitem.ItemRefListID = tmp_lid;
                         qbitem.ItemRefFullName = tmp_name;
                         qbitem.Desc = tmp_name;
@@ -725,7 +725,7 @@ namespace VELNOZO.CRM.Presentation.View
                         string t = o.Banner.ToString();
                         string t2 = "888" + t;
                         string tmp_lid;
-                        tmp_lid = m_qb_helper.GetEnvMapData(Convert.ToInt32(t2), ref tmp_name);
+                        tmp_lid = m_qb_helper.GetEnvMapData(Convert.ToInt32(t2), out tmp_name);
                         qbitem.ItemRefListID = tmp_lid;
                         qbitem.ItemRefFullName = tmp_name;
                         qbitem.Desc = tmp_name;
@@ -761,7 +761,7 @@ namespace VELNOZO.CRM.Presentation.View
                     string tmp_lid;
                     string t = o.CoverID.ToString();
                     string t2 = "999" + t;        // unknown
-                    tmp_lid = m_qb_helper.GetEnvMapData(Convert.ToInt32(t2), ref tmp_name);
+                    tmp_lid = m_qb_helper.GetEnvMapData(Convert.ToInt32(t2), out tmp_name);
                     qbitem.ItemRefListID = tmp_lid;
                     qbitem.ItemRefFullName = tmp_name;
                     qbitem.Type = "C";

@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using VELNOZO.CRM.Service;
 using VELNOZO.CRM.Service.Contracts.DTO;
-using VELNOZO.CRM.Presentation.ViewModels;
 using VELNOZO.CRM.Utils;
 using GalaSoft.MvvmLight.Messaging;
 using Newtonsoft.Json;

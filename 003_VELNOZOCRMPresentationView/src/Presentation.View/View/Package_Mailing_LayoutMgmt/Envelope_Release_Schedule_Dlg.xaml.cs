@@ -6,13 +6,9 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using VELNOZO.CRM.Utils;
 using VELNOZO.CRM.Service.Contracts.DTO;
-using VELNOZO.CRM.Presentation.ViewModels;
-using VELNOZO.CRM.Presentation.View.Tools;
 using System.Data;
-using VELNOZO.CRM.Service.GB;
 using System.Dynamic;
 using VELNOZO.CRM.Service.Contracts;
-using Check = VELNOZO.CRM.Presentation.View.Tools.CheckBox;
 
 namespace VELNOZO.CRM.Presentation.View
 {

@@ -1,4 +1,3 @@
-using VELNOZO.CRM.Presentation.ViewModels.EnvelopeOrders;
 using VELNOZO.CRM.Service.Contracts.DTO;
 using System;
 using System.Collections.Generic;

@@ -1,14 +1,8 @@
-using VELNOZO.CRM.Presentation.ViewModels.ViewModel.CampaignsViewModel.MailingRelease;
 using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Xml;
 using System.IO.Compression;
-using VELNOZO.CRM.Presentation.ViewModels;
-using VELNOZO.CRM.Utils.Helper;
-using VELNOZO.CRM.Presentation.ViewModels.ViewModel;
-using static VELNOZO.CRM.Utils.Constant.UIConstant;
-using VELNOZO.CRM.Utils.Constant;
 
 namespace VELNOZO.CRM.Presentation.View
 {

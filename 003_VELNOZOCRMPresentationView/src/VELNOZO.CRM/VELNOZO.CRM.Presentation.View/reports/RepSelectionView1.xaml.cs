@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using VELNOZO.CRM.Domain.Entities;
 
 namespace VELNOZO.CRM.Presentation.View.Reports
 {

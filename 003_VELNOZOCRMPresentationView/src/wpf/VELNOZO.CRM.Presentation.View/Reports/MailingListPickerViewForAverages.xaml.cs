@@ -1,4 +1,3 @@
-using VELNOZO.CRM.Presentation.ViewModels.Reports.Interfaces;
 using VELNOZO.CRM.Service.Contracts.DTO;
 using VELNOZO.CRM.Utils;
 using System;

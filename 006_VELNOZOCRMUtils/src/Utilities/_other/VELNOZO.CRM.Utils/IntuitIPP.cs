@@ -402,6 +402,24 @@ namespace VELNOZO.CRM.Utils
             return issues;
         }
 
+        // the currencies of the QuickBooks company file
+        public List<ExpQBInvoicesOrdersLinesIssue> GetCurrency()
+        {
+            List<ExpQBInvoicesOrdersLinesIssue> currencies = new List<ExpQBInvoicesOrdersLinesIssue>();
+            DataTable tbl_to_fill = new DataTable();
+            SqlConnection conn = new SqlConnection(m_qb_conn_str);
+            SqlDataAdapter da = new SqlDataAdapter(new SqlCommand("select ListID, Name from currency order by Name", conn));
+            da.Fill(tbl_to_fill);
+            for (int i = 0; i < tbl_to_fill.Rows.Count; i++)
+            {
+                ExpQBInvoicesOrdersLinesIssue currency = new ExpQBInvoicesOrdersLinesIssue();
+                currency.ListID = tbl_to_fill.Rows[i]["ListID"].ToString();
+                currency.Name = tbl_to_fill.Rows[i]["Name"].ToString();
+                currencies.Add(currency);
+            }
+            return currencies;
+        }
+
         public String GetEnvMapData(int id, out  String full_name)
         {
             full_name = "";

@@ -215,6 +215,19 @@ namespace VELNOZO.CRM.Controllers
                 case Messages.TEAM_MAPPING_OPEN:
                     this.ShowTeamMappingDlg();
                     break;
+                case Messages.LoadStartupData:
+                    if (this.m_sales_dash_model != null)
+                    {
+                        this.m_sales_dash_model.REPID = this.CurrentUserProfile.UserDetails.id;
+                        this.m_sales_dash_model.PopulateData();
+                    }
+
+                    if (this.m_ann != null)
+                    {
+                        ((DashAnnoun)this.m_ann).PopulateAnnoun();
+                    }
+
+                    break;
             }
         }
 
@@ -1318,7 +1331,7 @@ namespace VELNOZO.CRM.Controllers
         }
         public List<JiraDrop> RetriveJiraSettingOfPublication(string url, string userName, string password)
         {
-            return new SQLUtils(this.domainService.GetConnStrForAfapter()).RetriveJiraSettingOfPublication(url, userName, password);
+            return new SQLUtils(this.domainService.GetConnStrForAfapter()).RetriveJiraSettingOfDESUsers(url, userName, password);
         }
         public int UpdateJiraSettingOfPublication(List<JiraDrop> listOfJiras)
         {

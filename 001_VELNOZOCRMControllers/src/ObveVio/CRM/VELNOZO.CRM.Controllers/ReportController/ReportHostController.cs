@@ -4,6 +4,7 @@ using System.Windows.Controls;
 using System.Diagnostics;
 using Microsoft.Win32;
 using System.Windows.Forms;
+using VELNOZO.CRM.Common;
 using VELNOZO.CRM.Common.Base.Controllers;
 using VELNOZO.CRM.Presentation.ViewModel.Controllers;
 using VELNOZO.CRM.Presentation.ViewModel.Reports;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using VELNOZO.CRM.Presentation.ViewModels;
 using VELNOZO.CRM.Service.Contracts.DTO;
 using VELNOZO.CRM.Utils;
 using System.Data;
@@ -17,9 +16,9 @@ namespace VELNOZO.CRM.Presentation.View
     {
         private void btnOk_Click(object sender, RoutedEventArgs e)
         {
-            if (env_orderType_enum != EnvOrderTypeAllowedQtyEnum.ALL)
+            if (env_orderType_enum != (EnvOrderTypeAllowedQtyEnum.Insertion | EnvOrderTypeAllowedQtyEnum.PrintOnly | EnvOrderTypeAllowedQtyEnum.Solo | EnvOrderTypeAllowedQtyEnum.Addressed | EnvOrderTypeAllowedQtyEnum.MediaDistribution | EnvOrderTypeAllowedQtyEnum.MOBO | EnvOrderTypeAllowedQtyEnum.Fulfillment))
             {
-                if ((selected_env_orderType_enum & EnvOrderTypeAllowedQtyEnum.INSERTION_ZONE) != EnvOrderTypeAllowedQtyEnum.INSERTION_ZONE)
+                if ((selected_env_orderType_enum & EnvOrderTypeAllowedQtyEnum.Insertion) != EnvOrderTypeAllowedQtyEnum.Insertion)
                 {
                     try
                     {

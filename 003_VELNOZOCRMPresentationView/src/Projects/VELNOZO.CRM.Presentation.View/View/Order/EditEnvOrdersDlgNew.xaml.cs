@@ -5,9 +5,6 @@ using System.Windows.Controls;
 using Telerik.Windows.Controls;
 using VELNOZO.CRM.Service.Contracts.DTO;
 using VELNOZO.CRM.Utils;
-using VELNOZO.CRM.Presentation.Const;
-using VELNOZO.CRM.ServiceProxy;
-using VELNOZO.CRM.Presentation.ViewModels;
 using System.Text.RegularExpressions;
 
 namespace VELNOZO.CRM.Presentation.View

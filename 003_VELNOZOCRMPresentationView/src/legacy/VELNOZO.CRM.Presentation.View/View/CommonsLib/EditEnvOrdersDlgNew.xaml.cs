@@ -7,10 +7,7 @@ using Telerik.Windows.Controls;
 using VELNOZO.CRM.Service.Contracts;
 
 using VELNOZO.CRM.Utils;
-using VELNOZO.CRM.Utils.Common;
 using VELNOZO.CRM.Service.Contracts.DTO;
-using VELNOZO.CRM.Utils.Reports;
-using VELNOZO.CRM.Presentation.ViewModels;
 namespace VELNOZO.CRM.Presentation.View
 {
     public partial class EditEnvOrdersDlgNew : Window

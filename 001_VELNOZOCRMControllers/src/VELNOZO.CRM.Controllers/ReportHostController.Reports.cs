@@ -1,0 +1,315 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.SqlClient;
+using System.IO;
+using System.Linq;
+using Microsoft.Reporting.WinForms;
+using VELNOZO.CRM.Domain;
+using VELNOZO.CRM.Presentation.View.Controls;
+using VELNOZO.CRM.Presentation.View.Reports;
+using VELNOZO.CRM.Presentation.ViewModel.Controllers;
+using VELNOZO.CRM.Presentation.ViewModel.Reports;
+using VELNOZO.CRM.Service.Contracts.DTO;
+using VELNOZO.CRM.Utils;
+
+namespace VELNOZO.CRM.Controllers
+{
+    /// <summary>
+    ///     The report view of each report type: its .rdlc and the data it is filled with
+    /// </summary>
+    public partial class ReportHostController
+    {
+        private ReportHostViewModel m_report_view_model;
+
+        /// <summary>
+        ///     The .rdlc (under Reports\ beside the program, else embedded in it) of the reports whose data this controller
+        ///     fills in InitilizeReportView; the other reports set their own ReportPath.
+        /// </summary>
+        public static string ReportFileFor(ReportTypes type)
+        {
+            switch (type)
+            {
+                case ReportTypes.TelemarketingCallin1: return "Callin.rdlc";
+                case ReportTypes.TelemarketingCallin2: return "Callin2.rdlc";
+                case ReportTypes.TelemarketingLeads: return "TelemarketingLeadReport.rdlc";
+                case ReportTypes.StationDistribution: return "DistrStationRep1.rdlc";
+                case ReportTypes.EnvCoverOrders: return "EnvCoversOrdReport_2.rdlc";
+                case ReportTypes.EnvDetailsRevenueReport: return "EnvRevenueDetailsReport.rdlc";
+                case ReportTypes.EnvSummarySizeRevenueReport: return "EnvRevenueSizeSummaryReport_2.rdlc";
+                case ReportTypes.IndividualFlyersRequired: return "IndividualFlyersRequiredRep.rdlc";
+                case ReportTypes.InsertionAndCoverOrder: return "InsAndCovReport.rdlc";
+                case ReportTypes.InsertionOrder: return "InvReport3.rdlc";
+                case ReportTypes.CoversReport: return "AvalCoversRepOnly.rdlc";
+                case ReportTypes.SalesByRepSum: return "SalesByRepSumRep_3.rdlc";
+                case ReportTypes.SalesByRepSum1: return "SalesByRepSumRep_4.rdlc";
+                case ReportTypes.ComparisonReportByReps:
+                case ReportTypes.ComparisonReportByPubl: return "ComparisonReportByRep.rdlc";
+                default: return type + ".rdlc";
+            }
+        }
+
+        /// <summary>
+        ///     Picks the .rdlc of the report about to open and fills its data (from the picker that was just closed)
+        /// </summary>
+        private void InitilizeReportView(ReportTypes type)
+        {
+            ReportViewerControl.m_e = null;
+            ReportViewerControl.ReportPath = Path.Combine(m_st_path, "Reports", ReportFileFor(type));
+            switch (type)
+            {
+                case ReportTypes.TelemarketingCallin1: InitilzeTelemarketingCallIn1Report(); break;
+                case ReportTypes.TelemarketingCallin2: InitilizeTelemarketingCallIn2Report(); break;
+                case ReportTypes.TelemarketingLeads: InitilizeTelemarketingLeadsReport(); break;
+                case ReportTypes.InsertionAndCoverOrder: InitializeInsCovOrderReport(); break;
+                case ReportTypes.IndividualFlyersRequired: InitializeIndividFlyersRep(); break;
+                case ReportTypes.StationDistribution: InitializeStationDistrReport(); break;
+                case ReportTypes.SalesByRepSum: InitializeSalesByRepReport(); break;
+                case ReportTypes.SalesByRepSum1: InitializeSalesByRepReport1(); break;
+                case ReportTypes.EnvDetailsRevenueReport: InitializeEnvDetailsRevenueRep(); break;
+                case ReportTypes.CoversReport: InitializeCoversRep(); break;
+                case ReportTypes.EnvSummarySizeRevenueReport: InitializeEnvSummarySizeRevenueRep(); break;
+                case ReportTypes.EnvCoverOrders: InitializeEnvCoverOrders(); break;
+                case ReportTypes.ComparisonReportByPubl: InitializeComparisonRepByPubl(); break;
+                case ReportTypes.ComparisonReportByReps: InitializeComparisonRepByReps(); break;
+                default:
+                    if (m_report_view_model != null && m_report_view_model.Model.ReportDataSources.Count == 0)
+                    {
+                        DataTable data = ReportData(type);
+                        if (data != null)
+                            m_report_view_model.Model.ReportDataSources.Add(new ReportDataSource("DataSet1", data));
+                    }
+                    break;
+            }
+        }
+
+        /// <summary>
+        ///     The data of the reports that only name their type: the query that the picker's choices select
+        /// </summary>
+        private DataTable ReportData(ReportTypes type)
+        {
+            var rds = new ReportDomainService();
+            var sql = new SQLUtils(connectionString);
+            bool fr = service.IsFRVer();
+            string is_fr = fr ? "Y" : "N";
+            string div = profileController.CurrentUserProfile.UserDetails.user_division;
+            int user_id = profileController.CurrentUserProfile.UserDetails.id;
+            ReportHostModel model = m_report_view_model.Model;
+            switch (type)
+            {
+                case ReportTypes.ClientSummery:
+                    return sql.GetNewClientSummaryrep(Date(m_new_client_picker_model.StartDate), Date(m_new_client_picker_model.EndDate), "");
+                case ReportTypes.NewClients:
+                    return sql.NewCl22(Date(m_new_client_picker_model.StartDate), Date(m_new_client_picker_model.EndDate), "");
+                case ReportTypes.LeadSalesPercentageTele:
+                case ReportTypes.LeadSalesPercentageSales:
+                    {
+                        var table = new brateviaDataSet.LeadSalesPercentageSaleSummeryDataTable();
+                        new Presentation.View.Reports.brateviaDataSetTableAdapters.LeadSalesPercentageSaleSummeryTableAdapter { Connection = new SqlConnection(connectionString) }
+                            .Fill(table, datePickerViewModel.SelectedStartDate, datePickerViewModel.SelectedEndDate);
+                        return table;
+                    }
+                case ReportTypes.ArtNotInEmailList:
+                    return Fill(rds.GetArtNotInEmailListReportFill(FirstMailingGroup()));
+                case ReportTypes.RepSalesByMailingDateRange:
+                    return Fill(rds.GetCommandForSalesPerMailingByDateRange("", datePickerViewModel.SelectedStartDate, datePickerViewModel.SelectedEndDate, datePickerViewModel.SelectedReps, 0));
+                case ReportTypes.RepSalesByRepbyMailing:
+                    return Fill(rds.GetCommandForSalesPerMailingBymailing(mailingListPickerViewModel.TagsIds, mailingListPickerViewModel.RepsIds, "",
+                        mailingListPickerViewModel.MailingListIds, mailingListPickerViewModel.SelectedSalesRepId, 0, is_fr, div));
+                case ReportTypes.SalesPerMailingReport1:
+                    return Fill(rds.GetCommandForProductionByMailing1(mailingListPickerViewModel.TagsIds, false, mailingListPickerViewModel.MailingListIds, is_fr, div));
+                case ReportTypes.SalesPerMailingReport2:
+                    return Fill(rds.GetCommandForProductionByMailing2(mailingListPickerViewModel.TagsIds, false, mailingListPickerViewModel.MailingListIds,
+                        mailingListPickerViewModel.RepsIds, mailingListPickerViewModel.IsRepsAsCoords, is_fr, div));
+                case ReportTypes.ProductionNotInArea:
+                    return Fill(rds.GetCommandForProductionByArea(GetReleaseAreaIdString(areaPickerViewModel.GridList.Where(p => p.IsChecked).ToList()), is_fr, div));
+                case ReportTypes.NotInByAreaReport:
+                    return Fill(rds.GetCommandForNotInArea(is_fr, div, model.PastAreaIds, model.CurrentAreaIds, model.RepId));
+                case ReportTypes.NotInByMailingReport:
+                    return Fill(rds.GetCommandForNotInMailing(is_fr, div, model.TagsIds, model.RepsIds, model.PastMailingIds, model.CurrentMailingIds, model.RepId));
+                case ReportTypes.GeneralNotSingedContract:
+                    return Fill(rds.GetCommandForNotSignedContract(mailingListPickerViewModel.TagsIds, mailingListPickerViewModel.RepsIds, mailingListPickerViewModel.MailingListIds,
+                        false, mailingListPickerViewModel.SelectedSalesRepId, Date(mailingListPickerViewModel.StartDate), Date(mailingListPickerViewModel.EndDate), is_fr, div));
+                case ReportTypes.ProductionArtNotSingedOff:
+                    return Fill(rds.GetSqlCommandNotSigneOffFill(mailingListPickerViewNewModel.SelectedMailingYear, mailingListPickerViewNewModel.SelectedRep == null ? "" : mailingListPickerViewNewModel.SelectedRep.ID.ToString(), is_fr, div));
+                case ReportTypes.AccountSalesPerMailing:
+                    return Fill(rds.GetCommandForAccountsSalesPerMailing("", "", false, new DateTime(DateTime.Today.Year, 1, 1), DateTime.Today, ""));
+                case ReportTypes.CampaignContributionByPanel:
+                    return sql.GetCampaignContributionReportData(m_campaign_contribution_model.SelectedYear == null ? DateTime.Today.Year : Convert.ToInt32(m_campaign_contribution_model.SelectedYear.Year), 0);
+                case ReportTypes.EnvSummaryRevenueReport:
+                    return Fill(rds.GetSQLCommandForEnvSummaryRevenue(m_flyers_required_picker_model.SelectedReleases, m_flyers_required_picker_model.CircType,
+                        m_flyers_required_picker_model.SelectedMultiCamp, m_flyers_required_picker_model.SelectedYear == null ? "" : m_flyers_required_picker_model.SelectedYear.Year));
+                case ReportTypes.EnvelopeFlyersRequired:
+                    return Fill(rds.GetSQLCommandForFlyersRequestedReportNew(m_flyers_required_picker_model.SelectedReleases, m_flyers_required_picker_model.SelectedMultiCamp));
+                case ReportTypes.DistributionSummary:
+                    return Fill(rds.GetSQLCommandForDistribSummaryRep2(m_flyers_required_picker_model.MultiSelectedUsers == null ? "" : string.Join(",", m_flyers_required_picker_model.MultiSelectedUsers.Select(p => p.ID)),
+                        FirstRelease(), m_flyers_required_picker_model.SID, m_flyers_required_picker_model.SelectedMultiCamp, fr, div));
+                case ReportTypes.JobsOutstanding:
+                    return Fill(rds.GetSQLCommandForOutstandingJobRep(FirstRelease(), m_flyers_required_picker_model.SelectedMultiCamp, 0, fr, div, ""));
+                case ReportTypes.SummaryRevenueReportByMailings:
+                    return Fill(rds.GetSQLCommandForMagSumRevenueRep("", true, SelectedMailingsStr));
+                case ReportTypes.RevenueReportByMailings:
+                    return sql.GetRevenueMailingData(mailingListPickerForAverageViewModel.SelectedMailingYear.ToString(), "");
+                case ReportTypes.InsertionWeight:
+                    return sql.GetInsertionWeightData(FirstRelease(), CampaignOf(m_ins_order_picker_model), m_ins_order_picker_model.Z_S, 0, fr, div);
+                case ReportTypes.InsertionWeightSummary:
+                    return sql.GetInsertionWeightDataSum(FirstRelease(), CampaignOf(m_ins_order_picker_model), m_ins_order_picker_model.Z_S, 0, fr, div);
+                case ReportTypes.SalesActivityReport:
+                    return sql.GetSalesActivityNew(Date(m_sales_activity_picker_model.StartDate), Date(m_sales_activity_picker_model.EndDate), RepOf(m_sales_activity_picker_model), 0);
+                case ReportTypes.OpenOrders:
+                    return sql.GetOpenOrdersRep(0);
+                case ReportTypes.AccnHolds:
+                    return sql.GetHoldsDataEnv(m_acc_holds_model.SelectedMailingYear, "", RepOf(m_acc_holds_model));
+                case ReportTypes.InactiveClients:
+                    return sql.GetInactiveClientsRep("12", RepOf(m_inactive_client_picker_model));
+                case ReportTypes.ExclusiveReport:
+                case ReportTypes.ExclusivePageReport:
+                    return sql.GetExclusiveRepData(type == ReportTypes.ExclusivePageReport);
+                case ReportTypes.TimeReport:
+                    return sql.GetTimeTrackingData(user_id);
+                case ReportTypes.EnvSalesPerMailing:
+                case ReportTypes.EnvSalesPerMailingReps:
+                    return sql.GetEnvSalesPerMailingReportDataUnformatted(MailingOf(m_env_sales_per_mailing_model), RepOf(m_env_sales_per_mailing_model), 0,
+                        CampaignOf(m_env_sales_per_mailing_model), YearOf(m_env_sales_per_mailing_model), "", 0);
+                case ReportTypes.SoloSalesPerMailing:
+                    return sql.GetSoloSalesPerMailingReportDataUnformatted(MailingOf(m_solo_sales_per_mailing_model), RepOf(m_solo_sales_per_mailing_model), 0,
+                        CampaignOf(m_solo_sales_per_mailing_model), YearOf(m_solo_sales_per_mailing_model), "", 0);
+                case ReportTypes.NotInByMailingEn:
+                    return sql.GetDataForNotInByMailing1(MailingOf(m_not_in_mailing_env_picker_model), "", m_not_in_mailing_env_picker_model.SelectedRep == null ? -1 : m_not_in_mailing_env_picker_model.SelectedRep.ID,
+                        "", CampaignOf(m_not_in_mailing_env_picker_model), fr, div);
+                case ReportTypes.AdminSalesPerMailingReport:
+                case ReportTypes.RepSalesByMailingReport:
+                case ReportTypes.TCW:
+                    return Fill(rds.GetCommandForSalesPerMailing(mailingListPickerViewModel.TagsIds, mailingListPickerViewModel.RepsIds, 0, false,
+                        mailingListPickerViewModel.SelectedSalesRepId, 0, "", mailingListPickerViewModel.MailingListIds, type == ReportTypes.RepSalesByMailingReport,
+                        mailingListPickerViewModel.SelectedSalesRepId == 0 ? -1 : mailingListPickerViewModel.SelectedSalesRepId));
+                case ReportTypes.RevenueReport:
+                    return sql.GetRevenueData(revenueReportPicker.SelectedReps, revenueReportPicker.SelectedPublStr, revenueReportPicker.SelectedYearsStr,
+                        revenueReportPicker.SelectedAdSize, revenueReportPicker.SelectedMailings);
+                case ReportTypes.DigitalSales:
+                    return sql.GetDigitalSalesReportData(m_digital_sales_picker_model.SelectedMailingYear, "", "", 0, "", RepOf(m_digital_sales_picker_model), 0);
+                default:
+                    return null;
+            }
+        }
+
+        private DataTable Fill(SqlCommand command)
+        {
+            var table = new DataTable();
+            command.Connection = new SqlConnection(connectionString);
+            new SqlDataAdapter(command).Fill(table);
+            return table;
+        }
+
+        private static string Date(DateTime date)
+        {
+            return date.ToString("yyyy-MM-dd");
+        }
+
+        private int FirstMailingGroup()
+        {
+            MailingDto mailing = mailingListPickerViewModel.GetSeletectedMailings().FirstOrDefault();
+            return mailing == null ? -1 : mailing.MailingGroupId;
+        }
+
+        private int FirstRelease()
+        {
+            EnvelopsMailing mailing = m_flyers_required_picker_model != null ? m_flyers_required_picker_model.EnvReleaseList.FirstOrDefault(p => p.IsChecked) : null;
+            return mailing == null ? -1 : mailing.Id;
+        }
+
+        private static string CampaignOf(EnvYearPickerModel model)
+        {
+            return model.IsAllCamps || model.SelectedCampaign == null ? "" : model.SelectedCampaign.Campaign;
+        }
+
+        private static string MailingOf(EnvYearPickerModel model)
+        {
+            return model.SelectedMailing == null ? "" : model.SelectedMailing.Id.ToString();
+        }
+
+        private static string YearOf(EnvYearPickerModel model)
+        {
+            return model.SelectedYear == null ? "" : model.SelectedYear.Year;
+        }
+
+        private static string RepOf(EnvYearPickerModel model)
+        {
+            return model.IsAllReps || model.SelectedRep == null ? "" : model.SelectedRep.ID.ToString();
+        }
+
+        private static string RepOf(YearRepPickerModel model)
+        {
+            return model.SelectedRep == null ? "" : model.SelectedRep.ID.ToString();
+        }
+
+        /// <summary>
+        ///     The mailing years, oldest first
+        /// </summary>
+        public List<int> GetMailingYearList()
+        {
+            return service.GetAllMailingYear().Select(p => p.mailingYear1).OrderBy(p => p).ToList();
+        }
+
+        /// <summary>
+        ///     The ids as the report queries take them: "1,2,3"
+        /// </summary>
+        public static string GetSelectedUsersString(List<int> ids)
+        {
+            return string.Join(",", ids);
+        }
+
+        /// <summary>
+        ///     The release (area) ids of the chosen areas: "1,2,3"
+        /// </summary>
+        public static string GetReleaseAreaIdString(List<ReleaseDto> selected)
+        {
+            return string.Join(",", selected.Select(p => p.ReleaseId));
+        }
+
+        public List<publication> GetPublications()
+        {
+            return service.GetAllPublications();
+        }
+
+        /// <summary>
+        ///     The mailings of the publication in each year of the list ("2024,2025")
+        /// </summary>
+        private List<MailingDto> GetMailingListData1(string year_list, int publ_id)
+        {
+            bool fr = service.IsFRVer();
+            string div = profileController.CurrentUserProfile.UserDetails.user_division;
+            var l = new List<MailingDto>();
+            foreach (string year in (year_list ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+                l.AddRange(GetMailingsByListPublsAndYear(publ_id.ToString(), Convert.ToInt32(year.Trim()), fr, div));
+            return l;
+        }
+
+        public List<user> GetUsersList()
+        {
+            return service.GetAllUsers().ToList();
+        }
+
+        // the users of the reps' group (active sales people)
+        public List<user> GetPeopleGrList()
+        {
+            var ids = new HashSet<int>(GetActiveSalesmans().Select(p => p.ID));
+            return GetUsersList().Where(p => ids.Contains(p.id)).ToList();
+        }
+
+        private void ShowComparisonPicker()
+        {
+            m_comp_pickermodel = new ComparisonPickerModel();
+            m_cp = new ComparisonPicker { Owner = m_comp_pickermodel.MainWindow, DataContext = m_comp_pickermodel, Title = "Comparison Report By Reps" };
+            m_cp.ShowDialog();
+        }
+
+        private void ShowComparisonPublPicker()
+        {
+            m_comp_publ_pickmodel = new ComparisonPickerPublModel();
+            m_comp_publ_pickmodel.PublList = GetPublDto(true);
+            m_cp_publ = new ComparisonPickerPubl { Owner = m_comp_publ_pickmodel.MainWindow, DataContext = m_comp_publ_pickmodel, Title = "Comparison Report By Publication" };
+            m_cp_publ.ShowDialog();
+        }
+    }
+}

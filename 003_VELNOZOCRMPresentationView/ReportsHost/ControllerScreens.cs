@@ -1,0 +1,579 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+using System.Xml;
+using VELNOZO.CRM.Service.Contracts.DTO;
+using VELNOZO.CRM.Utils;
+using VELNOZO.CRM.Presentation.View.Reports;
+using VELNOZO.CRM.Common.Base.Controllers;
+
+namespace VELNOZO.CRM.Presentation.View
+{
+    // The screens that no 003 file holds and that only the controllers open, in their plainest working form: the model
+    // form of their DataContext (ReportPickerWindow / ReportPickerControl) plus the members the controllers call.
+
+    public class ReleaseSetupView : ReportPickerWindow { }
+    public class ChangeCurrYearDlg : ReportPickerWindow { }
+    public class UserProfileDlg : ReportPickerWindow { }
+    public class ReassignHistoryWindow : ReportPickerWindow { }
+    public class ReassignCoords : ReportPickerWindow { }
+    public class AssignZonesToRep : ReportPickerWindow { }
+    public class QBErrView : ReportPickerWindow { }
+    public class PromotionCodeSetup : ReportPickerWindow { }
+    public class GenerateCoverDocketsView : ReportPickerWindow { }
+    public class PresetDlgCateg : ReportPickerWindow { }
+    public class PresetCompaniesDlg : ReportPickerWindow { }
+    public class MagReleaseEditor : ReportPickerWindow { }
+    public class AddEditLeadSourceDlg : ReportPickerWindow { }
+    public class JiraSettingView : ReportPickerWindow { }
+    public class CopyViewProdDetails : ReportPickerWindow { }
+    public class RSHistoryDlg : ReportPickerWindow { }
+    public class ProductionUpdateNewView : ReportPickerWindow { }
+    public class MessagesView : ReportPickerControl { }
+    public class PageRequestView : ReportPickerControl { }
+    public class StartupView : ReportPickerControl { }
+    public class SalesDash : ReportPickerControl { }
+    public class QuickBookCustomers : ReportPickerControl { }
+    public class QuickBookVendors : ReportPickerControl { }
+    public class QuickBookBrowserView : ReportPickerControl { }
+    public class UserTreeView : ReportPickerControl { }
+    public class RepSelectionView : ReportPickerControl { }
+
+    /// <summary>
+    ///     A dialog or tab whose model holds a list that the user selects in: the first grid of the model form
+    /// </summary>
+    public static class ScreenGrid
+    {
+        public static DataGrid Find(DependencyObject root)
+        {
+            if (root == null)
+                return null;
+            if (root is DataGrid)
+                return (DataGrid)root;
+            foreach (object child in LogicalTreeHelper.GetChildren(root))
+            {
+                DataGrid grid = Find(child as DependencyObject);
+                if (grid != null)
+                    return grid;
+            }
+            return null;
+        }
+
+        public static void ScrollTo(DependencyObject root, object item)
+        {
+            DataGrid grid = Find(root);
+            if (grid != null && item != null)
+            {
+                grid.SelectedItem = item;
+                grid.ScrollIntoView(item);
+            }
+        }
+
+        public static void Refresh(DependencyObject root)
+        {
+            DataGrid grid = Find(root);
+            if (grid != null)
+                grid.Items.Refresh();
+        }
+    }
+
+    public class MagStatusEditor : ReportPickerWindow
+    {
+        public void SelectAll()
+        {
+            DataGrid grid = ScreenGrid.Find(this);
+            if (grid != null) grid.SelectAll();
+        }
+
+        public void DeselectAll()
+        {
+            DataGrid grid = ScreenGrid.Find(this);
+            if (grid != null) grid.UnselectAll();
+        }
+    }
+
+    public class MagDateEditor : MagStatusEditor { }
+
+    public class UserManagementNew : ReportPickerWindow
+    {
+        public void AutoScroll(UsersDTO item)
+        {
+            ScreenGrid.ScrollTo(this, item);
+        }
+    }
+
+    public class ToolsCatView : ReportPickerWindow
+    {
+        public void AutoScroll(ParentToolsDataDTO item)
+        {
+            ScreenGrid.ScrollTo(this, item);
+        }
+
+        public void AutoScroll2(ChildToolsDataDTO item)
+        {
+            ScreenGrid.ScrollTo(this, item);
+        }
+
+        public void Refresh1()
+        {
+            ScreenGrid.Refresh(this);
+        }
+
+        public void Refresh2()
+        {
+            ScreenGrid.Refresh(this);
+        }
+    }
+
+    public class ReassignWindow : ReportPickerWindow
+    {
+        public List<ReassignItem> GetSelectedDataGrid()
+        {
+            DataGrid grid = ScreenGrid.Find(this);
+            return grid == null ? new List<ReassignItem>() : grid.SelectedItems.OfType<ReassignItem>().ToList();
+        }
+    }
+
+    public class MeetingsView : ReportPickerControl
+    {
+        public bool IsHeader { get; set; }
+    }
+
+    public class ProductionUpdateView : ReportPickerControl
+    {
+        // the art file picked for the update
+        public string GetFileName()
+        {
+            var dlg = new Microsoft.Win32.OpenFileDialog { Title = "Art file" };
+            return dlg.ShowDialog() == true ? dlg.FileName : string.Empty;
+        }
+    }
+
+    /// <summary>
+    ///     The production grid: the rows of the production view model, with its column groups shown or hidden
+    /// </summary>
+    public class ProductionView : ReportPickerControl
+    {
+        private XmlDocument m_grid_views;
+
+        public bool IsHeader { get; set; }
+        public bool IsScroll { get; set; }
+        public string SortedCol { get; set; }
+        public List<FranchiseProductionDataDTO> FranchiseData { get; set; }
+
+        public List<int> selectedItems
+        {
+            get { return GetSelectedItems().Select(r => Convert.ToInt32(r.Row[0])).ToList(); }
+        }
+
+        public List<int> selectedItemsPending
+        {
+            get { return GetSelectedItemsPending().Select(r => Convert.ToInt32(r.Row[0])).ToList(); }
+        }
+
+        public void LoadGridData(XmlDocument gridViews)
+        {
+            m_grid_views = gridViews;
+        }
+
+        public DataGrid GetGrid()
+        {
+            return ScreenGrid.Find(this) ?? new DataGrid();
+        }
+
+        public List<string> GetHeaderList()
+        {
+            return GetGrid().Columns.Where(c => c.Visibility == Visibility.Visible).Select(c => Convert.ToString(c.Header).Trim().ToLower()).ToList();
+        }
+
+        public List<DataRowView> GetSelectedItems()
+        {
+            return GetGrid().SelectedItems.OfType<DataRowView>().ToList();
+        }
+
+        public List<DataRowView> GetSelectedItemsPending()
+        {
+            return GetSelectedItems().Where(r => r.Row.Table.Columns.Contains("Status") && Convert.ToString(r["Status"]) == "Pending").ToList();
+        }
+
+        public void MakePTVisible(bool b) { ShowColumns("payment", b); }
+        public void MakeFinVisible(bool b) { ShowColumns("fin", b); }
+        public void MakeCompanyVisible(bool b) { ShowColumns("company", b); }
+        public void MakeStatusVisible(bool b) { ShowColumns("status", b); }
+        public void MakeMailingVisible(bool b) { ShowColumns("mailing", b); }
+
+        public void refreshJiraId(string jira_id)
+        {
+            GetGrid().Items.Refresh();
+        }
+
+        private void ShowColumns(string part, bool visible)
+        {
+            foreach (DataGridColumn c in GetGrid().Columns.Where(c => Convert.ToString(c.Header).ToLower().Contains(part)))
+                c.Visibility = visible ? Visibility.Visible : Visibility.Collapsed;
+        }
+    }
+
+    /// <summary>
+    ///     The release schedule / page count grid
+    /// </summary>
+    public class RSProductionView : ReportPickerControl
+    {
+        public delegate void SelectChanged();
+        public event SelectChanged OnSelectChanged;
+
+        public RSProductionView()
+        {
+            Loaded += (s, e) =>
+            {
+                DataGrid grid = ScreenGrid.Find(this);
+                if (grid != null)
+                    grid.SelectionChanged += (o, a) => { if (OnSelectChanged != null) OnSelectChanged(); };
+            };
+        }
+
+        public string Title { get; set; }
+
+        public DataGrid RsGrid
+        {
+            get { return ScreenGrid.Find(this) ?? new DataGrid(); }
+        }
+
+        public void RefreshSelectionNew(List<RSProductionsDTO> l)
+        {
+            RsGrid.SelectedItems.Clear();
+            foreach (RSProductionsDTO item in l)
+                RsGrid.SelectedItems.Add(item);
+        }
+
+        public void RefreshSelection(RSProductionsDTO item, List<int> indexed_l)
+        {
+            RsGrid.Items.Refresh();
+            RsGrid.ScrollIntoView(item);
+        }
+
+        public int SelectiondCount()
+        {
+            return RsGrid.SelectedItems.Count;
+        }
+
+        // the global parameters apply when one row only is chosen
+        public bool IsGlobalParamEnbl()
+        {
+            return SelectiondCount() <= 1;
+        }
+
+        public void AutoScrollRS(RSProductionsDTO item)
+        {
+            ScreenGrid.ScrollTo(this, item);
+        }
+    }
+
+    /// <summary>
+    ///     Operations of a user (special operations) beside the user management form
+    /// </summary>
+    public class UserManagementView : ReportPickerControl
+    {
+        private readonly ListBox m_opers = new ListBox { SelectionMode = SelectionMode.Multiple, DisplayMemberPath = "name", SelectedValuePath = "id", MaxHeight = 200 };
+        private readonly ComboBox m_oper = new ComboBox { DisplayMemberPath = "name", SelectedValuePath = "id", MinWidth = 200 };
+
+        public UserManagementView()
+        {
+            DataContextChanged += (s, e) =>
+            {
+                var panel = new DockPanel();
+                var opers = new StackPanel();
+                opers.Children.Add(new TextBlock { Text = "Operation" });
+                opers.Children.Add(m_oper);
+                opers.Children.Add(new TextBlock { Text = "Special operations" });
+                opers.Children.Add(m_opers);
+                DockPanel.SetDock(opers, Dock.Right);
+                panel.Children.Add(opers);
+                panel.Children.Add(ModelForm.Build(DataContext));
+                Content = panel;
+            };
+        }
+
+        public void FillOperations(DataTable dt, int? sel_id)
+        {
+            m_oper.ItemsSource = dt.DefaultView;
+            SetOperId(sel_id);
+        }
+
+        public void FillOperations1(DataTable dt, int? sel_id)
+        {
+            m_opers.ItemsSource = dt.DefaultView;
+        }
+
+        public void SetOperId(int? oper_id)
+        {
+            m_oper.SelectedValue = oper_id;
+        }
+
+        public void SetExistedSpec1(string list_operations)
+        {
+            m_opers.SelectedItems.Clear();
+            var ids = (list_operations ?? "").Split(',').Select(p => p.Trim()).ToList();
+            foreach (DataRowView row in m_opers.Items)
+                if (ids.Contains(Convert.ToString(row["id"])))
+                    m_opers.SelectedItems.Add(row);
+        }
+
+        public string GetSelectedSpecOperations()
+        {
+            return string.Join(",", m_opers.SelectedItems.OfType<DataRowView>().Select(r => Convert.ToString(r["id"])));
+        }
+
+        public int SelectedOper
+        {
+            get { return m_oper.SelectedValue == null ? 0 : Convert.ToInt32(m_oper.SelectedValue); }
+        }
+    }
+
+    /// <summary>
+    ///     Change of password: the current one, the new one twice
+    /// </summary>
+    public class ChangePasswordDlg0 : Window
+    {
+        private readonly PasswordBox m_old = new PasswordBox();
+        private readonly PasswordBox m_new = new PasswordBox();
+        private readonly PasswordBox m_confirm = new PasswordBox();
+        private string m_current;
+
+        public ChangePasswordDlg0()
+        {
+            Title = "Change password";
+            SizeToContent = SizeToContent.WidthAndHeight;
+            WindowStartupLocation = WindowStartupLocation.CenterScreen;
+            var panel = new StackPanel { Margin = new Thickness(8), MinWidth = 250 };
+            panel.Children.Add(new TextBlock { Text = "Current password" });
+            panel.Children.Add(m_old);
+            panel.Children.Add(new TextBlock { Text = "New password" });
+            panel.Children.Add(m_new);
+            panel.Children.Add(new TextBlock { Text = "Confirm new password" });
+            panel.Children.Add(m_confirm);
+            var ok = new Button { Content = "OK", IsDefault = true, Width = 75, Margin = new Thickness(0, 8, 0, 0) };
+            ok.Click += (s, e) => Accept();
+            panel.Children.Add(ok);
+            Content = panel;
+        }
+
+        public int ButtonCode { get; private set; }
+
+        public string NewPsw { get; private set; }
+
+        /// <summary>
+        ///     forced: the old password was just entered (log-in with an expired password)
+        /// </summary>
+        public void Execute(string current_password, string entered_password, bool forced)
+        {
+            m_current = current_password;
+            if (forced)
+            {
+                m_old.Password = entered_password;
+                m_old.IsEnabled = false;
+            }
+            ButtonCode = 0;
+            ShowDialog();
+        }
+
+        private void Accept()
+        {
+            if (m_old.Password != m_current)
+            {
+                MessageBox.Show("The current password is not right.", "Change password");
+                return;
+            }
+            if (m_new.Password.Length == 0 || m_new.Password != m_confirm.Password || m_new.Password == m_current)
+            {
+                MessageBox.Show("Enter a new password twice, different from the current one.", "Change password");
+                return;
+            }
+            NewPsw = m_new.Password;
+            ButtonCode = 1;
+            Close();
+        }
+    }
+
+    /// <summary>
+    ///     A new version is out: where to get it
+    /// </summary>
+    public class VersionUpdaterView : Window
+    {
+        public VersionUpdaterView(double height, double width)
+        {
+            Title = "New version";
+            SizeToContent = SizeToContent.WidthAndHeight;
+            WindowStartupLocation = WindowStartupLocation.CenterScreen;
+            Content = new TextBlock { Margin = new Thickness(16), Text = "A new version of VELNOZO CRM is available.\nPlease install it from " + Config.updaterVersionUri + " and restart the program." };
+        }
+    }
+
+    /// <summary>
+    ///     The Jira tags of the user's version, one per row
+    /// </summary>
+    public class ManageTagsItemView : Window
+    {
+        public string m_conn;
+
+        public void Execute(List<TagsDTO> items)
+        {
+            Title = "Manage Jira tags";
+            Width = 500;
+            Height = 400;
+            Content = new DataGrid { ItemsSource = items, AutoGenerateColumns = true };
+            ShowDialog();
+        }
+    }
+
+    /// <summary>
+    ///     The time tracked for a user, per company and mailing
+    /// </summary>
+    public class TimeTrackingDlg : Window
+    {
+        public string ConnStr { get; set; }
+
+        public void Execute(int user_id, string company_name, string mailing_name)
+        {
+            Title = "Time tracking - " + company_name + " / " + mailing_name;
+            Width = 600;
+            Height = 400;
+            Content = new DataGrid { ItemsSource = new SQLUtils(ConnStr).GetTimeTrackingData(user_id).DefaultView, IsReadOnly = true };
+            ShowDialog();
+        }
+    }
+
+    /// <summary>
+    ///     Reps and the teams (supervisors) they belong to
+    /// </summary>
+    public class TeamMapping : Window
+    {
+        private readonly SQLUtils m_su;
+
+        public TeamMapping(SQLUtils su)
+        {
+            m_su = su;
+        }
+
+        public bool ISFR { get; set; }
+
+        public void Execute()
+        {
+            Title = "Team mapping";
+            Width = 600;
+            Height = 500;
+            Content = new DataGrid { ItemsSource = m_su.GetActiveSalesmans().DefaultView, IsReadOnly = true };
+            ShowDialog();
+        }
+    }
+
+    /// <summary>
+    ///     The announcements of the startup dashboard
+    /// </summary>
+    public class DashAnnoun : UserControl
+    {
+        private readonly SQLUtils m_su;
+        private readonly int m_mdi;
+
+        public DashAnnoun(SQLUtils su, int mdiId)
+        {
+            m_su = su;
+            m_mdi = mdiId;
+        }
+
+        public void PopulateAnnoun()
+        {
+            Content = new DataGrid { ItemsSource = m_su.GetAnnouncments(), IsReadOnly = true, HeadersVisibility = DataGridHeadersVisibility.None };
+        }
+    }
+
+    /// <summary>
+    ///     Posting an announcement (text and dates) or deleting those of a date range
+    /// </summary>
+    public class AnnouncmentsView : Window
+    {
+        public delegate void SaveAnnouncement(AnnouncementsDTO item);
+        public delegate void DeleteAnnouncements(string from, string to);
+
+        public event SaveAnnouncement OnSaveAnnouncement;
+        public event DeleteAnnouncements OnDeleteAnnouncements;
+
+        public void Execute(int user_id, int mdiver)
+        {
+            var item = new AnnouncementsDTO();
+            var from = new DatePicker { SelectedDate = DateTime.Today };
+            var to = new DatePicker { SelectedDate = DateTime.Today.AddDays(7) };
+            var save = new Button { Content = "Post", Width = 75, Margin = new Thickness(4) };
+            var delete = new Button { Content = "Delete in dates", Width = 110, Margin = new Thickness(4) };
+            var panel = new StackPanel { Margin = new Thickness(8) };
+            panel.Children.Add(ModelForm.Build(item));
+            panel.Children.Add(new TextBlock { Text = "From / to" });
+            panel.Children.Add(from);
+            panel.Children.Add(to);
+            panel.Children.Add(save);
+            panel.Children.Add(delete);
+            save.Click += (s, e) => { if (OnSaveAnnouncement != null) OnSaveAnnouncement(item); Close(); };
+            delete.Click += (s, e) =>
+            {
+                if (OnDeleteAnnouncements != null)
+                    OnDeleteAnnouncements(from.SelectedDate.Value.ToString("yyyy-MM-dd"), to.SelectedDate.Value.ToString("yyyy-MM-dd"));
+                Close();
+            };
+            Title = "Announcements";
+            SizeToContent = SizeToContent.WidthAndHeight;
+            Content = panel;
+            ShowDialog();
+        }
+    }
+
+    /// <summary>
+    ///     The announcements of the version, to edit
+    /// </summary>
+    public class AnnouncementsEditView : Window
+    {
+        public int ButtonKey { get; private set; }
+
+        public void Execute(SQLUtils utils, int mdiver)
+        {
+            List<AnnouncementsDTO> items = utils.GetAnnouncments();
+            var grid = new DataGrid { ItemsSource = items };
+            var ok = new Button { Content = "OK", Width = 75, Margin = new Thickness(4) };
+            ok.Click += (s, e) => { utils.UpdateAnnouncements(items); ButtonKey = 1; Close(); };
+            var panel = new DockPanel();
+            DockPanel.SetDock(ok, Dock.Bottom);
+            panel.Children.Add(ok);
+            panel.Children.Add(grid);
+            Title = "Edit announcements";
+            Width = 600;
+            Height = 400;
+            Content = panel;
+            ButtonKey = 0;
+            ShowDialog();
+        }
+    }
+
+    /// <summary>
+    ///     The QuickBooks customers of the open company file beside the CRM, to check the mapping
+    /// </summary>
+    public class QBMap
+    {
+        public void Test()
+        {
+            var qb = Common.Base.Controllers.ControllerBase.Container.ResolveFor<Service.Contracts.IQbService>();
+            var win = new Window
+            {
+                Title = "QuickBooks mapping",
+                Width = 700,
+                Height = 500,
+                WindowStartupLocation = WindowStartupLocation.CenterOwner,
+                Owner = Application.Current.MainWindow,
+                Content = new DataGrid { ItemsSource = qb.GetAllCustomers(), IsReadOnly = true }
+            };
+            win.ShowDialog();
+        }
+    }
+}

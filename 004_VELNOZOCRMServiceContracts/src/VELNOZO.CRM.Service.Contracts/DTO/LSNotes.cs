@@ -1,0 +1,8 @@
+using System;
+
+namespace VELNOZO.CRM.Service.Contracts.DTO
+{
+    public class LSNotes
+    {
+    }
+}

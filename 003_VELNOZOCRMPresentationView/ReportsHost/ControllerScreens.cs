@@ -143,8 +143,28 @@ namespace VELNOZO.CRM.Presentation.View
         public bool IsHeader { get; set; }
     }
 
-    public class ProductionUpdateView : ReportPickerControl
+    public class ProductionUpdateView : UserControl
     {
+        // the update's choices over Submit / Cancel (the production controller does the update on Submit)
+        public ProductionUpdateView()
+        {
+            DataContextChanged += (s, e) =>
+            {
+                var submit = new Button { Content = "Submit", Width = 75, Margin = new Thickness(4) };
+                var cancel = new Button { Content = "Cancel", Width = 75, Margin = new Thickness(4) };
+                submit.Click += (o, a) => GalaSoft.MvvmLight.Messaging.Messenger.Default.Send(Common.Messages.ProductionUpdateSubmit);
+                cancel.Click += (o, a) => GalaSoft.MvvmLight.Messaging.Messenger.Default.Send(Common.Messages.ProductionUpdateCancel);
+                var buttons = new StackPanel { Orientation = Orientation.Horizontal, HorizontalAlignment = HorizontalAlignment.Right };
+                buttons.Children.Add(submit);
+                buttons.Children.Add(cancel);
+                var panel = new DockPanel();
+                DockPanel.SetDock(buttons, Dock.Bottom);
+                panel.Children.Add(buttons);
+                panel.Children.Add(ModelForm.Build(DataContext));
+                Content = panel;
+            };
+        }
+
         // the art file picked for the update
         public string GetFileName()
         {
@@ -159,6 +179,34 @@ namespace VELNOZO.CRM.Presentation.View
     public class ProductionView : ReportPickerControl
     {
         private XmlDocument m_grid_views;
+
+        /// <summary>
+        ///     An action of the grid's context menu on the selected rows (the controller opens the screen it names)
+        /// </summary>
+        public delegate void RowAction(string action, List<DataRowView> rows);
+        public event RowAction OnRowAction;
+
+        public static readonly string[] RowActions = { "Client card", "Copy view", "Time tracking", "Art status", "Page count", "Financial approval", "Cancel mailings", "Edit magazine order", "QuickBooks batch export" };
+
+        public ProductionView()
+        {
+            Loaded += (s, e) =>
+            {
+                var menu = new ContextMenu();
+                foreach (string action in RowActions)
+                {
+                    var item = new MenuItem { Header = action };
+                    item.Click += (o, a) =>
+                    {
+                        List<DataRowView> rows = GetSelectedItems();
+                        if (OnRowAction != null && rows.Count > 0)
+                            OnRowAction(action, rows);
+                    };
+                    menu.Items.Add(item);
+                }
+                GetGrid().ContextMenu = menu;
+            };
+        }
 
         public bool IsHeader { get; set; }
         public bool IsScroll { get; set; }
@@ -180,9 +228,24 @@ namespace VELNOZO.CRM.Presentation.View
             m_grid_views = gridViews;
         }
 
+        // the grid of the production rows (a DataView), else the first grid of the screen
         public DataGrid GetGrid()
         {
-            return ScreenGrid.Find(this) ?? new DataGrid();
+            DataGrid rows = FindRowsGrid(this);
+            return rows ?? ScreenGrid.Find(this) ?? new DataGrid();
+        }
+
+        private static DataGrid FindRowsGrid(DependencyObject root)
+        {
+            if (root is DataGrid && ((DataGrid)root).ItemsSource is DataView)
+                return (DataGrid)root;
+            foreach (object child in LogicalTreeHelper.GetChildren(root))
+            {
+                DataGrid grid = child is DependencyObject ? FindRowsGrid((DependencyObject)child) : null;
+                if (grid != null)
+                    return grid;
+            }
+            return null;
         }
 
         public List<string> GetHeaderList()
@@ -226,13 +289,27 @@ namespace VELNOZO.CRM.Presentation.View
         public delegate void SelectChanged();
         public event SelectChanged OnSelectChanged;
 
+        // "History" of the chosen row (context menu)
+        public delegate void ShowHistory(RSProductionsDTO item);
+        public event ShowHistory OnShowHistory;
+
         public RSProductionView()
         {
             Loaded += (s, e) =>
             {
                 DataGrid grid = ScreenGrid.Find(this);
                 if (grid != null)
+                {
                     grid.SelectionChanged += (o, a) => { if (OnSelectChanged != null) OnSelectChanged(); };
+                    var history = new MenuItem { Header = "History" };
+                    history.Click += (o, a) =>
+                    {
+                        var item = grid.SelectedItem as RSProductionsDTO;
+                        if (item != null && OnShowHistory != null)
+                            OnShowHistory(item);
+                    };
+                    grid.ContextMenu = new ContextMenu { Items = { history } };
+                }
             };
         }
 

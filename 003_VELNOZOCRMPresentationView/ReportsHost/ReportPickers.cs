@@ -74,6 +74,16 @@ namespace VELNOZO.CRM.Presentation.View.Reports
                     panel.Children.Add(Labeled(p.Name, text));
                 }
             }
+            // the model's commands as buttons
+            var commands = new WrapPanel();
+            foreach (PropertyInfo p in props.Where(q => typeof(System.Windows.Input.ICommand).IsAssignableFrom(q.PropertyType)))
+            {
+                var button = new Button { Content = p.Name.EndsWith("Command") ? p.Name.Substring(0, p.Name.Length - 7) : p.Name, Margin = new Thickness(4), MinWidth = 75 };
+                button.SetBinding(System.Windows.Controls.Primitives.ButtonBase.CommandProperty, new Binding(p.Name) { Source = model });
+                commands.Children.Add(button);
+            }
+            if (commands.Children.Count > 0)
+                panel.Children.Add(commands);
             return new ScrollViewer { Content = panel, VerticalScrollBarVisibility = ScrollBarVisibility.Auto };
         }
 
@@ -117,8 +127,13 @@ namespace VELNOZO.CRM.Presentation.View.Reports
             if (model == null)
                 return;
             PropertyInfo result = model.GetType().GetProperty("DialogResult");
-            if (result != null && result.CanWrite && result.PropertyType == typeof(System.Windows.Forms.DialogResult))
-                result.SetValue(model, ok ? System.Windows.Forms.DialogResult.OK : System.Windows.Forms.DialogResult.Cancel, null);
+            if (result != null && result.CanWrite && result.PropertyType.IsEnum)
+            {
+                // System.Windows.Forms.DialogResult or the view models' own DialogResults (Ok / Cancel)
+                string name = Enum.GetNames(result.PropertyType).FirstOrDefault(n => string.Equals(n, ok ? "OK" : "Cancel", StringComparison.OrdinalIgnoreCase));
+                if (name != null)
+                    result.SetValue(model, Enum.Parse(result.PropertyType, name), null);
+            }
             foreach (string name in new[] { "ButtonCode", "ButtonKey" })
             {
                 PropertyInfo code = model.GetType().GetProperty(name);

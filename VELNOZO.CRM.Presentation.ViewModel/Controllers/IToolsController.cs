@@ -13,5 +13,6 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Controllers
         List<EnvelopsYears> GetYears();
         List<ParentToolsDataDTO> GetAllLS();
         List<ChildToolsDataDTO> GetAllLSDetails();
+        void SaveData();
     }
 }

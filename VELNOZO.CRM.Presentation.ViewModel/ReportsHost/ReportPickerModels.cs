@@ -31,6 +31,11 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
 
         public System.Windows.Forms.DialogResult DialogResult { get; set; }
 
+        protected static global::VELNOZO.CRM.Service.Contracts.IDomainModelService Service
+        {
+            get { return ControllerBase.Container.ResolveFor<global::VELNOZO.CRM.Service.Contracts.IDomainModelService>(); }
+        }
+
         protected static SQLUtils Sql
         {
             get { return new SQLUtils(Config.getSqlConnectionString(null)); }
@@ -184,10 +189,6 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
         public bool IsAllRepsEnbl { get; set; }
         public bool IsRepsEnbl { get; set; }
 
-        private static global::VELNOZO.CRM.Service.Contracts.IDomainModelService Service
-        {
-            get { return global::VELNOZO.CRM.Common.Base.Controllers.ControllerBase.Container.ResolveFor<global::VELNOZO.CRM.Service.Contracts.IDomainModelService>(); }
-        }
     }
 
     public class MailingListPickerViewModel : DateRangePickerModel
@@ -201,7 +202,10 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
             RepsList = ActiveReps();
             TagsList = new List<MagazinesTagsDto>();
             SelectedRep = RepsList.FirstOrDefault(p => p.ID == logId);
+            Publications = Service.GetAllPublications();
         }
+
+        public List<publication> Publications { get; private set; }
 
         public List<int> MailingYear { get; set; }
 
@@ -211,7 +215,8 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
             set
             {
                 m_year = value;
-                DataTable tbl = Sql.GetMailingsByListPublsAndYear(SelectedPubl == null ? "" : SelectedPubl.id.ToString(), value);
+                string publs = SelectedPubl != null ? SelectedPubl.id.ToString() : string.Join(",", Publications.Select(p => p.id));
+                DataTable tbl = Sql.GetMailingsByListPublsAndYear(publs, value);
                 GridList = tbl.AsEnumerable().Select(r => new MailingDto
                 {
                     MailingGroupId = Convert.ToInt32(r["MailingID"].ToString()),
@@ -406,9 +411,13 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
             TeamsList = new List<RepsDTO> { new RepsDTO { ID = -99, FullName = "All" } };
             TeamsList.AddRange(RepsList.Where(p => p.SuperID == 0));
             SelectedTeam = TeamsList[0];
-            PublList = new List<PublicationsDTO>();
+            PublList = Service.GetAllPublications().Select(p => new PublicationsDTO { ID = p.id, FullName = p.name, SName = p.shortname }).ToList();
             CampsList = new List<CampaignsDTO>();
-            PaymentsList = new List<PaymentMethodsDTO>();
+            PaymentsList = Sql.GetPaymentMethods().AsEnumerable().Select(r => new PaymentMethodsDTO
+            {
+                PaymentMethodID = Convert.ToInt32(r["PaymentMethodID"].ToString()),
+                PaymentMethod = r["PaymentMethod"].ToString()
+            }).ToList();
         }
 
         public List<RepsDTO> TeamsList { get; private set; }
@@ -502,8 +511,28 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
             RepsList = ActiveReps();
         }
 
+        private EnvelopsYears m_year;
+
         public List<EnvelopsYears> Years { get; private set; }
-        public EnvelopsYears SelectedYear { get; set; }
+
+        // the campaigns and envelope mailings of the chosen year
+        public EnvelopsYears SelectedYear
+        {
+            get { return m_year; }
+            set
+            {
+                m_year = value;
+                int year;
+                if (value == null || !int.TryParse(value.Year, out year))
+                    return;
+                Campaigns = Sql.GetCampaignsByYear(year, true).AsEnumerable()
+                    .Select(r => new CampaignsDTO { Campaign = r["campaign"].ToString(), Division = r["division"].ToString() }).ToList();
+                Mailings = Sql.GetEnvelopsMailingsByYear(year, -1, "").AsEnumerable()
+                    .Select(r => new EnvelopsMailing { Id = Convert.ToInt32(r["id"].ToString()), Code = r["code"].ToString(), Name = r["code"].ToString(), MailingYear = year }).ToList();
+                RaisePropertyChanged("Campaigns");
+                RaisePropertyChanged("Mailings");
+            }
+        }
         public List<CampaignsDTO> Campaigns { get; set; }
         public CampaignsDTO SelectedCampaign { get; set; }
         public List<EnvelopsMailing> Mailings { get; set; }

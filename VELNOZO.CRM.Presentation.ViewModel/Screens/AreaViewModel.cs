@@ -1,5 +1,4 @@
-using System;
-using System.Collections.Generic;
+using GalaSoft.MvvmLight.Command;
 using System.Collections.ObjectModel;
 using VELNOZO.CRM.Presentation.ViewModel.Base;
 using VELNOZO.CRM.Presentation.ViewModel.Controllers;
@@ -18,7 +17,11 @@ namespace VELNOZO.CRM.Presentation.ViewModel
         {
             this.controller = controller;
             this.Title = "Areas";
+            this.SaveCommand = new RelayCommand(() => this.controller.SaveData());
         }
+
+        /// <summary>Saves the edited rows (the tools controller saves the data service).</summary>
+        public RelayCommand SaveCommand { get; private set; }
 
         private ObservableCollection<area> m_dataGridList;
 

@@ -1,4 +1,4 @@
-// Stand-in for the MvvmLight library (GalaSoft.MvvmLight.Threading): runs actions on the UI thread's dispatcher.
+// Stand-in for the MvvmLight library (GalaSoft.MvvmLight.Threading): runs an action on the UI thread's dispatcher.
 using System;
 using System.Windows;
 using System.Windows.Threading;
@@ -11,29 +11,16 @@ namespace GalaSoft.MvvmLight.Threading
 
         public static void Initialize()
         {
-            if (UIDispatcher != null && UIDispatcher.Thread.IsAlive) return;
             UIDispatcher = Application.Current != null ? Application.Current.Dispatcher : Dispatcher.CurrentDispatcher;
-        }
-
-        public static void Reset()
-        {
-            UIDispatcher = null;
         }
 
         public static void CheckBeginInvokeOnUI(Action action)
         {
             if (action == null) return;
-            var dispatcher = UIDispatcher ?? (Application.Current != null ? Application.Current.Dispatcher : null);
-            if (dispatcher == null || dispatcher.CheckAccess())
+            if (UIDispatcher == null || UIDispatcher.CheckAccess())
                 action();
             else
-                dispatcher.BeginInvoke(action);
-        }
-
-        public static DispatcherOperation RunAsync(Action action)
-        {
-            var dispatcher = UIDispatcher ?? Dispatcher.CurrentDispatcher;
-            return dispatcher.BeginInvoke(action);
+                UIDispatcher.BeginInvoke(action);
         }
     }
 }

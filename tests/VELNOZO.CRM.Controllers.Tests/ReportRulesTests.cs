@@ -11,10 +11,10 @@ namespace VELNOZO.CRM.Controllers.Tests
         [Fact]
         public void Each_report_type_opens_the_rdlc_its_code_names()
         {
-            Assert.Equal("Callin.rdlc", ReportHostController.ReportFileFor(ReportTypes.TelemarketingCallin1));
-            Assert.Equal("Callin2.rdlc", ReportHostController.ReportFileFor(ReportTypes.TelemarketingCallin2));
-            Assert.Equal("ComparisonReportByRep.rdlc", ReportHostController.ReportFileFor(ReportTypes.ComparisonReportByPubl));
-            Assert.Equal("OpenOrders.rdlc", ReportHostController.ReportFileFor(ReportTypes.OpenOrders));
+            Assert.Equal("Callin.rdlc", ReportFiles.For(ReportTypes.TelemarketingCallin1));
+            Assert.Equal("Callin2.rdlc", ReportFiles.For(ReportTypes.TelemarketingCallin2));
+            Assert.Equal("ComparisonReportByRep.rdlc", ReportFiles.For(ReportTypes.ComparisonReportByPubl));
+            Assert.Equal("OpenOrders.rdlc", ReportFiles.For(ReportTypes.OpenOrders));
         }
 
         [Fact]
@@ -22,8 +22,6 @@ namespace VELNOZO.CRM.Controllers.Tests
         {
             var reps = new List<RepsDTO> { new RepsDTO { ID = 3, IsChecked = true }, new RepsDTO { ID = 5 }, new RepsDTO { ID = 8, IsChecked = true } };
             Assert.Equal("3,8", ReportPickerModel.IdList(reps, p => p.IsChecked, p => p.ID));
-            Assert.Equal("2024,2025", ReportHostController.GetSelectedUsersString(new List<int> { 2024, 2025 }));
-            Assert.Equal("4,9", ReportHostController.GetReleaseAreaIdString(new List<ReleaseDto> { new ReleaseDto { ReleaseId = 4 }, new ReleaseDto { ReleaseId = 9 } }));
         }
     }
 }

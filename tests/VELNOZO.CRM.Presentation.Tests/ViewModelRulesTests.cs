@@ -18,6 +18,7 @@ namespace VELNOZO.CRM.Presentation.Tests
             public List<EnvelopsYears> GetYears() { return new List<EnvelopsYears>(); }
             public List<ParentToolsDataDTO> GetAllLS() { return new List<ParentToolsDataDTO> { new ParentToolsDataDTO { ID = 7, Name = "Web", Active = "Y" } }; }
             public List<ChildToolsDataDTO> GetAllLSDetails() { return new List<ChildToolsDataDTO>(); }
+            public void SaveData() { }
         }
 
         private class Production : IProductionController

@@ -15,18 +15,13 @@ using VELNOZO.CRM.Utils;
 
 namespace VELNOZO.CRM.Controllers
 {
-    /// <summary>
-    ///     The report view of each report type: its .rdlc and the data it is filled with
-    /// </summary>
-    public partial class ReportHostController
+    public static class ReportFiles
     {
-        private ReportHostViewModel m_report_view_model;
-
         /// <summary>
         ///     The .rdlc (under Reports\ beside the program, else embedded in it) of the reports whose data this controller
         ///     fills in InitilizeReportView; the other reports set their own ReportPath.
         /// </summary>
-        public static string ReportFileFor(ReportTypes type)
+        public static string For(ReportTypes type)
         {
             switch (type)
             {
@@ -48,6 +43,14 @@ namespace VELNOZO.CRM.Controllers
                 default: return type + ".rdlc";
             }
         }
+    }
+
+    /// <summary>
+    ///     The report view of each report type: its .rdlc and the data it is filled with
+    /// </summary>
+    public partial class ReportHostController
+    {
+        private ReportHostViewModel m_report_view_model;
 
         /// <summary>
         ///     Picks the .rdlc of the report about to open and fills its data (from the picker that was just closed)
@@ -55,7 +58,7 @@ namespace VELNOZO.CRM.Controllers
         private void InitilizeReportView(ReportTypes type)
         {
             ReportViewerControl.m_e = null;
-            ReportViewerControl.ReportPath = Path.Combine(m_st_path, "Reports", ReportFileFor(type));
+            ReportViewerControl.ReportPath = Path.Combine(m_st_path, "Reports", ReportFiles.For(type));
             switch (type)
             {
                 case ReportTypes.TelemarketingCallin1: InitilzeTelemarketingCallIn1Report(); break;
@@ -167,6 +170,8 @@ namespace VELNOZO.CRM.Controllers
                     return sql.GetExclusiveRepData(type == ReportTypes.ExclusivePageReport);
                 case ReportTypes.TimeReport:
                     return sql.GetTimeTrackingData(user_id);
+                case ReportTypes.TimeReportSummary:
+                    return new SqlUtilsReports(connectionString).GetSummaryTimeData(Date(m_sumtimemodel.StartDate), Date(m_sumtimemodel.EndDate), "", "");
                 case ReportTypes.EnvSalesPerMailing:
                 case ReportTypes.EnvSalesPerMailingReps:
                     return sql.GetEnvSalesPerMailingReportDataUnformatted(MailingOf(m_env_sales_per_mailing_model), RepOf(m_env_sales_per_mailing_model), 0,

@@ -1,11 +1,9 @@
 using VELNOZO.CRM.Common;
 using VELNOZO.CRM.Common.Base.Controllers;
 using VELNOZO.CRM.Presentation.View.Reports;
-using VELNOZO.CRM.Presentation.View.Reports.AmazonS3;
 using VELNOZO.CRM.Presentation.ViewModel.Controllers;
 using VELNOZO.CRM.Presentation.ViewModel.Model;
 using VELNOZO.CRM.Presentation.ViewModel.Reports;
-using VELNOZO.CRM.Presentation.ViewModel.Reports.AmazonS3;
 using VELNOZO.CRM.Service.Contracts.DTO;
 using VELNOZO.CRM.Utils;
 using Microsoft.Reporting.WinForms;

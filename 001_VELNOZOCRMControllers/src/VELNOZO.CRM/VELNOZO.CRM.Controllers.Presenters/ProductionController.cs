@@ -97,6 +97,7 @@ namespace VELNOZO.CRM.Controllers
           this.productionViewModel = new ProductionViewModel(this);
           productionViewModel.Title = "Production view";
           productionview = new ProductionView();
+          productionview.OnRowAction += this.ProductionRowAction;
 
           productionview.DataContext = productionViewModel;
           productionview.LoadGridData(profileController.GridViewsData);
@@ -1126,6 +1127,7 @@ namespace VELNOZO.CRM.Controllers
       m_rs_production_view.DataContext = m_rs_production_view_model;
       m_rs_production_view.OnSelectChanged -= new RSProductionView.SelectChanged(this.SelecteChangedCommand);
       m_rs_production_view.OnSelectChanged += new RSProductionView.SelectChanged(this.SelecteChangedCommand);
+      m_rs_production_view.OnShowHistory += item => ShowRSHistory(item.RSPID ?? 0);
       m_rs_production_view.Title = title;
       DocumentContent dc = new DocumentContent { Content = m_rs_production_view };
       dc.Title = title;
@@ -1772,6 +1774,58 @@ namespace VELNOZO.CRM.Controllers
     public List<int> GetRSHLList()
     {
       return m_sql_utils1.GetRSHLList();
+    }
+
+    // the production grid's context menu: the screen each action names, for the selected rows
+    private void ProductionRowAction(string action, List<DataRowView> rows)
+    {
+      DataRowView row = rows[0];
+      UserProfile profile = GetCurrentUserProfile();
+      switch (action)
+      {
+        case "Client card":
+          ShowSelectedClient(RowInt(row, "lead_id", "leadid"));
+          break;
+        case "Copy view":
+          ShowCopyView(row.Row);
+          break;
+        case "Time tracking":
+          ShowTimeTracking(RowText(row, "companyname"), profile.UserDetails.id, RowText(row, "mailingname", "displaycode"));
+          break;
+        case "Art status":
+          ShowProductionUpdateViewNew(RowInt(row, "id"), rows.Select(r => RowInt(r, "id")).ToList(), rows.Count > 1 ? 1 : 0);
+          break;
+        case "Page count":
+          ShowRSProductionView("Page Count " + RowText(row, "mailingname", "displaycode"), "1", RowInt(row, "mailinggroup", "mailing_group"), 0,
+            profile.UserDetails.user_division, domainModelService.IsFRVer());
+          break;
+        case "Financial approval":
+          ShowFinAppr(rows.Select(r => RowInt(r, "lead_id", "leadid").ToString()).ToList(), string.Join(",", rows.Select(r => RowInt(r, "id"))));
+          break;
+        case "Cancel mailings":
+          CancelMailings(MakeSalesDetailsFromProdView(rows));
+          break;
+        case "Edit magazine order":
+          ShowEditMagDlg(MakeSalesDetailsFromProdView(rows), RowInt(row, "mailingYear", "year"), rows.Select(r => RowInt(r, "release_id")).ToList(),
+            rows.Select(r => RowInt(r, "category_id")).ToList());
+          break;
+        case "QuickBooks batch export":
+          MakeBatchMagazinesOrdersExport(string.Join(",", rows.Select(r => RowInt(r, "lead_id", "leadid"))), RowInt(row, "mailinggroup", "mailing_group"),
+            RowInt(row, "publication_id", "publid"), RowInt(row, "month_num", "month"), RowInt(row, "mailingYear", "year"));
+          break;
+      }
+    }
+
+    private static string RowText(DataRowView row, params string[] columns)
+    {
+      string column = columns.FirstOrDefault(c => row.Row.Table.Columns.Contains(c));
+      return column == null ? string.Empty : row[column].ToString();
+    }
+
+    private static int RowInt(DataRowView row, params string[] columns)
+    {
+      int value;
+      return int.TryParse(RowText(row, columns), out value) ? value : 0;
     }
 
     public void ShowRSHistory(int id)

@@ -19,7 +19,7 @@ namespace VELNOZO.CRM.Presentation.View
                 return;
             }
 
-            SynchroniseCheckInv(dg5.Tag.ToString(), isLoadInv: false);
+            SynchroniseCheckInv(dg5.Tag.ToString(), false);
             string eoa_grp_code = dg5.Tag.ToString();
             List<DataGrid> list = new List<DataGrid>();
             list.Add(dg5);
@@ -145,7 +145,7 @@ namespace VELNOZO.CRM.Presentation.View
             }
 
             _ = dg6.Tag.ToString();
-            SynchroniseCheckInv(dg6.Tag.ToString(), isLoadInv: false);
+            SynchroniseCheckInv(dg6.Tag.ToString(), false);
             List<DataGrid> list = new List<DataGrid>();
             list.Add(dg6);
             if (dg1.Visibility == Visibility.Visible && dg6.Tag.ToString().ToUpper() == dg1.Tag.ToString().ToUpper())

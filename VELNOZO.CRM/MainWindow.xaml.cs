@@ -38,6 +38,63 @@ namespace VELNOZO.CRM
             }
         }
 
+        private static ClientListController Clients
+        {
+            get { return ControllerBase.Container.Resolve<ClientListController>(); }
+        }
+
+        private void EditEnvOrder(object sender, RoutedEventArgs e) { int n; if (AskNumber("Order number", out n)) Clients.ShowEditEnvOrderDlg(n); }
+        private void AddEnvOrder(object sender, RoutedEventArgs e) { Clients.ShowAddEnvOrderDlg(); }
+        private void AddCoverOrder(object sender, RoutedEventArgs e) { Clients.ShowAddCoverOrderDlg(); }
+        private void EditCoverOrder(object sender, RoutedEventArgs e) { int n; if (AskNumber("Cover order number", out n)) Clients.ShowEditCoverOrderDlg(n); }
+        private void EditCoverDocket(object sender, RoutedEventArgs e) { int n; if (AskNumber("Docket number", out n)) Clients.ShowEditCoversDock(n); }
+        private void EmailClient(object sender, RoutedEventArgs e) { int n; if (AskNumber("Client id", out n)) Clients.ShowEmailDlg(n); }
+        private void MailingStatus(object sender, RoutedEventArgs e) { Clients.ShowMailingStatusDlg(); }
+        private void EditCoverDockets(object sender, RoutedEventArgs e) { string d = AskText("Docket numbers (1,2,3)"); if (!string.IsNullOrEmpty(d)) Clients.ShowEditCoversMultiDockets(d); }
+        private void ContractStatus(object sender, RoutedEventArgs e) { Clients.ShowContractStatusDlg(); }
+        private void SplitDrop(object sender, RoutedEventArgs e)
+        {
+            int docket;
+            if (!AskNumber("Docket number", out docket))
+                return;
+            string drop = AskText("Drop id");
+            if (!string.IsNullOrEmpty(drop))
+                Clients.ShowSplitDropDlg(docket, drop);
+        }
+        private void SoloTerms(object sender, RoutedEventArgs e) { Clients.ShowSoloTermsDlg(); }
+        private void AddDigitalOrder(object sender, RoutedEventArgs e) { Clients.ShowAddDigitalOrderDlg(); }
+        private void EditDigitalOrder(object sender, RoutedEventArgs e) { Clients.ShowEditDigitalOrderDlg(); }
+        private void EditSalesHeader(object sender, RoutedEventArgs e) { Clients.ShowEditSalesHeaderDlg(); }
+        private void Inventory(object sender, RoutedEventArgs e) { Clients.ShowInventoryDlg(); }
+        private void AddPrintOrder(object sender, RoutedEventArgs e) { Clients.ShowAddPrintOrder(); }
+        private void AddPrintOrderDocket(object sender, RoutedEventArgs e) { Clients.ShowAddPrintOrderDocketDlg(); }
+        private void QBCompare(object sender, RoutedEventArgs e) { Clients.ShowQBComparePicker(); }
+        private void QBInvoice(object sender, RoutedEventArgs e) { int n; if (AskNumber("Sales header id", out n)) Clients.ShowInvoiceQBMakerDlg(n, false); }
+        private void QBInvoiceEdit(object sender, RoutedEventArgs e) { int n; if (AskNumber("Sales header id", out n)) Clients.ShowInvoiceQBMakerDlg(n, true); }
+
+        /// <summary>
+        ///     The number an order / docket / client entry opens
+        /// </summary>
+        private bool AskNumber(string title, out int number)
+        {
+            number = 0;
+            string text = AskText(title);
+            return text != null && int.TryParse(text, out number);
+        }
+
+        private string AskText(string title)
+        {
+            var box = new TextBox { Width = 150, Margin = new Thickness(8) };
+            var ok = new Button { Content = "OK", IsDefault = true, Width = 75, Margin = new Thickness(8) };
+            var panel = new StackPanel { Orientation = Orientation.Horizontal };
+            panel.Children.Add(box);
+            panel.Children.Add(ok);
+            var win = new Window { Title = title, Owner = this, Content = panel, SizeToContent = SizeToContent.WidthAndHeight, WindowStartupLocation = WindowStartupLocation.CenterOwner };
+            ok.Click += (s, a) => win.DialogResult = true;
+            box.Focus();
+            return win.ShowDialog() == true ? box.Text.Trim() : null;
+        }
+
         private void ShowUserTree(object sender, RoutedEventArgs e)
         {
             ControllerBase.Container.Resolve<ProfileController>().ShowUserMappingDialog(this);

@@ -27,7 +27,7 @@ namespace AvalonDock
         }
 
         // the DocumentPane inside Content (XAML may set its own ResizingPanel / DocumentPane layout)
-        public DocumentPane MainDocumentPane
+        private DocumentPane MainDocumentPane
         {
             get
             {
@@ -177,7 +177,7 @@ namespace AvalonDock
     }
 
     // The tabs that hold the documents.
-    public class DocumentPane : TabControl
+    internal class DocumentPane : TabControl
     {
     }
 

@@ -61,7 +61,7 @@ namespace AvalonDock
             set { SetValue(IsLockedProperty, value); }
         }
 
-        public DockingManager Manager { get; internal set; }
+        internal DockingManager Manager { get; set; }
 
         public event EventHandler<CancelEventArgs> Closing;
 
@@ -78,12 +78,6 @@ namespace AvalonDock
             Closed?.Invoke(this, EventArgs.Empty);
             return true;
         }
-
-        public void Activate()
-        {
-            if (Manager != null)
-                Manager.ActiveContent = this;
-        }
     }
 
     public class DocumentContent : ManagedContent
@@ -92,14 +86,7 @@ namespace AvalonDock
 
     public enum DockableStyle
     {
-        None,
-        Dockable,
-        LeftBorder,
-        RightBorder,
-        TopBorder,
-        BottomBorder,
-        Floating,
-        Document
+        TopBorder
     }
 
     public class DockableContent : ManagedContent

@@ -14,25 +14,17 @@ using System.Text;
 
 namespace Microsoft.Reporting.WinForms
 {
-    public enum ProcessingMode
-    {
-        Local,
-        Remote
-    }
-
     public class ReportParameter
     {
-        public ReportParameter() { Values = new List<string>(); }
-
-        public ReportParameter(string name, string value) : this()
+        public ReportParameter(string name, string value)
         {
             Name = name;
-            Values.Add(value);
+            Value = value;
         }
 
-        public string Name { get; set; }
+        internal string Name { get; private set; }
 
-        public IList<string> Values { get; private set; }
+        internal string Value { get; private set; }
     }
 
     public class ReportDataSource
@@ -57,7 +49,6 @@ namespace Microsoft.Reporting.WinForms
     // Rendering of this stand-in never warns; the type is there for Render's out parameter.
     public sealed class Warning
     {
-        public string Message { get; internal set; }
     }
 
     public class LocalReport
@@ -75,17 +66,14 @@ namespace Microsoft.Reporting.WinForms
 
         public ReportDataSourceCollection DataSources { get; private set; }
 
-        // the viewer that shows this report listens here to redraw its summary
-        internal event EventHandler Refreshed;
-
         public void SetParameters(IEnumerable<ReportParameter> parameters)
         {
             if (parameters == null) return;
             foreach (var p in parameters)
-                SetParameters(p);
+                SetParameter(p);
         }
 
-        public void SetParameters(ReportParameter parameter)
+        private void SetParameter(ReportParameter parameter)
         {
             if (parameter == null) return;
             _parameters.RemoveAll(p => p.Name == parameter.Name);
@@ -95,11 +83,6 @@ namespace Microsoft.Reporting.WinForms
         internal IList<ReportParameter> Parameters
         {
             get { return _parameters; }
-        }
-
-        public void Refresh()
-        {
-            Refreshed?.Invoke(this, EventArgs.Empty);
         }
 
         internal string ReportName
@@ -124,7 +107,7 @@ namespace Microsoft.Reporting.WinForms
             var sb = new StringBuilder();
             sb.AppendLine(Csv(new[] { "Report", ReportName }));
             foreach (var p in _parameters)
-                sb.AppendLine(Csv(new[] { p.Name }.Concat(p.Values)));
+                sb.AppendLine(Csv(new[] { p.Name, p.Value }));
             foreach (var ds in DataSources)
             {
                 sb.AppendLine();

@@ -1,7 +1,6 @@
 // Stand-in for the Microsoft ReportViewer (WinForms) control, Microsoft.Reporting.WinForms.ReportViewer: a plain
 // WinForms control that holds a LocalReport; RefreshReport shows only a summary (report name, parameters, rows per
 // data source), not a laid-out report.
-using System;
 using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
@@ -24,11 +23,8 @@ namespace Microsoft.Reporting.WinForms
                 Font = new Font(FontFamily.GenericSansSerif, 9f)
             };
             Controls.Add(_summary);
-            ProcessingMode = ProcessingMode.Local;
             SetLocalReport(new LocalReport());
         }
-
-        public ProcessingMode ProcessingMode { get; set; }
 
         public LocalReport LocalReport
         {
@@ -37,15 +33,8 @@ namespace Microsoft.Reporting.WinForms
 
         private void SetLocalReport(LocalReport report)
         {
-            if (_localReport != null) _localReport.Refreshed -= OnReportRefreshed;
             _localReport = report;
-            _localReport.Refreshed += OnReportRefreshed;
             _summary.Text = "";
-        }
-
-        private void OnReportRefreshed(object sender, EventArgs e)
-        {
-            RefreshReport();
         }
 
         public void Reset()
@@ -59,7 +48,7 @@ namespace Microsoft.Reporting.WinForms
             var sb = new StringBuilder();
             sb.AppendLine("Report: " + report.ReportName);
             foreach (var p in report.Parameters)
-                sb.AppendLine("  " + p.Name + " = " + string.Join(", ", p.Values));
+                sb.AppendLine("  " + p.Name + " = " + p.Value);
             foreach (var ds in report.DataSources)
                 sb.AppendLine(ds.Name + ": " + LocalReport.CountRows(ds.Value) + " rows");
             _summary.Text = sb.ToString();

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using VELNOZO.CRM.Domain;
 using Production = VELNOZO.CRM.Domain.Production;
 using VELNOZO.CRM.Service.Contracts.DTO;
@@ -53,6 +54,7 @@ namespace VELNOZO.CRM.Service.Contracts
         List<ViewSale_Result> GetSalesData(Int32 leadId);
         List<ViewProductionData_Result> GetProductionData(Int32 releaseid);
         List<ViewProductionDetailsSingle_Result> GetProductionDetailsSingle(Int32 releaseid);
+        DataTable GetProductionDetailsCustSort(int releaseid, string field_name, string type, int parent_id, string division, string user_fr, bool IsFr, string user_division);
         void AddArea(area areaData);
         List<area> GetAllArea();
         List<area> GetAreaByPublicationId(int pubid);

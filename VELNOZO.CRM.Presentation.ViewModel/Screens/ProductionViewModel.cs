@@ -3,7 +3,6 @@ using System.Data;
 using Unity;
 using VELNOZO.CRM.Common.Base.Controllers;
 using VELNOZO.CRM.Service.Contracts;
-using VELNOZO.CRM.Services;
 using System.Windows.Controls;
 using VELNOZO.CRM.Presentation.ViewModel.Base;
 using VELNOZO.CRM.Presentation.ViewModel.Controllers;
@@ -82,7 +81,7 @@ namespace VELNOZO.CRM.Presentation.ViewModel
             this.rowsType = type;
             this.rowsKey = key_id;
             this.rowsParent = parent_id;
-            var service = ControllerBase.Container == null ? null : ControllerBase.Container.Resolve<IDomainModelService>() as DomainModelService;
+            var service = ControllerBase.Container == null ? null : ControllerBase.Container.Resolve<IDomainModelService>();
             var profile = this.controller.GetCurrentUserProfile();
             if (service == null || profile == null || profile.UserDetails == null)
             {

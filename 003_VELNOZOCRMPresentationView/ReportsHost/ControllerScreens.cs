@@ -176,7 +176,7 @@ namespace VELNOZO.CRM.Presentation.View
     /// <summary>
     ///     The production grid: the rows of the production view model, with its column groups shown or hidden
     /// </summary>
-    public class ProductionView : ReportPickerControl
+    public class ProductionView : UserControl
     {
         private XmlDocument m_grid_views;
 
@@ -190,6 +190,38 @@ namespace VELNOZO.CRM.Presentation.View
 
         public ProductionView()
         {
+            // the mailing group whose production rows the grid shows (year, then group)
+            DataContextChanged += (s, e) =>
+            {
+                var model = DataContext as Presentation.ViewModel.ProductionViewModel;
+                if (model == null)
+                    return;
+                var years = new ComboBox { MinWidth = 80, Margin = new Thickness(4) };
+                var groups = new ComboBox { MinWidth = 250, Margin = new Thickness(4), DisplayMemberPath = "MailingName" };
+                years.ItemsSource = ControllerBase.Container.ResolveFor<Service.Contracts.IDomainModelService>().GetAllMailingYear().Select(y => y.mailingYear1).OrderBy(y => y).ToList();
+                years.SelectionChanged += (o, a) =>
+                {
+                    if (years.SelectedItem != null)
+                        groups.ItemsSource = new SQLUtils(Config.getSqlConnectionString(null)).GetMailingGroupsByMailingYear((int)years.SelectedItem);
+                };
+                groups.SelectionChanged += (o, a) =>
+                {
+                    var group = groups.SelectedItem as MailingGroupDto;
+                    SelectedGroup = group;
+                    if (group != null)
+                        model.LoadProductionRows("1", group.MailingGroupId, 0);
+                };
+                var bar = new StackPanel { Orientation = Orientation.Horizontal };
+                bar.Children.Add(new TextBlock { Text = "Mailing year", VerticalAlignment = VerticalAlignment.Center });
+                bar.Children.Add(years);
+                bar.Children.Add(new TextBlock { Text = "Mailing", VerticalAlignment = VerticalAlignment.Center });
+                bar.Children.Add(groups);
+                var panel = new DockPanel();
+                DockPanel.SetDock(bar, Dock.Top);
+                panel.Children.Add(bar);
+                panel.Children.Add(ModelForm.Build(model));
+                Content = panel;
+            };
             Loaded += (s, e) =>
             {
                 var menu = new ContextMenu();
@@ -211,6 +243,11 @@ namespace VELNOZO.CRM.Presentation.View
         public bool IsHeader { get; set; }
         public bool IsScroll { get; set; }
         public string SortedCol { get; set; }
+
+        /// <summary>
+        ///     The mailing group whose rows the grid shows
+        /// </summary>
+        public MailingGroupDto SelectedGroup { get; private set; }
         public List<FranchiseProductionDataDTO> FranchiseData { get; set; }
 
         public List<int> selectedItems
@@ -237,7 +274,7 @@ namespace VELNOZO.CRM.Presentation.View
 
         private static DataGrid FindRowsGrid(DependencyObject root)
         {
-            if (root is DataGrid && ((DataGrid)root).ItemsSource is DataView)
+            if (root is DataGrid && (((DataGrid)root).ItemsSource is DataView || Equals(((DataGrid)root).Tag, "ProductionRows")))
                 return (DataGrid)root;
             foreach (object child in LogicalTreeHelper.GetChildren(root))
             {

@@ -46,7 +46,7 @@ namespace VELNOZO.CRM.Presentation.View.Reports
                     panel.Children.Add(Labeled(p.Name, CheckList(model, p, item)));
                 else if (selected == null)
                 {
-                    var grid = new DataGrid { MaxHeight = 400, IsReadOnly = true, AutoGenerateColumns = true };
+                    var grid = new DataGrid { MaxHeight = 400, IsReadOnly = true, AutoGenerateColumns = true, Tag = p.Name };
                     grid.SetBinding(ItemsControl.ItemsSourceProperty, new Binding(p.Name) { Source = model });
                     panel.Children.Add(Labeled(p.Name, grid));
                 }

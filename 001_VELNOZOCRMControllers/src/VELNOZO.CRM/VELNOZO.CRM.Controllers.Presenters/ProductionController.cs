@@ -1781,37 +1781,39 @@ namespace VELNOZO.CRM.Controllers
     {
       DataRowView row = rows[0];
       UserProfile profile = GetCurrentUserProfile();
+      MailingGroupDto group = productionview.SelectedGroup;
       switch (action)
       {
         case "Client card":
-          ShowSelectedClient(RowInt(row, "lead_id", "leadid"));
+          ShowSelectedClient(RowInt(row, "leadid", "lead_id"));
           break;
         case "Copy view":
           ShowCopyView(row.Row);
           break;
         case "Time tracking":
-          ShowTimeTracking(RowText(row, "companyname"), profile.UserDetails.id, RowText(row, "mailingname", "displaycode"));
+          ShowTimeTracking(RowText(row, "companyname"), profile.UserDetails.id, RowText(row, "Mailing", "displaycode"));
           break;
         case "Art status":
-          ShowProductionUpdateViewNew(RowInt(row, "id"), rows.Select(r => RowInt(r, "id")).ToList(), rows.Count > 1 ? 1 : 0);
+          ShowProductionUpdateViewNew(RowInt(row, "prodid"), rows.Select(r => RowInt(r, "prodid")).ToList(), rows.Count > 1 ? 1 : 0);
           break;
         case "Page count":
-          ShowRSProductionView("Page Count " + RowText(row, "mailingname", "displaycode"), "1", RowInt(row, "mailinggroup", "mailing_group"), 0,
-            profile.UserDetails.user_division, domainModelService.IsFRVer());
+          if (group != null)
+            ShowRSProductionView("Page Count " + group.MailingName, "1", group.MailingGroupId, 0, profile.UserDetails.user_division, domainModelService.IsFRVer());
           break;
         case "Financial approval":
-          ShowFinAppr(rows.Select(r => RowInt(r, "lead_id", "leadid").ToString()).ToList(), string.Join(",", rows.Select(r => RowInt(r, "id"))));
+          ShowFinAppr(rows.Select(r => RowInt(r, "leadid", "lead_id").ToString()).ToList(), string.Join(",", rows.Select(r => RowInt(r, "SID"))));
           break;
         case "Cancel mailings":
           CancelMailings(MakeSalesDetailsFromProdView(rows));
           break;
         case "Edit magazine order":
-          ShowEditMagDlg(MakeSalesDetailsFromProdView(rows), RowInt(row, "mailingYear", "year"), rows.Select(r => RowInt(r, "release_id")).ToList(),
-            rows.Select(r => RowInt(r, "category_id")).ToList());
+          ShowEditMagDlg(MakeSalesDetailsFromProdView(rows), group == null ? DateTime.Today.Year : group.MailingYear, rows.Select(r => RowInt(r, "releaseid")).ToList(),
+            rows.Select(r => RowInt(r, "categid")).ToList());
           break;
         case "QuickBooks batch export":
-          MakeBatchMagazinesOrdersExport(string.Join(",", rows.Select(r => RowInt(r, "lead_id", "leadid"))), RowInt(row, "mailinggroup", "mailing_group"),
-            RowInt(row, "publication_id", "publid"), RowInt(row, "month_num", "month"), RowInt(row, "mailingYear", "year"));
+          if (group != null)
+            MakeBatchMagazinesOrdersExport(string.Join(",", rows.Select(r => RowInt(r, "leadid", "lead_id"))), group.MailingGroupId,
+              RowInt(row, "publication_id"), group.ReleaseMonthNumber, group.MailingYear);
           break;
       }
     }

@@ -100,6 +100,8 @@ namespace VELNOZO.CRM.Controllers
             ReportHostModel model = m_report_view_model.Model;
             switch (type)
             {
+                case ReportTypes.Contest:
+                    return service.GetContestReportData().AsDataTable("Contest");
                 case ReportTypes.ClientSummery:
                     return sql.GetNewClientSummaryrep(Date(m_new_client_picker_model.StartDate), Date(m_new_client_picker_model.EndDate), "");
                 case ReportTypes.NewClients:
@@ -115,10 +117,11 @@ namespace VELNOZO.CRM.Controllers
                 case ReportTypes.ArtNotInEmailList:
                     return Fill(rds.GetArtNotInEmailListReportFill(FirstMailingGroup()));
                 case ReportTypes.RepSalesByMailingDateRange:
-                    return Fill(rds.GetCommandForSalesPerMailingByDateRange("", datePickerViewModel.SelectedStartDate, datePickerViewModel.SelectedEndDate, datePickerViewModel.SelectedReps, 0));
+                    return Fill(rds.GetCommandForSalesPerMailingByDateRange(AllPaymentTypeIds(), datePickerViewModel.SelectedStartDate, datePickerViewModel.SelectedEndDate, datePickerViewModel.SelectedReps, 0));
                 case ReportTypes.RepSalesByRepbyMailing:
-                    return Fill(rds.GetCommandForSalesPerMailingBymailing(mailingListPickerViewModel.TagsIds, mailingListPickerViewModel.RepsIds, "",
-                        mailingListPickerViewModel.MailingListIds, mailingListPickerViewModel.SelectedSalesRepId, 0, is_fr, div));
+                    // show type 1: the sales not cancelled
+                    return Fill(rds.GetCommandForSalesPerMailingBymailing(mailingListPickerViewModel.TagsIds, mailingListPickerViewModel.RepsIds, AllPaymentTypeIds(),
+                        mailingListPickerViewModel.MailingListIds, mailingListPickerViewModel.SelectedSalesRepId, 1, is_fr, div));
                 case ReportTypes.SalesPerMailingReport1:
                     return Fill(rds.GetCommandForProductionByMailing1(mailingListPickerViewModel.TagsIds, false, mailingListPickerViewModel.MailingListIds, is_fr, div));
                 case ReportTypes.SalesPerMailingReport2:
@@ -127,16 +130,16 @@ namespace VELNOZO.CRM.Controllers
                 case ReportTypes.ProductionNotInArea:
                     return Fill(rds.GetCommandForProductionByArea(GetReleaseAreaIdString(areaPickerViewModel.GridList.Where(p => p.IsChecked).ToList()), is_fr, div));
                 case ReportTypes.NotInByAreaReport:
-                    return Fill(rds.GetCommandForNotInArea(is_fr, div, model.PastAreaIds, model.CurrentAreaIds, model.RepId));
+                    return Fill(rds.GetCommandForNotInArea(is_fr, div, model.PastAreaIds, model.CurrentAreaIds, m_area_rep_id > 0 ? m_area_rep_id : model.RepId));
                 case ReportTypes.NotInByMailingReport:
                     return Fill(rds.GetCommandForNotInMailing(is_fr, div, model.TagsIds, model.RepsIds, model.PastMailingIds, model.CurrentMailingIds, model.RepId));
                 case ReportTypes.GeneralNotSingedContract:
                     return Fill(rds.GetCommandForNotSignedContract(mailingListPickerViewModel.TagsIds, mailingListPickerViewModel.RepsIds, mailingListPickerViewModel.MailingListIds,
-                        false, mailingListPickerViewModel.SelectedSalesRepId, Date(mailingListPickerViewModel.StartDate), Date(mailingListPickerViewModel.EndDate), is_fr, div));
+                        false, mailingListPickerViewModel.SelectedSalesRepId, mailingListPickerViewModel.StartDate.ToString("yyyy/MM/dd"), mailingListPickerViewModel.EndDate.ToString("yyyy/MM/dd"), is_fr, div));
                 case ReportTypes.ProductionArtNotSingedOff:
                     return Fill(rds.GetSqlCommandNotSigneOffFill(mailingListPickerViewNewModel.SelectedMailingYear, mailingListPickerViewNewModel.SelectedRep == null ? "" : mailingListPickerViewNewModel.SelectedRep.ID.ToString(), is_fr, div));
                 case ReportTypes.AccountSalesPerMailing:
-                    return Fill(rds.GetCommandForAccountsSalesPerMailing("", "", false, new DateTime(DateTime.Today.Year, 1, 1), DateTime.Today, ""));
+                    return Fill(rds.GetCommandForAccountsSalesPerMailing(AllPaymentTypeIds(), AllMailingGroupIds(), false, new DateTime(DateTime.Today.Year, 1, 1), DateTime.Today, AllCompanyIds()));
                 case ReportTypes.CampaignContributionByPanel:
                     return sql.GetCampaignContributionReportData(m_campaign_contribution_model.SelectedYear == null ? DateTime.Today.Year : Convert.ToInt32(m_campaign_contribution_model.SelectedYear.Year), 0);
                 case ReportTypes.EnvSummaryRevenueReport:
@@ -185,8 +188,9 @@ namespace VELNOZO.CRM.Controllers
                 case ReportTypes.AdminSalesPerMailingReport:
                 case ReportTypes.RepSalesByMailingReport:
                 case ReportTypes.TCW:
-                    return Fill(rds.GetCommandForSalesPerMailing(mailingListPickerViewModel.TagsIds, mailingListPickerViewModel.RepsIds, 0, false,
-                        mailingListPickerViewModel.SelectedSalesRepId, 0, "", mailingListPickerViewModel.MailingListIds, type == ReportTypes.RepSalesByMailingReport,
+                    // payment method -99: all methods
+                    return Fill(rds.GetCommandForSalesPerMailing(mailingListPickerViewModel.TagsIds, mailingListPickerViewModel.RepsIds, -99, false,
+                        mailingListPickerViewModel.SelectedSalesRepId, 0, AllPaymentTypeIds(), mailingListPickerViewModel.MailingListIds, type == ReportTypes.RepSalesByMailingReport,
                         mailingListPickerViewModel.SelectedSalesRepId == 0 ? -1 : mailingListPickerViewModel.SelectedSalesRepId));
                 case ReportTypes.RevenueReport:
                     return sql.GetRevenueData(revenueReportPicker.SelectedReps, revenueReportPicker.SelectedPublStr, revenueReportPicker.SelectedYearsStr,
@@ -196,6 +200,29 @@ namespace VELNOZO.CRM.Controllers
                 default:
                     return null;
             }
+        }
+
+        // every payment type (the reports of all payment types), every mailing group of the current year, every company
+        private string AllPaymentTypeIds()
+        {
+            return IdsOf("select ptd_id from paymenttypedetail");
+        }
+
+        private string AllMailingGroupIds()
+        {
+            return IdsOf("select distinct mailingGroup from releaseschedule where mailingYear = " + new SQLUtils(connectionString).GetCurrYear());
+        }
+
+        private string AllCompanyIds()
+        {
+            return IdsOf("select companyId from company");
+        }
+
+        private string IdsOf(string query)
+        {
+            var table = new DataTable();
+            new SqlDataAdapter(query, new SqlConnection(connectionString)).Fill(table);
+            return string.Join(",", table.AsEnumerable().Select(r => Convert.ToString(r[0])));
         }
 
         private DataTable Fill(SqlCommand command)

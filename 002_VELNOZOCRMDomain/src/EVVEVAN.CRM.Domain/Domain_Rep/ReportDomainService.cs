@@ -1215,7 +1215,7 @@ namespace VELNOZO.CRM.Domain
             sqlQuery += ") ";
             sqlQuery += "and cd.clientstatus = 1 ";
 
-            if (repId != 0)
+            if (repId > 0)
             {
                 sqlQuery = sqlQuery + "and assignedto = " + repId + " ";
             }
@@ -1257,7 +1257,7 @@ namespace VELNOZO.CRM.Domain
             sqlQuery += ") ";
             sqlQuery += " and cd.clientstatus = 1 and mailinggroup in (#pastmailings#) ";
 
-            if (repId != 0)
+            if (repId > 0)
             {
                 sqlQuery = sqlQuery + "and assignedto = " + repId + " ";
             }

@@ -51,6 +51,8 @@ namespace VELNOZO.CRM
         private void EmailClient(object sender, RoutedEventArgs e) { int n; if (AskNumber("Client id", out n)) Clients.ShowEmailDlg(n); }
         private void MailingStatus(object sender, RoutedEventArgs e) { Clients.ShowMailingStatusDlg(); }
         private void EditCoverDockets(object sender, RoutedEventArgs e) { string d = AskText("Docket numbers (1,2,3)"); if (!string.IsNullOrEmpty(d)) Clients.ShowEditCoversMultiDockets(d); }
+        private void ApproveCoordDockets(object sender, RoutedEventArgs e) { string d = AskText("Docket numbers awaiting approval (1,2,3)"); if (!string.IsNullOrEmpty(d)) Clients.ShowCoordMultiDockets(d, false); }
+        private void EditCoordDockets(object sender, RoutedEventArgs e) { string d = AskText("Coordinator docket numbers (1,2,3)"); if (!string.IsNullOrEmpty(d)) Clients.ShowCoordMultiDockets(d, true); }
         private void ContractStatus(object sender, RoutedEventArgs e) { Clients.ShowContractStatusDlg(); }
         private void SplitDrop(object sender, RoutedEventArgs e)
         {

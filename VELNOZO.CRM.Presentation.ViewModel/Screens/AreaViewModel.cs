@@ -1,6 +1,3 @@
-using GalaSoft.MvvmLight.Command;
-using System.Collections.ObjectModel;
-using VELNOZO.CRM.Presentation.ViewModel.Base;
 using VELNOZO.CRM.Presentation.ViewModel.Controllers;
 using VELNOZO.CRM.Domain;
 
@@ -9,30 +6,8 @@ namespace VELNOZO.CRM.Presentation.ViewModel
     /// <summary>
     /// Areas tab (tools menu): the area rows.
     /// </summary>
-    public class AreaViewModel : ScreenViewModelBase
+    public class AreaViewModel : ToolsTableViewModel<area>
     {
-        private readonly IToolsController controller;
-
-        public AreaViewModel(IToolsController controller)
-        {
-            this.controller = controller;
-            this.Title = "Areas";
-            this.SaveCommand = new RelayCommand(() => this.controller.SaveData());
-        }
-
-        /// <summary>Saves the edited rows (the tools controller saves the data service).</summary>
-        public RelayCommand SaveCommand { get; private set; }
-
-        private ObservableCollection<area> m_dataGridList;
-
-        public ObservableCollection<area> DataGridList
-        {
-            get { return this.m_dataGridList; }
-            set
-            {
-                this.m_dataGridList = value;
-                this.RaisePropertyChanged("DataGridList");
-            }
-        }
+        public AreaViewModel(IToolsController controller) : base(controller, "Areas") { }
     }
 }

@@ -1,6 +1,3 @@
-using GalaSoft.MvvmLight.Command;
-using System.Collections.ObjectModel;
-using VELNOZO.CRM.Presentation.ViewModel.Base;
 using VELNOZO.CRM.Presentation.ViewModel.Controllers;
 using VELNOZO.CRM.Domain;
 
@@ -9,30 +6,8 @@ namespace VELNOZO.CRM.Presentation.ViewModel
     /// <summary>
     /// Categories tab (tools menu): the category rows.
     /// </summary>
-    public class CategoryViewModel : ScreenViewModelBase
+    public class CategoryViewModel : ToolsTableViewModel<category>
     {
-        private readonly IToolsController controller;
-
-        public CategoryViewModel(IToolsController controller)
-        {
-            this.controller = controller;
-            this.Title = "Categories";
-            this.SaveCommand = new RelayCommand(() => this.controller.SaveData());
-        }
-
-        /// <summary>Saves the edited rows (the tools controller saves the data service).</summary>
-        public RelayCommand SaveCommand { get; private set; }
-
-        private ObservableCollection<category> m_dataGridList;
-
-        public ObservableCollection<category> DataGridList
-        {
-            get { return this.m_dataGridList; }
-            set
-            {
-                this.m_dataGridList = value;
-                this.RaisePropertyChanged("DataGridList");
-            }
-        }
+        public CategoryViewModel(IToolsController controller) : base(controller, "Categories") { }
     }
 }

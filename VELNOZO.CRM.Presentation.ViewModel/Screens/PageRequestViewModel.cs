@@ -1,6 +1,3 @@
-using GalaSoft.MvvmLight.Command;
-using System.Collections.ObjectModel;
-using VELNOZO.CRM.Presentation.ViewModel.Base;
 using VELNOZO.CRM.Presentation.ViewModel.Controllers;
 using VELNOZO.CRM.Domain;
 
@@ -9,30 +6,8 @@ namespace VELNOZO.CRM.Presentation.ViewModel
     /// <summary>
     /// Page requests tab (tools menu): the page request rows.
     /// </summary>
-    public class PageRequestViewModel : ScreenViewModelBase
+    public class PageRequestViewModel : ToolsTableViewModel<pagerequest>
     {
-        private readonly IToolsController controller;
-
-        public PageRequestViewModel(IToolsController controller)
-        {
-            this.controller = controller;
-            this.Title = "Page Requests";
-            this.SaveCommand = new RelayCommand(() => this.controller.SaveData());
-        }
-
-        /// <summary>Saves the edited rows (the tools controller saves the data service).</summary>
-        public RelayCommand SaveCommand { get; private set; }
-
-        private ObservableCollection<pagerequest> m_dataGridList;
-
-        public ObservableCollection<pagerequest> DataGridList
-        {
-            get { return this.m_dataGridList; }
-            set
-            {
-                this.m_dataGridList = value;
-                this.RaisePropertyChanged("DataGridList");
-            }
-        }
+        public PageRequestViewModel(IToolsController controller) : base(controller, "Page Requests") { }
     }
 }

@@ -63,5 +63,7 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Controllers
         IList<T> GetSoloViewDataGeneric<T>(int viewId) where T : new();
         List<QuoutesListView> getAllLegacyQuotes();
         List<EnvPrintOrderViewData> getSelectedEnvPrintOrders();
+        void UpdateSalesDetailBookingType(int bookingType_id, int Id);
+        void UpdateSalesDetailDesignOption(int designOpt_id, int Id);
     }
 }

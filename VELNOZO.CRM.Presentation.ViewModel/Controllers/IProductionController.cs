@@ -16,5 +16,13 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Controllers
         List<RSProductionsDTO> GetRsData(string type, int key_id, int parent_key_id, string division, bool is_fr);
         List<RSProductionMetaDTO> GetRSMetaData(int id);
         List<RSMetaHistory> GetMetaHistory(int prod_id);
+        List<MailingGroupDto> GetMailingGroupsByMailingYear(int mailyear);
+        List<ArtMethods> FillArtMethodsList();
+        void CloseProductionUpdateViewNew();
+        void UpdateRSData(RSProductionsDTO item);
+        void UpdateMeta(List<RSProductionMetaDTO> l, int prod_id, int user_id);
+        List<int> GetRSHLList();
+        void UpdateRSHL(List<int> whole_list, List<RSProductionsDTO> l);
+        List<RSApprDetailDTO> GetApprDetail(string area, int? releaseID);
     }
 }

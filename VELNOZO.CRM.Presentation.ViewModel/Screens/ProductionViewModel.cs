@@ -1,6 +1,10 @@
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
+using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.Messaging;
 using Unity;
+using VELNOZO.CRM.Common;
 using VELNOZO.CRM.Common.Base.Controllers;
 using VELNOZO.CRM.Service.Contracts;
 using System.Windows.Controls;
@@ -11,7 +15,8 @@ using VELNOZO.CRM.Service.Contracts.DTO;
 namespace VELNOZO.CRM.Presentation.ViewModel
 {
     /// <summary>
-    /// Production grid tab: its grid, the selected production row and the franchise totals of the user's division.
+    /// Production grid tab: the mailing year and group (or franchise release) whose rows the grid shows, the selected
+    /// production row and the franchise releases of the user's division.
     /// </summary>
     public class ProductionViewModel : ScreenViewModelBase
     {
@@ -23,11 +28,22 @@ namespace VELNOZO.CRM.Presentation.ViewModel
         {
             this.controller = controller;
             this.LoadFranchiseData();
+            this.UpdateCommand = new RelayCommand(() => Messenger.Default.Send(Messages.ProductionUpdate));
         }
 
-        public DataGrid CLGrid { get; set; }
+        // held as object: the model's fields load without WPF
+        private object clGrid;
+
+        public DataGrid CLGrid
+        {
+            get { return this.clGrid as DataGrid; }
+            set { this.clGrid = value; }
+        }
 
         public int ProductionIdSelected { get; set; }
+
+        /// <summary>Opens the production update for the selected row (the controller reads ProductionIdSelected).</summary>
+        public RelayCommand UpdateCommand { get; private set; }
 
         /// <summary>
         /// The production rows of the picked key (LoadProductionRows), as the production grid shows them.
@@ -39,6 +55,96 @@ namespace VELNOZO.CRM.Presentation.ViewModel
             {
                 this.productionRows = value;
                 this.RaisePropertyChanged("ProductionRows");
+            }
+        }
+
+        private DataRowView m_selectedRow;
+
+        /// <summary>The grid's selected row; its production id is the one the updates use.</summary>
+        public DataRowView SelectedRow
+        {
+            get { return this.m_selectedRow; }
+            set
+            {
+                this.m_selectedRow = value;
+                int id;
+                this.ProductionIdSelected = value != null && int.TryParse(value["prodid"].ToString(), out id) ? id : 0;
+                this.RaisePropertyChanged("SelectedRow");
+            }
+        }
+
+        private List<int> m_years;
+
+        public List<int> Years
+        {
+            get
+            {
+                if (this.m_years == null)
+                {
+                    var service = ControllerBase.Container == null ? null : ControllerBase.Container.Resolve<IDomainModelService>();
+                    this.m_years = service == null ? new List<int>() : service.GetAllMailingYear().Select(y => y.mailingYear1).OrderBy(y => y).ToList();
+                }
+                return this.m_years;
+            }
+        }
+
+        private int? m_selectedYear;
+
+        /// <summary>The mailing year; picking one lists its mailing groups.</summary>
+        public int? SelectedYear
+        {
+            get { return this.m_selectedYear; }
+            set
+            {
+                this.m_selectedYear = value;
+                this.RaisePropertyChanged("SelectedYear");
+                this.Groups = value == null ? new List<MailingGroupDto>() : this.controller.GetMailingGroupsByMailingYear(value.Value);
+            }
+        }
+
+        private List<MailingGroupDto> m_groups;
+
+        public List<MailingGroupDto> Groups
+        {
+            get { return this.m_groups; }
+            set
+            {
+                this.m_groups = value;
+                this.RaisePropertyChanged("Groups");
+            }
+        }
+
+        private MailingGroupDto m_selectedGroup;
+
+        /// <summary>The mailing group whose rows the grid shows.</summary>
+        public MailingGroupDto SelectedGroup
+        {
+            get { return this.m_selectedGroup; }
+            set
+            {
+                this.m_selectedGroup = value;
+                this.RaisePropertyChanged("SelectedGroup");
+                if (value != null)
+                {
+                    this.LoadProductionRows("1", value.MailingGroupId, 0);
+                }
+            }
+        }
+
+        private FranchiseProductionDataDTO m_selectedRelease;
+
+        /// <summary>A release of the franchise data: the grid shows that release's rows.</summary>
+        public FranchiseProductionDataDTO SelectedRelease
+        {
+            get { return this.m_selectedRelease; }
+            set
+            {
+                this.m_selectedRelease = value;
+                this.RaisePropertyChanged("SelectedRelease");
+                if (value != null)
+                {
+                    this.LoadProductionRows("2", value.releaseID, 0);
+                }
             }
         }
 

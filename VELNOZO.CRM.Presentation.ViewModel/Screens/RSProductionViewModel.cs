@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Threading;
+using GalaSoft.MvvmLight.Command;
 using VELNOZO.CRM.Presentation.ViewModel.Base;
 using VELNOZO.CRM.Presentation.ViewModel.Controllers;
 using VELNOZO.CRM.Service.Contracts.DTO;
@@ -9,7 +10,7 @@ namespace VELNOZO.CRM.Presentation.ViewModel
 {
     /// <summary>
     /// Release schedule / page-count view: the rows of the selected key (type, key, parent key) and the details
-    /// (meta data, approval) of the selected row.
+    /// (meta data, approval) of the selected row; Save writes the edited rows, their highlight and the edited meta data.
     /// </summary>
     public class RSProductionViewModel : ScreenViewModelBase
     {
@@ -27,6 +28,22 @@ namespace VELNOZO.CRM.Presentation.ViewModel
             this.controller = controller;
             this.division = division;
             this.isFr = is_fr;
+            this.SaveCommand = new RelayCommand(this.Save);
+        }
+
+        public RelayCommand SaveCommand { get; private set; }
+
+        private List<RSApprDetailDTO> m_apprDetails;
+
+        /// <summary>The selected row's sales not signed off yet.</summary>
+        public List<RSApprDetailDTO> ApprDetails
+        {
+            get { return this.m_apprDetails; }
+            set
+            {
+                this.m_apprDetails = value;
+                this.RaisePropertyChanged("ApprDetails");
+            }
         }
 
         public string Type { get; set; }
@@ -96,6 +113,30 @@ namespace VELNOZO.CRM.Presentation.ViewModel
         public void InitDetails()
         {
             this.MetaData = this.SelectedItem == null ? new List<RSProductionMetaDTO>() : this.controller.GetRSMetaData(this.SelectedItem.ReleaseID0);
+            this.ApprDetails = this.SelectedItem == null ? new List<RSApprDetailDTO>() : this.controller.GetApprDetail(this.SelectedItem.Area, this.SelectedItem.ReleaseID0);
+        }
+
+        // the rows and meta values the user edited (IsChanged), by this user
+        private void Save()
+        {
+            List<RSProductionsDTO> changed = this.RSList == null ? new List<RSProductionsDTO>() : this.RSList.Where(p => p.IsChanged).ToList();
+            foreach (RSProductionsDTO item in changed)
+            {
+                item.RSPUserID = this.UserID.ToString();
+                item.DateModified = System.DateTime.Now;
+                this.controller.UpdateRSData(item);
+            }
+            if (changed.Count > 0)
+            {
+                this.controller.UpdateRSHL(this.controller.GetRSHLList(), changed);
+            }
+            List<RSProductionMetaDTO> meta = this.MetaData == null ? new List<RSProductionMetaDTO>() : this.MetaData.Where(p => p.IsChanged).ToList();
+            if (this.SelectedItem != null && meta.Count > 0)
+            {
+                this.controller.UpdateMeta(meta, this.SelectedItem.ReleaseID0, this.UserID);
+            }
+            this.Refresh(0);
+            this.MakeOrig();
         }
 
         public void StopTimer()

@@ -35,6 +35,14 @@ namespace VELNOZO.CRM.Presentation.Tests
             }
             public List<RSProductionMetaDTO> GetRSMetaData(int id) { return null; }
             public List<RSMetaHistory> GetMetaHistory(int prod_id) { return null; }
+            public List<MailingGroupDto> GetMailingGroupsByMailingYear(int mailyear) { return null; }
+            public List<ArtMethods> FillArtMethodsList() { return null; }
+            public void CloseProductionUpdateViewNew() { }
+            public void UpdateRSData(RSProductionsDTO item) { }
+            public void UpdateMeta(List<RSProductionMetaDTO> l, int prod_id, int user_id) { }
+            public List<int> GetRSHLList() { return null; }
+            public void UpdateRSHL(List<int> whole_list, List<RSProductionsDTO> l) { }
+            public List<RSApprDetailDTO> GetApprDetail(string area, int? releaseID) { return null; }
         }
 
         [Fact]

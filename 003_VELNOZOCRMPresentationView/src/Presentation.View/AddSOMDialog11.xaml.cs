@@ -22,6 +22,39 @@ namespace VELNOZO.CRM.Presentation.View
         public AddSOMDialog11()
         {
             InitializeComponent();
+            Loaded += (s, e) => FillFields();
+        }
+
+        // the SOM being edited (the DataContext): its fields into the boxes
+        private void FillFields()
+        {
+            SOMEDTO som = DataContext as SOMEDTO;
+            if (som == null)
+                return;
+            Title = "SOM " + som.SOM;
+            txtQtyDel.Text = som.QTYDelivered.ToString();
+            txtQtyOrd.Text = som.QTYOrdered.ToString();
+            chkVoided.IsChecked = som.Void == "True";
+            chkNoDocket.IsChecked = som.NoDocket;
+            dtExInhomeDate.SelectedDate = som.ExDateInHome;
+            txtLogisticsNote.Text = som.LogisticsNote;
+            txtErrors.Text = som.Err;
+        }
+
+        // the boxes into the SOM; the controller saves it (EditSOM)
+        private void cmdSave_Click(object sender, RoutedEventArgs e)
+        {
+            SOMEDTO som = (SOMEDTO)DataContext;
+            int qty;
+            int.TryParse(txtQtyDel.Text, out qty);
+            som.QTYDelivered = qty;
+            int.TryParse(txtQtyOrd.Text, out qty);
+            som.QTYOrdered = qty;
+            som.Void = chkVoided.IsChecked == true ? "True" : "False";
+            som.NoDocket = chkNoDocket.IsChecked == true;
+            som.ExDateInHome = dtExInhomeDate.SelectedDate;
+            som.LogisticsNote = txtLogisticsNote.Text;
+            DialogResult = true;
         }
 
         private void dataGrid_SelectionChanged(object sender, SelectionChangedEventArgs e)

@@ -303,5 +303,45 @@ where sh.active = 'Y' and cd.companyname like('%' + @search + '%') order by cd.c
             return list;
         }
         #endregion
+
+        #region SOM of a magazine release
+        // the latest statement of mailing holding the release (detail type 'M', key = release id), null when none
+        public SOMEDTO GetMagazineSOM(int release_id)
+        {
+            SqlCommand cmd = new SqlCommand(@"select top 1 som.* from statement_of_mailing som
+inner join statement_of_mailing_details somd on somd.somid = som.id
+where somd.type = 'M' and somd.key_number = @release_id order by som.date_created desc", new SqlConnection(m_conn_str));
+            cmd.Parameters.AddWithValue("@release_id", release_id);
+            DataTable dt = FillTable(cmd);
+            if (dt.Rows.Count == 0)
+            {
+                return null;
+            }
+            DataRow r = dt.Rows[0];
+            Func<string, DateTime?> date = c => r[c] == DBNull.Value ? (DateTime?)null : Convert.ToDateTime(r[c]);
+            SOMEDTO som = new SOMEDTO();
+            som.id = r["ID"].ToString();
+            som.SOM = r["SOM"].ToString();
+            som.DateCreated = date("date_created") ?? DateTime.MinValue;
+            som.DateTX = date("date_tx");
+            som.DateInhome = date("date_inhome");
+            som.DateDeposit = date("date_deposit");
+            som.DateShipping = date("date_shipping");
+            som.DateInvoice = date("date_invoice");
+            som.ExDateInHome = date("ExpecInHome");
+            som.QTYDelivered = r["psc_delivered"] == DBNull.Value ? 0 : Convert.ToInt32(r["psc_delivered"]);
+            som.QTYOrdered = r["psc_ordered"] == DBNull.Value ? 0 : Convert.ToInt32(r["psc_ordered"]);
+            som.Err = r["err"].ToString();
+            som.Void = r["void"].ToString();
+            som.CustRef = r["CustReference"].ToString();
+            som.TrackingNumber = r["TrackingNumber"] == DBNull.Value ? null : r["TrackingNumber"].ToString();
+            som.FileToPT = r["FileToPT"] == DBNull.Value ? null : r["FileToPT"].ToString();
+            som.LogisticsNote = r["LogisticsNote"] == DBNull.Value ? null : r["LogisticsNote"].ToString();
+            som.NoDocket = r["NoDocket"] != DBNull.Value && Convert.ToBoolean(r["NoDocket"]);
+            som.Key = release_id;
+            som.Type = "M";
+            return som;
+        }
+        #endregion
     }
 }

@@ -198,7 +198,8 @@ namespace VELNOZO.CRM.Controllers
       }
       else if (message == VELNOZO.CRM.Common.Messages.ProductionUpdate)
       {
-        productionUpdateViewModel = new ProductionUpdateViewModel(0);
+        productionUpdateViewModel = new ProductionUpdateViewModel(productionViewModel.ProductionIdSelected);
+        productionUpdateViewModel.SignOffMethods = FillArtMethodsList().Select(m => m.Name).ToList();
         produtionUpdateView = new ProductionUpdateView();
         produtionUpdateView.DataContext = productionUpdateViewModel;
         produtionUpdateWindow = new DialogWindow();
@@ -366,7 +367,7 @@ namespace VELNOZO.CRM.Controllers
 
           foreach (int m_prod_id in prodids)
           {
-            dbutil.UpdateArtmagazines(m_prod_id, m_production_update_new_view_model.ArtResult);
+            dbutil.UpdateArtmagazines(m_prod_id, m_production_update_new_view_model.GetArtResult(GetArtProductionData(m_prod_id)));
           }
         }
       }
@@ -493,7 +494,10 @@ namespace VELNOZO.CRM.Controllers
 
     private void NewDocumentClosed(object sender, System.EventArgs e)
     {
-      productionViewModel = null;
+      if (((AvalonDock.DocumentContent)sender).Content is ProductionView)
+      {
+        productionViewModel = null;
+      }
       if (productionview != null)
       {
         SetSize(productionview.GetGrid(), "ProdMagList");
@@ -1127,7 +1131,7 @@ namespace VELNOZO.CRM.Controllers
       m_rs_production_view.DataContext = m_rs_production_view_model;
       m_rs_production_view.OnSelectChanged -= new RSProductionView.SelectChanged(this.SelecteChangedCommand);
       m_rs_production_view.OnSelectChanged += new RSProductionView.SelectChanged(this.SelecteChangedCommand);
-      m_rs_production_view.OnShowHistory += item => ShowRSHistory(item.RSPID ?? 0);
+      m_rs_production_view.OnShowHistory += item => ShowRSHistory(item.ReleaseID0);
       m_rs_production_view.Title = title;
       DocumentContent dc = new DocumentContent { Content = m_rs_production_view };
       dc.Title = title;
@@ -1781,7 +1785,7 @@ namespace VELNOZO.CRM.Controllers
     {
       DataRowView row = rows[0];
       UserProfile profile = GetCurrentUserProfile();
-      MailingGroupDto group = productionview.SelectedGroup;
+      MailingGroupDto group = productionViewModel.SelectedGroup;
       switch (action)
       {
         case "Client card":
@@ -1813,9 +1817,39 @@ namespace VELNOZO.CRM.Controllers
         case "QuickBooks batch export":
           if (group != null)
             MakeBatchMagazinesOrdersExport(string.Join(",", rows.Select(r => RowInt(r, "leadid", "lead_id"))), group.MailingGroupId,
-              RowInt(row, "publication_id"), group.ReleaseMonthNumber, group.MailingYear);
+              group.PublicationId, group.ReleaseMonthNumber, group.MailingYear);
+          break;
+        case "Edit Jira id":
+          ShowEditJiraIdDlg(rows.Select(r => new JiraTableParam { JiraTableName = "production", JiraTableID = RowInt(r, "prodid") }).ToList(), RowText(row, "jira_id"));
+          productionViewModel.UpdateDataAfterSaving();
+          break;
+        case "Jira issue":
+          ShowJiraIssueDlg(MakeJiraData(row), 0);
+          break;
+        case "SOM":
+          SOMEDTO som = m_sql_utils1.GetMagazineSOM(RowInt(row, "releaseid"));
+          if (som != null)
+            ShowSOMDialog(profile.UserDetails.id, som);
+          else
+            MessageBox.Show("No statement of mailing holds this mailing.", "SOM", MessageBoxButton.OK, MessageBoxImage.Information);
           break;
       }
+    }
+
+    // the Jira issue's fields of a production row: its release and ad size, client, rep and revenue after the in-home date
+    private JiraData MakeJiraData(DataRowView row)
+    {
+      JiraData jd = new JiraData { Client = RowText(row, "companyname"), JiraID = RowText(row, "jira_id"), Coord = RowText(row, "Coord") };
+      string month, num, year, publ, area, adsize, tag, inhome;
+      int pub_id;
+      GetExtJiraData(RowText(row, "releaseid"), RowText(row, "adsize"), out month, out num, out year, out publ, out area, out adsize, out tag, out inhome, out pub_id);
+      jd.MailingMonth = month; jd.MailingNum = num; jd.MailingYear = year; jd.Publication = publ; jd.Area = area; jd.AdSize = adsize;
+      jd.MagazineTag = tag; jd.InHomeDate = inhome;
+      jd.Rep = getSalesRep(RowInt(row, "salesheader_id"));
+      jd.DueDate = GetStringDueDateFromrelSchedule(RowInt(row, "releaseid"));
+      jd.MagStatus = GetMagStatusFromRelSchedule(RowInt(row, "releaseid"));
+      jd.Revenue = GetTotalRevenueForJira(RowInt(row, "leadid"), inhome, "M");
+      return jd;
     }
 
     private static string RowText(DataRowView row, params string[] columns)

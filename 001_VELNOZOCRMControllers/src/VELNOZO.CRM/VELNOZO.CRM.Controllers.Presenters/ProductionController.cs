@@ -1805,14 +1805,25 @@ namespace VELNOZO.CRM.Controllers
             ShowRSProductionView("Page Count " + group.MailingName, "1", group.MailingGroupId, 0, profile.UserDetails.user_division, domainModelService.IsFRVer());
           break;
         case "Financial approval":
-          ShowFinAppr(rows.Select(r => RowInt(r, "leadid", "lead_id").ToString()).ToList(), string.Join(",", rows.Select(r => RowInt(r, "SID"))));
+          if (ShowFinAppr(rows.Select(r => RowInt(r, "leadid", "lead_id").ToString()).ToList(), string.Join(",", rows.Select(r => RowInt(r, "SID")))) > 0)
+            productionViewModel.UpdateDataAfterSaving();
           break;
         case "Cancel mailings":
-          CancelMailings(MakeSalesDetailsFromProdView(rows));
+          if (CancelMailings(MakeSalesDetailsFromProdView(rows)) > 0)
+            productionViewModel.UpdateDataAfterSaving();
           break;
         case "Edit magazine order":
-          ShowEditMagDlg(MakeSalesDetailsFromProdView(rows), group == null ? DateTime.Today.Year : group.MailingYear, rows.Select(r => RowInt(r, "releaseid")).ToList(),
-            rows.Select(r => RowInt(r, "categid")).ToList());
+          List<SalesDetailDto> sales = MakeSalesDetailsFromProdView(rows);
+          foreach (SalesDetailDto sd in sales)
+          {
+            DataRowView r = rows.First(p => RowInt(p, "SID") == sd.Id);
+            sd.BookingType = RowText(r, "BookingType");
+            sd.BookingTypeID = RowInt(r, "BookingTypeID");
+            sd.DesignOpt = RowText(r, "DesignOpt");
+          }
+          if (ShowEditMagDlg(sales, group == null ? DateTime.Today.Year : group.MailingYear, rows.Select(r => RowInt(r, "releaseid")).ToList(),
+            rows.Select(r => RowInt(r, "categid")).ToList()))
+            productionViewModel.UpdateDataAfterSaving();
           break;
         case "QuickBooks batch export":
           if (group != null)

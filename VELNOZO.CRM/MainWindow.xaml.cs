@@ -49,7 +49,6 @@ namespace VELNOZO.CRM
         private void EditCoverOrder(object sender, RoutedEventArgs e) { int n; if (AskNumber("Cover order number", out n)) Clients.ShowEditCoverOrderDlg(n); }
         private void EditCoverDocket(object sender, RoutedEventArgs e) { int n; if (AskNumber("Docket number", out n)) Clients.ShowEditCoversDock(n); }
         private void EmailClient(object sender, RoutedEventArgs e) { int n; if (AskNumber("Client id", out n)) Clients.ShowEmailDlg(n); }
-        private void MailingStatus(object sender, RoutedEventArgs e) { Clients.ShowMailingStatusDlg(); }
         private void EditCoverDockets(object sender, RoutedEventArgs e) { string d = AskText("Docket numbers (1,2,3)"); if (!string.IsNullOrEmpty(d)) Clients.ShowEditCoversMultiDockets(d); }
         private void ApproveCoordDockets(object sender, RoutedEventArgs e) { string d = AskText("Docket numbers awaiting approval (1,2,3)"); if (!string.IsNullOrEmpty(d)) Clients.ShowCoordMultiDockets(d, false); }
         private void EditCoordDockets(object sender, RoutedEventArgs e) { string d = AskText("Coordinator docket numbers (1,2,3)"); if (!string.IsNullOrEmpty(d)) Clients.ShowCoordMultiDockets(d, true); }
@@ -134,5 +133,8 @@ namespace VELNOZO.CRM
             panel.Children.Add(grid);
             new Window { Title = "Personal notes", Owner = this, Width = 600, Height = 400, Content = panel }.ShowDialog();
         }
+
+        // the approval of the covers of cover dockets
+        private void CoverDocketApprovals(object sender, RoutedEventArgs e) { string d = AskText("Cover docket numbers (1,2,3)"); if (!string.IsNullOrEmpty(d)) Clients.ShowCoversApprovalDlg(d); }
     }
 }

@@ -85,6 +85,7 @@ namespace VELNOZO.CRM.Presentation.View
         private void btnOK_Click(object sender, RoutedEventArgs e)
         {
             this.m_button_code = 1;
+            this.Close();
         }
 
         private void btnCancel_Click(object sender, RoutedEventArgs e)

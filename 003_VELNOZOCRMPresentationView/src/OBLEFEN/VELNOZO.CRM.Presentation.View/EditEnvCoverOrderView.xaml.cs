@@ -2017,6 +2017,10 @@ namespace VELNOZO.CRM.Presentation.View
 
             m_coverType = null;
             m_coverType = Controller.ShowCoverTypeDlg();
+            if (m_coverType == null)
+            {
+                return;
+            }
 
                 foreach (EnvCoverOrderPreview1 item1 in preview_list)
                 {
@@ -2043,6 +2047,10 @@ namespace VELNOZO.CRM.Presentation.View
 
             m_designOpt = null;
             m_designOpt = Controller.ShowArtworkPackageDlg();
+            if (m_designOpt == null)
+            {
+                return;
+            }
 
             if (m_designOpt.ID == 4)
             {

@@ -275,7 +275,7 @@ namespace VELNOZO.CRM.Presentation.View
                             new_indiv.ID = m_zones_cover_list[i].ID;
                             SQLUtils sql_utils = new SQLUtils(ConnStr);
                             if (sql_utils.CheckDuplicateEnvCoverOrder(new_indiv.MailingID, new_indiv.CoverID, Header,
-                                Convert.ToInt32(new_indiv.ZonesID), Category))
+                                Convert.ToInt32(new_indiv.ZonesID.Split(',')[0]), Category))
                             {
                                 zones_existed_order.Add(new_indiv.Name);
                                 zones_existed_orderdto.Add(new_indiv);

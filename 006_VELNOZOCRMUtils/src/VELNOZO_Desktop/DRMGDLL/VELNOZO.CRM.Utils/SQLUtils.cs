@@ -153,6 +153,7 @@ namespace VELNOZO.CRM.Utils
                 e_order.payment_type = dt_ord.Rows[i]["paymentdisplaytext"].ToString();
                 e_order.paymentpromotion_type = dt_ord.Rows[i]["paymentpromotiontext"].ToString();
                 e_order.Status = dt_ord.Rows[i]["status"].ToString();
+                e_order.Header_id = System.Convert.ToInt32(dt_ord.Rows[i]["header_id"].ToString());
                 e_order.Reason = dt_ord.Rows[i]["reason"].ToString();
                 e_order.ModificationReason = dt_ord.Rows[i]["ModificationReason"].ToString();
 

@@ -16,25 +16,10 @@ namespace VELNOZO.CRM.Presentation.View
     // The screens that no 003 file holds and that only the controllers open, in their plainest working form: the model
     // form of their DataContext (ReportPickerWindow / ReportPickerControl) plus the members the controllers call.
 
-    public class ReleaseSetupView : ReportPickerWindow { }
-    public class ChangeCurrYearDlg : ReportPickerWindow { }
-    public class UserProfileDlg : ReportPickerWindow { }
-    public class ReassignHistoryWindow : ReportPickerWindow { }
-    public class ReassignCoords : ReportPickerWindow { }
-    public class AssignZonesToRep : ReportPickerWindow { }
-    public class QBErrView : ReportPickerWindow { }
-    public class PromotionCodeSetup : ReportPickerWindow { }
-    public class GenerateCoverDocketsView : ReportPickerWindow { }
-    public class PresetDlgCateg : ReportPickerWindow { }
-    public class PresetCompaniesDlg : ReportPickerWindow { }
-    public class MagReleaseEditor : ReportPickerWindow { }
-    public class AddEditLeadSourceDlg : ReportPickerWindow { }
     public class JiraSettingView : ReportPickerWindow { }
     public class CopyViewProdDetails : ReportPickerWindow { }
     public class RSHistoryDlg : ReportPickerWindow { }
     public class ProductionUpdateNewView : ReportPickerWindow { }
-    public class MessagesView : ReportPickerControl { }
-    public class PageRequestView : ReportPickerControl { }
     public class StartupView : ReportPickerControl { }
     public class SalesDash : ReportPickerControl { }
     public class QuickBookCustomers : ReportPickerControl { }
@@ -81,60 +66,11 @@ namespace VELNOZO.CRM.Presentation.View
         }
     }
 
-    public class MagStatusEditor : ReportPickerWindow
-    {
-        public void SelectAll()
-        {
-            DataGrid grid = ScreenGrid.Find(this);
-            if (grid != null) grid.SelectAll();
-        }
-
-        public void DeselectAll()
-        {
-            DataGrid grid = ScreenGrid.Find(this);
-            if (grid != null) grid.UnselectAll();
-        }
-    }
-
-    public class MagDateEditor : MagStatusEditor { }
-
     public class UserManagementNew : ReportPickerWindow
     {
         public void AutoScroll(UsersDTO item)
         {
             ScreenGrid.ScrollTo(this, item);
-        }
-    }
-
-    public class ToolsCatView : ReportPickerWindow
-    {
-        public void AutoScroll(ParentToolsDataDTO item)
-        {
-            ScreenGrid.ScrollTo(this, item);
-        }
-
-        public void AutoScroll2(ChildToolsDataDTO item)
-        {
-            ScreenGrid.ScrollTo(this, item);
-        }
-
-        public void Refresh1()
-        {
-            ScreenGrid.Refresh(this);
-        }
-
-        public void Refresh2()
-        {
-            ScreenGrid.Refresh(this);
-        }
-    }
-
-    public class ReassignWindow : ReportPickerWindow
-    {
-        public List<ReassignItem> GetSelectedDataGrid()
-        {
-            DataGrid grid = ScreenGrid.Find(this);
-            return grid == null ? new List<ReassignItem>() : grid.SelectedItems.OfType<ReassignItem>().ToList();
         }
     }
 
@@ -602,71 +538,6 @@ namespace VELNOZO.CRM.Presentation.View
         public void PopulateAnnoun()
         {
             Content = new DataGrid { ItemsSource = m_su.GetAnnouncments(), IsReadOnly = true, HeadersVisibility = DataGridHeadersVisibility.None };
-        }
-    }
-
-    /// <summary>
-    ///     Posting an announcement (text and dates) or deleting those of a date range
-    /// </summary>
-    public class AnnouncmentsView : Window
-    {
-        public delegate void SaveAnnouncement(AnnouncementsDTO item);
-        public delegate void DeleteAnnouncements(string from, string to);
-
-        public event SaveAnnouncement OnSaveAnnouncement;
-        public event DeleteAnnouncements OnDeleteAnnouncements;
-
-        public void Execute(int user_id, int mdiver)
-        {
-            var item = new AnnouncementsDTO();
-            var from = new DatePicker { SelectedDate = DateTime.Today };
-            var to = new DatePicker { SelectedDate = DateTime.Today.AddDays(7) };
-            var save = new Button { Content = "Post", Width = 75, Margin = new Thickness(4) };
-            var delete = new Button { Content = "Delete in dates", Width = 110, Margin = new Thickness(4) };
-            var panel = new StackPanel { Margin = new Thickness(8) };
-            panel.Children.Add(ModelForm.Build(item));
-            panel.Children.Add(new TextBlock { Text = "From / to" });
-            panel.Children.Add(from);
-            panel.Children.Add(to);
-            panel.Children.Add(save);
-            panel.Children.Add(delete);
-            save.Click += (s, e) => { if (OnSaveAnnouncement != null) OnSaveAnnouncement(item); Close(); };
-            delete.Click += (s, e) =>
-            {
-                if (OnDeleteAnnouncements != null)
-                    OnDeleteAnnouncements(from.SelectedDate.Value.ToString("yyyy-MM-dd"), to.SelectedDate.Value.ToString("yyyy-MM-dd"));
-                Close();
-            };
-            Title = "Announcements";
-            SizeToContent = SizeToContent.WidthAndHeight;
-            Content = panel;
-            ShowDialog();
-        }
-    }
-
-    /// <summary>
-    ///     The announcements of the version, to edit
-    /// </summary>
-    public class AnnouncementsEditView : Window
-    {
-        public int ButtonKey { get; private set; }
-
-        public void Execute(SQLUtils utils, int mdiver)
-        {
-            List<AnnouncementsDTO> items = utils.GetAnnouncments();
-            var grid = new DataGrid { ItemsSource = items };
-            var ok = new Button { Content = "OK", Width = 75, Margin = new Thickness(4) };
-            ok.Click += (s, e) => { utils.UpdateAnnouncements(items); ButtonKey = 1; Close(); };
-            var panel = new DockPanel();
-            DockPanel.SetDock(ok, Dock.Bottom);
-            panel.Children.Add(ok);
-            panel.Children.Add(grid);
-            Title = "Edit announcements";
-            Width = 600;
-            Height = 400;
-            Content = panel;
-            ButtonKey = 0;
-            ShowDialog();
         }
     }
 

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using GalaSoft.MvvmLight.Command;
 using VELNOZO.CRM.Presentation.ViewModel.Base;
 using VELNOZO.CRM.Presentation.ViewModel.Controllers;
 
@@ -19,6 +21,10 @@ namespace VELNOZO.CRM.Presentation.ViewModel
             this.ParentId = parentId;
             this.Display = display;
             this.SelectedActive = selectedActive;
+            this.Title = opName + (tableName == "callinsource" ? " Lead Source Detail" : " Lead Source");
+            this.ActiveList = new List<string> { "Y", "N" };
+            this.OkCommand = new RelayCommand(this.Ok);
+            this.CancelCommand = new RelayCommand(() => this.controller.CloseAddEditLeadSource());
         }
 
         public string TableName { get; set; }
@@ -32,5 +38,21 @@ namespace VELNOZO.CRM.Presentation.ViewModel
         public string Display { get; set; }
 
         public string SelectedActive { get; set; }
+
+        public List<string> ActiveList { get; private set; }
+
+        public RelayCommand OkCommand { get; private set; }
+
+        public RelayCommand CancelCommand { get; private set; }
+
+        private void Ok()
+        {
+            if (string.IsNullOrWhiteSpace(this.Display))
+            {
+                return;
+            }
+            this.controller.SaveLeadSource(this.TableName, this.Id, this.ParentId, this.Display.Trim(), this.SelectedActive);
+            this.controller.CloseAddEditLeadSource();
+        }
     }
 }

@@ -9,5 +9,10 @@ namespace VELNOZO.CRM.Presentation.ViewModel
     public class AreaViewModel : ToolsTableViewModel<area>
     {
         public AreaViewModel(IToolsController controller) : base(controller, "Areas") { }
+
+        protected override void AddRow(area row)
+        {
+            this.Controller.AddArea(row);
+        }
     }
 }

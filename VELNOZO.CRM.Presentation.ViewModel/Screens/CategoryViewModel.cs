@@ -9,5 +9,10 @@ namespace VELNOZO.CRM.Presentation.ViewModel
     public class CategoryViewModel : ToolsTableViewModel<category>
     {
         public CategoryViewModel(IToolsController controller) : base(controller, "Categories") { }
+
+        protected override void AddRow(category row)
+        {
+            this.Controller.AddNewcategory(row);
+        }
     }
 }

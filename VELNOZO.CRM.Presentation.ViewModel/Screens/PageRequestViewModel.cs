@@ -9,5 +9,10 @@ namespace VELNOZO.CRM.Presentation.ViewModel
     public class PageRequestViewModel : ToolsTableViewModel<pagerequest>
     {
         public PageRequestViewModel(IToolsController controller) : base(controller, "Page Requests") { }
+
+        protected override void AddRow(pagerequest row)
+        {
+            this.Controller.AddNewPageRequest(row);
+        }
     }
 }

@@ -1,5 +1,7 @@
+using System.Collections.Generic;
 using VELNOZO.CRM.Presentation.ViewModel.Base;
 using VELNOZO.CRM.Presentation.ViewModel.Controllers;
+using VELNOZO.CRM.Service.Contracts.DTO;
 
 namespace VELNOZO.CRM.Presentation.ViewModel
 {
@@ -8,11 +10,12 @@ namespace VELNOZO.CRM.Presentation.ViewModel
     /// </summary>
     public class ReassignHistoryWindowModel : ScreenViewModelBase
     {
-        private readonly IToolsController controller;
-
         public ReassignHistoryWindowModel(IToolsController controller)
         {
-            this.controller = controller;
+            this.Title = "Reassign History";
+            this.History = controller.GetReassignHistory();
         }
+
+        public List<ReassignHistory> History { get; private set; }
     }
 }

@@ -11,14 +11,9 @@ namespace VELNOZO.CRM.Presentation.Tests
 {
     public class ViewModelRulesTests
     {
-        private class Tools : IToolsController
+        private class Tools : FakeTools
         {
-            public List<RepsDTO> GetRepsByTeam(int team_id) { return new List<RepsDTO>(); }
-            public List<QuotesProducts> GetProductListForBudget(int year) { return new List<QuotesProducts>(); }
-            public List<EnvelopsYears> GetYears() { return new List<EnvelopsYears>(); }
-            public List<ParentToolsDataDTO> GetAllLS() { return new List<ParentToolsDataDTO> { new ParentToolsDataDTO { ID = 7, Name = "Web", Active = "Y" } }; }
-            public List<ChildToolsDataDTO> GetAllLSDetails() { return new List<ChildToolsDataDTO>(); }
-            public void SaveData() { }
+            public override List<ParentToolsDataDTO> GetAllLS() { return new List<ParentToolsDataDTO> { new ParentToolsDataDTO { ID = 7, Name = "Web", Active = "Y" } }; }
         }
 
         private class Production : IProductionController

@@ -2280,6 +2280,59 @@ namespace VELNOZO.CRM.Controllers
             SQLUtils utils = new SQLUtils(domainModelService.GetConnStrForAfapter());
             utils.UpdateActivation(listToUpdate);
         }
+
+        public bool IsFRVer()
+        {
+            return domainModelService.IsFRVer();
+        }
+
+        public List<ReassignItem> GetReassignData(int rep_id, string stage)
+        {
+            SQLUtils utils = new SQLUtils(domainModelService.GetConnStrForAfapter());
+            DataTable dt = utils.GetReassignData(rep_id, stage);
+            List<ReassignItem> l = new List<ReassignItem>();
+            for (int i = 0; i < dt.Rows.Count; i++)
+            {
+                ReassignItem r = new ReassignItem();
+                r.SID = Convert.ToInt32(dt.Rows[i]["SID"].ToString());
+                r.Rep = dt.Rows[i]["Rep"].ToString();
+                r.RepId = Convert.ToInt32(dt.Rows[i]["RepId"].ToString());
+                r.Coord = dt.Rows[i]["Coord"].ToString();
+                r.Company = dt.Rows[i]["Company"].ToString();
+                r.StatusName = dt.Rows[i]["StatusName"].ToString();
+                r.Contact = dt.Rows[i]["Contact"].ToString();
+                r.Addr = dt.Rows[i]["Addr"].ToString();
+                r.Post = dt.Rows[i]["Post"].ToString();
+                r.City = dt.Rows[i]["City"].ToString();
+                r.Phone = dt.Rows[i]["Phone"].ToString();
+                r.Email = dt.Rows[i]["Email"].ToString();
+                r.SHLeadSourceName = dt.Rows[i]["SHLeadSourceName"].ToString();
+                r.SHLeadSourceDetailsName = dt.Rows[i]["SHLeadSourceDetailsName"].ToString();
+                r.AT = dt.Rows[i]["AT"].ToString();
+                l.Add(r);
+            }
+            return l;
+        }
+
+        public List<ReassignHistory> GetReassignHistory()
+        {
+            SQLUtils utils = new SQLUtils(domainModelService.GetConnStrForAfapter());
+            DataTable dt = utils.GetReassignHistory();
+            List<ReassignHistory> l = new List<ReassignHistory>();
+            for (int i = 0; i < dt.Rows.Count; i++)
+            {
+                ReassignHistory h = new ReassignHistory();
+                h.ReassignDate = Convert.ToDateTime(dt.Rows[i]["ReassignDate"].ToString());
+                h.Company = dt.Rows[i]["Company"].ToString();
+                h.RepBefore = dt.Rows[i]["RepBefore"].ToString();
+                h.RepAfter = dt.Rows[i]["RepAfter"].ToString();
+                h.CoordBefore = dt.Rows[i]["CoordBefore"].ToString();
+                h.CoordAfter = dt.Rows[i]["CoordAfter"].ToString();
+                h.ReassignedBy = dt.Rows[i]["ReassignedBy"].ToString();
+                l.Add(h);
+            }
+            return l;
+        }
     #endregion
     }
 }

@@ -57,6 +57,10 @@ order by q.date_created";
                 cond += " and sh.coordID = @coord_id ";
                 cmd.Parameters.AddWithValue("@coord_id", coord_id);
             }
+            else if (coord_id == -2)
+            {
+                cond += " and (sh.coordID is null or sh.coordID <= 0) ";
+            }
             if (dig_coord_id > 0)
             {
                 cond += " and sh.DigCoordID = @dig_coord_id ";
@@ -124,8 +128,9 @@ uc.fname + ' ' + uc.lname as Coord, ud.fname + ' ' + ud.lname as DigCoord, u.fna
 
         public void UpdateDigCoordsInSH(string sh_ids, int coord_id, string name)
         {
-            SqlCommand cmd = new SqlCommand("update salesheader set DigCoordID = @coord_id where id in(" + ToIdList(sh_ids) + ")", new SqlConnection(m_conn_str));
+            SqlCommand cmd = new SqlCommand("update salesheader set DigCoordID = @coord_id, DigCoordName = @name where id in(" + ToIdList(sh_ids) + ")", new SqlConnection(m_conn_str));
             cmd.Parameters.AddWithValue("@coord_id", coord_id);
+            cmd.Parameters.AddWithValue("@name", (object)name ?? "");
             ExecuteCommand(cmd);
         }
         #endregion
@@ -301,6 +306,37 @@ where sh.active = 'Y' and cd.companyname like('%' + @search + '%') order by cd.c
                 list.Add(item);
             }
             return list;
+        }
+        #endregion
+
+        #region Tools: reassign
+        // the active sales headers of a rep (stage P / S, "" both), in the columns of ReassignItem
+        public DataTable GetReassignData(int rep_id, string stage)
+        {
+            SqlCommand cmd = new SqlCommand("", new SqlConnection(m_conn_str));
+            cmd.CommandText = @"select sh.id as SID, u.fname + ' ' + u.lname as Rep, sh.assignedto as RepId, uc.fname + ' ' + uc.lname as Coord,
+cd.companyname as Company, cl.statusName as StatusName, cd.contactname as Contact, cd.address as Addr, cd.postalcode as Post, cd.city as City,
+cd.phone1 as Phone, cd.email as Email, sh.LeadSourceName as SHLeadSourceName, sh.LeadSourceDetailsName as SHLeadSourceDetailsName, sh.stage as AT
+from salesheader sh
+left join contactdetails cd on cd.id = sh.lead_id
+left join users u on u.id = sh.assignedto
+left join users uc on uc.id = sh.coordID
+left join clientstatus cl on cl.statusId = cd.clientStatus
+where sh.active = 'Y' and sh.assignedto = @rep_id";
+            cmd.Parameters.AddWithValue("@rep_id", rep_id);
+            if (!string.IsNullOrEmpty(stage))
+            {
+                cmd.CommandText += " and sh.stage = @stage";
+                cmd.Parameters.AddWithValue("@stage", stage);
+            }
+            cmd.CommandText += " order by cd.companyname";
+            return FillTable(cmd);
+        }
+
+        // the rows saveReassignHistory wrote, newest first
+        public DataTable GetReassignHistory()
+        {
+            return FillTable(new SqlCommand("select ReassignDate, Company, RepBefore, RepAfter, CoordBefore, CoordAfter, ReassignedBy from reassignhistory order by ReassignDate desc", new SqlConnection(m_conn_str)));
         }
         #endregion
     }

@@ -51,7 +51,8 @@ order by q.date_created";
         #region Coordinators
         private string CoordsDataCondition(SqlCommand cmd, int coord_id, string stage_key, string filter, int c_status, int dig_coord_id)
         {
-            string cond = " where sh.active = 'Y' ";
+            // c_status as GetStatuses lists it: 0 active only, 1 inactive, 2 all
+            string cond = c_status == 2 ? " where 1 = 1 " : (c_status == 1 ? " where sh.active = 'N' " : " where sh.active = 'Y' ");
             if (coord_id > 0)
             {
                 cond += " and sh.coordID = @coord_id ";
@@ -70,11 +71,6 @@ order by q.date_created";
             {
                 cond += " and sh.stage = @stage ";
                 cmd.Parameters.AddWithValue("@stage", stage_key);
-            }
-            if (c_status > 0)
-            {
-                cond += " and cd.clientstatus = @c_status ";
-                cmd.Parameters.AddWithValue("@c_status", c_status);
             }
             if (!string.IsNullOrEmpty(filter))
             {

@@ -53,7 +53,7 @@ namespace VELNOZO.CRM
         private void EditCoverDockets(object sender, RoutedEventArgs e) { string d = AskText("Docket numbers (1,2,3)"); if (!string.IsNullOrEmpty(d)) Clients.ShowEditCoversMultiDockets(d); }
         private void ApproveCoordDockets(object sender, RoutedEventArgs e) { string d = AskText("Docket numbers awaiting approval (1,2,3)"); if (!string.IsNullOrEmpty(d)) Clients.ShowCoordMultiDockets(d, false); }
         private void EditCoordDockets(object sender, RoutedEventArgs e) { string d = AskText("Coordinator docket numbers (1,2,3)"); if (!string.IsNullOrEmpty(d)) Clients.ShowCoordMultiDockets(d, true); }
-        private void ContractStatus(object sender, RoutedEventArgs e) { Clients.ShowContractStatusDlg(); }
+        private void ContractStatus(object sender, RoutedEventArgs e) { int n; if (AskNumber("Envelope order number", out n)) Clients.ShowContractStatusDlg(n); }
         private void SplitDrop(object sender, RoutedEventArgs e)
         {
             int docket;
@@ -63,11 +63,11 @@ namespace VELNOZO.CRM
             if (!string.IsNullOrEmpty(drop))
                 Clients.ShowSplitDropDlg(docket, drop);
         }
-        private void SoloTerms(object sender, RoutedEventArgs e) { Clients.ShowSoloTermsDlg(); }
-        private void AddDigitalOrder(object sender, RoutedEventArgs e) { Clients.ShowAddDigitalOrderDlg(); }
-        private void EditDigitalOrder(object sender, RoutedEventArgs e) { Clients.ShowEditDigitalOrderDlg(); }
-        private void EditSalesHeader(object sender, RoutedEventArgs e) { Clients.ShowEditSalesHeaderDlg(); }
-        private void Inventory(object sender, RoutedEventArgs e) { Clients.ShowInventoryDlg(); }
+        private void SoloTerms(object sender, RoutedEventArgs e) { int n; if (AskNumber("Envelope order number", out n)) Clients.ShowSoloTermsDlg(n); }
+        private void AddDigitalOrder(object sender, RoutedEventArgs e) { int n; if (AskNumber("Sales header id", out n)) Clients.ShowAddDigitalOrderDlg(n); }
+        private void EditDigitalOrder(object sender, RoutedEventArgs e) { int n; if (AskNumber("Sales header id", out n)) Clients.ShowEditDigitalOrderDlg(n); }
+        private void EditSalesHeader(object sender, RoutedEventArgs e) { int n; if (AskNumber("Sales header id", out n)) Clients.ShowEditSalesHeaderDlg(n); }
+        private void Inventory(object sender, RoutedEventArgs e) { int n; if (AskNumber("Docket number", out n)) Clients.ShowInventoryDlg(n); }
         private void AddPrintOrder(object sender, RoutedEventArgs e) { Clients.ShowAddPrintOrder(); }
         private void AddPrintOrderDocket(object sender, RoutedEventArgs e) { Clients.ShowAddPrintOrderDocketDlg(); }
         private void QBCompare(object sender, RoutedEventArgs e) { Clients.ShowQBComparePicker(); }

@@ -63,5 +63,9 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Controllers
         IList<T> GetSoloViewDataGeneric<T>(int viewId) where T : new();
         List<QuoutesListView> getAllLegacyQuotes();
         List<EnvPrintOrderViewData> getSelectedEnvPrintOrders();
+        int SaveQuotes(int quote_id, QuoutesHeader h_item, List<QuotesDetails> details_list);
+        void PrintQuote(string quote_id);
+        void SaveDigitalOrder(DigitalOrderDTO item, List<DigitalMonths> months);
+        void UpdateDigitalOrder(DigitalOrderDTO item);
     }
 }

@@ -303,5 +303,51 @@ where sh.active = 'Y' and cd.companyname like('%' + @search + '%') order by cd.c
             return list;
         }
         #endregion
+    
+
+        #region Order dialogs (QuickBooks invoice, quotes, solo terms)
+        // ids of a sales header's envelope orders of a mailing year
+        public List<int> GetEnvOrderIdsByHeader(int header_id, int year)
+        {
+            SqlCommand cmd = new SqlCommand(@"select eo.id from envelope_order eo
+left join envelope_mailing em on em.id = eo.mailing_id
+where eo.header_id = @header and em.mailingyear = @year order by eo.id", new SqlConnection(m_conn_str));
+            cmd.Parameters.AddWithValue("@header", header_id);
+            cmd.Parameters.AddWithValue("@year", year);
+            DataTable dt = FillTable(cmd);
+            List<int> list = new List<int>();
+            for (int i = 0; i < dt.Rows.Count; i++)
+                list.Add(Convert.ToInt32(dt.Rows[i]["id"]));
+            return list;
+        }
+
+        // the header fields of a quote, as UpdateQuotes writes them back
+        public QuoutesHeader GetQuoteHeader(int quote_id)
+        {
+            SqlCommand cmd = new SqlCommand("select * from quotes where id = @id", new SqlConnection(m_conn_str));
+            cmd.Parameters.AddWithValue("@id", quote_id);
+            DataTable dt = FillTable(cmd);
+            if (dt.Rows.Count == 0)
+                return null;
+            DataRow r = dt.Rows[0];
+            return new QuoutesHeader
+            {
+                HeaderID = r["header_id"].ToString(), Active = r["active"].ToString(), StageID = r["stage_id"].ToString(),
+                Probability = r["probability"].ToString(), Notes = r["notes"].ToString(), QuoteName = r["quote_name"].ToString(),
+                AdTerms = r["add_terms"].ToString(),
+                PresentationDate = r.IsNull("presentation_date") ? (DateTime?)null : Convert.ToDateTime(r["presentation_date"]),
+                ClosingDate = r.IsNull("closing_date") ? (DateTime?)null : Convert.ToDateTime(r["closing_date"])
+            };
+        }
+
+        // the terms of an envelope order (all its mailings)
+        public void UpdateEnvOrderTerms(int order_num, string terms)
+        {
+            SqlCommand cmd = new SqlCommand("update envelope_order set terms = @terms where order_num = @order", new SqlConnection(m_conn_str));
+            cmd.Parameters.AddWithValue("@terms", terms ?? "");
+            cmd.Parameters.AddWithValue("@order", order_num);
+            ExecuteCommand(cmd);
+        }
+        #endregion
     }
 }

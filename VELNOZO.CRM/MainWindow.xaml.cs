@@ -69,7 +69,7 @@ namespace VELNOZO.CRM
         private void EditSalesHeader(object sender, RoutedEventArgs e) { int n; if (AskNumber("Sales header id", out n)) Clients.ShowEditSalesHeaderDlg(n); }
         private void Inventory(object sender, RoutedEventArgs e) { int n; if (AskNumber("Docket number", out n)) Clients.ShowInventoryDlg(n); }
         private void AddPrintOrder(object sender, RoutedEventArgs e) { Clients.ShowAddPrintOrder(); }
-        private void AddPrintOrderDocket(object sender, RoutedEventArgs e) { Clients.ShowAddPrintOrderDocketDlg(); }
+        private void AddPrintOrderDocket(object sender, RoutedEventArgs e) { int n; if (AskNumber("Print order id", out n)) Clients.ShowAddPrintOrderDocketDlg(n); }
         private void QBCompare(object sender, RoutedEventArgs e) { Clients.ShowQBComparePicker(); }
         private void QBInvoice(object sender, RoutedEventArgs e) { int n; if (AskNumber("Sales header id", out n)) Clients.ShowInvoiceQBMakerDlg(n, false); }
         private void QBInvoiceEdit(object sender, RoutedEventArgs e) { int n; if (AskNumber("Sales header id", out n)) Clients.ShowInvoiceQBMakerDlg(n, true); }

@@ -349,5 +349,103 @@ where eo.header_id = @header and em.mailingyear = @year order by eo.id", new Sql
             ExecuteCommand(cmd);
         }
         #endregion
+    
+
+        #region Print orders
+        // the active dockets of an envelope mailing, to add to a print order
+        public List<DocketProdView> GetPODockets(int mailing_id)
+        {
+            SqlCommand cmd = new SqlCommand(@"select distinct ed.DocketNumber, ed.Name, cd.companyname, ed.Inventory, ed.Location, ed.DocketOrderID,
+(es.description + ' ' + isnull(es.size,'')) as Size, eds.ApprToPrint, eds.Printing
+from EnvelopeDocket ed
+left join envelope_order eo on eo.order_num = ed.DocketOrderID and eo.mailing_id = ed.DocketMailingID
+left join salesheader sh on sh.id = eo.header_id
+left join contactdetails cd on cd.id = sh.lead_id
+left join envelope_stock es on es.id = ed.StockID
+left join EnvelopeDocketStatus eds on ed.DocketNumber = eds.DocketID
+and eds.ID = (SELECT MAX(EnvelopeDocketStatus.ID) FROM EnvelopeDocketStatus where ed.DocketNumber = DocketID)
+where ed.DocketMailingID = @mailing and (eo.status is null or eo.status = '') order by ed.DocketNumber", new SqlConnection(m_conn_str));
+            cmd.Parameters.AddWithValue("@mailing", mailing_id);
+            DataTable dt = FillTable(cmd);
+            List<DocketProdView> list = new List<DocketProdView>();
+            for (int i = 0; i < dt.Rows.Count; i++)
+            {
+                DocketProdView item = new DocketProdView();
+                item.DocketNum = Convert.ToInt32(dt.Rows[i]["DocketNumber"]);
+                item.DocketName = dt.Rows[i]["Name"].ToString();
+                item.CompanyName = dt.Rows[i]["companyname"].ToString();
+                item.Inventory = dt.Rows[i].IsNull("Inventory") ? 0 : Convert.ToInt32(dt.Rows[i]["Inventory"]);
+                item.Location = dt.Rows[i]["Location"].ToString();
+                item.EnvelopeOrderID = dt.Rows[i].IsNull("DocketOrderID") ? 0 : Convert.ToInt32(dt.Rows[i]["DocketOrderID"]);
+                item.Size = dt.Rows[i]["Size"].ToString();
+                item.ApprToPrint = dt.Rows[i]["ApprToPrint"].ToString();
+                item.Printed = dt.Rows[i]["Printing"].ToString();
+                list.Add(item);
+            }
+            return list;
+        }
+
+        // the zones of a docket's order (its mailing) with their circulation
+        public List<PODocketZone> GetPODocketZones(int docket)
+        {
+            SqlCommand cmd = new SqlCommand(@"select eoa.area_id, eoa.mailing_id, em.code, ea.campaign, ea.panel, ea.zone,
+sum(isnull(eoa.quantity, 0) + isnull(eoa.quantity_a, 0)) as circ
+from EnvelopeDocket ed
+left join envelope_order_area eoa on eoa.order_id = ed.DocketOrderID and eoa.mailing_id = ed.DocketMailingID
+left join envelope_area ea on ea.id = eoa.area_id
+left join envelope_mailing em on em.id = eoa.mailing_id
+where ed.DocketNumber = @docket and eoa.area_id is not null
+group by eoa.area_id, eoa.mailing_id, em.code, ea.campaign, ea.panel, ea.zone order by em.code, ea.campaign", new SqlConnection(m_conn_str));
+            cmd.Parameters.AddWithValue("@docket", docket);
+            DataTable dt = FillTable(cmd);
+            List<PODocketZone> list = new List<PODocketZone>();
+            for (int i = 0; i < dt.Rows.Count; i++)
+            {
+                PODocketZone item = new PODocketZone();
+                item.Docket = docket;
+                item.Type = "I";
+                item.AreaId = Convert.ToInt32(dt.Rows[i]["area_id"]);
+                item.MailingId = Convert.ToInt32(dt.Rows[i]["mailing_id"]);
+                item.MailingCode = dt.Rows[i]["code"].ToString();
+                item.Campaign = dt.Rows[i]["campaign"].ToString();
+                item.Panel = dt.Rows[i]["panel"].ToString();
+                item.ZoneName = dt.Rows[i]["zone"].ToString();
+                item.ZoneCirculation = Convert.ToInt32(dt.Rows[i]["circ"]);
+                list.Add(item);
+            }
+            return list;
+        }
+
+        // the solo and print-only quantities of a docket's order, a row each
+        public List<PODocketSolo> GetPODocketSolos(int docket)
+        {
+            SqlCommand cmd = new SqlCommand(@"select eo.mailing_id, em.code, sum(isnull(eo.solo, 0)) as solo, sum(isnull(eo.print_only, 0)) as po
+from EnvelopeDocket ed
+left join envelope_order eo on eo.order_num = ed.DocketOrderID and eo.mailing_id = ed.DocketMailingID
+left join envelope_mailing em on em.id = eo.mailing_id
+where ed.DocketNumber = @docket and eo.mailing_id is not null group by eo.mailing_id, em.code", new SqlConnection(m_conn_str));
+            cmd.Parameters.AddWithValue("@docket", docket);
+            DataTable dt = FillTable(cmd);
+            List<PODocketSolo> list = new List<PODocketSolo>();
+            for (int i = 0; i < dt.Rows.Count; i++)
+            {
+                foreach (string type in new[] { "solo", "po" })
+                {
+                    int qty = Convert.ToInt32(dt.Rows[i][type]);
+                    if (qty == 0)
+                        continue;
+                    PODocketSolo item = new PODocketSolo();
+                    item.Docket = docket;
+                    item.Type = "S";
+                    item.SoloType = type == "solo" ? "Solo" : "Print Only";
+                    item.MailingId = Convert.ToInt32(dt.Rows[i]["mailing_id"]);
+                    item.MailingCode = dt.Rows[i]["code"].ToString();
+                    item.SoloQty = qty;
+                    list.Add(item);
+                }
+            }
+            return list;
+        }
+        #endregion
     }
 }

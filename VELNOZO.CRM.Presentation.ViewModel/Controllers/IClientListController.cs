@@ -65,5 +65,9 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Controllers
         List<EnvPrintOrderViewData> getSelectedEnvPrintOrders();
         void UpdateSalesDetailBookingType(int bookingType_id, int Id);
         void UpdateSalesDetailDesignOption(int designOpt_id, int Id);
+        int SaveQuotes(int quote_id, QuoutesHeader h_item, List<QuotesDetails> details_list);
+        void PrintQuote(string quote_id);
+        void SaveDigitalOrder(DigitalOrderDTO item, List<DigitalMonths> months);
+        void UpdateDigitalOrder(DigitalOrderDTO item);
     }
 }

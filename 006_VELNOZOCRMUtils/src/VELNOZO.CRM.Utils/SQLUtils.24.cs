@@ -377,5 +377,149 @@ where sh.active = 'Y' and sh.assignedto = @rep_id";
             return FillTable(new SqlCommand("select ReassignDate, Company, RepBefore, RepAfter, CoordBefore, CoordAfter, ReassignedBy from reassignhistory order by ReassignDate desc", new SqlConnection(m_conn_str)));
         }
         #endregion
+
+
+        #region Order dialogs (QuickBooks invoice, quotes, solo terms)
+        // ids of a sales header's envelope orders of a mailing year
+        public List<int> GetEnvOrderIdsByHeader(int header_id, int year)
+        {
+            SqlCommand cmd = new SqlCommand(@"select eo.id from envelope_order eo
+left join envelope_mailing em on em.id = eo.mailing_id
+where eo.header_id = @header and em.mailingyear = @year order by eo.id", new SqlConnection(m_conn_str));
+            cmd.Parameters.AddWithValue("@header", header_id);
+            cmd.Parameters.AddWithValue("@year", year);
+            DataTable dt = FillTable(cmd);
+            List<int> list = new List<int>();
+            for (int i = 0; i < dt.Rows.Count; i++)
+                list.Add(Convert.ToInt32(dt.Rows[i]["id"]));
+            return list;
+        }
+
+        // the header fields of a quote, as UpdateQuotes writes them back
+        public QuoutesHeader GetQuoteHeader(int quote_id)
+        {
+            SqlCommand cmd = new SqlCommand("select * from quotes where id = @id", new SqlConnection(m_conn_str));
+            cmd.Parameters.AddWithValue("@id", quote_id);
+            DataTable dt = FillTable(cmd);
+            if (dt.Rows.Count == 0)
+                return null;
+            DataRow r = dt.Rows[0];
+            return new QuoutesHeader
+            {
+                HeaderID = r["header_id"].ToString(), Active = r["active"].ToString(), StageID = r["stage_id"].ToString(),
+                Probability = r["probability"].ToString(), Notes = r["notes"].ToString(), QuoteName = r["quote_name"].ToString(),
+                AdTerms = r["add_terms"].ToString(),
+                PresentationDate = r.IsNull("presentation_date") ? (DateTime?)null : Convert.ToDateTime(r["presentation_date"]),
+                ClosingDate = r.IsNull("closing_date") ? (DateTime?)null : Convert.ToDateTime(r["closing_date"])
+            };
+        }
+
+        // the terms of an envelope order (all its mailings)
+        public void UpdateEnvOrderTerms(int order_num, string terms)
+        {
+            SqlCommand cmd = new SqlCommand("update envelope_order set terms = @terms where order_num = @order", new SqlConnection(m_conn_str));
+            cmd.Parameters.AddWithValue("@terms", terms ?? "");
+            cmd.Parameters.AddWithValue("@order", order_num);
+            ExecuteCommand(cmd);
+        }
+        #endregion
+
+
+        #region Print orders
+        // the active dockets of an envelope mailing, to add to a print order
+        public List<DocketProdView> GetPODockets(int mailing_id)
+        {
+            SqlCommand cmd = new SqlCommand(@"select distinct ed.DocketNumber, ed.Name, cd.companyname, ed.Inventory, ed.Location, ed.DocketOrderID,
+(es.description + ' ' + isnull(es.size,'')) as Size, eds.ApprToPrint, eds.Printing
+from EnvelopeDocket ed
+left join envelope_order eo on eo.order_num = ed.DocketOrderID and eo.mailing_id = ed.DocketMailingID
+left join salesheader sh on sh.id = eo.header_id
+left join contactdetails cd on cd.id = sh.lead_id
+left join envelope_stock es on es.id = ed.StockID
+left join EnvelopeDocketStatus eds on ed.DocketNumber = eds.DocketID
+and eds.ID = (SELECT MAX(EnvelopeDocketStatus.ID) FROM EnvelopeDocketStatus where ed.DocketNumber = DocketID)
+where ed.DocketMailingID = @mailing and (eo.status is null or eo.status = '') order by ed.DocketNumber", new SqlConnection(m_conn_str));
+            cmd.Parameters.AddWithValue("@mailing", mailing_id);
+            DataTable dt = FillTable(cmd);
+            List<DocketProdView> list = new List<DocketProdView>();
+            for (int i = 0; i < dt.Rows.Count; i++)
+            {
+                DocketProdView item = new DocketProdView();
+                item.DocketNum = Convert.ToInt32(dt.Rows[i]["DocketNumber"]);
+                item.DocketName = dt.Rows[i]["Name"].ToString();
+                item.CompanyName = dt.Rows[i]["companyname"].ToString();
+                item.Inventory = dt.Rows[i].IsNull("Inventory") ? 0 : Convert.ToInt32(dt.Rows[i]["Inventory"]);
+                item.Location = dt.Rows[i]["Location"].ToString();
+                item.EnvelopeOrderID = dt.Rows[i].IsNull("DocketOrderID") ? 0 : Convert.ToInt32(dt.Rows[i]["DocketOrderID"]);
+                item.Size = dt.Rows[i]["Size"].ToString();
+                item.ApprToPrint = dt.Rows[i]["ApprToPrint"].ToString();
+                item.Printed = dt.Rows[i]["Printing"].ToString();
+                list.Add(item);
+            }
+            return list;
+        }
+
+        // the zones of a docket's order (its mailing) with their circulation
+        public List<PODocketZone> GetPODocketZones(int docket)
+        {
+            SqlCommand cmd = new SqlCommand(@"select eoa.area_id, eoa.mailing_id, em.code, ea.campaign, ea.panel, ea.zone,
+sum(isnull(eoa.quantity, 0) + isnull(eoa.quantity_a, 0)) as circ
+from EnvelopeDocket ed
+left join envelope_order_area eoa on eoa.order_id = ed.DocketOrderID and eoa.mailing_id = ed.DocketMailingID
+left join envelope_area ea on ea.id = eoa.area_id
+left join envelope_mailing em on em.id = eoa.mailing_id
+where ed.DocketNumber = @docket and eoa.area_id is not null
+group by eoa.area_id, eoa.mailing_id, em.code, ea.campaign, ea.panel, ea.zone order by em.code, ea.campaign", new SqlConnection(m_conn_str));
+            cmd.Parameters.AddWithValue("@docket", docket);
+            DataTable dt = FillTable(cmd);
+            List<PODocketZone> list = new List<PODocketZone>();
+            for (int i = 0; i < dt.Rows.Count; i++)
+            {
+                PODocketZone item = new PODocketZone();
+                item.Docket = docket;
+                item.Type = "I";
+                item.AreaId = Convert.ToInt32(dt.Rows[i]["area_id"]);
+                item.MailingId = Convert.ToInt32(dt.Rows[i]["mailing_id"]);
+                item.MailingCode = dt.Rows[i]["code"].ToString();
+                item.Campaign = dt.Rows[i]["campaign"].ToString();
+                item.Panel = dt.Rows[i]["panel"].ToString();
+                item.ZoneName = dt.Rows[i]["zone"].ToString();
+                item.ZoneCirculation = Convert.ToInt32(dt.Rows[i]["circ"]);
+                list.Add(item);
+            }
+            return list;
+        }
+
+        // the solo and print-only quantities of a docket's order, a row each
+        public List<PODocketSolo> GetPODocketSolos(int docket)
+        {
+            SqlCommand cmd = new SqlCommand(@"select eo.mailing_id, em.code, sum(isnull(eo.solo, 0)) as solo, sum(isnull(eo.print_only, 0)) as po
+from EnvelopeDocket ed
+left join envelope_order eo on eo.order_num = ed.DocketOrderID and eo.mailing_id = ed.DocketMailingID
+left join envelope_mailing em on em.id = eo.mailing_id
+where ed.DocketNumber = @docket and eo.mailing_id is not null group by eo.mailing_id, em.code", new SqlConnection(m_conn_str));
+            cmd.Parameters.AddWithValue("@docket", docket);
+            DataTable dt = FillTable(cmd);
+            List<PODocketSolo> list = new List<PODocketSolo>();
+            for (int i = 0; i < dt.Rows.Count; i++)
+            {
+                foreach (string type in new[] { "solo", "po" })
+                {
+                    int qty = Convert.ToInt32(dt.Rows[i][type]);
+                    if (qty == 0)
+                        continue;
+                    PODocketSolo item = new PODocketSolo();
+                    item.Docket = docket;
+                    item.Type = "S";
+                    item.SoloType = type == "solo" ? "Solo" : "Print Only";
+                    item.MailingId = Convert.ToInt32(dt.Rows[i]["mailing_id"]);
+                    item.MailingCode = dt.Rows[i]["code"].ToString();
+                    item.SoloQty = qty;
+                    list.Add(item);
+                }
+            }
+            return list;
+        }
+        #endregion
     }
 }

@@ -111,6 +111,7 @@ namespace VELNOZO.CRM.Common
         ShowCustomersList,
         ShowVendorsList,
         ShowQuickBookBrowserView,
-        CloseQuickBookBrowserView
+        CloseQuickBookBrowserView,
+        ShowInvoicesAndBills
     }
 }

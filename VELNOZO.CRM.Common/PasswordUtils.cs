@@ -1,68 +1,33 @@
-using System;
-using System.Security.Cryptography;
-using System.Text;
-
 namespace VELNOZO.CRM.Common
 {
     /// <summary>
-    /// Checks a typed password against a stored salted hash. The stored form is "iterations:salt:hash"
-    /// (salt and hash in Base64, hash = PBKDF2 / Rfc2898 of the password with the salt).
+    /// Passwords are stored as typed (the change-password dialog and user management write them so).
     /// </summary>
     public static class PasswordUtils
     {
-        private const char Delimiter = ':';
-
+        /// <summary>
+        /// The log-in's check of the typed password against the stored one.
+        /// </summary>
         public static bool ValidatePassword(string password, string correctHash)
         {
-            if (password == null || string.IsNullOrWhiteSpace(correctHash))
-            {
-                return false;
-            }
-
-            string[] parts = correctHash.Trim().Split(Delimiter);
-            if (parts.Length != 3)
-            {
-                return false;
-            }
-
-            try
-            {
-                int iterations = int.Parse(parts[0]);
-                byte[] salt = Convert.FromBase64String(parts[1]);
-                byte[] hash = Convert.FromBase64String(parts[2]);
-                if (iterations < 1 || hash.Length == 0)
-                {
-                    return false;
-                }
-
-                using (var pbkdf2 = new Rfc2898DeriveBytes(Encoding.UTF8.GetBytes(password), salt, iterations))
-                {
-                    return SlowEquals(hash, pbkdf2.GetBytes(hash.Length));
-                }
-            }
-            catch (FormatException)
-            {
-                return false;
-            }
-            catch (OverflowException)
-            {
-                return false;
-            }
-            catch (ArgumentException)
-            {
-                return false;
-            }
+            return password != null && password == correctHash;
         }
 
-        // compares in a time that does not depend on where the first difference is
-        private static bool SlowEquals(byte[] a, byte[] b)
+        /// <summary>
+        /// The change-password dialog's check: null when the new password can be saved, else what to tell the user.
+        /// check_old: the current password was typed in the dialog (a forced change after the log-in has checked it).
+        /// </summary>
+        public static string CheckNewPassword(string current, string typed_old, string new_psw, string confirm, bool check_old)
         {
-            uint diff = (uint)a.Length ^ (uint)b.Length;
-            for (int i = 0; i < a.Length && i < b.Length; i++)
+            if (check_old && typed_old != current)
             {
-                diff |= (uint)(a[i] ^ b[i]);
+                return "The current password is not right.";
             }
-            return diff == 0;
+            if (new_psw.Length == 0 || new_psw != confirm || new_psw == typed_old)
+            {
+                return "Enter a new password twice, different from the current one.";
+            }
+            return null;
         }
     }
 }

@@ -108,31 +108,8 @@ namespace VELNOZO.CRM
         private void ShowNotes(object sender, RoutedEventArgs e)
         {
             var profile = ControllerBase.Container.Resolve<ProfileController>();
-            int userId = profile.CurrentUserProfile.UserDetails.id;
-            var notes = profile.GetAllNotes(userId).ToList();
-            var grid = new DataGrid { ItemsSource = notes, AutoGenerateColumns = true, CanUserAddRows = true };
-            var save = new Button { Content = "Save", Width = 75, Margin = new Thickness(4) };
-            var delete = new Button { Content = "Delete selected", Width = 110, Margin = new Thickness(4) };
-            save.Click += (s, a) =>
-            {
-                notes.ForEach(n => n.UserId = userId);
-                profile.SaveNotes(notes);
-            };
-            delete.Click += (s, a) =>
-            {
-                List<NoteDto> selected = grid.SelectedItems.OfType<NoteDto>().ToList();
-                profile.DeleteNotes(selected);
-                selected.ForEach(n => notes.Remove(n));
-                grid.Items.Refresh();
-            };
-            var buttons = new StackPanel { Orientation = Orientation.Horizontal };
-            buttons.Children.Add(save);
-            buttons.Children.Add(delete);
-            var panel = new DockPanel();
-            DockPanel.SetDock(buttons, Dock.Bottom);
-            panel.Children.Add(buttons);
-            panel.Children.Add(grid);
-            new Window { Title = "Personal notes", Owner = this, Width = 600, Height = 400, Content = panel }.ShowDialog();
+            var model = new PersonalNotesModel(profile, profile.CurrentUserProfile.UserDetails.id);
+            new Presentation.View.PersonalNotesView { Owner = this, DataContext = model }.ShowDialog();
         }
     }
 }

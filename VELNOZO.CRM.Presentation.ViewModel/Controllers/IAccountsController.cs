@@ -1,3 +1,7 @@
+using System.Collections.Generic;
+using VELNOZO.CRM.Service.Contracts.DTO;
+using VELNOZO.CRM.Utils;
+
 namespace VELNOZO.CRM.Presentation.ViewModel.Controllers
 {
     /// <summary>
@@ -5,5 +9,13 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Controllers
     /// </summary>
     public interface IAccountsController
     {
+        bool ValidateQuickBookFiles();
+        List<CustomerDto> GetCustomers();
+        List<VendorDto> GetVendors();
+        IEnumerable<InvoiceDto> GetAllInvoices();
+        IEnumerable<BillDto> GetAllBills();
+        List<QBFileDto> GetQuickBookFileList();
+        bool SaveQuickBookFileList(List<QBFileDto> files);
+        QBHelper GetQBHelper();
     }
 }

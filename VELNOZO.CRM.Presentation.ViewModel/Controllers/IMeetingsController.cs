@@ -1,3 +1,7 @@
+using System;
+using System.Collections.Generic;
+using VELNOZO.CRM.Service.Contracts.DTO;
+
 namespace VELNOZO.CRM.Presentation.ViewModel.Controllers
 {
     /// <summary>
@@ -5,5 +9,7 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Controllers
     /// </summary>
     public interface IMeetingsController
     {
+        IEnumerable<MeetingDto> GetMeetings(DateTime startDate, DateTime endDate);
+        bool ShowMeetingDetails(MeetingDto item);
     }
 }

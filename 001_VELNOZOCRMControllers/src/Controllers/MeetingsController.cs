@@ -366,5 +366,32 @@ namespace VELNOZO.CRM.Controllers
         {
 
         }
+
+        /// <summary>
+        /// The details of a meeting of the list (result, probability, note, new date, quotes); true when saved
+        /// </summary>
+        public bool ShowMeetingDetails(MeetingDto item)
+        {
+            contactdetail contact = domainService.GetContactDetailById(item.LeadId);
+            int rep_id = item.SelectedRep == null ? profileController.CurrentUserProfile.UserDetails.id : item.SelectedRep.id;
+            DataTable headers = new SQLUtils(domainService.GetConnStrForAfapter()).GetHeadersForQuotes(item.LeadId, rep_id);
+            int header_id = headers.Rows.Count == 0 ? -1 : Convert.ToInt32(headers.Rows[0]["id"]);
+
+            MeetingsCalDetails dlg = new MeetingsCalDetails(profileController.CurrentUserProfile.SOWEBInProd)
+            {
+                Owner = MainWindow,
+                Controller = Unity.ResolveFor<IClientListController>(),
+                ConnStr = domainService.GetConnStrForAfapter()
+            };
+            dlg.Execute(rep_id, header_id, item.City, item.LeadId,
+                        contact == null || contact.source == null ? "" : contact.source.display,
+                        item.Contactname, item.FullName,
+                        contact == null ? "" : contact.address,
+                        item.Phone,
+                        contact == null ? "" : contact.email,
+                        item.CompanyName, item.TimeDate, item.TimeDate.AddMinutes(30),
+                        item.MeetingId, item.MeetingResID, item.Probability, item.Type);
+            return dlg.ButtonCode == 1;
+        }
     }
 }

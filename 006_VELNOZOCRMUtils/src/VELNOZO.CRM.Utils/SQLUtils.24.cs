@@ -247,9 +247,10 @@ from users u left join mdiVersion m on m.itemValue = u.mdiversion where 1 = 1 ";
         // null when no user has that id
         public UsersDetailsDTO GetUserDetail(int id)
         {
-            SqlCommand cmd = new SqlCommand("select id from users where id = @id", new SqlConnection(m_conn_str));
+            SqlCommand cmd = new SqlCommand("select * from users where id = @id", new SqlConnection(m_conn_str));
             cmd.Parameters.AddWithValue("@id", id);
-            return FillTable(cmd).Rows.Count == 0 ? null : new UsersDetailsDTO();
+            DataTable dt = FillTable(cmd);
+            return dt.Rows.Count == 0 ? null : UserDetailFromRow(dt.Rows[0]);
         }
         #endregion
 
@@ -303,5 +304,34 @@ where sh.active = 'Y' and cd.companyname like('%' + @search + '%') order by cd.c
             return list;
         }
         #endregion
+
+        // the columns of users that UpdateUsermanagementData writes
+        private static UsersDetailsDTO UserDetailFromRow(DataRow r)
+        {
+            UsersDetailsDTO item = new UsersDetailsDTO();
+            item.id = Convert.ToInt32(r["id"]);
+            item.fname = r["fname"].ToString();
+            item.lname = r["lname"].ToString();
+            item.shortname = r["shortname"].ToString();
+            item.phone1 = r["phone1"] as string;
+            item.phone2 = r["phone2"] as string;
+            item.email = r["email"] as string;
+            item.cellphone = r["cellphone"] as string;
+            item.cellprovider = r["cellprovider"] == DBNull.Value ? 0 : Convert.ToInt32(r["cellprovider"]);
+            item.sendmsg = r["sendmsg"].ToString();
+            item.usergroup_id = r["usergroup_id"] == DBNull.Value ? 0 : Convert.ToInt32(r["usergroup_id"]);
+            item.username = r["username"].ToString();
+            item.password = r["password"].ToString();
+            item.active = r["active"].ToString();
+            item.mdiversion = r["mdiversion"] == DBNull.Value ? 0 : Convert.ToInt32(r["mdiversion"]);
+            item.supervisorId = r["supervisorId"] == DBNull.Value ? (int?)null : Convert.ToInt32(r["supervisorId"]);
+            item.payrollStartDate = r["payrollStartDate"] == DBNull.Value ? (DateTime?)null : Convert.ToDateTime(r["payrollStartDate"]);
+            item.operid = r["operid"] == DBNull.Value ? (int?)null : Convert.ToInt32(r["operid"]);
+            item.operid_str = r["operid_str"] as string;
+            item.user_division = r["user_division"].ToString();
+            item.lastLogDate = r["lastLogDate"] == DBNull.Value ? (DateTime?)null : Convert.ToDateTime(r["lastLogDate"]);
+            item.DatePswCreated = r["DatePswCreated"] == DBNull.Value ? (DateTime?)null : Convert.ToDateTime(r["DatePswCreated"]);
+            return item;
+        }
     }
 }

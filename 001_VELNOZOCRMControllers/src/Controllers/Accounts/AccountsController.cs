@@ -188,6 +188,26 @@ namespace VELNOZO.CRM.Controllers
                     }
                     break;
 
+                case Messages.ShowInvoicesAndBills:
+
+                    if (!ValidateQuickBookFiles())
+                    {
+                        MessageBox.Show("There are no quick book file(s) selected, please add at least one quick book file.", "Quick Book Load", MessageBoxButton.OK, MessageBoxImage.Hand);
+                        return;
+                    }
+
+                    if (!QuickBookWarning())
+                    {
+                        return;
+                    }
+
+                    var qbiModel = new QuickBookInvoicesViewModel(this);
+                    var qbiContent = new DocumentContent { Content = new QuickBookInvoices { DataContext = qbiModel }, Title = qbiModel.Title };
+                    qbiContent.Closed += NewDocumentClosed;
+                    DocumentsList.Add(qbiContent);
+                    DockManager.ActiveContent = qbiContent;
+                    break;
+
                 default:
 
                     break;
@@ -307,6 +327,14 @@ namespace VELNOZO.CRM.Controllers
         }
 
         #endregion
+
+        /// <summary>
+        /// The QuickBooks lists of the mapping (classes, items, taxes, reps, accounts, templates, terms, currencies)
+        /// </summary>
+        public QBHelper GetQBHelper()
+        {
+            return new QBHelper(domainModelService.GetQBConnStrVelnozo(), domainModelService.GetConnStrForAfapter(), domainModelService.GetIsTest());
+        }
 
         #region IDisposable
         /// <summary>

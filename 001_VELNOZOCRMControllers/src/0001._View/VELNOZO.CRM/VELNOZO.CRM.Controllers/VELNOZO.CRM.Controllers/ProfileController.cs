@@ -216,6 +216,13 @@ namespace VELNOZO.CRM.Controllers
                     this.ShowTeamMappingDlg();
                     break;
                 case Messages.LoadStartupData:
+                    if (this.m_just_loaded)
+                    {
+                        // the first log-in has just filled the dashboard (InitilizeStartupViewModel)
+                        this.m_just_loaded = false;
+                        break;
+                    }
+
                     if (this.m_sales_dash_model != null)
                     {
                         this.m_sales_dash_model.REPID = this.CurrentUserProfile.UserDetails.id;
@@ -846,7 +853,7 @@ namespace VELNOZO.CRM.Controllers
                 return;
             }
 
-            if (((DockingManager)sender).ActiveDocument.Title != "Home")
+            if (((DockingManager)sender).ActiveDocument.Title != "Startup")
             {
                 return;
             }

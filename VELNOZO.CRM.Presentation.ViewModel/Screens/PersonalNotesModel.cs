@@ -1,0 +1,61 @@
+using System;
+using System.Collections.ObjectModel;
+using System.Linq;
+using GalaSoft.MvvmLight.Command;
+using VELNOZO.CRM.Presentation.ViewModel.Base;
+using VELNOZO.CRM.Presentation.ViewModel.Controllers;
+using VELNOZO.CRM.Service.Contracts.DTO;
+
+namespace VELNOZO.CRM.Presentation.ViewModel
+{
+    /// <summary>
+    /// The personal notes of a user: edited and added in the grid, saved or deleted through the profile controller.
+    /// </summary>
+    public class PersonalNotesModel : ScreenViewModelBase
+    {
+        private readonly IProfileController controller;
+        private readonly int m_user_id;
+
+        public PersonalNotesModel(IProfileController controller, int user_id)
+        {
+            this.controller = controller;
+            this.m_user_id = user_id;
+            this.Notes = new ObservableCollection<NoteDto>(this.controller.GetAllNotes(user_id));
+            this.SaveCommand = new RelayCommand(this.Save);
+            this.DeleteCommand = new RelayCommand(this.Delete);
+        }
+
+        public ObservableCollection<NoteDto> Notes { get; private set; }
+
+        public NoteDto SelectedNote { get; set; }
+
+        public RelayCommand SaveCommand { get; private set; }
+
+        public RelayCommand DeleteCommand { get; private set; }
+
+        // a row added in the grid has no time yet
+        private void Save()
+        {
+            foreach (NoteDto note in this.Notes)
+            {
+                note.UserId = this.m_user_id;
+                if (note.TimeStamp == DateTime.MinValue)
+                {
+                    note.TimeStamp = DateTime.Now;
+                }
+            }
+            this.controller.SaveNotes(this.Notes.ToList());
+        }
+
+        private void Delete()
+        {
+            NoteDto note = this.SelectedNote;
+            if (note == null)
+            {
+                return;
+            }
+            this.controller.DeleteNotes(new[] { note });
+            this.Notes.Remove(note);
+        }
+    }
+}

@@ -11,13 +11,20 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Controllers
     /// <summary>
     /// Log in, users and the profile of the logged user; the other controllers read the profile through it.
     /// </summary>
-    public interface IProfileController
+    public interface IProfileController : IProfileScreens
     {
         UserProfile CurrentUserProfile { get; }
         XmlDocument GridViewsData { get; set; }
         void SetDocManager(DockingManager dockManager, ObservableCollection<DocumentContent> documentsList);
-        void UpdateUser(user userToUpdate);
         void RefrAnn();
+    }
+
+    /// <summary>
+    /// What the profile screens (dashboard, users, Jira, notes) call; apart, as it names no docking (WPF) type.
+    /// </summary>
+    public interface IProfileScreens
+    {
+        void UpdateUser(user userToUpdate);
         List<DashMyLeadsDTO> PopulateLeadsDashList();
         List<DashMyClientDTO> PopulateClientDashList();
         DashNewClientSum PopulateDashNewCliet();

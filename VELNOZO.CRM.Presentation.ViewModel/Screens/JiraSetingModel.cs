@@ -12,12 +12,12 @@ namespace VELNOZO.CRM.Presentation.ViewModel
     /// </summary>
     public class JiraSetingModel : ScreenViewModelBase
     {
-        private readonly IProfileController controller;
+        private readonly IProfileScreens controller;
         private List<JiraUser> m_users;
         private List<JiraDrop> m_publications;
         private string m_message;
 
-        public JiraSetingModel(IProfileController controller)
+        public JiraSetingModel(IProfileScreens controller)
         {
             this.controller = controller;
             this.UsersUrl = ConfigurationManager.AppSettings["JiraUsersUri"];

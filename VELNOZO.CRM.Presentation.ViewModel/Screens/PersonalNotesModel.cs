@@ -13,10 +13,10 @@ namespace VELNOZO.CRM.Presentation.ViewModel
     /// </summary>
     public class PersonalNotesModel : ScreenViewModelBase
     {
-        private readonly IProfileController controller;
+        private readonly IProfileScreens controller;
         private readonly int m_user_id;
 
-        public PersonalNotesModel(IProfileController controller, int user_id)
+        public PersonalNotesModel(IProfileScreens controller, int user_id)
         {
             this.controller = controller;
             this.m_user_id = user_id;

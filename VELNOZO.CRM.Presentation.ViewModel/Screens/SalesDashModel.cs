@@ -11,9 +11,9 @@ namespace VELNOZO.CRM.Presentation.ViewModel
     /// </summary>
     public class SalesDashModel : ScreenViewModelBase
     {
-        private readonly IProfileController controller;
+        private readonly IProfileScreens controller;
 
-        public SalesDashModel(IProfileController controller)
+        public SalesDashModel(IProfileScreens controller)
         {
             this.controller = controller;
             this.OpenLeadCommand = new RelayCommand(() => this.OpenClient(this.SelectedLead == null ? 0 : this.SelectedLead.lead_id));

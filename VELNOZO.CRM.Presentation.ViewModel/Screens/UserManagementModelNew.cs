@@ -13,13 +13,13 @@ namespace VELNOZO.CRM.Presentation.ViewModel
     /// </summary>
     public class UserManagementModelNew : ScreenViewModelBase
     {
-        private readonly IProfileController controller;
+        private readonly IProfileScreens controller;
         private List<UsersDTO> m_users;
         private UsersDTO m_selectedUser;
         private UsersDetailsDTO m_detail;
         private List<SpecOperationsDTO> m_specOperations;
 
-        public UserManagementModelNew(IProfileController controller)
+        public UserManagementModelNew(IProfileScreens controller)
         {
             this.controller = controller;
             this.MDIs = this.controller.GetMDIList(false);

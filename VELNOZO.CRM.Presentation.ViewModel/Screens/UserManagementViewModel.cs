@@ -12,12 +12,12 @@ namespace VELNOZO.CRM.Presentation.ViewModel
     /// </summary>
     public class UserManagementViewModel : ScreenViewModelBase
     {
-        private readonly IProfileController controller;
+        private readonly IProfileScreens controller;
         private user m_selectedUser;
         private user m_newUser;
         private string m_message;
 
-        public UserManagementViewModel(IProfileController controller)
+        public UserManagementViewModel(IProfileScreens controller)
         {
             this.controller = controller;
             this.Title = "User Management";

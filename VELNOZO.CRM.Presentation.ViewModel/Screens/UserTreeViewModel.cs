@@ -14,9 +14,9 @@ namespace VELNOZO.CRM.Presentation.ViewModel
     /// </summary>
     public class UserTreeViewModel : ScreenViewModelBase
     {
-        private readonly IProfileController controller;
+        private readonly IProfileScreens controller;
 
-        public UserTreeViewModel(IProfileController controller)
+        public UserTreeViewModel(IProfileScreens controller)
         {
             this.controller = controller;
             this.Users = this.controller.GetAllUsers().Where(u => u.active == "Y").OrderBy(u => u.fname).ToList();

@@ -15,7 +15,7 @@ namespace VELNOZO.CRM.Controllers.Tests
         {
             DataTable table = new List<Lead> { new Lead { id = 7, company = "Smith, \"Sons\"" } }.AsDataTable("AllLeads");
             string file = Path.GetTempFileName();
-            using (var service = new DataExportService())
+            using (var service = new DataExportService(null))
                 service.ExportToCSV(table, file, true);
 
             string[] lines = File.ReadAllLines(file);
@@ -34,7 +34,7 @@ namespace VELNOZO.CRM.Controllers.Tests
             table.Columns.Add("note");
             table.Rows.Add("plain", "a,b");
             string file = Path.GetTempFileName();
-            new DataExportService().ExportToCSV(table, file, false);
+            new DataExportService(null).ExportToCSV(table, file, false);
             Assert.Equal("plain,\"a,b\"", File.ReadAllLines(file)[1]);
             File.Delete(file);
         }

@@ -15,11 +15,8 @@ namespace VELNOZO.CRM.Controllers
     /// </summary>
     public class DataExportService : IDataExportService
     {
+        // the database that ImportContactDetailFromCSV writes to
         private readonly string m_conn_str;
-
-        public DataExportService() : this(null)
-        {
-        }
 
         public DataExportService(string connectionString)
         {
@@ -39,7 +36,7 @@ namespace VELNOZO.CRM.Controllers
         public void ImportContactDetailFromCSV(string strFilePath)
         {
             DataTable table = ReadCSV(strFilePath);
-            using (var bulk = new SqlBulkCopy(m_conn_str ?? Config.getSqlConnectionString(null)))
+            using (var bulk = new SqlBulkCopy(m_conn_str))
             {
                 bulk.DestinationTableName = "contactdetails";
                 foreach (DataColumn c in table.Columns)

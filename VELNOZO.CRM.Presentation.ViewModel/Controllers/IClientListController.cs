@@ -63,5 +63,6 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Controllers
         IList<T> GetSoloViewDataGeneric<T>(int viewId) where T : new();
         List<QuoutesListView> getAllLegacyQuotes();
         List<EnvPrintOrderViewData> getSelectedEnvPrintOrders();
+        void SaveContact(NewContactViewModel model);
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using GalaSoft.MvvmLight.Command;
 using VELNOZO.CRM.Domain;
 using VELNOZO.CRM.Presentation.ViewModel.Base;
 using VELNOZO.CRM.Presentation.ViewModel.Controllers;
@@ -52,7 +53,11 @@ namespace VELNOZO.CRM.Presentation.ViewModel
             this.IsNew = isNew;
             this.Mode = mode;
             this.Provinces = new List<ProvincesDTO>();
+            this.SaveCommand = new RelayCommand(() => this.controller.SaveContact(this));
         }
+
+        /// <summary>Saves the card: a new contact, or the fields of the one shown.</summary>
+        public RelayCommand SaveCommand { get; private set; }
 
         public bool IsNew { get; private set; }
 
@@ -64,7 +69,147 @@ namespace VELNOZO.CRM.Presentation.ViewModel
             set
             {
                 this.contactDetail = value;
+                if (value != null)
+                {
+                    this.CompanyName = value.companyname;
+                    this.ContactName = value.contactname;
+                    this.ExternalReference = value.ExternalReference;
+                    this.Address = value.address;
+                    this.City = value.city;
+                    this.Province = value.province;
+                    this.PostalCode = value.postalcode;
+                    this.Phone1 = value.phone1;
+                    this.Phone2 = value.phone2;
+                    this.Email1 = value.email;
+                    this.Email2 = value.email2;
+                    this.Fax = value.fax;
+                    this.Website = value.website;
+                    this.Artname = value.artname;
+                    this.Artphone = value.artphone;
+                    this.Artemail = value.artemail;
+                    this.ArtNotes = value.artNotes;
+                    this.CategoryId = value.categorygroupid;
+                    this.LeadSourceId = value.leadsource;
+                    this.ClientStatusId = value.clientStatus;
+                }
                 this.RaisePropertyChanged("ContactDetail");
+            }
+        }
+
+        /// <summary>
+        /// Writes the card's fields into the contact (a new one, or the one shown).
+        /// </summary>
+        public contactdetail ToContact(contactdetail c)
+        {
+            c.companyname = this.CompanyName;
+            c.contactname = this.ContactName;
+            c.ExternalReference = this.ExternalReference;
+            c.address = this.Address;
+            c.city = this.City;
+            c.province = this.Province;
+            c.postalcode = this.PostalCode;
+            c.phone1 = this.Phone1;
+            c.phone2 = this.Phone2;
+            c.email = this.Email1;
+            c.email2 = this.Email2;
+            c.fax = this.Fax;
+            c.website = this.Website;
+            c.artname = this.Artname;
+            c.artphone = this.Artphone;
+            c.artemail = this.Artemail;
+            c.artNotes = this.ArtNotes;
+            c.categorygroupid = this.CategoryId ?? 0;
+            c.leadsource = this.LeadSourceId;
+            c.clientStatus = this.ClientStatusId;
+            return c;
+        }
+
+        /// <summary>
+        /// The contact just added: the card now shows (and saves) it.
+        /// </summary>
+        public void Saved(contactdetail c)
+        {
+            this.IsNew = false;
+            this.ContactDetail = c;
+        }
+
+        /// <summary>Category groups, lead sources and client statuses (id, name) of the card's lists.</summary>
+        public List<KeyValuePair<int, string>> Categories { get; set; }
+
+        public List<KeyValuePair<int, string>> LeadSources { get; set; }
+
+        public List<KeyValuePair<int, string>> ClientStatuses { get; set; }
+
+        private int? categoryId;
+
+        public int? CategoryId
+        {
+            get { return this.categoryId; }
+            set
+            {
+                this.categoryId = value;
+                this.RaisePropertyChanged("CategoryId");
+            }
+        }
+
+        private int? leadSourceId;
+
+        public int? LeadSourceId
+        {
+            get { return this.leadSourceId; }
+            set
+            {
+                this.leadSourceId = value;
+                this.RaisePropertyChanged("LeadSourceId");
+            }
+        }
+
+        private int? clientStatusId;
+
+        public int? ClientStatusId
+        {
+            get { return this.clientStatusId; }
+            set
+            {
+                this.clientStatusId = value;
+                this.RaisePropertyChanged("ClientStatusId");
+            }
+        }
+
+        /// <summary>The client's contracts (sales headers) and the magazine sales of the selected one.</summary>
+        private List<salesheader> salesHeaders;
+
+        public List<salesheader> SalesHeaders
+        {
+            get { return this.salesHeaders; }
+            set
+            {
+                this.salesHeaders = value;
+                this.RaisePropertyChanged("SalesHeaders");
+            }
+        }
+
+        private List<SalesDetailDto> salesDetails;
+
+        public List<SalesDetailDto> SalesDetails
+        {
+            get { return this.salesDetails; }
+            set
+            {
+                this.salesDetails = value;
+                this.RaisePropertyChanged("SalesDetails");
+            }
+        }
+
+        private string email2;
+
+        public string Email2
+        {
+            get { return this.email2; }
+            set
+            {
+                this.email2 = value;
+                this.RaisePropertyChanged("Email2");
             }
         }
 

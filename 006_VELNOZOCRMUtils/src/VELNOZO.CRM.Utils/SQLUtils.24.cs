@@ -303,5 +303,17 @@ where sh.active = 'Y' and cd.companyname like('%' + @search + '%') order by cd.c
             return list;
         }
         #endregion
+
+        // the contacts that carry the tag (the leads list's tag filter)
+        public List<int> GetContactIdsByTag(int tag_id)
+        {
+            SqlCommand cmd = new SqlCommand("select distinct ContactID from contactdetails_tag where TagID = @tag", new SqlConnection(m_conn_str));
+            cmd.Parameters.AddWithValue("@tag", tag_id);
+            DataTable dt = FillTable(cmd);
+            List<int> ids = new List<int>();
+            for (int i = 0; i < dt.Rows.Count; i++)
+                ids.Add(Convert.ToInt32(dt.Rows[i]["ContactID"]));
+            return ids;
+        }
     }
 }

@@ -2,15 +2,18 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using VELNOZO.CRM.Domain;
+using VELNOZO.CRM.Presentation.ViewModel;
 using VELNOZO.CRM.Service.Contracts;
 using VELNOZO.CRM.Service.Contracts.DTO;
 
 namespace VELNOZO.CRM.Controllers
 {
     /// <summary>
-    ///     The rows of the client lists and exports: query columns mapped to the DTOs where the names differ
+    ///     The data side of the client lists, exports and client card (no WPF here): query columns mapped to the DTOs
+    ///     where the names differ, the leads call and the contact save
     /// </summary>
-    public static class ClientListRows
+    public static class ClientLists
     {
         /// <summary>
         ///     The leads (sales headers at stage 'S') as the leads lists show them
@@ -107,6 +110,26 @@ namespace VELNOZO.CRM.Controllers
                 });
             }
             return l;
+        }
+
+        /// <summary>
+        ///     Saves the client card: a new contact through AddNewContact, else the fields into the contact shown.
+        ///     Returns "" when saved, else why not.
+        /// </summary>
+        public static string SaveContact(IDomainModelService service, NewContactViewModel model, int user_id)
+        {
+            if (!model.IsNew)
+            {
+                model.ToContact(model.ContactDetail);
+                service.Save();
+                return "";
+            }
+            contactdetail c = model.ToContact(new contactdetail { loggedby = user_id, datelogged = DateTime.Now, active = "Y" });
+            string reason;
+            if (service.AddNewContact(c, out reason) != 1)
+                return "The contact was not saved. " + reason;
+            model.Saved(c);
+            return "";
         }
 
         private static int? Int(object v)

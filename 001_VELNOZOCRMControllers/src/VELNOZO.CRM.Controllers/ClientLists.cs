@@ -132,9 +132,91 @@ namespace VELNOZO.CRM.Controllers
             return "";
         }
 
+        /// <summary>
+        ///     The rows of SQLUtils.GetSalesListData (magazine sales)
+        /// </summary>
+        public static List<SalesListDataDto> SalesList(DataTable dt)
+        {
+            var l = new List<SalesListDataDto>();
+            foreach (DataRow r in dt.Rows)
+            {
+                l.Add(new SalesListDataDto
+                {
+                    CompanyName = r["CompanyName"].ToString(), ClStatus = r["ClStatus"].ToString(), Category = r["Category"].ToString(),
+                    Rep = r["REP"].ToString(), CoordREP = r["CoordREP"].ToString(), MailingName = r["MailingName"].ToString(),
+                    DispCode = r["DispCode"].ToString(), RelMonth = r["RelMonth"].ToString(), MagTagName = r["MagTagName"].ToString(),
+                    AdSize = r["AdSize"].ToString(), Page = r["Page"].ToString(), Circ = Int(r["Circ"]) ?? 0, Rate = Dec(r["Rate"]),
+                    ArtworkRate = Dec(r["ArtworkRate"]), SubTotal = Dec(r["subtotal"]), Gst = Dec(r["gst"]), Total = Dec(r["total"]),
+                    OrdStatus = r["OrdStatus"].ToString(), Reason = r["Reason"].ToString(), ContractNumber = r["ContractNumber"].ToString(),
+                    TrackingNum = r["TrackingNum"].ToString(), PaymentDisplayText = r["PaymentDisplayText"].ToString(),
+                    PaymentMethod = r["PaymentMethod"].ToString(), DesignOpt = r["DesignOpt"].ToString(), BookingType = r["BookingType"].ToString(),
+                    EnteredBy = r["EnteredBy"].ToString(), EntryDate = Date(r["EntryDate"]), LeadSourceName = r["LeadSourceName"].ToString(),
+                    LeadID = Int(r["LeadID"]) ?? 0, SHID = Int(r["SHID"]) ?? 0, SDID = Int(r["SDID"]) ?? 0
+                });
+            }
+            return l;
+        }
+
+        /// <summary>
+        ///     The rows of SQLUtils.SalesEnvData (envelope sales)
+        /// </summary>
+        public static List<SalesListEnvDataDto> EnvSalesList(DataTable dt)
+        {
+            var l = new List<SalesListEnvDataDto>();
+            foreach (DataRow r in dt.Rows)
+            {
+                l.Add(new SalesListEnvDataDto
+                {
+                    Client = r["companyname"].ToString(), ClStatus = r["statusname"].ToString(), REP = r["REP"].ToString(), Mailing = r["code"].ToString(),
+                    OrderNum = Int(r["order_num"]) ?? 0, DockNum = Int(r["DockNum"]), Status = r["status"].ToString(), Size = r["Size"].ToString(),
+                    Stock = r["Stock"].ToString(), TotalQTYOrder = Int(r["TotalQTYOrder"]) ?? 0, SubTotal = Dec(r["SubTotal"]), Total = Dec(r["Total"]),
+                    ContractNumber = r["contract_number"].ToString(), Tracking = r["tracking"].ToString(), EnteredBy = r["EnteredBy"].ToString(),
+                    DateCreated = Date(r["DateCreated"]), PaymentMethod = r["PaymentMethod"].ToString(), BookingType = r["BookingType"].ToString(),
+                    LeadID = Int(r["LID"]) ?? 0, HeaderID = Int(r["id"]) ?? 0
+                });
+            }
+            return l;
+        }
+
+        /// <summary>
+        ///     The rows of SQLUtils.GetDigitalSalesListData (digital sales)
+        /// </summary>
+        public static List<DigitalSalesListDataDTO> DigitalSalesList(DataTable dt)
+        {
+            var l = new List<DigitalSalesListDataDTO>();
+            foreach (DataRow r in dt.Rows)
+            {
+                l.Add(new DigitalSalesListDataDTO
+                {
+                    CompanyName = r["CompanyName"].ToString(), StatusName = r["StatusName"].ToString(), category = r["category"].ToString(),
+                    REP = r["REP"].ToString(), ProductName = r["ProductName"].ToString(), MonthO = Date(r["MonthO"]), OrdNum = Int(r["Order_num"]) ?? 0,
+                    Status = r["Status"].ToString(), QTY = Int(r["QTY"]) ?? 0, Price = Dec(r["Price"]), Fee = Dec(r["Fee"]), Discount = Dec(r["Discount"]),
+                    SubT = Dec(r["SubT"]), Tax = Dec(r["Tax"]), Total = Dec(r["Total"]), Commission = Dec(r["Commission"]),
+                    ContractNumber = r["ContractNumber"].ToString(), TrackNumber = r["TrackNumber"].ToString(),
+                    PaymentDisplayText = r["PaymentDisplayText"].ToString(), PaymentPromotionText = r["PaymentPromotionText"].ToString(),
+                    PaymentMethod = r["PaymentMethod"].ToString(), BookingType = r["BookingType"].ToString(), EnteredBy = r["EnteredBy"].ToString(),
+                    DateCreated = Date(r["DateCreated"]), DateModified = Date(r["DateModified"]), Note = r["Note"].ToString(),
+                    division = r["division"].ToString(), LeadSourceName = r["LeadSourceName"].ToString(),
+                    LeadSourceDetailsName = r["LeadSourceDetailsName"].ToString(), CustomNum = Int(r["CustomNum"]) ?? 0,
+                    HeaderID = Int(r["HeaderID"]) ?? 0, ID = Int(r["ID"]) ?? 0
+                });
+            }
+            return l;
+        }
+
         private static int? Int(object v)
         {
             return v == DBNull.Value ? (int?)null : Convert.ToInt32(v);
+        }
+
+        private static decimal Dec(object v)
+        {
+            return v == DBNull.Value ? 0 : Convert.ToDecimal(v);
+        }
+
+        private static DateTime? Date(object v)
+        {
+            return v == DBNull.Value ? (DateTime?)null : Convert.ToDateTime(v);
         }
     }
 }

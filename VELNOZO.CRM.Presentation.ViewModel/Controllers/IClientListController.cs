@@ -69,5 +69,6 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Controllers
         void PrintQuote(string quote_id);
         void SaveDigitalOrder(DigitalOrderDTO item, List<DigitalMonths> months);
         void UpdateDigitalOrder(DigitalOrderDTO item);
+        void SaveContact(NewContactViewModel model);
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using GalaSoft.MvvmLight;
 using Microsoft.Reporting.WinForms;
 using VELNOZO.CRM.Presentation.ViewModel.Controllers;
@@ -90,16 +91,28 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
         /// </summary>
         public LocalReport LocalReport { get; set; }
 
+        /// <summary>
+        ///     The viewer that LoadEventHandler last filled
+        /// </summary>
+        public ReportViewer LoadedViewer { get; private set; }
+
         public void LoadEventHandler(ReportEventArgs e)
         {
             ReportViewer viewer = e.Viewer;
+            LoadedViewer = viewer;
             viewer.Reset();
             LocalReport report = viewer.LocalReport;
             string path = string.IsNullOrEmpty(Model.ReportPath) ? e.ReportPath : Model.ReportPath;
             if (File.Exists(path))
                 report.ReportPath = path;
             else
-                report.ReportEmbeddedResource = ReportResourceName(path);
+            {
+                // the copy embedded in the program (the entry assembly), not in this one
+                Assembly program = Assembly.GetEntryAssembly();
+                Stream definition = program == null ? null : program.GetManifestResourceStream(ReportResourceName(path));
+                if (definition != null)
+                    report.LoadReportDefinition(definition);
+            }
             foreach (ReportDataSource source in Model.ReportDataSources)
                 report.DataSources.Add(source);
             if (Model.ReportParameters != null)

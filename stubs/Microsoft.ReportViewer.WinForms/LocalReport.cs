@@ -1,6 +1,8 @@
 // Stand-in for the Microsoft ReportViewer (WinForms) renderer, Microsoft.Reporting.WinForms: LocalReport holds the
-// report definition (path or embedded resource name), its data sources and parameters. It does not lay out RDLC:
-// Render returns a plain text/CSV rendering of the parameters and data sources, whatever format is asked for.
+// report definition (path, embedded resource of the assembly that names it, or a stream), its data sources and
+// parameters. As the real one, it refuses a parameter that the definition does not declare and a data set of the
+// definition that has no data source. It does not lay out RDLC: Render returns a plain text/CSV rendering of the
+// parameters and data sources, whatever format is asked for.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -10,7 +12,10 @@ using System.Data;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Text;
+using System.Xml.Linq;
 
 namespace Microsoft.Reporting.WinForms
 {
@@ -46,6 +51,11 @@ namespace Microsoft.Reporting.WinForms
     {
     }
 
+    public class LocalProcessingException : Exception
+    {
+        public LocalProcessingException(string message) : base(message) { }
+    }
+
     // Rendering of this stand-in never warns; the type is there for Render's out parameter.
     public sealed class Warning
     {
@@ -54,15 +64,43 @@ namespace Microsoft.Reporting.WinForms
     public class LocalReport
     {
         private readonly List<ReportParameter> _parameters = new List<ReportParameter>();
+        private string _reportPath;
+        private string _embeddedResource;
+        private Assembly _resourceAssembly;
+        private XDocument _definition;
 
         public LocalReport()
         {
             DataSources = new ReportDataSourceCollection();
         }
 
-        public string ReportPath { get; set; }
+        public string ReportPath
+        {
+            get { return _reportPath; }
+            set
+            {
+                _reportPath = value;
+                _definition = null;
+            }
+        }
 
-        public string ReportEmbeddedResource { get; set; }
+        // as the real one, the resource is looked up in the assembly that sets the name
+        public string ReportEmbeddedResource
+        {
+            get { return _embeddedResource; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+                _embeddedResource = value;
+                _resourceAssembly = Assembly.GetCallingAssembly();
+                _definition = null;
+            }
+        }
+
+        public void LoadReportDefinition(Stream definition)
+        {
+            _definition = XDocument.Load(definition);
+        }
 
         public ReportDataSourceCollection DataSources { get; private set; }
 
@@ -76,6 +114,8 @@ namespace Microsoft.Reporting.WinForms
         private void SetParameter(ReportParameter parameter)
         {
             if (parameter == null) return;
+            if (!Declared("ReportParameter").Contains(parameter.Name))
+                throw new LocalProcessingException("An attempt was made to set a report parameter '" + parameter.Name + "' that is not defined in this report.");
             _parameters.RemoveAll(p => p.Name == parameter.Name);
             _parameters.Add(parameter);
         }
@@ -95,9 +135,44 @@ namespace Microsoft.Reporting.WinForms
             }
         }
 
+        // the names of the definition's elements of a kind (ReportParameter, DataSet)
+        private List<string> Declared(string element)
+        {
+            XDocument definition = Definition();
+            if (definition == null)
+                throw new LocalProcessingException("The report definition for report '" + ReportName + "' has not been specified.");
+            return definition.Descendants().Where(e => e.Name.LocalName == element).Select(e => (string)e.Attribute("Name")).ToList();
+        }
+
+        private XDocument Definition()
+        {
+            if (_definition == null && !string.IsNullOrEmpty(ReportPath) && File.Exists(ReportPath))
+                _definition = XDocument.Load(ReportPath);
+            if (_definition == null && !string.IsNullOrEmpty(_embeddedResource) && _resourceAssembly != null)
+            {
+                using (Stream stream = _resourceAssembly.GetManifestResourceStream(_embeddedResource))
+                {
+                    if (stream != null)
+                        _definition = XDocument.Load(stream);
+                }
+            }
+            return _definition;
+        }
+
+        // every data set of the definition needs its data source
+        internal void CheckDataSources()
+        {
+            foreach (string name in Declared("DataSet"))
+            {
+                if (!DataSources.Any(d => d.Name == name))
+                    throw new LocalProcessingException("A data source instance has not been supplied for the data source '" + name + "'.");
+            }
+        }
+
         public byte[] Render(string format, string deviceInfo, out string mimeType, out string encoding,
             out string fileNameExtension, out string[] streams, out Warning[] warnings)
         {
+            CheckDataSources();
             mimeType = "text/csv";
             encoding = "utf-8";
             fileNameExtension = "csv";

@@ -1,6 +1,6 @@
 // Stand-in for the Microsoft ReportViewer (WinForms) control, Microsoft.Reporting.WinForms.ReportViewer: a plain
 // WinForms control that holds a LocalReport; RefreshReport shows only a summary (report name, parameters, rows per
-// data source), not a laid-out report.
+// data source), not a laid-out report, or, as the real viewer, the processing error in its place.
 using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
@@ -45,6 +45,15 @@ namespace Microsoft.Reporting.WinForms
         public void RefreshReport()
         {
             var report = _localReport;
+            try
+            {
+                report.CheckDataSources();
+            }
+            catch (LocalProcessingException e)
+            {
+                _summary.Text = e.Message;
+                return;
+            }
             var sb = new StringBuilder();
             sb.AppendLine("Report: " + report.ReportName);
             foreach (var p in report.Parameters)

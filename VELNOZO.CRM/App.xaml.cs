@@ -54,6 +54,13 @@ namespace VELNOZO.CRM
             container.RegisterInstance<IMainController>(mainController);
 
             window.Show();
+            // the connection check: when the CRM database does not answer, the dialog says so and the program ends
+            IReportHostController reports = container.Resolve<IReportHostController>();
+            if (!reports.CheckConnection() && reports.ShowCheckConnDlg() == 0)
+            {
+                Shutdown();
+                return;
+            }
             Messenger.Default.Send(Messages.LoginView);
         }
 

@@ -206,9 +206,6 @@ namespace VELNOZO.CRM.Presentation.View.Reports
     }
 
     public class NewClientPicker : ReportPickerWindow { }
-    public class AreaPickerView : ReportPickerWindow { }
-    public class MailingCompanyPickerView : ReportPickerWindow { }
-    public class CategoryPickerView : ReportPickerControl { }
     public class TimeSummaryPicker : ReportPickerWindow { }
     public class SalesByRepSumPicker : ReportPickerWindow { }
     public class RetentionPicker : ReportPickerWindow { }
@@ -276,79 +273,6 @@ namespace VELNOZO.CRM.Presentation.View.Reports
         protected override void OnAccepted()
         {
             DialogResult = true;
-        }
-    }
-
-    public class CheckConnectionDlg : ReportPickerWindow
-    {
-        public void CloseControl()
-        {
-            Close();
-        }
-    }
-
-    public class MailingListPickerView : ReportPickerWindow
-    {
-        public delegate void ContractChanged(int index);
-        public delegate void UnformattedRep(bool b);
-        public delegate void MultiYearChanged(string year_list, int publ_id);
-
-        public event ContractChanged OnContractChanged;
-        public event UnformattedRep OnUnformattedRep;
-        public event MultiYearChanged OnMultiYearChanged;
-
-        private bool m_unformatted;
-        private int m_selected_index;
-
-        public bool IsTeam { get; set; }
-        public Dictionary<int, string> UsersDict { get; set; }
-        public int MDI { get; set; }
-        public int LogID { get; set; }
-        public List<int> YearsList { get; set; }
-
-        public void FillUsersCombo(bool coords)
-        {
-        }
-
-        public void FillMultiYearCombo()
-        {
-            if (OnMultiYearChanged != null && YearsList != null && YearsList.Count > 0)
-                OnMultiYearChanged(YearsList.Last().ToString(), 0);
-        }
-
-        public void MakeUnformattedRepVisible(bool b)
-        {
-            m_unformatted = b;
-            if (OnUnformattedRep != null)
-                OnUnformattedRep(b);
-        }
-
-        public void MakeContractsVisible(bool b)
-        {
-            if (OnContractChanged != null)
-                OnContractChanged(m_selected_index);
-        }
-
-        public void EnableAll(int mdiversion)
-        {
-        }
-
-        public bool IsReportUnFormatted()
-        {
-            return m_unformatted;
-        }
-
-        public int SelectedIndex()
-        {
-            return m_selected_index;
-        }
-
-        public void CustomizeSelectedUnits()
-        {
-        }
-
-        public void MakeSingleSelection()
-        {
         }
     }
 }

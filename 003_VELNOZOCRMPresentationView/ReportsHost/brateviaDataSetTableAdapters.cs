@@ -71,14 +71,22 @@ namespace VELNOZO.CRM.Presentation.View.Reports.brateviaDataSetTableAdapters
         }
     }
 
+    /// <summary>
+    ///     Leads assigned to each active rep in the dates and the clients they made (the sales summary of SQLUtils.MakeSalesPercentRep1)
+    /// </summary>
     public class LeadSalesPercentageSaleSummeryTableAdapter : ReportTableAdapter
     {
         public int Fill(brateviaDataSet.LeadSalesPercentageSaleSummeryDataTable dataTable, DateTime from, DateTime to)
         {
             return Fill(dataTable,
-                "select s.display as LeadSource, count(*) as Given, sum(case when sh.stage = 'P' then 1 else 0 end) as Sold " +
-                "from salesheader sh inner join contactdetails cd on cd.id = sh.lead_id left join source s on s.id = sh.leadsourceid " +
-                "where sh.date_created between @from and @to group by s.display order by s.display",
+                "select * from (select u.id as assignedto, u.fname, u.lname, " +
+                "(select count(*) from contactdetails cd left outer join salesheader sh4 on cd.id = sh4.lead_id " +
+                "where sh4.dateassigned between @from and @to and sh4.active = 'Y' and sh4.id = (select max(sh5.id) from salesheader sh5 where cd.id = sh5.lead_id) " +
+                "and sh4.assignedto = u.id and cd.clientStatus = 1 and sh4.stage = 'S') as lead, " +
+                "(select count(*) from contactdetails cd2 left outer join salesheader sh2 on cd2.id = sh2.lead_id " +
+                "where cd2.clientdate between @from and @to and sh2.active = 'Y' and sh2.id = (select max(sh3.id) from salesheader sh3 where cd2.id = sh3.lead_id) " +
+                "and sh2.assignedto = u.id and cd2.clientStatus = 1 and sh2.stage = 'P') as sold " +
+                "from users u where u.active = 'Y') as summary where lead > 0 order by lname",
                 new SqlParameter("@from", from), new SqlParameter("@to", to));
         }
     }

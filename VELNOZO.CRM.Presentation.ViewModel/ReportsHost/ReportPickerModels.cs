@@ -5,6 +5,9 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using GalaSoft.MvvmLight;
+using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.Messaging;
+using VELNOZO.CRM.Common;
 using VELNOZO.CRM.Common.Base.Controllers;
 using VELNOZO.CRM.Domain;
 using VELNOZO.CRM.Presentation.ViewModel.Controllers;
@@ -154,14 +157,25 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
         public Visibility IsMultipleVisible { get; set; }
     }
 
+    /// <summary>
+    ///     Area picker (production not in area, not in any sales area): the areas (releases) of a mailing year, all or those
+    ///     of a publication that the filter selects, and the rep
+    /// </summary>
     public class AreaPickerViewModel : ReportPickerModel
     {
+        private readonly IReportHostController m_controller;
         private int m_year;
 
         public AreaPickerViewModel(IReportHostController controller)
         {
-            RepsList = ActiveReps();
+            m_controller = controller;
+            RepsList = controller.GetActiveSalesmans();
+            PublList = controller.GetPublDto(true);
             GridList = new List<ReleaseDto>();
+            IsAllPubl = true;
+            AreaFilter = string.Empty;
+            ShowCommand = new RelayCommand(() => this.ShowAreas());
+            OkCommand = new RelayCommand(() => this.Close(System.Windows.Forms.DialogResult.OK));
         }
 
         public string Title { get; set; }
@@ -173,13 +187,13 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
             set
             {
                 m_year = value;
-                GridList = Service.GetReleaseListByMailingYear(value);
-                RaisePropertyChanged("GridList");
+                this.ShowAreas();
             }
         }
 
         public List<ReleaseDto> GridList { get; set; }
         public ReleaseDto SelectedMailing { get; set; }
+        public List<PublicationsDTO> PublList { get; private set; }
         public PublicationsDTO SelectedPubl { get; set; }
         public bool IsAllPubl { get; set; }
         public string AreaFilter { get; set; }
@@ -189,20 +203,56 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
         public bool IsAllRepsEnbl { get; set; }
         public bool IsRepsEnbl { get; set; }
 
+        public RelayCommand ShowCommand { get; private set; }
+        public RelayCommand OkCommand { get; private set; }
+
+        private void ShowAreas()
+        {
+            if (this.IsAllPubl || this.SelectedPubl == null)
+                this.GridList = m_controller.GetAreaInformation(m_year);
+            else
+                this.GridList = m_controller.GetReleaseDataByPublAndAreaFilter(m_year, this.SelectedPubl.ID, this.AreaFilter ?? string.Empty, string.Empty);
+            RaisePropertyChanged("GridList");
+        }
+
+        private void Close(System.Windows.Forms.DialogResult result)
+        {
+            this.DialogResult = result;
+            Messenger.Default.Send(Messages.CLOSE_AREA_PICKER_VIEW);
+        }
     }
 
-    public class MailingListPickerViewModel : DateRangePickerModel
+    /// <summary>
+    ///     The mailing-list picker's choices: mailings of a year and publication, tags, team, rep (one, or several checked),
+    ///     companies, contract entry dates
+    /// </summary>
+    public class MailingListPickerModel : DateRangePickerModel
     {
+        private readonly IReportHostController m_controller;
         private int m_year;
+        private publication m_publ;
+        private List<MailingDto> m_mailings;
+        private List<RepsDTO> m_single_reps;
+        private bool m_coords;
 
-        public MailingListPickerViewModel(IReportHostController controller, int logId, int mdiVersion, bool isTeam)
+        public MailingListPickerModel(IReportHostController controller, int logId, int mdiVersion, bool isTeam)
         {
+            m_controller = controller;
             GridList = new List<MailingDto>();
-            TeamsList = ActiveReps().Where(p => p.SuperID == 0).ToList();
-            RepsList = ActiveReps();
-            TagsList = new List<MagazinesTagsDto>();
-            SelectedRep = RepsList.FirstOrDefault(p => p.ID == logId);
-            Publications = Service.GetAllPublications();
+            // no team chosen: "No Selected" (-99)
+            TeamsList = new List<RepsDTO> { new RepsDTO { ID = -99, FullName = "No Selected" } };
+            TeamsList.AddRange(controller.GetREPTeam());
+            SelectedTeam = TeamsList[0];
+            RepsList = controller.GetActiveSalesmans();
+            // the rep of the report: a rep (mdiversion 1) himself, the others all reps (0) unless they choose one
+            SingleRepsList = new List<RepsDTO> { new RepsDTO { ID = 0, FullName = "All" } };
+            SingleRepsList.AddRange(RepsList);
+            SelectedRep = mdiVersion == 1 ? SingleRepsList.FirstOrDefault(p => p.ID == logId) : SingleRepsList[0];
+            TagsList = controller.GetMagTags();
+            Publications = controller.GetPublications();
+            CompaniesList = new List<CompaniesDTO>();
+            OkCommand = new RelayCommand(() => this.DialogResult = System.Windows.Forms.DialogResult.OK);
+            CancelCommand = new RelayCommand(() => this.DialogResult = System.Windows.Forms.DialogResult.Cancel);
         }
 
         public List<publication> Publications { get; private set; }
@@ -215,26 +265,67 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
             set
             {
                 m_year = value;
-                string publs = SelectedPubl != null ? SelectedPubl.id.ToString() : string.Join(",", Publications.Select(p => p.id));
-                DataTable tbl = Sql.GetMailingsByListPublsAndYear(publs, value);
-                GridList = tbl.AsEnumerable().Select(r => new MailingDto
-                {
-                    MailingGroupId = Convert.ToInt32(r["MailingID"].ToString()),
-                    DisplayName = r["MC"].ToString()
-                }).ToList();
+                this.ShowMailings();
+            }
+        }
+
+        public publication SelectedPubl
+        {
+            get { return m_publ; }
+            set
+            {
+                m_publ = value;
+                if (m_year > 0)
+                    this.ShowMailings();
+            }
+        }
+
+        public List<MailingDto> GridList
+        {
+            get { return m_mailings; }
+            set
+            {
+                m_mailings = value;
                 RaisePropertyChanged("GridList");
             }
         }
 
-        public publication SelectedPubl { get; set; }
-        public List<MailingDto> GridList { get; set; }
         public List<RepsDTO> TeamsList { get; private set; }
         public RepsDTO SelectedTeam { get; set; }
         public List<RepsDTO> RepsList { get; private set; }
+
+        // the reps of the single-rep choice, "All" (0) first
+        public List<RepsDTO> SingleRepsList
+        {
+            get { return m_single_reps; }
+            set
+            {
+                m_single_reps = value;
+                RaisePropertyChanged("SingleRepsList");
+            }
+        }
+
         public RepsDTO SelectedRep { get; set; }
         public List<MagazinesTagsDto> TagsList { get; set; }
-        public bool IsRepsAsCoords { get; set; }
+        public List<CompaniesDTO> CompaniesList { get; set; }
+        // the single-rep list holds the coordinators
+        public bool IsRepsAsCoords
+        {
+            get { return m_coords; }
+            set
+            {
+                m_coords = value;
+                m_controller.FillCoords();
+            }
+        }
+
         public bool IsAllPaymentTypes { get; set; }
+
+        // no entry-date range (use_entry_date of the no-signed-contract query)
+        public bool IsAllDates { get; set; }
+
+        public RelayCommand OkCommand { get; private set; }
+        public RelayCommand CancelCommand { get; private set; }
 
         public int SelectedSalesRepId
         {
@@ -266,6 +357,40 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
             get { return IdList(TagsList, p => p.IsChecked, p => p.Name); }
         }
 
+        public string CompanyIds
+        {
+            get { return IdList(CompaniesList, p => p.IsChecked, p => p.ID); }
+        }
+
+        // the mailings of the year, of the chosen publication or of all
+        public void ShowMailings()
+        {
+            string publs = this.SelectedPubl != null ? this.SelectedPubl.id.ToString() : string.Join(",", this.Publications.Select(p => p.id));
+            this.GridList = m_controller.GetMailingsByListPublsAndYear(publs, m_year, false, string.Empty);
+        }
+
+        // the users that the picker offers (id, name): "All" (0) first; the rep stays chosen if listed
+        public void SetSingleReps(Dictionary<int, string> users, int default_id)
+        {
+            var l = new List<RepsDTO> { new RepsDTO { ID = 0, FullName = "All" } };
+            l.AddRange(users.Select(p => new RepsDTO { ID = p.Key, FullName = p.Value }));
+            int id = SelectedRep != null ? SelectedRep.ID : default_id;
+            SingleRepsList = l;
+            SelectedRep = l.FirstOrDefault(p => p.ID == id) ?? l[0];
+            RaisePropertyChanged("SelectedRep");
+        }
+    }
+
+    public class MailingListPickerViewModel : MailingListPickerModel
+    {
+        private Visibility m_multi_year;
+        private Visibility m_regular_year;
+
+        public MailingListPickerViewModel(IReportHostController controller, int logId, int mdiVersion, bool isTeam)
+            : base(controller, logId, mdiVersion, isTeam)
+        {
+        }
+
         public Visibility IsPayMethod { get; set; }
         public Visibility RBVisibility { get; set; }
         public Visibility ControlsStackVislibility { get; set; }
@@ -274,8 +399,27 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
         public Visibility IsExtraUsersVisible { get; set; }
         public Visibility IsSignOffVisible { get; set; }
         public Visibility IsPaymentTypeVisible { get; set; }
-        public Visibility IsMultiYearVisible { get; set; }
-        public Visibility IsRegularYearVisible { get; set; }
+
+        public Visibility IsMultiYearVisible
+        {
+            get { return m_multi_year; }
+            set
+            {
+                m_multi_year = value;
+                RaisePropertyChanged("IsMultiYearVisible");
+            }
+        }
+
+        public Visibility IsRegularYearVisible
+        {
+            get { return m_regular_year; }
+            set
+            {
+                m_regular_year = value;
+                RaisePropertyChanged("IsRegularYearVisible");
+            }
+        }
+
         public Visibility MagTagVis { get; set; }
         public Visibility IsShowAllPaymentTypes { get; set; }
         public Visibility IsTeam { get; set; }
@@ -294,8 +438,13 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
             RepsList = ActiveReps();
         }
 
+        protected YearRepPickerModel(List<RepsDTO> reps)
+        {
+            RepsList = reps;
+        }
+
         public List<int> MailingYear { get; set; }
-        public int SelectedMailingYear { get; set; }
+        public virtual int SelectedMailingYear { get; set; }
         public List<RepsDTO> RepsList { get; set; }
         public RepsDTO SelectedRep { get; set; }
         public int ButtonCode { get; set; }
@@ -312,10 +461,46 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
         }
     }
 
+    /// <summary>
+    ///     Art not signed off: the mailings of a year (the one picked gives the mailing group) and the rep
+    /// </summary>
     public class MailingListPickerViewNewModel : YearRepPickerModel
     {
+        private readonly IReportHostController m_controller;
+        private int m_year;
+
         public MailingListPickerViewNewModel(IReportHostController controller)
+            : base(controller.GetActiveSalesmans())
         {
+            m_controller = controller;
+            Mailings = new List<MailingDto>();
+            OkCommand = new RelayCommand(() => this.Close(1));
+            CancelCommand = new RelayCommand(() => this.Close(0));
+        }
+
+        public override int SelectedMailingYear
+        {
+            get { return m_year; }
+            set
+            {
+                m_year = value;
+                this.Mailings = m_controller.GetMailingsByListPublsAndYear(string.Join(",", m_controller.GetPublications().Select(p => p.id)), value, false, string.Empty);
+                RaisePropertyChanged("Mailings");
+            }
+        }
+
+        public List<MailingDto> Mailings { get; private set; }
+        public MailingDto SelectedMailing { get; set; }
+        public RelayCommand OkCommand { get; private set; }
+        public RelayCommand CancelCommand { get; private set; }
+
+        // OK needs a mailing
+        private void Close(int key)
+        {
+            if (key == 1 && this.SelectedMailing == null)
+                return;
+            this.ButtonKey = key;
+            m_controller.CloseMailingListPickerViewNew();
         }
     }
 
@@ -387,10 +572,56 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
         public Visibility IsCoordPartVisible { get; set; }
     }
 
+    /// <summary>
+    ///     Category availability: the categories and the areas (releases) of a mailing year
+    /// </summary>
     public class CategoryPickerViewModel : ReportPickerModel
     {
+        private readonly IReportHostController m_controller;
+        private int m_year;
+
         public CategoryPickerViewModel(IReportHostController controller)
         {
+            m_controller = controller;
+            MailingYear = controller.GetMailingYearList();
+            CategsList = controller.GetCategsList();
+            Releases = new List<ReleaseDto>();
+            OkCommand = new RelayCommand(() => this.Close(System.Windows.Forms.DialogResult.OK));
+            CancelCommand = new RelayCommand(() => this.Close(System.Windows.Forms.DialogResult.Cancel));
+        }
+
+        public List<int> MailingYear { get; private set; }
+
+        public int SelectedMailingYear
+        {
+            get { return m_year; }
+            set
+            {
+                m_year = value;
+                this.Releases = m_controller.GetAreaInformation(value);
+                RaisePropertyChanged("Releases");
+            }
+        }
+
+        public List<CategsDTO> CategsList { get; private set; }
+        public List<ReleaseDto> Releases { get; private set; }
+        public RelayCommand OkCommand { get; private set; }
+        public RelayCommand CancelCommand { get; private set; }
+
+        public string CategIds
+        {
+            get { return IdList(CategsList, p => p.IsChecket, p => p.ID); }
+        }
+
+        public string ReleaseIds
+        {
+            get { return IdList(Releases, p => p.IsChecked, p => p.ReleaseId); }
+        }
+
+        private void Close(System.Windows.Forms.DialogResult result)
+        {
+            this.DialogResult = result;
+            Messenger.Default.Send(Messages.CLOSE_SHOW_SEARCH_CATEGORY_VIEWED);
         }
     }
 
@@ -799,6 +1030,9 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
         public List<PublicationsDTO> PublList { get; set; }
     }
 
+    /// <summary>
+    ///     The connection check at the start: whether the CRM database answers (the controller's CheckConnection)
+    /// </summary>
     public class CheckConnectionModel : ReportPickerModel
     {
         private readonly IReportHostController m_controller;
@@ -806,27 +1040,19 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
         public CheckConnectionModel(IReportHostController controller)
         {
             m_controller = controller;
+            Result = controller.CheckConnection() ? 1 : 0;
+            CloseCommand = new RelayCommand(() => m_controller.CloseCheckConnDlg());
         }
 
         // 1 when the CRM database answers
-        public int Result
+        public int Result { get; private set; }
+
+        public string ResultText
         {
-            get
-            {
-                try
-                {
-                    using (var conn = new System.Data.SqlClient.SqlConnection(Config.getSqlConnectionString(null)))
-                    {
-                        conn.Open();
-                        return 1;
-                    }
-                }
-                catch (Exception)
-                {
-                    return 0;
-                }
-            }
+            get { return Result == 1 ? "The connection to the CRM database is working." : "The CRM database does not answer. Check the network connection and the database server."; }
         }
+
+        public RelayCommand CloseCommand { get; private set; }
     }
 
     public class SalesAnalysisViewModel : ReportPickerModel

@@ -413,7 +413,7 @@ namespace VELNOZO.CRM.Controllers
             mdiVersion = profileController.CurrentUserProfile.UserDetails.mdiversion;
             logId = profileController.CurrentUserProfile.UserDetails.id;
 
-            companyMailingPickerViewModel = new MailingListPickerViewModel(this, logId, mdiVersion, m_is_team) { MailingYear = GetMailingYearList() };
+            companyMailingPickerViewModel = new MailingListPickerViewModel(this, logId, mdiVersion, m_is_team) { MailingYear = GetMailingYearList(), SelectedMailingYear = new SQLUtils(connectionString).GetCurrYear(), CompaniesList = GetCompaniesList() };
             companyMailingPickerViewModel.ControlsStackVislibility = Visibility.Visible ;
             
             int year = companyMailingPickerViewModel.SelectedMailingYear;

@@ -156,7 +156,7 @@ namespace VELNOZO.CRM.Controllers
                 DocumentsList.Remove(doc);
 
             var newDocument = new DocumentContent();
-            var wi = new WinFormReportHost {DataContext = orderEnvReport};
+            var wi = new WinFormReportHost {DataContext = printDockReport};
             newDocument.Content = wi;
             newDocument.Title = "Print Docket# " + data.DocketNum.ToString(); 
             newDocument.Closed += NewDocumentClosed;

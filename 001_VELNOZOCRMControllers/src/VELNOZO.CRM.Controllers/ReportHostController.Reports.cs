@@ -78,9 +78,9 @@ namespace VELNOZO.CRM.Controllers
                 default:
                     if (m_report_view_model != null && m_report_view_model.Model.ReportDataSources.Count == 0)
                     {
-                        DataTable data = ReportData(type);
-                        if (data != null)
-                            m_report_view_model.Model.ReportDataSources.Add(new ReportDataSource("DataSet1", data));
+                        // a report with no data method shows no rows (an empty table, not a missing data source)
+                        DataTable data = ReportData(type) ?? new DataTable();
+                        m_report_view_model.Model.ReportDataSources.Add(new ReportDataSource("DataSet1", data));
                     }
                     break;
             }
@@ -101,19 +101,16 @@ namespace VELNOZO.CRM.Controllers
             switch (type)
             {
                 case ReportTypes.Contest:
-                    return service.GetContestReportData().AsDataTable("Contest");
+                    return service.GetContestReportData().Cast<contest>().AsDataTable("Contest");
                 case ReportTypes.ClientSummery:
                     return sql.GetNewClientSummaryrep(Date(m_new_client_picker_model.StartDate), Date(m_new_client_picker_model.EndDate), "");
                 case ReportTypes.NewClients:
                     return sql.NewCl22(Date(m_new_client_picker_model.StartDate), Date(m_new_client_picker_model.EndDate), "");
                 case ReportTypes.LeadSalesPercentageTele:
+                    return sql.MakeTelemarketingPercentRep1(datePickerViewModel.SelectedStartDate.ToString("yyyy/MM/dd"), datePickerViewModel.SelectedEndDate.ToString("yyyy/MM/dd"), datePickerViewModel.SelectedReps);
                 case ReportTypes.LeadSalesPercentageSales:
-                    {
-                        var table = new brateviaDataSet.LeadSalesPercentageSaleSummeryDataTable();
-                        new Presentation.View.Reports.brateviaDataSetTableAdapters.LeadSalesPercentageSaleSummeryTableAdapter { Connection = new SqlConnection(connectionString) }
-                            .Fill(table, datePickerViewModel.SelectedStartDate, datePickerViewModel.SelectedEndDate);
-                        return table;
-                    }
+                    // all lead sources
+                    return sql.MakeSalesPercentRep1(datePickerViewModel.SelectedStartDate.ToString("yyyy/MM/dd"), datePickerViewModel.SelectedEndDate.ToString("yyyy/MM/dd"), "", "", datePickerViewModel.SelectedReps);
                 case ReportTypes.ArtNotInEmailList:
                     return Fill(rds.GetArtNotInEmailListReportFill(FirstMailingGroup()));
                 case ReportTypes.RepSalesByMailingDateRange:
@@ -134,12 +131,22 @@ namespace VELNOZO.CRM.Controllers
                 case ReportTypes.NotInByMailingReport:
                     return Fill(rds.GetCommandForNotInMailing(is_fr, div, model.TagsIds, model.RepsIds, model.PastMailingIds, model.CurrentMailingIds, model.RepId));
                 case ReportTypes.GeneralNotSingedContract:
+                    // "all dates" (use_entry_date): no entry-date range; a rep (mdiversion 1) sees his own sales, managers the picked rep or all
                     return Fill(rds.GetCommandForNotSignedContract(mailingListPickerViewModel.TagsIds, mailingListPickerViewModel.RepsIds, mailingListPickerViewModel.MailingListIds,
-                        false, mailingListPickerViewModel.SelectedSalesRepId, mailingListPickerViewModel.StartDate.ToString("yyyy/MM/dd"), mailingListPickerViewModel.EndDate.ToString("yyyy/MM/dd"), is_fr, div));
+                        mailingListPickerViewModel.IsAllDates, profileController.CurrentUserProfile.UserDetails.mdiversion == 1 ? user_id : mailingListPickerViewModel.SelectedSalesRepId,
+                        mailingListPickerViewModel.StartDate.ToString("yyyy/MM/dd"), mailingListPickerViewModel.EndDate.ToString("yyyy/MM/dd"), is_fr, div));
                 case ReportTypes.ProductionArtNotSingedOff:
-                    return Fill(rds.GetSqlCommandNotSigneOffFill(mailingListPickerViewNewModel.SelectedMailingYear, mailingListPickerViewNewModel.SelectedRep == null ? "" : mailingListPickerViewNewModel.SelectedRep.ID.ToString(), is_fr, div));
+                    return Fill(rds.GetSqlCommandNotSigneOffFill(mailingListPickerViewNewModel.SelectedMailing == null ? -1 : mailingListPickerViewNewModel.SelectedMailing.MailingGroupId,
+                        mailingListPickerViewNewModel.SelectedRep == null ? "" : mailingListPickerViewNewModel.SelectedRep.ID.ToString(), is_fr, div));
+                case ReportTypes.ProductionByClient:
+                    // every payment type; m_selected_index: the contracts shown (0 all, 1 active, 2 cancelled, 3 pending)
+                    return new SqlUtilsReports(connectionString).GetProductionByMailingTable1(mailingListPickerViewModel.TagsIds, mailingListPickerViewModel.RepsIds, mailingListPickerViewModel.MailingListIds,
+                        "", false, mailingListPickerViewModel.SelectedSalesRepId, true, m_selected_index);
                 case ReportTypes.AccountSalesPerMailing:
-                    return Fill(rds.GetCommandForAccountsSalesPerMailing(AllPaymentTypeIds(), AllMailingGroupIds(), false, new DateTime(DateTime.Today.Year, 1, 1), DateTime.Today, AllCompanyIds()));
+                    return Fill(rds.GetCommandForAccountsSalesPerMailing(AllPaymentTypeIds(), companyMailingPickerViewModel.MailingListIds, false, companyMailingPickerViewModel.StartDate,
+                        companyMailingPickerViewModel.EndDate, companyMailingPickerViewModel.CompanyIds));
+                case ReportTypes.PanelsAvailabilityReport:
+                    return sql.GetExclusiveDataByCategAndMailing(categoryPickerViewModel.CategIds, categoryPickerViewModel.ReleaseIds);
                 case ReportTypes.CampaignContributionByPanel:
                     return sql.GetCampaignContributionReportData(m_campaign_contribution_model.SelectedYear == null ? DateTime.Today.Year : Convert.ToInt32(m_campaign_contribution_model.SelectedYear.Year), 0);
                 case ReportTypes.EnvSummaryRevenueReport:
@@ -202,27 +209,10 @@ namespace VELNOZO.CRM.Controllers
             }
         }
 
-        // every payment type (the reports of all payment types), every mailing group of the current year, every company
+        // every payment type (the reports of all payment types)
         private string AllPaymentTypeIds()
         {
-            return IdsOf("select ptd_id from paymenttypedetail");
-        }
-
-        private string AllMailingGroupIds()
-        {
-            return IdsOf("select distinct mailingGroup from releaseschedule where mailingYear = " + new SQLUtils(connectionString).GetCurrYear());
-        }
-
-        private string AllCompanyIds()
-        {
-            return IdsOf("select companyId from company");
-        }
-
-        private string IdsOf(string query)
-        {
-            var table = new DataTable();
-            new SqlDataAdapter(query, new SqlConnection(connectionString)).Fill(table);
-            return string.Join(",", table.AsEnumerable().Select(r => Convert.ToString(r[0])));
+            return string.Join(",", service.GetAllPaymentTypes().Select(p => p.PaymentTypeId));
         }
 
         private DataTable Fill(SqlCommand command)
@@ -342,6 +332,25 @@ namespace VELNOZO.CRM.Controllers
             m_comp_publ_pickmodel.PublList = GetPublDto(true);
             m_cp_publ = new ComparisonPickerPubl { Owner = m_comp_publ_pickmodel.MainWindow, DataContext = m_comp_publ_pickmodel, Title = "Comparison Report By Publication" };
             m_cp_publ.ShowDialog();
+        }
+
+        /// <summary>
+        ///     The active companies (the company picker of the accounts sales per mailing)
+        /// </summary>
+        public List<CompaniesDTO> GetCompaniesList()
+        {
+            DataTable dt = new SQLUtils(connectionString).GetAllCompanies();
+            var list = new List<CompaniesDTO>();
+            for (int i = 0; i < dt.Rows.Count; i++)
+            {
+                list.Add(new CompaniesDTO
+                {
+                    ID = Convert.ToInt32(dt.Rows[i]["companyId"].ToString()),
+                    Name = dt.Rows[i]["companyName"].ToString(),
+                    ShortName = dt.Rows[i]["companyShortName"].ToString()
+                });
+            }
+            return list;
         }
     }
 }

@@ -176,6 +176,7 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
             AreaFilter = string.Empty;
             ShowCommand = new RelayCommand(() => this.ShowAreas());
             OkCommand = new RelayCommand(() => this.Close(System.Windows.Forms.DialogResult.OK));
+            CancelCommand = new RelayCommand(() => this.Close(System.Windows.Forms.DialogResult.Cancel));
         }
 
         public string Title { get; set; }
@@ -205,6 +206,7 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
 
         public RelayCommand ShowCommand { get; private set; }
         public RelayCommand OkCommand { get; private set; }
+        public RelayCommand CancelCommand { get; private set; }
 
         private void ShowAreas()
         {
@@ -357,9 +359,10 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
             get { return IdList(TagsList, p => p.IsChecked, p => p.Name); }
         }
 
+        // none checked = every company
         public string CompanyIds
         {
-            get { return IdList(CompaniesList, p => p.IsChecked, p => p.ID); }
+            get { return IdList(CompaniesList, p => p.IsChecked || !CompaniesList.Any(c => c.IsChecked), p => p.ID); }
         }
 
         // the mailings of the year, of the chosen publication or of all
@@ -389,6 +392,8 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
         public MailingListPickerViewModel(IReportHostController controller, int logId, int mdiVersion, bool isTeam)
             : base(controller, logId, mdiVersion, isTeam)
         {
+            // the years of an unformatted report show once it is asked for
+            m_multi_year = Visibility.Collapsed;
         }
 
         public Visibility IsPayMethod { get; set; }

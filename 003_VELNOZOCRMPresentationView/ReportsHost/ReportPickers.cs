@@ -209,24 +209,7 @@ namespace VELNOZO.CRM.Presentation.View.Reports
     public class AreaPickerView : ReportPickerWindow { }
     public class MailingCompanyPickerView : ReportPickerWindow { }
     public class CategoryPickerView : ReportPickerControl { }
-    public class TimeSummaryPicker : ReportPickerWindow { }
-    public class SalesByRepSumPicker : ReportPickerWindow { }
-    public class RetentionPicker : ReportPickerWindow { }
-    public class EnvSalesPerCampPicker : ReportPickerWindow { }
-    public class EnvSalesPerMailingPicker : ReportPickerWindow { }
-    public class SoloSalesPerMailingPicker : ReportPickerWindow { }
-    public class CoversOrderPicker : ReportPickerWindow { }
-    public class SalesActivityPicker : ReportPickerWindow { }
-    public class AccountHoldsReportPicket : ReportPickerWindow { }
-    public class DigitalSalesPicker : ReportPickerWindow { }
-    public class InactivieClientsPicker : ReportPickerWindow { }
     public class CampaignContributionPicker : ReportPickerWindow { }
-    public class CompanyStatisticPicker : ReportPickerWindow { }
-    public class InsertionOrderPicker : ReportPickerWindow { }
-    public class InsertionAndCoverOrderPicker : ReportPickerWindow { }
-    public class NotInMailingEnvPicker : ReportPickerWindow { }
-    public class ComparisonPicker : ReportPickerWindow { }
-    public class ComparisonPickerPubl : ReportPickerWindow { }
     public class SalesAnalysisView : ReportPickerControl { }
 
     public class DatePickerView : ReportPickerWindow
@@ -235,47 +218,6 @@ namespace VELNOZO.CRM.Presentation.View.Reports
         public void EnableAll(int mdiversion)
         {
             IsEnabled = true;
-        }
-    }
-
-    public class ExclusiveRepPickerView : ReportPickerWindow
-    {
-        public IReportHostController m_report_host_contr;
-    }
-
-    public class SalesByRepSumPicker1 : ReportPickerWindow
-    {
-        public delegate void PublChecked();
-        public event PublChecked OnPublChecked;
-
-        public SalesByRepSumPicker1()
-        {
-            DataGr = new DataGrid { SelectionMode = DataGridSelectionMode.Extended };
-        }
-
-        public DataGrid DataGr { get; private set; }
-
-        protected override void OnAccepted()
-        {
-            if (OnPublChecked != null)
-                OnPublChecked();
-        }
-    }
-
-    public class TimeTrackingPicker : ReportPickerWindow
-    {
-        public Dictionary<int, string> UsersDict { get; set; }
-
-        public int DlgResult { get; private set; }
-
-        public void Execute()
-        {
-            DlgResult = ShowDialog() == true ? 1 : 0;
-        }
-
-        protected override void OnAccepted()
-        {
-            DialogResult = true;
         }
     }
 

@@ -5,6 +5,9 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using GalaSoft.MvvmLight;
+using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.Messaging;
+using VELNOZO.CRM.Common;
 using VELNOZO.CRM.Common.Base.Controllers;
 using VELNOZO.CRM.Domain;
 using VELNOZO.CRM.Presentation.ViewModel.Controllers;
@@ -76,6 +79,34 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
         protected static user AsUser(RepsDTO rep)
         {
             return rep == null ? null : new user { id = rep.ID, fname = rep.FName, lname = rep.LName, shortname = rep.SName };
+        }
+
+        /// <summary>
+        ///     Closes the picker's window; DialogResult tells the controller whether the choices were accepted
+        /// </summary>
+        protected void CloseDialog(bool ok)
+        {
+            DialogResult = ok ? System.Windows.Forms.DialogResult.OK : System.Windows.Forms.DialogResult.Cancel;
+            Window window = Application.Current.Windows.OfType<Window>().FirstOrDefault(p => p.DataContext == this);
+            if (window != null)
+                window.Close();
+        }
+
+        /// <summary>
+        ///     Text values as the report queries take them in an in (...): 'A','B'
+        /// </summary>
+        public static string QuotedList(IEnumerable<string> values)
+        {
+            return values == null ? string.Empty : string.Join(",", values.Select(p => "'" + p.Replace("'", "''") + "'"));
+        }
+
+        /// <summary>
+        ///     The ids of the checked items, or of all of them when none is checked (the queries take no empty in ())
+        /// </summary>
+        public static string CheckedOrAll<T>(IEnumerable<T> items, Func<T, bool> isChecked, Func<T, object> id)
+        {
+            string ids = IdList(items, isChecked, id);
+            return ids.Length > 0 ? ids : IdList(items, p => true, id);
         }
     }
 
@@ -289,13 +320,28 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
     /// </summary>
     public class YearRepPickerModel : DateRangePickerModel
     {
+        private List<int> m_years;
+
         public YearRepPickerModel()
         {
             RepsList = ActiveReps();
+            ContinueCommand = new RelayCommand(() => this.Continue());
+            CancelCommand = new RelayCommand(() => this.Cancel());
         }
 
-        public List<int> MailingYear { get; set; }
-        public int SelectedMailingYear { get; set; }
+        // the newest year is picked first
+        public List<int> MailingYear
+        {
+            get { return m_years; }
+            set
+            {
+                m_years = value;
+                if (value != null && value.Count > 0)
+                    SelectedMailingYear = value.Last();
+            }
+        }
+
+        public virtual int SelectedMailingYear { get; set; }
         public List<RepsDTO> RepsList { get; set; }
         public RepsDTO SelectedRep { get; set; }
         public int ButtonCode { get; set; }
@@ -309,6 +355,43 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
         public void MakeDefaultUser(int user_id)
         {
             SelectedRep = RepsList.FirstOrDefault(p => p.ID == user_id);
+            if (SelectedRep != null)
+                SelectedRep.IsChecked = true;
+        }
+
+        public RelayCommand ContinueCommand { get; private set; }
+        public RelayCommand CancelCommand { get; private set; }
+
+        protected virtual void Continue()
+        {
+            ButtonCode = 1;
+            CloseDialog(true);
+        }
+
+        protected virtual void Cancel()
+        {
+            ButtonCode = 0;
+            CloseDialog(false);
+        }
+
+        // the checked reps (none: all reps)
+        public string SelectedRepsStr
+        {
+            get { return IdList(RepsList, p => p.IsChecked, p => p.ID); }
+        }
+
+        /// <summary>
+        ///     The magazine mailings (mailing groups) of the publications ("": all of them) in the year
+        /// </summary>
+        protected static List<MailingDto> MagazineMailings(string publs, int year)
+        {
+            if (publs == string.Empty)
+                publs = string.Join(",", Service.GetAllPublications().Select(p => p.id));
+            return Sql.GetMailingsByListPublsAndYear(publs, year).AsEnumerable().Select(r => new MailingDto
+            {
+                MailingGroupId = Convert.ToInt32(r["MailingID"].ToString()),
+                DisplayName = r["MC"].ToString()
+            }).ToList();
         }
     }
 
@@ -346,10 +429,68 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
         public EnvelopsYears SelectedYear { get; set; }
     }
 
+    /// <summary>
+    ///     Company statistic (company-50): the mailings of a year and a preset list of companies
+    /// </summary>
     public class CompanyStatisticModel : YearRepPickerModel
     {
+        private readonly List<PresetCompaniesDTO> m_presets;
+        private PresetListsDTO m_list;
+
         public CompanyStatisticModel(IReportHostController controller)
         {
+            Mailings = new List<MailingDto>();
+            Companies = new List<PresetCompaniesDTO>();
+            int user_id = controller.GetProflle().CurrentUserProfile.UserDetails.id;
+            m_presets = Sql.GetPresetCompaniesData(user_id, false).AsEnumerable().Select(r => new PresetCompaniesDTO
+            {
+                UserID = Convert.ToInt32(r["UserID"].ToString()),
+                ListID = Convert.ToInt32(r["ListID"].ToString()),
+                ListName = r["Name"].ToString(),
+                CompanyID = Convert.ToInt32(r["CompanyID"].ToString()),
+                CompanyName = r["CompanyName"].ToString(),
+                CompanyAddr = r["CompanyAddr"].ToString()
+            }).ToList();
+            PresetLists = m_presets.GroupBy(p => new { p.ListID, p.UserID })
+                .Select(g => new PresetListsDTO { ListID = g.Key.ListID, UserID = g.Key.UserID, ListName = g.First().ListName })
+                .OrderBy(p => p.ListName).ToList();
+        }
+
+        public override int SelectedMailingYear
+        {
+            get { return base.SelectedMailingYear; }
+            set
+            {
+                base.SelectedMailingYear = value;
+                Mailings = MagazineMailings(string.Empty, value);
+                RaisePropertyChanged("Mailings");
+            }
+        }
+
+        public List<MailingDto> Mailings { get; private set; }
+        public List<PresetListsDTO> PresetLists { get; private set; }
+        public List<PresetCompaniesDTO> Companies { get; private set; }
+
+        // the companies of the chosen preset list
+        public PresetListsDTO SelectedPresetList
+        {
+            get { return m_list; }
+            set
+            {
+                m_list = value;
+                Companies = value == null ? new List<PresetCompaniesDTO>() : m_presets.Where(p => p.ListID == value.ListID && p.UserID == value.UserID).ToList();
+                RaisePropertyChanged("Companies");
+            }
+        }
+
+        public string SelectedMailingsStr
+        {
+            get { return CheckedOrAll(Mailings, p => p.IsChecked, p => p.MailingGroupId); }
+        }
+
+        public string SelectedCompaniesStr
+        {
+            get { return IdList(Companies, p => true, p => p.CompanyID); }
         }
     }
 
@@ -358,9 +499,38 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
         public MailingListPickerForAverageViewModel(IReportHostController controller, int mdiVersion, int userid)
         {
             MakeDefaultUser(userid);
+            Mailings = new List<MailingDto>();
         }
 
+        // the mailings of the year (the view's grid; the controller reads the selected rows on Continue)
+        public override int SelectedMailingYear
+        {
+            get { return base.SelectedMailingYear; }
+            set
+            {
+                base.SelectedMailingYear = value;
+                Mailings = MagazineMailings(string.Empty, value);
+                RaisePropertyChanged("Mailings");
+            }
+        }
+
+        public List<MailingDto> Mailings { get; private set; }
+        public bool IsShowAllMailings { get; set; }
+        public bool IsYearOnly { get; set; }
+        public bool IsMulti { get; set; }
         public bool IsCheckedInSales { get; set; }
+
+        protected override void Continue()
+        {
+            DialogResult = System.Windows.Forms.DialogResult.OK;
+            Messenger.Default.Send(ExtraMessages.ReportMsgContinueMailingPicker);
+        }
+
+        protected override void Cancel()
+        {
+            DialogResult = System.Windows.Forms.DialogResult.Cancel;
+            Messenger.Default.Send(ExtraMessages.ReportMsgCancelMailingPicker);
+        }
         public Visibility IsCategLVisible { get; set; }
         public Visibility RBVisible { get; set; }
         public Visibility IsShowAllMailingsVisible { get; set; }
@@ -394,11 +564,15 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
         }
     }
 
-    public class SumTimePickerModel : DateRangePickerModel
+    public class SumTimePickerModel : YearRepPickerModel
     {
         public SumTimePickerModel(IReportHostController controller)
         {
+            Publ = string.Empty;
         }
+
+        // the start of the mailing names to report on ("": all)
+        public string Publ { get; set; }
     }
 
     /// <summary>
@@ -406,57 +580,85 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
     /// </summary>
     public class SalesByRepSumPickerModel : YearRepPickerModel
     {
+        private RepsDTO m_team;
+        private readonly List<RepsDTO> m_all_reps;
+
         public SalesByRepSumPickerModel(IReportHostController controller, int div_mgr, int user_id)
         {
+            m_all_reps = RepsList;
             TeamsList = new List<RepsDTO> { new RepsDTO { ID = -99, FullName = "All" } };
             TeamsList.AddRange(RepsList.Where(p => p.SuperID == 0));
             SelectedTeam = TeamsList[0];
             PublList = Service.GetAllPublications().Select(p => new PublicationsDTO { ID = p.id, FullName = p.name, SName = p.shortname }).ToList();
             CampsList = new List<CampaignsDTO>();
-            PaymentsList = Sql.GetPaymentMethods().AsEnumerable().Select(r => new PaymentMethodsDTO
-            {
-                PaymentMethodID = Convert.ToInt32(r["PaymentMethodID"].ToString()),
-                PaymentMethod = r["PaymentMethod"].ToString()
-            }).ToList();
+            PaymentTypes = Service.GetAllPaymentTypes().ToList();
+            SelectedPaymentTypes = new List<PaymentTypeDto>();
+            // no division: the sales of every division
+            DIV = string.Empty;
         }
 
         public List<RepsDTO> TeamsList { get; private set; }
-        public RepsDTO SelectedTeam { get; set; }
+
+        // a team lists its reps only
+        public RepsDTO SelectedTeam
+        {
+            get { return m_team; }
+            set
+            {
+                m_team = value;
+                RepsList = value == null || value.ID == -99 ? m_all_reps : m_all_reps.Where(p => p.ID == value.ID || p.SuperID == value.ID).ToList();
+                RaisePropertyChanged("RepsList");
+            }
+        }
+
+        // the campaigns of the year
+        public override int SelectedMailingYear
+        {
+            get { return base.SelectedMailingYear; }
+            set
+            {
+                base.SelectedMailingYear = value;
+                CampsList = Sql.GetCampaignsByYear(value, false).AsEnumerable().Select(r => r["campaign"].ToString()).Distinct()
+                    .Select(c => new CampaignsDTO { Campaign = c }).ToList();
+                RaisePropertyChanged("CampsList");
+                OnYearChanged(value);
+            }
+        }
+
+        protected virtual void OnYearChanged(int year)
+        {
+        }
+
         public List<PublicationsDTO> PublList { get; set; }
         public List<CampaignsDTO> CampsList { get; set; }
-        public List<PaymentMethodsDTO> PaymentsList { get; set; }
+        public List<PaymentTypeDto> PaymentTypes { get; private set; }
+        public List<PaymentTypeDto> SelectedPaymentTypes { get; set; }
         public bool IsAllDates { get; set; }
         public bool SoloIncluded { get; set; }
         public bool SoloOnly { get; set; }
         public bool CoversIncl { get; set; }
         public string DIV { get; set; }
 
-        public string SelectedRepsStr
-        {
-            get { return IdList(RepsList, p => p.IsChecked, p => p.ID); }
-        }
-
-        public string SelectedPublStr
+        public virtual string SelectedPublStr
         {
             get { return IdList(PublList, p => p.IsChecked, p => p.ID); }
         }
 
+        // the campaigns as the queries compare them: 'A','B'
         public string SelectedCampsStr
         {
-            get { return IdList(CampsList, p => p.IsChecked, p => p.Campaign); }
+            get { return QuotedList(CampsList.Where(p => p.IsChecked).Select(p => p.Campaign)); }
         }
 
-        // no payment method chosen = all of them
-        public PaymentMethodsDTO SelectedPaymentMethod { get; set; }
-
+        // the payment type details (sd.paymenttypedetail_id / eo.paymentdetail); none picked = all of them
         public string SelectedPayments
         {
-            get { return SelectedPaymentMethod == null ? string.Empty : SelectedPaymentMethod.PaymentMethodID.ToString(); }
+            get { return CheckedOrAll(PaymentTypes, p => SelectedPaymentTypes.Contains(p), p => p.PaymentTypeId); }
         }
 
         public string SelectedPaymentsStr
         {
-            get { return SelectedPaymentMethod == null ? "All" : SelectedPaymentMethod.PaymentMethod; }
+            get { return SelectedPaymentTypes.Count == 0 ? "All" : string.Join(", ", SelectedPaymentTypes.Select(p => p.Displaytext)); }
         }
     }
 
@@ -466,14 +668,22 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
             : base(controller, div_mgr, user_id)
         {
             EnvMailings = new List<EnvelopsMailing>();
+            MagMailings = new List<MailingDto>();
         }
 
         public PublicationsDTO SelectedPubl { get; set; }
+        public List<MailingDto> MagMailings { get; set; }
         public List<EnvelopsMailing> EnvMailings { get; set; }
         public bool InclCovers { get; set; }
         public bool MagOnly { get; set; }
         public bool EnvOnly { get; set; }
         public bool IncludeEM { get; set; }
+
+        // the checked magazine mailings (the query's rs.mailingGroup in (...); none: all)
+        public override string SelectedPublStr
+        {
+            get { return IdList(MagMailings, p => p.IsChecked, p => p.MailingGroupId); }
+        }
 
         public string EnvMailingsCodes
         {
@@ -485,16 +695,19 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
             get { return IdList(EnvMailings, p => p.IsChecked, p => p.Id); }
         }
 
-        // the magazine mailings of the selected year and publications
+        // the envelope mailings of the year
+        protected override void OnYearChanged(int year)
+        {
+            EnvMailings = Sql.GetEnvelopsMailingsByYear(year, -1, "").AsEnumerable()
+                .Select(r => new EnvelopsMailing { Id = Convert.ToInt32(r["id"].ToString()), Code = r["code"].ToString(), Name = r["code"].ToString(), MailingYear = year }).ToList();
+            RaisePropertyChanged("EnvMailings");
+        }
+
+        // the magazine mailings of the selected year and publication (when the publication is picked)
         public void MagMailingsPupulate()
         {
-            DataTable tbl = Sql.GetMailingsByListPublsAndYear(SelectedPublStr, SelectedMailingYear);
-            EnvMailings = tbl.AsEnumerable().Select(r => new EnvelopsMailing
-            {
-                Id = Convert.ToInt32(r["MailingID"].ToString()),
-                Code = r["MC"].ToString(),
-                Name = r["MC"].ToString()
-            }).ToList();
+            MagMailings = SelectedPubl == null ? new List<MailingDto>() : MagazineMailings(SelectedPubl.ID.ToString(), SelectedMailingYear);
+            RaisePropertyChanged("MagMailings");
         }
     }
 
@@ -509,9 +722,12 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
             Campaigns = new List<CampaignsDTO>();
             Mailings = new List<EnvelopsMailing>();
             RepsList = ActiveReps();
+            ContinueCommand = new RelayCommand(() => this.Continue());
+            CancelCommand = new RelayCommand(() => CloseDialog(false));
         }
 
         private EnvelopsYears m_year;
+        private CampaignsDTO m_campaign;
 
         public List<EnvelopsYears> Years { get; private set; }
 
@@ -531,10 +747,21 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
                     .Select(r => new EnvelopsMailing { Id = Convert.ToInt32(r["id"].ToString()), Code = r["code"].ToString(), Name = r["code"].ToString(), MailingYear = year }).ToList();
                 RaisePropertyChanged("Campaigns");
                 RaisePropertyChanged("Mailings");
+                OnZonesChanged();
             }
         }
         public List<CampaignsDTO> Campaigns { get; set; }
-        public CampaignsDTO SelectedCampaign { get; set; }
+
+        public CampaignsDTO SelectedCampaign
+        {
+            get { return m_campaign; }
+            set
+            {
+                m_campaign = value;
+                OnZonesChanged();
+            }
+        }
+
         public List<EnvelopsMailing> Mailings { get; set; }
         public EnvelopsMailing SelectedMailing { get; set; }
         public List<RepsDTO> RepsList { get; set; }
@@ -543,10 +770,41 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
         public bool IsAllReps { get; set; }
         public int ShowFlag { get; set; }
 
+        public RelayCommand ContinueCommand { get; private set; }
+        public RelayCommand CancelCommand { get; private set; }
+
+        protected virtual void Continue()
+        {
+            CloseDialog(true);
+        }
+
+        // the year or the campaign changed: the pickers with zones list them again
+        protected virtual void OnZonesChanged()
+        {
+        }
+
         public void PopulateYears(List<EnvelopsYears> years)
         {
             Years = years;
             SelectedYear = years.LastOrDefault();
+        }
+
+        // the checked envelope mailings (none: all of the year)
+        public string SelectedMailingsStr
+        {
+            get { return CheckedOrAll(Mailings, p => p.IsChecked, p => p.Id); }
+        }
+
+        // the checked campaigns as the queries compare them: 'A','B' (none: all)
+        public string SelectedCampaignsStr
+        {
+            get { return IsAllCamps ? string.Empty : QuotedList(Campaigns.Where(p => p.IsChecked).Select(p => p.Campaign)); }
+        }
+
+        // the checked reps (none: all)
+        public string SelectedRepsStr
+        {
+            get { return IsAllReps ? string.Empty : IdList(RepsList, p => p.IsChecked, p => p.ID); }
         }
     }
 
@@ -555,6 +813,8 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
         public EnvSalesPerCampPickerModel(IReportHostController controller)
         {
         }
+
+        public bool SoloOnly { get; set; }
     }
 
     public class EnvSalesPerMailingPickerModel : EnvYearPickerModel
@@ -562,6 +822,13 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
         public EnvSalesPerMailingPickerModel(IReportHostController controller, int division_mgr, int user_id)
         {
             SelectedRep = RepsList.FirstOrDefault(p => p.ID == user_id);
+            PaymentTypes = Service.GetAllPaymentTypes().ToList();
+            SelectedPaymentTypes = new List<PaymentTypeDto>();
+            PaymentMethods = Sql.GetPaymentMethods().AsEnumerable().Select(r => new PaymentMethodsDTO
+            {
+                PaymentMethodID = Convert.ToInt32(r["PaymentMethodID"].ToString()),
+                PaymentMethod = r["PaymentMethod"].ToString()
+            }).ToList();
         }
 
         public int REPID { get; set; }
@@ -573,6 +840,34 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
         public Visibility IsShowVisible { get; set; }
         public Visibility IsShowVisible1 { get; set; }
         public Visibility IsPaymentMethod { get; set; }
+
+        public List<PaymentTypeDto> PaymentTypes { get; private set; }
+        public List<PaymentTypeDto> SelectedPaymentTypes { get; set; }
+        public List<PaymentMethodsDTO> PaymentMethods { get; private set; }
+        public PaymentMethodsDTO SelectedPaymentMethod { get; set; }
+
+        // the payment type details (eo.paymentdetail); none picked = all of them
+        public string SelectedPayments
+        {
+            get { return CheckedOrAll(PaymentTypes, p => SelectedPaymentTypes.Contains(p), p => p.PaymentTypeId); }
+        }
+
+        // -99: every payment method
+        public int SelectedPaymentMethodId
+        {
+            get { return MethodId(SelectedPaymentMethod); }
+        }
+
+        public static int MethodId(PaymentMethodsDTO method)
+        {
+            return method == null || method.PaymentMethodID == null ? -99 : method.PaymentMethodID.Value;
+        }
+
+        // a division manager (REPID set) sees his own sales
+        public string RepsForQuery
+        {
+            get { return REPID > 0 ? REPID.ToString() : SelectedRepsStr; }
+        }
     }
 
     public class SoloSalesPerMailingPickerModel : EnvSalesPerMailingPickerModel
@@ -590,20 +885,39 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
         }
     }
 
+    /// <summary>
+    ///     Envelope clients of the first mailing that are not in the second one
+    /// </summary>
     public class NotInMailingEnvPickerModel : EnvYearPickerModel
     {
         public NotInMailingEnvPickerModel(IReportHostController controller, int division_mgr, int user_id, bool full, string division)
         {
+            IsAllReps = true;
+            IsEnblAllReps = true;
+            RepsEnbl = true;
         }
 
         public bool IsEnblAllReps { get; set; }
         public bool RepsEnbl { get; set; }
+        public EnvelopsMailing SelectedMailing2 { get; set; }
+
+        // the query's rep: -99 for all reps, else the checked reps filter
+        public int RepForQuery
+        {
+            get { return RepOrAll(SelectedRepsStr); }
+        }
+
+        public static int RepOrAll(string reps)
+        {
+            return reps == string.Empty ? -99 : 0;
+        }
     }
 
     public class InseryionOrderPickerModel : EnvYearPickerModel
     {
         public InseryionOrderPickerModel(IReportHostController controller, bool full, string division)
         {
+            IsAllCamps = true;
             Zones = new List<EnvelopsArea>();
         }
 
@@ -612,10 +926,26 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
         public bool IsAllPanels { get; set; }
         public Visibility IsCompletedOnlyVisible { get; set; }
 
-        // the checked zones (none with "all zones")
+        // the checked zones' codes ('A1','B2'; none with "all zones")
         public string Z_S
         {
-            get { return IsAllZones ? string.Empty : IdList(Zones, p => p.IsChecked, p => p.Id); }
+            get { return IsAllZones ? string.Empty : QuotedList(Zones.Where(p => p.IsChecked).Select(p => p.Code)); }
+        }
+
+        // the zones (codes) of the year and campaign
+        protected override void OnZonesChanged()
+        {
+            int year;
+            if (SelectedYear == null || !int.TryParse(SelectedYear.Year, out year))
+                return;
+            Zones = Sql.GetListZonesByYearCampaign(year, SelectedCampaign == null ? string.Empty : SelectedCampaign.Campaign, true, string.Empty).AsEnumerable()
+                .Select(r => new EnvelopsArea { Code = r["code"].ToString(), Name = r["name"].ToString() }).ToList();
+            RaisePropertyChanged("Zones");
+        }
+
+        public string CampaignName
+        {
+            get { return IsAllCamps || SelectedCampaign == null ? string.Empty : SelectedCampaign.Campaign; }
         }
     }
 
@@ -636,6 +966,8 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
         {
             MakeDefaultUser(user_id);
         }
+
+        public bool ShowDetails { get; set; }
     }
 
     public class SalesActivityPickerModel : YearRepPickerModel
@@ -654,15 +986,70 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
         }
     }
 
+    /// <summary>
+    ///     Exclusive page / category reports: the mailings of a year, their areas, and the pages or categories
+    /// </summary>
     public class ExclusiveRepPickerModel : YearRepPickerModel
     {
+        private readonly IReportHostController m_controller;
+        private List<AreasDTO> m_areas;
+
         public ExclusiveRepPickerModel(IReportHostController controller)
         {
+            m_controller = controller;
+            Mailings = new List<MailingDto>();
+            SelectedAreas = new List<AreasDTO>();
+            Pages = controller.GetPagesList();
+            Categs = controller.GetCategsList();
+            AreasCommand = new RelayCommand(() => m_controller.GetAreasByMailings(SelectedMailingsStr, string.Empty));
         }
 
-        public List<AreasDTO> AreasList { get; set; }
+        public override int SelectedMailingYear
+        {
+            get { return base.SelectedMailingYear; }
+            set
+            {
+                base.SelectedMailingYear = value;
+                Mailings = MagazineMailings(string.Empty, value);
+                RaisePropertyChanged("Mailings");
+            }
+        }
+
+        public List<MailingDto> Mailings { get; private set; }
+
+        // the areas of the checked mailings (the controller fills them)
+        public List<AreasDTO> AreasList
+        {
+            get { return m_areas; }
+            set
+            {
+                m_areas = value;
+                RaisePropertyChanged("AreasList");
+            }
+        }
+
+        public List<AreasDTO> SelectedAreas { get; set; }
+        public List<PagesRequestDTO> Pages { get; private set; }
+        public List<CategsDTO> Categs { get; private set; }
+        public bool IsAvailableOnly { get; set; }
         public Visibility IsPageRep { get; set; }
         public Visibility IsCategRep { get; set; }
+
+        public RelayCommand AreasCommand { get; private set; }
+
+        public string SelectedMailingsStr
+        {
+            get { return CheckedOrAll(Mailings, p => p.IsChecked, p => p.MailingGroupId); }
+        }
+
+        // the picks the controller fills the ExclusiveRep table with
+        protected override void Continue()
+        {
+            m_controller.SelectedMailingsStr = SelectedMailingsStr;
+            m_controller.SelectedAreasStr = IdList(SelectedAreas, p => true, p => p.ID);
+            m_controller.SelectedCategoriesStr = IsPageRep == Visibility.Visible ? IdList(Pages, p => p.IsChecket, p => p.ID) : IdList(Categs, p => p.IsChecket, p => p.ID);
+            base.Continue();
+        }
     }
 
     /// <summary>
@@ -674,7 +1061,10 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
             bool allow_send_mail, string div, bool spec_camp)
         {
             SID = log_id;
-            ZonesList = new List<EnvelopsArea>();
+            IsAllCamps = true;
+            IsAllReps = true;
+            IsMUsersEnabled = true;
+            Zones = new List<EnvelopsArea>();
             MRepsList = RepsList;
             CoversList = new List<EnvCoverDTO>();
             Publications = new List<EnvelopsPublication>();
@@ -683,13 +1073,23 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
         public string TitlePicker { get; set; }
         public List<EnvelopsPublication> Publications { get; private set; }
         public EnvelopsPublication SelectedPublication { get; set; }
-        public List<EnvelopsArea> ZonesList { get; set; }
+        public List<EnvelopsArea> Zones { get; private set; }
+
+        // the checked zones (none: the data call takes every zone of the campaign)
+        public List<EnvelopsArea> ZonesList
+        {
+            get { return Zones.Where(p => p.IsChecked).ToList(); }
+        }
+
         public List<RepsDTO> MRepsList { get; set; }
         public RepsDTO MSelectedRep { get; set; }
         public List<EnvCoverDTO> CoversList { get; set; }
         public DataGridSelectionMode SelMode { get; set; }
         public int SID { get; set; }
+        // 0 house and apartment, 1 house, 2 apartment circulation
         public int CircType { get; set; }
+        // jobs outstanding: the production step not done yet (0 completed ... 4 bindery, 5 any)
+        public int StatusIndex { get; set; }
         public bool IsSalesMan { get; set; }
         public bool SwitchReps { get; set; }
         public bool IsMUsersEnabled { get; set; }
@@ -712,16 +1112,30 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
             get { return AsUser(base.SelectedRep); }
         }
 
+        // the single rep of the reps combo
+        public RepsDTO SingleRep
+        {
+            get { return base.SelectedRep; }
+            set { base.SelectedRep = value; }
+        }
+
+        // the single campaign of the campaign combo ("": all campaigns)
+        public string SelectedCampaignName
+        {
+            get { return IsAllCamps || SelectedCampaign == null ? string.Empty : SelectedCampaign.Campaign; }
+        }
+
         public List<RepsDTO> MultiSelectedUsers { get; set; }
 
+        // the checked campaigns as the queries compare them: 'A','B'
         public string SelectedMultiCamp
         {
-            get { return IdList(Campaigns, p => p.IsChecked, p => p.Campaign); }
+            get { return QuotedList(Campaigns.Where(p => p.IsChecked).Select(p => p.Campaign)); }
         }
 
         public string SelectedMailingCode
         {
-            get { return SelectedMailing == null ? string.Empty : SelectedMailing.Code; }
+            get { return M_L.Count == 0 ? string.Empty : M_L[0].Code; }
         }
 
         public string SelectedReleases
@@ -763,6 +1177,23 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
         public Visibility IsStatFilter { get; set; }
         public Visibility IsMultiCampaignVisible { get; set; }
         public Visibility IsCampaignVisible { get; set; }
+
+        // the zones of the year and campaign
+        protected override void OnZonesChanged()
+        {
+            if (SelectedYear == null || Zones == null)
+                return;
+            Zones = Sql.GetZonesForCoversList(SelectedCampaign == null ? string.Empty : SelectedCampaign.Campaign, SelectedYear.Year);
+            RaisePropertyChanged("Zones");
+        }
+
+        protected override void Continue()
+        {
+            MultiSelectedUsers = MRepsList.Where(p => p.IsChecked).ToList();
+            IsHause = CircType != 2;
+            DialogResult = System.Windows.Forms.DialogResult.OK;
+            Messenger.Default.Send(ExtraMessages.ReportMessageContinueFlyers);
+        }
     }
 
     /// <summary>
@@ -781,8 +1212,12 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
                 MName = System.Globalization.CultureInfo.InvariantCulture.DateTimeFormat.GetMonthName(m)
             }).ToList();
             RepsList = ActiveReps();
+            ContinueCommand = new RelayCommand(() => CloseDialog(true));
+            CancelCommand = new RelayCommand(() => CloseDialog(false));
         }
 
+        public RelayCommand ContinueCommand { get; private set; }
+        public RelayCommand CancelCommand { get; private set; }
         public MailingYearsDTO SelectedYear { get; set; }
         public List<MailingYearsDTO> MailingYearsCompare { get; set; }
         public List<MonthDTO> MonthsList { get; set; }
@@ -797,6 +1232,28 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
         }
 
         public List<PublicationsDTO> PublList { get; set; }
+    }
+
+    /// <summary>
+    ///     Time report: the users whose time to show (none: all that the user may see)
+    /// </summary>
+    public class TimeTrackingPickerModel : ReportPickerModel
+    {
+        public TimeTrackingPickerModel(Dictionary<int, string> users)
+        {
+            Users = users.Select(p => new RepsDTO { ID = p.Key, FullName = p.Value }).ToList();
+            ContinueCommand = new RelayCommand(() => CloseDialog(true));
+            CancelCommand = new RelayCommand(() => CloseDialog(false));
+        }
+
+        public List<RepsDTO> Users { get; private set; }
+        public RelayCommand ContinueCommand { get; private set; }
+        public RelayCommand CancelCommand { get; private set; }
+
+        public string SelectedUsers
+        {
+            get { return IdList(Users, p => p.IsChecked, p => p.ID); }
+        }
     }
 
     public class CheckConnectionModel : ReportPickerModel

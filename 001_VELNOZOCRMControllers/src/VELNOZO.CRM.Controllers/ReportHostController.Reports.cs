@@ -75,6 +75,8 @@ namespace VELNOZO.CRM.Controllers
                 case ReportTypes.EnvCoverOrders: InitializeEnvCoverOrders(); break;
                 case ReportTypes.ComparisonReportByPubl: InitializeComparisonRepByPubl(); break;
                 case ReportTypes.ComparisonReportByReps: InitializeComparisonRepByReps(); break;
+                case ReportTypes.InsertionOrder: InitializeInsOrderReport(); break;
+                case ReportTypes.RetentionReport: InitializeRetentionReport(); break;
                 default:
                     if (m_report_view_model != null && m_report_view_model.Model.ReportDataSources.Count == 0)
                     {
@@ -146,45 +148,77 @@ namespace VELNOZO.CRM.Controllers
                     return Fill(rds.GetSQLCommandForEnvSummaryRevenue(m_flyers_required_picker_model.SelectedReleases, m_flyers_required_picker_model.CircType,
                         m_flyers_required_picker_model.SelectedMultiCamp, m_flyers_required_picker_model.SelectedYear == null ? "" : m_flyers_required_picker_model.SelectedYear.Year));
                 case ReportTypes.EnvelopeFlyersRequired:
-                    return Fill(rds.GetSQLCommandForFlyersRequestedReportNew(m_flyers_required_picker_model.SelectedReleases, m_flyers_required_picker_model.SelectedMultiCamp));
+                case ReportTypes.MoneySaverEnvProductionReport:
+                    return Fill(rds.GetSQLCommandForFlyersRequestedReportNew(m_flyers_required_picker_model.SelectedReleases, m_flyers_required_picker_model.SelectedCampaignName));
                 case ReportTypes.DistributionSummary:
+                    // -99: every rep
                     return Fill(rds.GetSQLCommandForDistribSummaryRep2(m_flyers_required_picker_model.MultiSelectedUsers == null ? "" : string.Join(",", m_flyers_required_picker_model.MultiSelectedUsers.Select(p => p.ID)),
-                        FirstRelease(), m_flyers_required_picker_model.SID, m_flyers_required_picker_model.SelectedMultiCamp, fr, div));
+                        FirstRelease(), m_flyers_required_picker_model.IsAllReps ? -99 : m_flyers_required_picker_model.SingleRep != null ? m_flyers_required_picker_model.SingleRep.ID : m_flyers_required_picker_model.SID,
+                        m_flyers_required_picker_model.SelectedCampaignName, fr, div));
                 case ReportTypes.JobsOutstanding:
-                    return Fill(rds.GetSQLCommandForOutstandingJobRep(FirstRelease(), m_flyers_required_picker_model.SelectedMultiCamp, 0, fr, div, ""));
+                    return Fill(rds.GetSQLCommandForOutstandingJobRep(FirstRelease(), m_flyers_required_picker_model.SelectedCampaignName, m_flyers_required_picker_model.StatusIndex, fr, div, ""));
                 case ReportTypes.SummaryRevenueReportByMailings:
                     return Fill(rds.GetSQLCommandForMagSumRevenueRep("", true, SelectedMailingsStr));
                 case ReportTypes.RevenueReportByMailings:
-                    return sql.GetRevenueMailingData(mailingListPickerForAverageViewModel.SelectedMailingYear.ToString(), "");
+                    // the sales not cancelled, every payment type
+                    return Fill(rds.GetCommandForSalesPerMailingRevenue("", mailingListPickerForAverageViewModel.IsShowAllMailings, 1, "", SelectedMailingsStr, true));
+                case ReportTypes.SummaryAverageDollarRate:
+                    sql.MakeRateTable(datePickerViewModel.SelectedReps, -1, datePickerViewModel.SelectedStartDate.ToString("yyyy/MM/dd"), datePickerViewModel.SelectedEndDate.ToString("yyyy/MM/dd"), "", false);
+                    return sql.GetAverageRateData(false);
+                case ReportTypes.SummaryAverageDollarRateByMailings:
+                    {
+                        MailingListPickerForAverageViewModel m = mailingListPickerForAverageViewModel;
+                        sql.MakeRateTable1(m.SelectedRepsStr, m.IsShowAllMailings, -1, m.StartDate.ToString("yyyy/MM/dd"), m.EndDate.ToString("yyyy/MM/dd"), "", m.IsMulti, SelectedMailingsStr, m.IsYearOnly, m.SelectedMailingYear);
+                        return sql.GetAverageRateData(true);
+                    }
+                case ReportTypes.Category50Report:
+                    if (mailingListPickerForAverageViewModel.IsCheckedInSales)
+                        return sql.MakeCaregoryReportData1(SelectedMailingsStr, SelectedCategoriesStr);
+                    return sql.MakeCaregoryReportData3(SelectedMailingsStr, SelectedCategoriesStr, sql.GetReleaseIDSByMailingGroup1(SelectedMailingsStr), sql.GetCategsByCategIDS(SelectedCategoriesStr));
+                case ReportTypes.Comp50Report:
+                    return sql.MakeCompaniesReportData3(m_company_stat_model.SelectedMailingsStr, m_company_stat_model.SelectedCompaniesStr,
+                        sql.GetReleaseIDSByMailingGroup1(m_company_stat_model.SelectedMailingsStr), sql.GetCompaniesByIDS(m_company_stat_model.SelectedCompaniesStr));
                 case ReportTypes.InsertionWeight:
-                    return sql.GetInsertionWeightData(FirstRelease(), CampaignOf(m_ins_order_picker_model), m_ins_order_picker_model.Z_S, 0, fr, div);
+                    return sql.GetInsertionWeightData(MailingIdOf(m_ins_order_picker_model), CampaignOf(m_ins_order_picker_model), m_ins_order_picker_model.Z_S, 0, fr, div);
                 case ReportTypes.InsertionWeightSummary:
-                    return sql.GetInsertionWeightDataSum(FirstRelease(), CampaignOf(m_ins_order_picker_model), m_ins_order_picker_model.Z_S, 0, fr, div);
+                    return sql.GetInsertionWeightDataSum(MailingIdOf(m_ins_order_picker_model), CampaignOf(m_ins_order_picker_model), m_ins_order_picker_model.Z_S, 0, fr, div);
                 case ReportTypes.SalesActivityReport:
                     return sql.GetSalesActivityNew(Date(m_sales_activity_picker_model.StartDate), Date(m_sales_activity_picker_model.EndDate), RepOf(m_sales_activity_picker_model), 0);
                 case ReportTypes.OpenOrders:
-                    return sql.GetOpenOrdersRep(0);
+                    return sql.GetOpenOrdersRep(oop.SelectedProduct);
                 case ReportTypes.AccnHolds:
                     return sql.GetHoldsDataEnv(m_acc_holds_model.SelectedMailingYear, "", RepOf(m_acc_holds_model));
                 case ReportTypes.InactiveClients:
                     return sql.GetInactiveClientsRep("12", RepOf(m_inactive_client_picker_model));
                 case ReportTypes.ExclusiveReport:
                 case ReportTypes.ExclusivePageReport:
-                    return sql.GetExclusiveRepData(type == ReportTypes.ExclusivePageReport);
+                    {
+                        // the ExclusiveRep work table first, from the picked mailings, pages / categories and areas
+                        List<int> ids = SelectedCategoriesStr.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(p => Convert.ToInt32(p)).ToList();
+                        if (type == ReportTypes.ExclusivePageReport)
+                            sql.MakeExclusivePageTable1(SelectedMailingsStr, SelectedCategoriesStr, SelectedAreasStr, ids);
+                        else
+                            sql.MakeExclusiveTable1(SelectedMailingsStr, SelectedCategoriesStr, SelectedAreasStr, ids);
+                        return sql.GetExclusiveRepData(exclusive_picker_model.IsAvailableOnly);
+                    }
                 case ReportTypes.TimeReport:
-                    return sql.GetTimeTrackingData(user_id);
+                    return sql.GetTimeData(((TimeTrackingPickerModel)timeTrackingPicker.DataContext).SelectedUsers, profileController.CurrentUserProfile.UserDetails.mdiversion, user_id,
+                        profileController.CurrentUserProfile.UserDetails.username ?? "");
                 case ReportTypes.TimeReportSummary:
-                    return new SqlUtilsReports(connectionString).GetSummaryTimeData(Date(m_sumtimemodel.StartDate), Date(m_sumtimemodel.EndDate), "", "");
+                    return new SqlUtilsReports(connectionString).GetSummaryTimeData(m_sumtimemodel.StartDate.ToString("yyyy/MM/dd"), m_sumtimemodel.EndDate.ToString("yyyy/MM/dd"),
+                        m_sumtimemodel.SelectedRepsStr, m_sumtimemodel.Publ);
                 case ReportTypes.EnvSalesPerMailing:
                 case ReportTypes.EnvSalesPerMailingReps:
-                    return sql.GetEnvSalesPerMailingReportDataUnformatted(MailingOf(m_env_sales_per_mailing_model), RepOf(m_env_sales_per_mailing_model), 0,
-                        CampaignOf(m_env_sales_per_mailing_model), YearOf(m_env_sales_per_mailing_model), "", 0);
+                    return sql.GetEnvSalesPerMailingReportDataUnformatted(m_env_sales_per_mailing_model.SelectedMailingsStr, m_env_sales_per_mailing_model.RepsForQuery, m_env_sales_per_mailing_model.ShowFlag,
+                        m_env_sales_per_mailing_model.SelectedCampaignsStr, YearOf(m_env_sales_per_mailing_model), m_env_sales_per_mailing_model.SelectedPayments, m_env_sales_per_mailing_model.SelectedPaymentMethodId);
                 case ReportTypes.SoloSalesPerMailing:
-                    return sql.GetSoloSalesPerMailingReportDataUnformatted(MailingOf(m_solo_sales_per_mailing_model), RepOf(m_solo_sales_per_mailing_model), 0,
-                        CampaignOf(m_solo_sales_per_mailing_model), YearOf(m_solo_sales_per_mailing_model), "", 0);
+                    return sql.GetSoloSalesPerMailingReportDataUnformatted(m_solo_sales_per_mailing_model.SelectedMailingsStr, m_solo_sales_per_mailing_model.RepsForQuery, m_solo_sales_per_mailing_model.ShowFlag,
+                        m_solo_sales_per_mailing_model.SelectedCampaignsStr, YearOf(m_solo_sales_per_mailing_model), m_solo_sales_per_mailing_model.SelectedPayments, m_solo_sales_per_mailing_model.SelectedPaymentMethodId);
+                case ReportTypes.EnvSalesPerCamp:
+                    return sql.GetSalesPerCamp(m_camp_picker_model.SoloOnly, m_camp_picker_model.ShowFlag, m_camp_picker_model.SelectedRepsStr, m_camp_picker_model.SelectedMailingsStr, m_camp_picker_model.SelectedCampaignsStr);
                 case ReportTypes.NotInByMailingEn:
-                    return sql.GetDataForNotInByMailing1(MailingOf(m_not_in_mailing_env_picker_model), "", m_not_in_mailing_env_picker_model.SelectedRep == null ? -1 : m_not_in_mailing_env_picker_model.SelectedRep.ID,
-                        "", CampaignOf(m_not_in_mailing_env_picker_model), fr, div);
+                    return sql.GetDataForNotInByMailing1(MailingOf(m_not_in_mailing_env_picker_model), m_not_in_mailing_env_picker_model.SelectedMailing2 == null ? "" : m_not_in_mailing_env_picker_model.SelectedMailing2.Id.ToString(),
+                        m_not_in_mailing_env_picker_model.RepForQuery, m_not_in_mailing_env_picker_model.SelectedRepsStr, CampaignOf(m_not_in_mailing_env_picker_model), fr, div);
                 case ReportTypes.AdminSalesPerMailingReport:
                 case ReportTypes.RepSalesByMailingReport:
                 case ReportTypes.TCW:
@@ -196,7 +230,8 @@ namespace VELNOZO.CRM.Controllers
                     return sql.GetRevenueData(revenueReportPicker.SelectedReps, revenueReportPicker.SelectedPublStr, revenueReportPicker.SelectedYearsStr,
                         revenueReportPicker.SelectedAdSize, revenueReportPicker.SelectedMailings);
                 case ReportTypes.DigitalSales:
-                    return sql.GetDigitalSalesReportData(m_digital_sales_picker_model.SelectedMailingYear, "", "", 0, "", RepOf(m_digital_sales_picker_model), 0);
+                    // payment method -99: every method
+                    return sql.GetDigitalSalesReportData(m_digital_sales_picker_model.SelectedMailingYear, "", "", -99, "", RepOf(m_digital_sales_picker_model), 0);
                 default:
                     return null;
             }
@@ -265,14 +300,14 @@ namespace VELNOZO.CRM.Controllers
             return model.SelectedYear == null ? "" : model.SelectedYear.Year;
         }
 
-        private static string RepOf(EnvYearPickerModel model)
-        {
-            return model.IsAllReps || model.SelectedRep == null ? "" : model.SelectedRep.ID.ToString();
-        }
-
         private static string RepOf(YearRepPickerModel model)
         {
-            return model.SelectedRep == null ? "" : model.SelectedRep.ID.ToString();
+            return model.SelectedRepsStr;
+        }
+
+        private static int MailingIdOf(EnvYearPickerModel model)
+        {
+            return model.SelectedMailing == null ? -1 : model.SelectedMailing.Id;
         }
 
         /// <summary>

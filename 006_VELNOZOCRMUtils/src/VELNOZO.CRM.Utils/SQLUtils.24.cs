@@ -303,5 +303,19 @@ where sh.active = 'Y' and cd.companyname like('%' + @search + '%') order by cd.c
             return list;
         }
         #endregion
+
+        // the average rates that MakeRateTable / MakeRateTable1 put into their work tables
+        public DataTable GetAverageRateData(bool by_mailing)
+        {
+            string query = by_mailing ? "select Publ, AdSize, Rep, Rate, Mailing from AverageRateTableByMailing order by Rep, Publ, Mailing"
+                : "select Publ, AdSize, Rep, Rate from AverageRateTable order by Rep, Publ";
+            return FillTable(new SqlCommand(query, new SqlConnection(m_conn_str)));
+        }
+
+        // the zones (with their circulation) that the covers report lists for a campaign ("": all) of a year
+        public List<EnvelopsArea> GetZonesForCoversList(string camp, string year)
+        {
+            return GetZonesForCovers(camp, year);
+        }
     }
 }

@@ -486,6 +486,7 @@ namespace VELNOZO.CRM.Controllers
       }
 
       timeTrackingPicker.UsersDict = usersDict;
+      timeTrackingPicker.DataContext = new TimeTrackingPickerModel(usersDict);
       timeTrackingPicker.Execute();
     }
 

@@ -461,7 +461,12 @@ namespace VELNOZO.CRM.Utils
                 if (id.Trim() != string.Empty && !cover_ids.Contains(id))
                     cover_ids.Add(id);
             }
-            return GetAvalCoversOnly(ToSafeIdList(string.Join(",", cover_ids)));
+            // the zones of that year's envelope areas only
+            List<string> zones = GetZonesForCovers("", year.ToString()).Select(p => p.Zone).ToList();
+            DataTable aval = GetAvalCoversOnly(ToSafeIdList(string.Join(",", cover_ids)));
+            foreach (DataRow r in aval.Select().Where(p => !zones.Contains(p["zone"].ToString())))
+                aval.Rows.Remove(r);
+            return aval;
         }
 
         public DataTable GetCoversData(string mailings, string camp, string year, string selected_covers)
@@ -479,6 +484,8 @@ namespace VELNOZO.CRM.Utils
 
             DeleteCoversRepData();
             mailings_list = GetMailingsForCovers(mailings);
+            if (zones_list == null || zones_list.Count == 0)
+                zones_list = GetZonesForCovers(camp, year);
             covers = GetCoversForReport();
 
             cover_dockets_for_the_period = GetCoverDocketsByYear(Convert.ToInt32(year));

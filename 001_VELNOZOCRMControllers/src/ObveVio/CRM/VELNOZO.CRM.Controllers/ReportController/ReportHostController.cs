@@ -70,6 +70,9 @@ namespace VELNOZO.CRM.Controllers
                     }
                     break;
                 case ExtraMessages.ReportMsgContinueMailingPicker:
+                    this.mailingListPickerViewForAverage.GetSelectedMailings();
+                    this.SelectedMailingsStr = ReportPickerModel.CheckedOrAll(this.mailingListPickerForAverageViewModel.Mailings, p => p.IsChecked, p => p.MailingGroupId);
+                    this.SelectedCategoriesStr = string.Join(",", this.mailingListPickerViewForAverage.SelectedCategs.Count > 0 ? this.mailingListPickerViewForAverage.SelectedCategs : this.mailingListPickerViewForAverage.GetAllCategs());
                     this.mailingListPickerViewForAverage.Close();
                     break;
                 case ExtraMessages.ReportMessageExclusivePage:

@@ -108,6 +108,14 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
             string ids = IdList(items, isChecked, id);
             return ids.Length > 0 ? ids : IdList(items, p => true, id);
         }
+
+        /// <summary>
+        ///     The payment method id as the report queries take it: -99 for every method
+        /// </summary>
+        public static int MethodOrAll(PaymentMethodsDTO method)
+        {
+            return method == null || method.PaymentMethodID == null ? -99 : method.PaymentMethodID.Value;
+        }
     }
 
     /// <summary>
@@ -852,15 +860,9 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
             get { return CheckedOrAll(PaymentTypes, p => SelectedPaymentTypes.Contains(p), p => p.PaymentTypeId); }
         }
 
-        // -99: every payment method
         public int SelectedPaymentMethodId
         {
-            get { return MethodId(SelectedPaymentMethod); }
-        }
-
-        public static int MethodId(PaymentMethodsDTO method)
-        {
-            return method == null || method.PaymentMethodID == null ? -99 : method.PaymentMethodID.Value;
+            get { return MethodOrAll(SelectedPaymentMethod); }
         }
 
         // a division manager (REPID set) sees his own sales
@@ -910,6 +912,13 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
         public static int RepOrAll(string reps)
         {
             return reps == string.Empty ? -99 : 0;
+        }
+
+        // both mailings are needed (the query's in (...) of each)
+        protected override void Continue()
+        {
+            if (SelectedMailing != null && SelectedMailing2 != null)
+                base.Continue();
         }
     }
 

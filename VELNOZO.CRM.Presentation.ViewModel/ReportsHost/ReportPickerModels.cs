@@ -885,6 +885,13 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
         public CoversOrderPickerModel(IReportHostController controller)
         {
         }
+
+        // the report is of one mailing
+        protected override void Continue()
+        {
+            if (SelectedMailing != null)
+                base.Continue();
+        }
     }
 
     /// <summary>
@@ -955,6 +962,13 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
         public string CampaignName
         {
             get { return IsAllCamps || SelectedCampaign == null ? string.Empty : SelectedCampaign.Campaign; }
+        }
+
+        // the reports are of one mailing
+        protected override void Continue()
+        {
+            if (SelectedMailing != null)
+                base.Continue();
         }
     }
 
@@ -1075,6 +1089,7 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
             IsMUsersEnabled = true;
             Zones = new List<EnvelopsArea>();
             MRepsList = RepsList;
+            SingleRep = RepsList.FirstOrDefault(p => p.ID == log_id);
             CoversList = new List<EnvCoverDTO>();
             Publications = new List<EnvelopsPublication>();
         }

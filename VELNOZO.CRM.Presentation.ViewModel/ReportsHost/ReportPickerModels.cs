@@ -706,8 +706,7 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
         // the envelope mailings of the year
         protected override void OnYearChanged(int year)
         {
-            EnvMailings = Sql.GetEnvelopsMailingsByYear(year, -1, "").AsEnumerable()
-                .Select(r => new EnvelopsMailing { Id = Convert.ToInt32(r["id"].ToString()), Code = r["code"].ToString(), Name = r["code"].ToString(), MailingYear = year }).ToList();
+            EnvMailings = EnvYearPickerModel.EnvelopeMailings(year);
             RaisePropertyChanged("EnvMailings");
         }
 
@@ -751,8 +750,7 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
                     return;
                 Campaigns = Sql.GetCampaignsByYear(year, true).AsEnumerable()
                     .Select(r => new CampaignsDTO { Campaign = r["campaign"].ToString(), Division = r["division"].ToString() }).ToList();
-                Mailings = Sql.GetEnvelopsMailingsByYear(year, -1, "").AsEnumerable()
-                    .Select(r => new EnvelopsMailing { Id = Convert.ToInt32(r["id"].ToString()), Code = r["code"].ToString(), Name = r["code"].ToString(), MailingYear = year }).ToList();
+                Mailings = EnvelopeMailings(year);
                 RaisePropertyChanged("Campaigns");
                 RaisePropertyChanged("Mailings");
                 OnZonesChanged();
@@ -795,6 +793,13 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
         {
             Years = years;
             SelectedYear = years.LastOrDefault();
+        }
+
+        // the envelope mailings of the year
+        public static List<EnvelopsMailing> EnvelopeMailings(int year)
+        {
+            return Sql.GetEnvelopsMailingsByYear(year, -1, "").AsEnumerable()
+                .Select(r => new EnvelopsMailing { Id = Convert.ToInt32(r["id"].ToString()), Code = r["code"].ToString(), Name = r["code"].ToString(), MailingYear = year }).ToList();
         }
 
         // the checked envelope mailings (none: all of the year)

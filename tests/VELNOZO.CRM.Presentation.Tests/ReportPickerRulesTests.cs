@@ -49,6 +49,12 @@ namespace VELNOZO.CRM.Presentation.Tests
             public void GeneratePrintOrderExcelFile(string folder, EnvPrintOrderViewData order, List<PrintOrderPrintData> items) { }
             public void PrintInvoicesCompareReap(List<InvoicesCRMDTO> l_crm, List<InvoicesQBDTO> l_qb, string year, string selected_div, string qb_file, string date_par) { }
             public int ShowCheckConnDlg() { return 0; }
+            public IProfileController GetProflle() { return null; }
+            public List<PagesRequestDTO> GetPagesList() { return null; }
+            public List<AreasDTO> GetAreasByMailings(string mailings, string selectedTagIds) { return null; }
+            public string SelectedMailingsStr { get; set; }
+            public string SelectedAreasStr { get; set; }
+            public string SelectedCategoriesStr { get; set; }
         }
 
         [Fact]

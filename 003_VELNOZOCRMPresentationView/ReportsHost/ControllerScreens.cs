@@ -16,44 +16,6 @@ namespace VELNOZO.CRM.Presentation.View
     public class RepSelectionView : ReportPickerControl { }
 
     /// <summary>
-    ///     A dialog or tab whose model holds a list that the user selects in: the first grid of the model form
-    /// </summary>
-    public static class ScreenGrid
-    {
-        public static DataGrid Find(DependencyObject root)
-        {
-            if (root == null)
-                return null;
-            if (root is DataGrid)
-                return (DataGrid)root;
-            foreach (object child in LogicalTreeHelper.GetChildren(root))
-            {
-                DataGrid grid = Find(child as DependencyObject);
-                if (grid != null)
-                    return grid;
-            }
-            return null;
-        }
-
-        public static void ScrollTo(DependencyObject root, object item)
-        {
-            DataGrid grid = Find(root);
-            if (grid != null && item != null)
-            {
-                grid.SelectedItem = item;
-                grid.ScrollIntoView(item);
-            }
-        }
-
-        public static void Refresh(DependencyObject root)
-        {
-            DataGrid grid = Find(root);
-            if (grid != null)
-                grid.Items.Refresh();
-        }
-    }
-
-    /// <summary>
     ///     A new version is out: where to get it
     /// </summary>
     public class VersionUpdaterView : Window

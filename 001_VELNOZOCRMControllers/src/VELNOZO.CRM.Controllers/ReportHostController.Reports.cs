@@ -19,29 +19,11 @@ namespace VELNOZO.CRM.Controllers
     {
         /// <summary>
         ///     The .rdlc (under Reports\ beside the program, else embedded in it) of the reports whose data this controller
-        ///     fills in InitilizeReportView; the other reports set their own ReportPath.
+        ///     fills in InitilizeReportView; the reports with an Initialize* method of their own set their ReportPath there.
         /// </summary>
         public static string For(ReportTypes type)
         {
-            switch (type)
-            {
-                case ReportTypes.TelemarketingCallin1: return "Callin.rdlc";
-                case ReportTypes.TelemarketingCallin2: return "Callin2.rdlc";
-                case ReportTypes.TelemarketingLeads: return "TelemarketingLeadReport.rdlc";
-                case ReportTypes.StationDistribution: return "DistrStationRep1.rdlc";
-                case ReportTypes.EnvCoverOrders: return "EnvCoversOrdReport_2.rdlc";
-                case ReportTypes.EnvDetailsRevenueReport: return "EnvRevenueDetailsReport.rdlc";
-                case ReportTypes.EnvSummarySizeRevenueReport: return "EnvRevenueSizeSummaryReport_2.rdlc";
-                case ReportTypes.IndividualFlyersRequired: return "IndividualFlyersRequiredRep.rdlc";
-                case ReportTypes.InsertionAndCoverOrder: return "InsAndCovReport.rdlc";
-                case ReportTypes.InsertionOrder: return "InvReport3.rdlc";
-                case ReportTypes.CoversReport: return "AvalCoversRepOnly.rdlc";
-                case ReportTypes.SalesByRepSum: return "SalesByRepSumRep_3.rdlc";
-                case ReportTypes.SalesByRepSum1: return "SalesByRepSumRep_4.rdlc";
-                case ReportTypes.ComparisonReportByReps:
-                case ReportTypes.ComparisonReportByPubl: return "ComparisonReportByRep.rdlc";
-                default: return type + ".rdlc";
-            }
+            return type + ".rdlc";
         }
     }
 

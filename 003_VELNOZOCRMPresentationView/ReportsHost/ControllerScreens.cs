@@ -13,8 +13,6 @@ using VELNOZO.CRM.Common.Base.Controllers;
 
 namespace VELNOZO.CRM.Presentation.View
 {
-    public class RepSelectionView : ReportPickerControl { }
-
     /// <summary>
     ///     A dialog or tab whose model holds a list that the user selects in: the first grid of the model form
     /// </summary>

@@ -205,7 +205,6 @@ namespace VELNOZO.CRM.Presentation.View.Reports
         }
     }
 
-    public class NewClientPicker : ReportPickerWindow { }
     public class TimeSummaryPicker : ReportPickerWindow { }
     public class SalesByRepSumPicker : ReportPickerWindow { }
     public class RetentionPicker : ReportPickerWindow { }
@@ -217,23 +216,12 @@ namespace VELNOZO.CRM.Presentation.View.Reports
     public class AccountHoldsReportPicket : ReportPickerWindow { }
     public class DigitalSalesPicker : ReportPickerWindow { }
     public class InactivieClientsPicker : ReportPickerWindow { }
-    public class CampaignContributionPicker : ReportPickerWindow { }
     public class CompanyStatisticPicker : ReportPickerWindow { }
     public class InsertionOrderPicker : ReportPickerWindow { }
     public class InsertionAndCoverOrderPicker : ReportPickerWindow { }
     public class NotInMailingEnvPicker : ReportPickerWindow { }
     public class ComparisonPicker : ReportPickerWindow { }
     public class ComparisonPickerPubl : ReportPickerWindow { }
-    public class SalesAnalysisView : ReportPickerControl { }
-
-    public class DatePickerView : ReportPickerWindow
-    {
-        // division managers (mdiversion 1) report on their own reps only
-        public void EnableAll(int mdiversion)
-        {
-            IsEnabled = true;
-        }
-    }
 
     public class ExclusiveRepPickerView : ReportPickerWindow
     {

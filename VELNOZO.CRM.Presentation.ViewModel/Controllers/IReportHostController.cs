@@ -38,5 +38,6 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Controllers
         void GeneratePrintOrderExcelFile(string folder, EnvPrintOrderViewData order, List<PrintOrderPrintData> items);
         void PrintInvoicesCompareReap(List<InvoicesCRMDTO> l_crm, List<InvoicesQBDTO> l_qb, string year, string selected_div, string qb_file, string date_par);
         int ShowCheckConnDlg();
+        void CloseCampaignContributionPicker();
     }
 }

@@ -101,7 +101,12 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
     {
         public NewClientPickerModel(IReportHostController controller, int userid, int mdiversion)
         {
+            OkCommand = new RelayCommand(() => this.DialogResult = System.Windows.Forms.DialogResult.OK);
+            CancelCommand = new RelayCommand(() => this.DialogResult = System.Windows.Forms.DialogResult.Cancel);
         }
+
+        public RelayCommand OkCommand { get; private set; }
+        public RelayCommand CancelCommand { get; private set; }
     }
 
     public class DatePickerViewModel : ReportPickerModel
@@ -116,6 +121,8 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
             RepsList = ActiveReps();
             SelectedRep = RepsList.FirstOrDefault(p => p.ID == userid);
             IsAllUsers = mdiversion != 1;
+            OkCommand = new RelayCommand(() => this.Close(System.Windows.Forms.DialogResult.OK));
+            CancelCommand = new RelayCommand(() => this.Close(System.Windows.Forms.DialogResult.Cancel));
         }
 
         public DateTime SelectedStartDate { get; set; }
@@ -155,6 +162,15 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
         public Visibility IsRepListVisible { get; set; }
         public Visibility IsPaymentTypeVisible { get; set; }
         public Visibility IsMultipleVisible { get; set; }
+
+        public RelayCommand OkCommand { get; private set; }
+        public RelayCommand CancelCommand { get; private set; }
+
+        private void Close(System.Windows.Forms.DialogResult result)
+        {
+            this.DialogResult = result;
+            Messenger.Default.Send(Messages.CLOSE_SHOW_LEAD_SALES_VIEWED);
+        }
     }
 
     /// <summary>
@@ -527,13 +543,27 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
 
     public class CampaignContributionPickerModel : YearRepPickerModel
     {
+        private readonly IReportHostController m_controller;
+
         public CampaignContributionPickerModel(IReportHostController controller, IClientListController clientListController)
+            : base(controller.GetActiveSalesmans())
         {
+            m_controller = controller;
             Years = clientListController.GetYears();
+            OkCommand = new RelayCommand(() => this.Close(1));
+            CancelCommand = new RelayCommand(() => this.Close(0));
         }
 
         public List<EnvelopsYears> Years { get; private set; }
         public EnvelopsYears SelectedYear { get; set; }
+        public RelayCommand OkCommand { get; private set; }
+        public RelayCommand CancelCommand { get; private set; }
+
+        private void Close(int code)
+        {
+            this.ButtonCode = code;
+            m_controller.CloseCampaignContributionPicker();
+        }
     }
 
     public class CompanyStatisticModel : YearRepPickerModel
@@ -565,6 +595,8 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
             ContactList = reps.Select(AsUser).ToList();
             AlterUserList = ContactList;
             SelectedContact = ContactList.FirstOrDefault(p => p.id == userid);
+            OkCommand = new RelayCommand(() => this.Close(System.Windows.Forms.DialogResult.OK));
+            CancelCommand = new RelayCommand(() => this.Close(System.Windows.Forms.DialogResult.Cancel));
         }
 
         public List<user> ContactList { get; private set; }
@@ -575,6 +607,14 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
         public bool IsClearCoord { get; set; }
         public bool IsClearAlterUser { get; set; }
         public Visibility IsCoordPartVisible { get; set; }
+        public RelayCommand OkCommand { get; private set; }
+        public RelayCommand CancelCommand { get; private set; }
+
+        private void Close(System.Windows.Forms.DialogResult result)
+        {
+            this.DialogResult = result;
+            Messenger.Default.Send(Messages.CLOSE_ART_NOT_IN_EMAIL_LIST_REPORT_VIEW);
+        }
     }
 
     /// <summary>

@@ -49,6 +49,7 @@ namespace VELNOZO.CRM.Presentation.Tests
             public void GeneratePrintOrderExcelFile(string folder, EnvPrintOrderViewData order, List<PrintOrderPrintData> items) { }
             public void PrintInvoicesCompareReap(List<InvoicesCRMDTO> l_crm, List<InvoicesQBDTO> l_qb, string year, string selected_div, string qb_file, string date_par) { }
             public int ShowCheckConnDlg() { return 0; }
+            public void CloseCampaignContributionPicker() { Closed = true; }
         }
 
         [Fact]

@@ -1,0 +1,58 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
+using VELNOZO.CRM.Presentation.ViewModel.Controllers;
+using VELNOZO.CRM.Presentation.ViewModel.Reports;
+using VELNOZO.CRM.Service.Contracts.DTO;
+using Xunit;
+using DialogResult = System.Windows.Forms.DialogResult;
+
+namespace VELNOZO.CRM.Presentation.Tests
+{
+    public class ReportPickerViewsTests
+    {
+        // a controller that answers the reps / years lists and records the calls (the date and rep pickers' models hold
+        // Visibility properties, which need PresentationCore: they can't be loaded here)
+        private class Fake : RealProxy
+        {
+            public readonly List<string> Calls = new List<string>();
+
+            public Fake(Type type) : base(type) { }
+
+            public T As<T>() { return (T)this.GetTransparentProxy(); }
+
+            public override IMessage Invoke(IMessage msg)
+            {
+                var call = (IMethodCallMessage)msg;
+                this.Calls.Add(call.MethodName);
+                object result = null;
+                if (call.MethodName == "GetActiveSalesmans")
+                    result = new List<RepsDTO>();
+                else if (call.MethodName == "GetYears")
+                    result = new List<EnvelopsYears> { new EnvelopsYears { Year = "2024" }, new EnvelopsYears { Year = "2025" } };
+                return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
+            }
+        }
+
+        [Fact]
+        public void Campaign_contribution_and_new_clients_pickers_give_the_controller_their_ok()
+        {
+            var reports = new Fake(typeof(IReportHostController));
+            var model = new CampaignContributionPickerModel(reports.As<IReportHostController>(), new Fake(typeof(IClientListController)).As<IClientListController>());
+
+            model.OkCommand.Execute(null);
+            Assert.Equal(1, model.ButtonCode);
+            Assert.Equal("CloseCampaignContributionPicker", reports.Calls.Last());
+            model.CancelCommand.Execute(null);
+            Assert.Equal(0, model.ButtonCode);
+            Assert.Equal(2, reports.Calls.Count(p => p == "CloseCampaignContributionPicker"));
+
+            var clients = new NewClientPickerModel(reports.As<IReportHostController>(), 9, 4);
+            Assert.Equal(DialogResult.Cancel, clients.DialogResult);
+            clients.OkCommand.Execute(null);
+            Assert.Equal(DialogResult.OK, clients.DialogResult);
+        }
+    }
+}

@@ -13,8 +13,6 @@ using VELNOZO.CRM.Common.Base.Controllers;
 
 namespace VELNOZO.CRM.Presentation.View
 {
-    public class RepSelectionView : ReportPickerControl { }
-
     /// <summary>
     ///     A new version is out: where to get it
     /// </summary>

@@ -204,17 +204,4 @@ namespace VELNOZO.CRM.Presentation.View.Reports
             DataContextChanged += (s, e) => Content = ModelForm.Build(DataContext);
         }
     }
-
-    public class NewClientPicker : ReportPickerWindow { }
-    public class CampaignContributionPicker : ReportPickerWindow { }
-    public class SalesAnalysisView : ReportPickerControl { }
-
-    public class DatePickerView : ReportPickerWindow
-    {
-        // division managers (mdiversion 1) report on their own reps only
-        public void EnableAll(int mdiversion)
-        {
-            IsEnabled = true;
-        }
-    }
 }

@@ -44,5 +44,6 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Controllers
         string SelectedMailingsStr { get; set; }
         string SelectedAreasStr { get; set; }
         string SelectedCategoriesStr { get; set; }
+        void CloseCampaignContributionPicker();
     }
 }

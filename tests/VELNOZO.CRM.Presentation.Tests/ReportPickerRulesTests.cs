@@ -55,6 +55,7 @@ namespace VELNOZO.CRM.Presentation.Tests
             public string SelectedMailingsStr { get; set; }
             public string SelectedAreasStr { get; set; }
             public string SelectedCategoriesStr { get; set; }
+            public void CloseCampaignContributionPicker() { Closed = true; }
         }
 
         [Fact]

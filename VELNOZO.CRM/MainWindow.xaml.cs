@@ -48,6 +48,7 @@ namespace VELNOZO.CRM
         private void AddCoverOrder(object sender, RoutedEventArgs e) { Clients.ShowAddCoverOrderDlg(); }
         private void EditCoverOrder(object sender, RoutedEventArgs e) { int n; if (AskNumber("Cover order number", out n)) Clients.ShowEditCoverOrderDlg(n); }
         private void EditCoverDocket(object sender, RoutedEventArgs e) { int n; if (AskNumber("Docket number", out n)) Clients.ShowEditCoversDock(n); }
+        private void PrintEnvDocket(object sender, RoutedEventArgs e) { int n; if (AskNumber("Docket number", out n)) ControllerBase.Container.Resolve<ReportHostController>().PrintDocket(new Utils.SQLUtils(Utils.Config.getSqlConnectionString()).GetDockPrintData(n)); }
         private void EmailClient(object sender, RoutedEventArgs e) { int n; if (AskNumber("Client id", out n)) Clients.ShowEmailDlg(n); }
         private void EditCoverDockets(object sender, RoutedEventArgs e) { string d = AskText("Docket numbers (1,2,3)"); if (!string.IsNullOrEmpty(d)) Clients.ShowEditCoversMultiDockets(d); }
         private void ApproveCoordDockets(object sender, RoutedEventArgs e) { string d = AskText("Docket numbers awaiting approval (1,2,3)"); if (!string.IsNullOrEmpty(d)) Clients.ShowCoordMultiDockets(d, false); }

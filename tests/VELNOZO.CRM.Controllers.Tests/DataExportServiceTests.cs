@@ -4,6 +4,9 @@ using System.IO;
 using VELNOZO.CRM.Controllers;
 using Xunit;
 
+// Mono crashes when test classes load these assemblies' types on several threads at once: one at a time
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace VELNOZO.CRM.Controllers.Tests
 {
     public class DataExportServiceTests

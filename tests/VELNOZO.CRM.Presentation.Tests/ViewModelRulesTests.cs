@@ -7,6 +7,9 @@ using VELNOZO.CRM.Presentation.ViewModel.Model;
 using VELNOZO.CRM.Service.Contracts.DTO;
 using Xunit;
 
+// Mono crashes when test classes load these assemblies' types on several threads at once: one at a time
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace VELNOZO.CRM.Presentation.Tests
 {
     public class ViewModelRulesTests

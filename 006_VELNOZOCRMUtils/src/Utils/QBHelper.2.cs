@@ -189,7 +189,11 @@ namespace VELNOZO.CRM.Utils
 
             return rez_list;
         }
-        public List<ExpQBInvoicesOrders> GetInsEnvOrders1ForFlag1(string ids, int month, string month_str)
+        public List<ExpQBInvoicesOrders> GetInsEnvOrdersGorFlag1(string ids, int month, string month_str)
+        {
+            return GetInsEnvOrders1ForFlag1(ids, month, month_str, false);
+        }
+        public List<ExpQBInvoicesOrders> GetInsEnvOrders1ForFlag1(string ids, int month, string month_str, bool in_qb = true)
         {
             List<ExpQBInvoicesOrders> qb_orders = new List<ExpQBInvoicesOrders>();
             List<EnvelopsOrder> ins_orders = new List<EnvelopsOrder>();
@@ -227,7 +231,7 @@ where eo.id in (@idsparam)  and (eo.status is null or eo.status = '')  group by 
 
 
                 string orderid = tb1.Rows[i]["id"].ToString();
-                if (IsOrdersExistsInQB(orderid))
+                if (IsOrdersExistsInQB(orderid) == in_qb)
                 { 
 
                     eo.PaymentMethod = tb1.Rows[i]["paymentmethod"].ToString();

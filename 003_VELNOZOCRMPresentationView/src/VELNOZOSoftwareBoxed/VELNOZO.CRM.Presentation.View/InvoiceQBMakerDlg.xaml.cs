@@ -159,7 +159,7 @@ namespace VELNOZO.CRM.Presentation.View
             }
             else if (this.DefPublFlag == 1)
             {
-                List<ExpQBInvoicesOrders> l_env = m_qb_helper.GetInsEnvOrders1ForFlag1(this.IDS, monthi, monthi_str);
+                List<ExpQBInvoicesOrders> l_env = m_qb_helper.GetInsEnvOrdersGorFlag1(this.IDS, monthi, monthi_str);
                 this.dataGridOrders.ItemsSource = null;
                 this.dataGridOrders.ItemsSource = l_env;
 

@@ -24,7 +24,10 @@ namespace VELNOZO.CRM.Presentation.View
 
 			for (int i = 0; i < DetailsGrid.SelectedItems.Count; i++)
 			{
-				((QuotesDetails)DetailsGrid.SelectedItems[i]).IsChecked = true;
+				// the grid's new-row placeholder is no QuotesDetails
+				QuotesDetails d = DetailsGrid.SelectedItems[i] as QuotesDetails;
+				if (d != null)
+					d.IsChecked = true;
 			}
 
 		}

@@ -44,7 +44,18 @@ namespace VELNOZO.CRM.Presentation.ViewModel
                     note.TimeStamp = DateTime.Now;
                 }
             }
-            this.controller.SaveNotes(this.Notes.ToList());
+            // SaveNotes gives every new row of one call the same id: each new row on its own, then the others
+            foreach (NoteDto note in this.Notes.Where(p => p.Id == 0).ToList())
+            {
+                this.controller.SaveNotes(new[] { note });
+            }
+            this.controller.SaveNotes(this.Notes.Where(p => p.Id != 0).ToList());
+            // the stored rows (with their ids), so a second Save or a Delete acts on them
+            this.Notes.Clear();
+            foreach (NoteDto note in this.controller.GetAllNotes(this.m_user_id))
+            {
+                this.Notes.Add(note);
+            }
         }
 
         private void Delete()

@@ -20,7 +20,7 @@ namespace VELNOZO.CRM.Presentation.Tests
             public List<string> Calls = new List<string>();
             public user Saved;
             public List<user> Users = new List<user> { new user { id = 1, fname = "Ann", active = "Y" }, new user { id = 2, fname = "Bob", active = "N" } };
-            public List<NoteDto> Notes;
+            public List<List<NoteDto>> NoteSaves = new List<List<NoteDto>>();
             public void UpdateUser(user userToUpdate) { Saved = userToUpdate; }
             public List<DashMyLeadsDTO> PopulateLeadsDashList() => new List<DashMyLeadsDTO>();
             public List<DashMyClientDTO> PopulateClientDashList() => new List<DashMyClientDTO>();
@@ -62,8 +62,8 @@ namespace VELNOZO.CRM.Presentation.Tests
             public int UpdateJiraSettingOfPublication(List<JiraDrop> l) { Calls.Add("save publ " + l.Count); return 1; }
             public List<JiraUser> RetriveUserJiraSetting(string url, string u, string p) { Calls.Add("users " + url); return new List<JiraUser> { new JiraUser() }; }
             public int UpdateJiraSettingOfUser(List<JiraUser> l) { Calls.Add("save users " + l.Count); return 1; }
-            public IEnumerable<NoteDto> GetAllNotes(int userId) => new List<NoteDto> { new NoteDto { Id = 1, TimeStamp = new DateTime(2020, 5, 1) } };
-            public void SaveNotes(IEnumerable<NoteDto> noteDtos) { Notes = noteDtos.ToList(); }
+            public IEnumerable<NoteDto> GetAllNotes(int userId) => new List<NoteDto> { new NoteDto { Id = 1, Note = "old", TimeStamp = new DateTime(2020, 5, 1) } };
+            public void SaveNotes(IEnumerable<NoteDto> noteDtos) { NoteSaves.Add(noteDtos.ToList()); }
             public void DeleteNotes(IEnumerable<NoteDto> noteDtos) { }
         }
 
@@ -186,17 +186,20 @@ namespace VELNOZO.CRM.Presentation.Tests
         }
 
         [Fact]
-        public void NotesSaveGivesANewRowTheTimeAndKeepsTheOthers()
+        public void NotesSaveEachNewRowOnItsOwnWithItsTimeThenTheOthersAndReadTheStoredRowsAgain()
         {
             var profile = new Profile();
             var model = new PersonalNotesModel(profile, 3);
             model.Notes.Add(new NoteDto { Note = "call back" });
+            model.Notes.Add(new NoteDto { Note = "send proof" });
 
             model.SaveCommand.Execute(null);
 
-            Assert.Equal(new DateTime(2020, 5, 1), profile.Notes[0].TimeStamp);
-            Assert.True(DateTime.Now - profile.Notes[1].TimeStamp < TimeSpan.FromMinutes(1));
-            Assert.All(profile.Notes, n => Assert.Equal(3, n.UserId));
+            Assert.Equal(new[] { "call back", "send proof", "old" }, profile.NoteSaves.Select(l => string.Join(",", l.Select(n => n.Note))));
+            Assert.True(DateTime.Now - profile.NoteSaves[0][0].TimeStamp < TimeSpan.FromMinutes(1));
+            Assert.Equal(new DateTime(2020, 5, 1), profile.NoteSaves[2][0].TimeStamp);
+            Assert.All(profile.NoteSaves.SelectMany(l => l), n => Assert.Equal(3, n.UserId));
+            Assert.Equal(new[] { 1 }, model.Notes.Select(n => n.Id));
         }
 
         private class Meetings : IMeetingsController

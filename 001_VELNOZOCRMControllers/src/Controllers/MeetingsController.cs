@@ -110,10 +110,7 @@ namespace VELNOZO.CRM.Controllers
         /// <returns></returns>
         private DocumentContent InitilizeMeetingsViewModel()
         {
-            if (meetingsViewModel == null )
-            {
-                meetingsViewModel = new MeetingsViewModel(this) { Title = "Meetings" };
-            }
+            meetingsViewModel = new MeetingsViewModel(this) { Title = "Meetings" };
 
             meetingsView = new MeetingsView() { DataContext = meetingsViewModel };
 
@@ -129,10 +126,7 @@ namespace VELNOZO.CRM.Controllers
 
         private DocumentContent InitilizeAllMeetingsViewModel()
         {
-            if (allMeetingsViewModel == null)
-            {
-                allMeetingsViewModel = new MeetingsViewModel(this) { Title = "All Meetings" };
-            }
+            allMeetingsViewModel = new MeetingsViewModel(this) { Title = "All Meetings" };
 
             allMeetingsView = new MeetingsView() { DataContext = allMeetingsViewModel };
 

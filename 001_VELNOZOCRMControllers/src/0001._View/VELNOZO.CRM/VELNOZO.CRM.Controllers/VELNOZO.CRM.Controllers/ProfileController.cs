@@ -223,17 +223,8 @@ namespace VELNOZO.CRM.Controllers
                         break;
                     }
 
-                    if (this.m_sales_dash_model != null)
-                    {
-                        this.m_sales_dash_model.REPID = this.CurrentUserProfile.UserDetails.id;
-                        this.m_sales_dash_model.PopulateData();
-                    }
-
-                    if (this.m_ann != null)
-                    {
-                        ((DashAnnoun)this.m_ann).PopulateAnnoun();
-                    }
-
+                    // a log-in after Switch user: the dashboard and announcements of the new user
+                    this.FillDash();
                     break;
             }
         }
@@ -455,32 +446,9 @@ namespace VELNOZO.CRM.Controllers
         {
             if (this.startupViewModel == null)
             {
-                SQLUtils su = new SQLUtils(this.domainService.GetConnStrForAfapter());
                 this.startupViewModel = new StartupViewModel(this);
                 this.startupViewModel.CurrentUserProfile = this.CurrentUserProfile;
-                int mdiId = this.CurrentUserProfile.UserDetails.mdiversion;
-
-                this.m_ann = new DashAnnoun(su, mdiId);
-                ((DashAnnoun)this.m_ann).PopulateAnnoun();
-                m_ann.HorizontalAlignment = System.Windows.HorizontalAlignment.Stretch;
-                m_ann.VerticalAlignment = System.Windows.VerticalAlignment.Stretch;
-                startupViewModel.DashAnnoun = m_ann;
-
-                if (this.CurrentUserProfile.UserDetails.mdiversion != 1)
-                {
-                    this.startupViewModel.DashVisible = System.Windows.Visibility.Collapsed;
-                }
-                else
-                {
-                    this.startupViewModel.DashVisible = System.Windows.Visibility.Visible;
-                    m_sales_dash_model = new SalesDashModel(this);
-                    m_sales_dash_model.REPID = this.CurrentUserProfile.UserDetails.id;
-                    m_sales_dash_model.PopulateData();
-                    this.m_sl = new SalesDash { DataContext = this.m_sales_dash_model };
-                    this.m_sl.HorizontalAlignment = System.Windows.HorizontalAlignment.Stretch;
-                    this.m_sl.VerticalAlignment = System.Windows.VerticalAlignment.Stretch;
-                    this.startupViewModel.Dash = m_sl;
-                }
+                this.FillDash();
 
                 if (domainService.IsTest() == false)
                 {
@@ -501,6 +469,35 @@ namespace VELNOZO.CRM.Controllers
             content.Closed += this.NewDocumentClosed;
             content.Closing += (sender, arg) => { arg.Cancel = true; };
             return content;
+        }
+
+        // the announcements of the logged user's MDI group and, for MDI 1, the user's sales dashboard
+        private void FillDash()
+        {
+            SQLUtils su = new SQLUtils(this.domainService.GetConnStrForAfapter());
+            int mdiId = this.CurrentUserProfile.UserDetails.mdiversion;
+
+            this.m_ann = new DashAnnoun(su, mdiId);
+            ((DashAnnoun)this.m_ann).PopulateAnnoun();
+            m_ann.HorizontalAlignment = System.Windows.HorizontalAlignment.Stretch;
+            m_ann.VerticalAlignment = System.Windows.VerticalAlignment.Stretch;
+            startupViewModel.DashAnnoun = m_ann;
+
+            if (this.CurrentUserProfile.UserDetails.mdiversion != 1)
+            {
+                this.startupViewModel.DashVisible = System.Windows.Visibility.Collapsed;
+            }
+            else
+            {
+                this.startupViewModel.DashVisible = System.Windows.Visibility.Visible;
+                m_sales_dash_model = new SalesDashModel(this);
+                m_sales_dash_model.REPID = this.CurrentUserProfile.UserDetails.id;
+                m_sales_dash_model.PopulateData();
+                this.m_sl = new SalesDash { DataContext = this.m_sales_dash_model };
+                this.m_sl.HorizontalAlignment = System.Windows.HorizontalAlignment.Stretch;
+                this.m_sl.VerticalAlignment = System.Windows.VerticalAlignment.Stretch;
+                this.startupViewModel.Dash = m_sl;
+            }
         }
 
         private void dispatcherTimer_Tick(object sender, EventArgs e)

@@ -201,6 +201,55 @@ namespace VELNOZO.CRM.Presentation.ViewModel
             }
         }
 
+        /// <summary>The envelope (insert, PO, solo), cover and digital orders and the proposals of the selected contract.</summary>
+        private List<EnvelopsOrder> envOrders;
+
+        public List<EnvelopsOrder> EnvOrders
+        {
+            get { return this.envOrders; }
+            set
+            {
+                this.envOrders = value;
+                this.RaisePropertyChanged("EnvOrders");
+            }
+        }
+
+        private List<EnvCoverOrderPreview1> coverOrders;
+
+        public List<EnvCoverOrderPreview1> CoverOrders
+        {
+            get { return this.coverOrders; }
+            set
+            {
+                this.coverOrders = value;
+                this.RaisePropertyChanged("CoverOrders");
+            }
+        }
+
+        private List<DigitalOrderDTO> digitalOrders;
+
+        public List<DigitalOrderDTO> DigitalOrders
+        {
+            get { return this.digitalOrders; }
+            set
+            {
+                this.digitalOrders = value;
+                this.RaisePropertyChanged("DigitalOrders");
+            }
+        }
+
+        private List<QuoutesHeader> proposals;
+
+        public List<QuoutesHeader> Proposals
+        {
+            get { return this.proposals; }
+            set
+            {
+                this.proposals = value;
+                this.RaisePropertyChanged("Proposals");
+            }
+        }
+
         private string email2;
 
         public string Email2

@@ -128,5 +128,38 @@ namespace VELNOZO.CRM.Controllers.Tests
             Assert.Single(service.Calls, m => m.MethodName == "AddNewContact");
             Assert.Single(service.Calls, m => m.MethodName == "Save");
         }
+
+        // the client card's cover, digital and proposal tabs: the first-commit queries' column names (GetEnvCoverOrders,
+        // GetDigitalOrders, GetQuotesListForCalendar) on the properties the grids bind
+        [Fact]
+        public void ClientCardTabsMapTheRenamedQueryColumns()
+        {
+            DataTable cov = Table("ID", "OrderNum", "Mailing", "MailingID", "Zones", "Cover", "CoverType", "QTY", "Rate", "ArtworkRate", "SubTotal",
+                "HST", "Total", "franchise_rate", "Paymenttext", "PaymentPromotiontext", "PaymentMethod", "Commission", "Status", "Dockets", "ContractNum",
+                "BookingType");
+            DataRow c = cov.NewRow();
+            c["ID"] = "5"; c["OrderNum"] = "31"; c["Zones"] = "Z2"; c["Cover"] = "Back"; c["QTY"] = "900"; c["Paymenttext"] = "Net-30";
+            c["PaymentPromotiontext"] = "Spring"; c["Dockets"] = "7120";
+            cov.Rows.Add(c);
+            EnvCoverOrderPreview1 co = ClientLists.CoverOrders(cov, 44).Single();
+            Assert.Equal(new object[] { 31, 44, "Z2", "Back", 900, "Net-30", "Spring", "7120", null },
+                new object[] { co.OrderNum, co.HeaderID, co.Zone, co.Covers, co.QTY, co.PaymentName, co.PaymentPromotionName, co.Dockets, co.franchise_rate });
+
+            DataTable dig = Table("ID", "OrderNum", "product_id", "product_name", "MonthDisp", "quantity", "price", "Fee", "discount", "subtotal", "tax",
+                "total", "franchise_rate", "Paymenttext", "PaymentMethodName", "commission", "status", "REP");
+            DataRow d = dig.NewRow();
+            d["ID"] = "9"; d["OrderNum"] = "32"; d["product_name"] = "Banner"; d["quantity"] = "3"; d["franchise_rate"] = "1.5";
+            d["Paymenttext"] = "Net-30"; d["PaymentMethodName"] = "Visa";
+            dig.Rows.Add(d);
+            DigitalOrderDTO o = ClientLists.DigitalOrders(dig, 44).Single();
+            Assert.Equal(new object[] { 32, 44, "Banner", 3, 1.5m, "Net-30", "Visa" },
+                new object[] { o.OrderNum, o.HeaderID, o.ProductName, o.QTY, o.FranchiseRate, o.PaymentName, o.PaymentMethod });
+
+            DataTable quotes = Table("date_created", "date_modified", "presentation_date", "closing_date", "quote_name", "Stage", "probability", "SubT");
+            quotes.Rows.Add("2026-01-02", "2026-01-03", "2026-02-01", "2026-03-01", "Spring mailer", "Proposal", "50", "100");
+            QuoutesHeader q = ClientLists.Proposals(quotes).Single();
+            Assert.Equal(new object[] { "Spring mailer", "Proposal", "50", new DateTime(2026, 2, 1), new DateTime(2026, 3, 1) },
+                new object[] { q.QuoteName, q.StageID, q.Probability, q.PresentationDate, q.ClosingDate });
+        }
     }
 }

@@ -204,6 +204,51 @@ namespace VELNOZO.CRM.Controllers
             return l;
         }
 
+        /// <summary>
+        ///     The client card's cover orders: the rows of SQLUtils.GetEnvCoverOrders of a sales header
+        /// </summary>
+        public static List<EnvCoverOrderPreview1> CoverOrders(DataTable dt, int header_id)
+        {
+            return dt.AsEnumerable().Select(r => new EnvCoverOrderPreview1
+            {
+                ID = Int(r["ID"]) ?? 0, HeaderID = header_id, OrderNum = Int(r["OrderNum"]) ?? 0, Mailing = r["Mailing"].ToString(),
+                MailingID = Int(r["MailingID"]) ?? 0, Zone = r["Zones"].ToString(), Covers = r["Cover"].ToString(), CoverType = r["CoverType"].ToString(),
+                QTY = Int(r["QTY"]) ?? 0, Rate = Dec(r["Rate"]), ArtworkRate = Dec(r["ArtworkRate"]), SubTotal = Dec(r["SubTotal"]), HST = Dec(r["HST"]),
+                Total = Dec(r["Total"]), franchise_rate = r.IsNull("franchise_rate") ? (decimal?)null : Dec(r["franchise_rate"]),
+                PaymentName = r["Paymenttext"].ToString(), PaymentPromotionName = r["PaymentPromotiontext"].ToString(),
+                PaymentMethod = r["PaymentMethod"].ToString(), Commission = Dec(r["Commission"]), Status = r["Status"].ToString(),
+                Dockets = r.IsNull("Dockets") ? null : r["Dockets"].ToString(), ContractNum = r["ContractNum"].ToString(), BookingType = r["BookingType"].ToString()
+            }).ToList();
+        }
+
+        /// <summary>
+        ///     The client card's digital orders: the rows of SQLUtils.GetDigitalOrders of a sales header
+        /// </summary>
+        public static List<DigitalOrderDTO> DigitalOrders(DataTable dt, int header_id)
+        {
+            return dt.AsEnumerable().Select(r => new DigitalOrderDTO
+            {
+                ID = Int(r["ID"]) ?? 0, HeaderID = header_id, OrderNum = Int(r["OrderNum"]) ?? 0, PruductID = Int(r["product_id"]) ?? 0,
+                ProductName = r["product_name"].ToString(), MonthDisp = r["MonthDisp"].ToString(), QTY = Int(r["quantity"]) ?? 0, Price = Dec(r["price"]),
+                Fee = Dec(r["Fee"]), Discount = Dec(r["discount"]), SubTotal = Dec(r["subtotal"]), Tax = Dec(r["tax"]), Total = Dec(r["total"]),
+                FranchiseRate = r.IsNull("franchise_rate") ? (decimal?)null : Dec(r["franchise_rate"]), PaymentName = r["Paymenttext"].ToString(),
+                PaymentMethod = r["PaymentMethodName"].ToString(), Commission = Dec(r["commission"]), Status = r["status"].ToString(), REP = r["REP"].ToString()
+            }).ToList();
+        }
+
+        /// <summary>
+        ///     The client card's proposals: the rows of SQLUtils.GetQuotesListForCalendar (StageID holds the stage's name, the
+        ///     query has no id)
+        /// </summary>
+        public static List<QuoutesHeader> Proposals(DataTable dt)
+        {
+            return dt.AsEnumerable().Select(r => new QuoutesHeader
+            {
+                QuoteName = r["quote_name"].ToString(), StageID = r["Stage"].ToString(), Probability = r["probability"].ToString(),
+                PresentationDate = Date(r["presentation_date"]), ClosingDate = Date(r["closing_date"])
+            }).ToList();
+        }
+
         private static int? Int(object v)
         {
             return v == DBNull.Value ? (int?)null : Convert.ToInt32(v);

@@ -110,6 +110,14 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
         }
 
         /// <summary>
+        ///     The flyers-required pickers continue with a mailing, and with a campaign / rep where "All" is unticked
+        /// </summary>
+        public static bool HasPicks(int mailings, bool all_camps, string camps, bool all_reps, string reps)
+        {
+            return mailings > 0 && (all_camps || camps != string.Empty) && (all_reps || reps != string.Empty);
+        }
+
+        /// <summary>
         ///     The payment method id as the report queries take it: -99 for every method
         /// </summary>
         public static int MethodOrAll(PaymentMethodsDTO method)
@@ -288,10 +296,14 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
         private List<MailingDto> m_mailings;
         private List<RepsDTO> m_single_reps;
         private bool m_coords;
+        private readonly int m_log_id;
+        private readonly int m_mdi;
 
         public MailingListPickerModel(IReportHostController controller, int logId, int mdiVersion, bool isTeam)
         {
             m_controller = controller;
+            m_log_id = logId;
+            m_mdi = mdiVersion;
             GridList = new List<MailingDto>();
             // no team chosen: "No Selected" (-99)
             TeamsList = new List<RepsDTO> { new RepsDTO { ID = -99, FullName = "No Selected" } };
@@ -401,6 +413,12 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
             get { return IdList(RepsList, p => p.IsChecked, p => p.ID); }
         }
 
+        // production by mailing: a rep (mdiversion 1) himself, the others the checked reps (none: all reps), never an empty in ()
+        public string RepsOrAll
+        {
+            get { return m_mdi == 1 ? m_log_id.ToString() : CheckedOrAll(RepsList, p => p.IsChecked, p => p.ID); }
+        }
+
         public string TagsIds
         {
             get { return IdList(TagsList, p => p.IsChecked, p => p.ID); }
@@ -446,6 +464,8 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
         {
             // the years of an unformatted report show once it is asked for
             m_multi_year = Visibility.Collapsed;
+            // the team, the notice and the entry dates show where the controller asks for them
+            IsTeam = NoticeVisible = DataParameters = Visibility.Collapsed;
         }
 
         public Visibility IsPayMethod { get; set; }
@@ -880,7 +900,7 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
 
         public List<RepsDTO> TeamsList { get; private set; }
 
-        // a team lists its reps only
+        // a team lists its reps only, and picks them (the report covers the team its Team parameter names)
         public RepsDTO SelectedTeam
         {
             get { return m_team; }
@@ -888,6 +908,7 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
             {
                 m_team = value;
                 RepsList = value == null || value.ID == -99 ? m_all_reps : m_all_reps.Where(p => p.ID == value.ID || p.SuperID == value.ID).ToList();
+                m_all_reps.ForEach(p => p.IsChecked = value != null && value.ID != -99 && RepsList.Contains(p));
                 RaisePropertyChanged("RepsList");
             }
         }
@@ -1365,6 +1386,8 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
             IsAllCamps = true;
             IsAllReps = true;
             IsMUsersEnabled = true;
+            // a rep (mdiversion 1) can't switch to all / other reps: the controller sets it false
+            SwitchReps = true;
             Zones = new List<EnvelopsArea>();
             MRepsList = RepsList;
             SingleRep = RepsList.FirstOrDefault(p => p.ID == log_id);
@@ -1491,6 +1514,11 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
 
         protected override void Continue()
         {
+            // a mailing, and the campaign / rep of the list shown where "All" is unticked
+            string camps = IsMultiCampaignVisible == Visibility.Visible ? SelectedMultiCamp : SelectedCampaign == null ? string.Empty : SelectedCampaign.Campaign;
+            string reps = IsSingleRepsVisible == Visibility.Visible ? (SingleRep == null ? string.Empty : SingleRep.ID.ToString()) : IdList(MRepsList, p => p.IsChecked, p => p.ID);
+            if (!HasPicks(M_L.Count, IsAllCamps, camps, IsAllReps || IsRepsVisible != Visibility.Visible, reps))
+                return;
             MultiSelectedUsers = MRepsList.Where(p => p.IsChecked).ToList();
             IsHause = CircType != 2;
             DialogResult = System.Windows.Forms.DialogResult.OK;

@@ -24,6 +24,7 @@ namespace VELNOZO.CRM.Controllers
             else
                 dt = ut.GetInsertionOrderData1FR(m.SelectedMailing.Id, m.CampaignName, m.Z_S, 0, m.ShowFlag, m.SelectedYear.Year, user_div);
 
+            InsertionOrderReport.Model.ReportPath = m_st_path + "\\Reports\\InvReport3.rdlc";
             InsertionOrderReport.Model.ReportParameters = new[]
             {
                 new ReportParameter("Camp", m.CampaignName == string.Empty ? "ALL" : m.CampaignName),

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Microsoft.Reporting.WinForms;
@@ -77,7 +78,7 @@ namespace VELNOZO.CRM.Controllers
         {
             var rds = new ReportDomainService();
             var sql = new SQLUtils(connectionString);
-            bool fr = service.IsFRVer();
+            bool fr = service.IsFRVer() && profileController.CurrentUserProfile.UserDetails.sendmsg == "Y";
             string is_fr = fr ? "Y" : "N";
             string div = profileController.CurrentUserProfile.UserDetails.user_division;
             int user_id = profileController.CurrentUserProfile.UserDetails.id;
@@ -100,14 +101,14 @@ namespace VELNOZO.CRM.Controllers
                 case ReportTypes.RepSalesByMailingDateRange:
                     return Fill(rds.GetCommandForSalesPerMailingByDateRange(AllPaymentTypeIds(), datePickerViewModel.SelectedStartDate, datePickerViewModel.SelectedEndDate, datePickerViewModel.SelectedReps, 0));
                 case ReportTypes.RepSalesByRepbyMailing:
-                    // show type 1: the sales not cancelled
+                    // show type: the picked Contracts choice (0 all, 1 active, 2 cancelled, 3 pending)
                     return Fill(rds.GetCommandForSalesPerMailingBymailing(mailingListPickerViewModel.TagsIds, mailingListPickerViewModel.RepsIds, AllPaymentTypeIds(),
-                        mailingListPickerViewModel.MailingListIds, mailingListPickerViewModel.SelectedSalesRepId, 1, is_fr, div));
+                        mailingListPickerViewModel.MailingListIds, mailingListPickerViewModel.SelectedSalesRepId, m_selected_index, is_fr, div));
                 case ReportTypes.SalesPerMailingReport1:
                     return Fill(rds.GetCommandForProductionByMailing1(mailingListPickerViewModel.TagsIds, false, mailingListPickerViewModel.MailingListIds, is_fr, div));
                 case ReportTypes.SalesPerMailingReport2:
                     return Fill(rds.GetCommandForProductionByMailing2(mailingListPickerViewModel.TagsIds, false, mailingListPickerViewModel.MailingListIds,
-                        mailingListPickerViewModel.RepsIds, mailingListPickerViewModel.IsRepsAsCoords, is_fr, div));
+                        mailingListPickerViewModel.RepsOrAll, mailingListPickerViewModel.IsRepsAsCoords, is_fr, div));
                 case ReportTypes.ProductionNotInArea:
                     return Fill(rds.GetCommandForProductionByArea(GetReleaseAreaIdString(areaPickerViewModel.GridList.Where(p => p.IsChecked).ToList()), is_fr, div));
                 case ReportTypes.NotInByAreaReport:
@@ -118,7 +119,7 @@ namespace VELNOZO.CRM.Controllers
                     // "all dates" (use_entry_date): no entry-date range; a rep (mdiversion 1) sees his own sales, managers the picked rep or all
                     return Fill(rds.GetCommandForNotSignedContract(mailingListPickerViewModel.TagsIds, mailingListPickerViewModel.RepsIds, mailingListPickerViewModel.MailingListIds,
                         mailingListPickerViewModel.IsAllDates, profileController.CurrentUserProfile.UserDetails.mdiversion == 1 ? user_id : mailingListPickerViewModel.SelectedSalesRepId,
-                        mailingListPickerViewModel.StartDate.ToString("yyyy/MM/dd"), mailingListPickerViewModel.EndDate.ToString("yyyy/MM/dd"), is_fr, div));
+                        mailingListPickerViewModel.StartDate.ToString("yyyy/MM/dd", CultureInfo.InvariantCulture), mailingListPickerViewModel.EndDate.ToString("yyyy/MM/dd", CultureInfo.InvariantCulture), is_fr, div));
                 case ReportTypes.ProductionArtNotSingedOff:
                     return Fill(rds.GetSqlCommandNotSigneOffFill(mailingListPickerViewNewModel.SelectedMailing == null ? -1 : mailingListPickerViewNewModel.SelectedMailing.MailingGroupId,
                         mailingListPickerViewNewModel.SelectedRep == null ? "" : mailingListPickerViewNewModel.SelectedRep.ID.ToString(), is_fr, div));
@@ -147,12 +148,12 @@ namespace VELNOZO.CRM.Controllers
                 case ReportTypes.JobsOutstanding:
                     return Fill(rds.GetSQLCommandForOutstandingJobRep(FirstRelease(), m_flyers_required_picker_model.SelectedCampaignName, m_flyers_required_picker_model.StatusIndex, fr, div, ""));
                 case ReportTypes.SummaryRevenueReportByMailings:
-                    return Fill(rds.GetSQLCommandForMagSumRevenueRep("", true, SelectedMailingsStr));
+                    return Fill(rds.GetSQLCommandForMagSumRevenueRep("", mailingListPickerForAverageViewModel.IsShowAllMailings, SelectedMailingsStr));
                 case ReportTypes.RevenueReportByMailings:
                     // the sales not cancelled, every payment type
                     return Fill(rds.GetCommandForSalesPerMailingRevenue("", mailingListPickerForAverageViewModel.IsShowAllMailings, 1, "", SelectedMailingsStr, true));
                 case ReportTypes.SummaryAverageDollarRate:
-                    sql.MakeRateTable(datePickerViewModel.SelectedReps, -1, datePickerViewModel.SelectedStartDate.ToString("yyyy/MM/dd"), datePickerViewModel.SelectedEndDate.ToString("yyyy/MM/dd"), "", false);
+                    sql.MakeRateTable(datePickerViewModel.IsAllUsers || datePickerViewModel.SelectedRep == null ? "" : datePickerViewModel.SelectedSalesRepId.ToString(), -1, datePickerViewModel.SelectedStartDate.ToString("yyyy/MM/dd"), datePickerViewModel.SelectedEndDate.ToString("yyyy/MM/dd"), "", false);
                     return sql.GetAverageRateData(false);
                 case ReportTypes.SummaryAverageDollarRateByMailings:
                     {
@@ -213,7 +214,7 @@ namespace VELNOZO.CRM.Controllers
                 case ReportTypes.TCW:
                     // payment method -99: all methods
                     return Fill(rds.GetCommandForSalesPerMailing(mailingListPickerViewModel.TagsIds, mailingListPickerViewModel.RepsIds, -99, false,
-                        mailingListPickerViewModel.SelectedSalesRepId, 0, AllPaymentTypeIds(), mailingListPickerViewModel.MailingListIds, type == ReportTypes.RepSalesByMailingReport,
+                        mailingListPickerViewModel.SelectedSalesRepId, m_selected_index, AllPaymentTypeIds(), mailingListPickerViewModel.MailingListIds, type == ReportTypes.RepSalesByMailingReport,
                         mailingListPickerViewModel.SelectedSalesRepId == 0 ? -1 : mailingListPickerViewModel.SelectedSalesRepId));
                 case ReportTypes.RevenueReport:
                     return sql.GetRevenueData(revenueReportPicker.SelectedReps, revenueReportPicker.SelectedPublStr, revenueReportPicker.SelectedYearsStr,

@@ -133,7 +133,7 @@ left join envelope_stock est on est.id = ed.StockID
 left join EnvelopeDocketStatus eds on ed.DocketNumber = eds.DocketID 
           and eds.ID = (SELECT MAX(EnvelopeDocketStatus.ID) AS DDD  FROM EnvelopeDocketStatus where ed.DocketNumber = DocketID) 
 
-where ed.NonActive = 0 @frcondstr and ed.DocketMailingID = " + mailing_id.ToString() + @" group by ed.DocketOrderID, ed.DocketNumber, ed.DocketMailingID, ed.PrevDockNum,  est.description, ed.Inventory, ed.Instructions,eds.CreativeCompleted, eds.CreativeReceived, eds.Approved, eds.SToPrint, eds.Printing, eds.Bindery, eds.CreativeRevision, eds.OnProof, eds.ApprToPrint, eds.Mailed, eds,DelVer";
+where ed.NonActive = 0 @frcondstr and ed.DocketMailingID = " + mailing_id.ToString() + @" group by ed.DocketOrderID, ed.DocketNumber, ed.DocketMailingID, ed.PrevDockNum,  est.description, ed.Inventory, ed.Instructions,eds.CreativeCompleted, eds.CreativeReceived, eds.Approved, eds.SToPrint, eds.Printing, eds.Bindery, eds.CreativeRevision, eds.OnProof, eds.ApprToPrint, eds.Mailed, eds.DelVer";
                  query = query.Replace("@mailingid", mailing_id.ToString());
   
 
@@ -228,7 +228,7 @@ left join envelope_stock est on est.id = ed.StockID
 left join EnvelopeDocketStatus eds on ed.DocketNumber = eds.DocketID 
           and eds.ID = (SELECT MAX(EnvelopeDocketStatus.ID) AS DDD  FROM EnvelopeDocketStatus where ed.DocketNumber = DocketID) 
 
-where ed.NonActive = 0 @frcondstr and ed.DocketMailingID = " + mailing_id.ToString() + @" group by ed.DocketOrderID, ed.DocketNumber, ed.DocketMailingID, ed.PrevDockNum, est.description, ed.Inventory, ed.Instructions, eds.CreativeCompleted, eds.CreativeReceived, eds.Approved, eds.Printing, eds.SToPrint, eds.Bindery, eds.CreativeRevision, eds.OnProof, eds.ApprToPrint, eds.Mailed, eds,DelVer";
+where ed.NonActive = 0 @frcondstr and ed.DocketMailingID = " + mailing_id.ToString() + @" group by ed.DocketOrderID, ed.DocketNumber, ed.DocketMailingID, ed.PrevDockNum, est.description, ed.Inventory, ed.Instructions, eds.CreativeCompleted, eds.CreativeReceived, eds.Approved, eds.Printing, eds.SToPrint, eds.Bindery, eds.CreativeRevision, eds.OnProof, eds.ApprToPrint, eds.Mailed, eds.DelVer";
                  query = query.Replace("@mailingid", mailing_id.ToString());
                  userIds = SplitIdList(users);
                  query = query.Replace("@users1", BuildIdParameterList(userIds));
@@ -322,7 +322,7 @@ left join envelope_stock est on est.id = ed.StockID
 left join EnvelopeDocketStatus eds on ed.DocketNumber = eds.DocketID 
           and eds.ID = (SELECT MAX(EnvelopeDocketStatus.ID) AS DDD  FROM EnvelopeDocketStatus where ed.DocketNumber = DocketID) 
 
-where ed.NonActive = 0 @frcondstr and ed.DocketMailingID = " + mailing_id.ToString() + @" and ea.campaign = @campaign group by ed.DocketOrderID, ed.DocketMailingID, ed.DocketNumber, ed.PrevDockNum, est.description, ed.Inventory, ed.Instructions, eds.CreativeCompleted, eds.CreativeReceived, eds.Approved, eds.Printing, eds.SToPrint, eds.Bindery, eds.CreativeRevision, eds.OnProof, eds.ApprToPrint, eds.Mailed, eds,DelVer";
+where ed.NonActive = 0 @frcondstr and ed.DocketMailingID = " + mailing_id.ToString() + @" and ea.campaign = @campaign group by ed.DocketOrderID, ed.DocketMailingID, ed.DocketNumber, ed.PrevDockNum, est.description, ed.Inventory, ed.Instructions, eds.CreativeCompleted, eds.CreativeReceived, eds.Approved, eds.Printing, eds.SToPrint, eds.Bindery, eds.CreativeRevision, eds.OnProof, eds.ApprToPrint, eds.Mailed, eds.DelVer";
                 query = query.Replace("@mailingid", mailing_id.ToString());
 
             }
@@ -417,7 +417,7 @@ left join envelope_stock est on est.id = ed.StockID
 left join EnvelopeDocketStatus eds on ed.DocketNumber = eds.DocketID 
           and eds.ID = (SELECT MAX(EnvelopeDocketStatus.ID) AS DDD  FROM EnvelopeDocketStatus where ed.DocketNumber = DocketID) 
 
-where ed.NonActive = 0 @frcondstr and ed.DocketMailingID = " + mailing_id.ToString() + @"and ea.campaign = @campaign group by ed.DocketOrderID, ed.DocketMailingID, ed.DocketNumber, ed.PrevDockNum, est.description, ed.Inventory, ed.Instructions, eds.CreativeCompleted, eds.CreativeReceived, eds.Approved, eds.Printing, eds.SToPrint, eds.Bindery, eds.CreativeRevision, eds.OnProof, eds.ApprToPrint, eds.Mailed, eds,DelVer";
+where ed.NonActive = 0 @frcondstr and ed.DocketMailingID = " + mailing_id.ToString() + @"and ea.campaign = @campaign group by ed.DocketOrderID, ed.DocketMailingID, ed.DocketNumber, ed.PrevDockNum, est.description, ed.Inventory, ed.Instructions, eds.CreativeCompleted, eds.CreativeReceived, eds.Approved, eds.Printing, eds.SToPrint, eds.Bindery, eds.CreativeRevision, eds.OnProof, eds.ApprToPrint, eds.Mailed, eds.DelVer";
                 query = query.Replace("@mailingid", mailing_id.ToString());
                 userIds = SplitIdList(users);
                 query = query.Replace("@users1", BuildIdParameterList(userIds));

@@ -854,7 +854,7 @@ namespace VELNOZO.CRM.Domain
                 if (show_type == 1) show_type_cond_str = " (sd.contractCanceled = '' or sd.contractCanceled is null) ";
                 else if (show_type == 2) show_type_cond_str = " sd.contractCanceled = 'C' ";
                 else if (show_type == 3) show_type_cond_str = " sd.contractCanceled = 'P' ";
-                else show_type_cond_str = "";
+                else show_type_cond_str = " 1=1 ";
 
                 if (rep_id == 0)
                 {

@@ -165,6 +165,10 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
             RepsList = ActiveReps();
             SelectedRep = RepsList.FirstOrDefault(p => p.ID == userid);
             IsAllUsers = mdiversion != 1;
+            PaymentTypes = Service.GetAllPaymentTypes().ToList();
+            SelectedPaymentTypes = new List<PaymentTypeDto>();
+            // the payment types and the rate per thousand show where the controller asks for them
+            IsPaymentTypeVisible = IsMultipleVisible = Visibility.Collapsed;
             OkCommand = new RelayCommand(() => this.Close(System.Windows.Forms.DialogResult.OK));
             CancelCommand = new RelayCommand(() => this.Close(System.Windows.Forms.DialogResult.Cancel));
         }
@@ -176,6 +180,16 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
         public bool IsAllUsers { get; set; }
         public bool IsAllMRep { get; set; }
         public bool IsAllRepsEnbl { get; set; }
+        // average dollar rate: the rate per thousand
+        public bool IsMulti { get; set; }
+        public List<PaymentTypeDto> PaymentTypes { get; private set; }
+        public List<PaymentTypeDto> SelectedPaymentTypes { get; set; }
+
+        // the payment type details (ptd.ptd_id); none picked = all of them
+        public string PaymentTypeIds
+        {
+            get { return CheckedOrAll(PaymentTypes, p => SelectedPaymentTypes.Contains(p), p => p.PaymentTypeId); }
+        }
 
         public user SelectedUser
         {
@@ -466,6 +480,17 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
             m_multi_year = Visibility.Collapsed;
             // the team, the notice and the entry dates show where the controller asks for them
             IsTeam = NoticeVisible = DataParameters = Visibility.Collapsed;
+            PaymentTypes = Service.GetAllPaymentTypes().ToList();
+            SelectedPaymentTypes = new List<PaymentTypeDto>();
+        }
+
+        public List<PaymentTypeDto> PaymentTypes { get; private set; }
+        public List<PaymentTypeDto> SelectedPaymentTypes { get; set; }
+
+        // the payment type details (ptd.ptd_id); none picked = all of them
+        public string PaymentTypeIds
+        {
+            get { return CheckedOrAll(PaymentTypes, p => SelectedPaymentTypes.Contains(p), p => p.PaymentTypeId); }
         }
 
         public Visibility IsPayMethod { get; set; }
@@ -1393,6 +1418,7 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
             SingleRep = RepsList.FirstOrDefault(p => p.ID == log_id);
             CoversList = new List<EnvCoverDTO>();
             Publications = new List<EnvelopsPublication>();
+            PanelsList = new List<PanelsDTO>();
         }
 
         public string TitlePicker { get; set; }
@@ -1473,6 +1499,14 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
             get { return IdList(Mailings, p => p.IsChecked, p => p.Code); }
         }
 
+        public List<PanelsDTO> PanelsList { get; private set; }
+
+        // the checked panels as the queries compare them: 'A','B' (none: all)
+        public string SelectedPanels
+        {
+            get { return QuotedList(PanelsList.Where(p => p.IsChecked).Select(p => p.Panel)); }
+        }
+
         public string SelectedCoversStr
         {
             get { return IdList(CoversList, p => p.IsChecked, p => p.ID); }
@@ -1510,6 +1544,12 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
                 return;
             Zones = Sql.GetZonesForCoversList(SelectedCampaign == null ? string.Empty : SelectedCampaign.Campaign, SelectedYear.Year);
             RaisePropertyChanged("Zones");
+            // the panels of the year and campaign, where the picker shows them
+            if (IsPanelVisible != Visibility.Visible)
+                return;
+            PanelsList = Sql.GetPanelsByCampaign(Convert.ToInt32(SelectedYear.Year), SelectedCampaign == null ? string.Empty : SelectedCampaign.Campaign, true).AsEnumerable()
+                .Select(r => r["panel"].ToString()).Distinct().Select(p => new PanelsDTO { Panel = p }).ToList();
+            RaisePropertyChanged("PanelsList");
         }
 
         protected override void Continue()

@@ -99,10 +99,10 @@ namespace VELNOZO.CRM.Controllers
                 case ReportTypes.ArtNotInEmailList:
                     return Fill(rds.GetArtNotInEmailListReportFill(FirstMailingGroup()));
                 case ReportTypes.RepSalesByMailingDateRange:
-                    return Fill(rds.GetCommandForSalesPerMailingByDateRange(AllPaymentTypeIds(), datePickerViewModel.SelectedStartDate, datePickerViewModel.SelectedEndDate, datePickerViewModel.SelectedReps, 0));
+                    return Fill(rds.GetCommandForSalesPerMailingByDateRange(datePickerViewModel.PaymentTypeIds, datePickerViewModel.SelectedStartDate, datePickerViewModel.SelectedEndDate, datePickerViewModel.SelectedReps, 0));
                 case ReportTypes.RepSalesByRepbyMailing:
                     // show type: the picked Contracts choice (0 all, 1 active, 2 cancelled, 3 pending)
-                    return Fill(rds.GetCommandForSalesPerMailingBymailing(mailingListPickerViewModel.TagsIds, mailingListPickerViewModel.RepsIds, AllPaymentTypeIds(),
+                    return Fill(rds.GetCommandForSalesPerMailingBymailing(mailingListPickerViewModel.TagsIds, mailingListPickerViewModel.RepsIds, mailingListPickerViewModel.PaymentTypeIds,
                         mailingListPickerViewModel.MailingListIds, mailingListPickerViewModel.SelectedSalesRepId, m_selected_index, is_fr, div));
                 case ReportTypes.SalesPerMailingReport1:
                     return Fill(rds.GetCommandForProductionByMailing1(mailingListPickerViewModel.TagsIds, false, mailingListPickerViewModel.MailingListIds, is_fr, div));
@@ -146,14 +146,14 @@ namespace VELNOZO.CRM.Controllers
                         FirstRelease(), m_flyers_required_picker_model.IsAllReps ? -99 : m_flyers_required_picker_model.SingleRep != null ? m_flyers_required_picker_model.SingleRep.ID : m_flyers_required_picker_model.SID,
                         m_flyers_required_picker_model.SelectedCampaignName, fr, div));
                 case ReportTypes.JobsOutstanding:
-                    return Fill(rds.GetSQLCommandForOutstandingJobRep(FirstRelease(), m_flyers_required_picker_model.SelectedCampaignName, m_flyers_required_picker_model.StatusIndex, fr, div, ""));
+                    return Fill(rds.GetSQLCommandForOutstandingJobRep(FirstRelease(), m_flyers_required_picker_model.SelectedCampaignName, m_flyers_required_picker_model.StatusIndex, fr, div, m_flyers_required_picker_model.SelectedPanels));
                 case ReportTypes.SummaryRevenueReportByMailings:
                     return Fill(rds.GetSQLCommandForMagSumRevenueRep("", mailingListPickerForAverageViewModel.IsShowAllMailings, SelectedMailingsStr));
                 case ReportTypes.RevenueReportByMailings:
                     // the sales not cancelled, every payment type
                     return Fill(rds.GetCommandForSalesPerMailingRevenue("", mailingListPickerForAverageViewModel.IsShowAllMailings, 1, "", SelectedMailingsStr, true));
                 case ReportTypes.SummaryAverageDollarRate:
-                    sql.MakeRateTable(datePickerViewModel.IsAllUsers || datePickerViewModel.SelectedRep == null ? "" : datePickerViewModel.SelectedSalesRepId.ToString(), -1, datePickerViewModel.SelectedStartDate.ToString("yyyy/MM/dd"), datePickerViewModel.SelectedEndDate.ToString("yyyy/MM/dd"), "", false);
+                    sql.MakeRateTable(datePickerViewModel.IsAllUsers || datePickerViewModel.SelectedRep == null ? "" : datePickerViewModel.SelectedSalesRepId.ToString(), -1, datePickerViewModel.SelectedStartDate.ToString("yyyy/MM/dd"), datePickerViewModel.SelectedEndDate.ToString("yyyy/MM/dd"), "", datePickerViewModel.IsMulti);
                     return sql.GetAverageRateData(false);
                 case ReportTypes.SummaryAverageDollarRateByMailings:
                     {
@@ -214,7 +214,7 @@ namespace VELNOZO.CRM.Controllers
                 case ReportTypes.TCW:
                     // payment method -99: all methods
                     return Fill(rds.GetCommandForSalesPerMailing(mailingListPickerViewModel.TagsIds, mailingListPickerViewModel.RepsIds, -99, false,
-                        mailingListPickerViewModel.SelectedSalesRepId, m_selected_index, AllPaymentTypeIds(), mailingListPickerViewModel.MailingListIds, type == ReportTypes.RepSalesByMailingReport,
+                        mailingListPickerViewModel.SelectedSalesRepId, m_selected_index, mailingListPickerViewModel.PaymentTypeIds, mailingListPickerViewModel.MailingListIds, type == ReportTypes.RepSalesByMailingReport,
                         mailingListPickerViewModel.SelectedSalesRepId == 0 ? -1 : mailingListPickerViewModel.SelectedSalesRepId));
                 case ReportTypes.RevenueReport:
                     return sql.GetRevenueData(revenueReportPicker.SelectedReps, revenueReportPicker.SelectedPublStr, revenueReportPicker.SelectedYearsStr,

@@ -1,4 +1,8 @@
+using System.Linq;
 using System.Windows;
+using System.Windows.Controls;
+using VELNOZO.CRM.Presentation.ViewModel.Reports;
+using VELNOZO.CRM.Service.Contracts.DTO;
 
 namespace VELNOZO.CRM.Presentation.View.Reports
 {
@@ -17,6 +21,12 @@ namespace VELNOZO.CRM.Presentation.View.Reports
         public void EnableAll(int mdiversion)
         {
             IsEnabled = true;
+        }
+
+        // the picked payment types (none: all)
+        private void lbPayments_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            ((DatePickerViewModel)DataContext).SelectedPaymentTypes = lbPayments.SelectedItems.Cast<PaymentTypeDto>().ToList();
         }
     }
 }

@@ -99,6 +99,12 @@ namespace VELNOZO.CRM.Presentation.View.Reports
                 OnContractChanged(cbContracts.SelectedIndex);
         }
 
+        // the picked payment types (none: all)
+        private void lbPayments_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            Model.SelectedPaymentTypes = lbPayments.SelectedItems.Cast<PaymentTypeDto>().ToList();
+        }
+
         private void chbUnformatted_Click(object sender, RoutedEventArgs e)
         {
             if (OnUnformattedRep != null)

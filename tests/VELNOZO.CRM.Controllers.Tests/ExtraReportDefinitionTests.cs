@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
@@ -45,10 +46,22 @@ namespace VELNOZO.CRM.Controllers.Tests
             foreach (string[] r in Initialized)
             {
                 string method = Regex.Match(code, @"void " + r[1] + @"\(\)(.|\n)*?\n        }").Value;
+                // the report opens the .rdlc its method names, or the one of its type (ReportFiles.For)
+                Assert.True(method.Contains(r[0] + ".rdlc") || Enum.IsDefined(typeof(ReportTypes), r[0]), r[0]);
                 string sets = string.Join(",", Regex.Matches(method, @"\bName\s*=\s*""(\w+)""").Cast<Match>().Select(m => m.Groups[1].Value).Distinct().OrderBy(p => p));
                 string pars = string.Join(",", Regex.Matches(method, @"new ReportParameter\(""(\w+)""").Cast<Match>().Select(m => m.Groups[1].Value).Distinct().OrderBy(p => p));
                 Assert.Equal(sets + "|" + pars, Declared(root, r[0] + ".rdlc"));
             }
+        }
+
+        // individual flyers required: the four queries group by eds.DelVer (not "eds,DelVer", an unknown column eds)
+        [Fact]
+        public void Individual_flyers_queries_group_by_columns_of_eds()
+        {
+            string code = File.ReadAllText(Path.Combine(Here(), "..", "..", "006_VELNOZOCRMUtils", "src", "VELNOZO.CRM.Utils", "SQLUtils.13.cs"));
+            string method = Regex.Match(code, @"DataTable GetDataForIndicFlyersFR\((.|\n)*?\n        }").Value;
+            Assert.Equal(4, Regex.Matches(method, @"group by [^""]*eds\.DelVer""").Count);
+            Assert.DoesNotContain("eds,", method);
         }
 
         // "data sets|parameters" of an .rdlc, each sorted; every data set with fields

@@ -19,6 +19,17 @@ namespace VELNOZO.CRM.Controllers.Tests
             Assert.Equal("5", ReportPickerModel.CheckedOrAll(mailings, p => p.IsChecked, p => p.Id));
         }
 
+        // the flyers-required pickers continue with a mailing, and a campaign / rep where "All" is unticked
+        [Fact]
+        public void FlyersPickerNeedsAMailingAndTheCampaignOrRepOfAnUntickedAll()
+        {
+            Assert.False(ReportPickerModel.HasPicks(0, true, "", true, ""));
+            Assert.False(ReportPickerModel.HasPicks(1, false, "", true, ""));
+            Assert.False(ReportPickerModel.HasPicks(1, true, "", false, ""));
+            Assert.True(ReportPickerModel.HasPicks(1, true, "", true, ""));
+            Assert.True(ReportPickerModel.HasPicks(2, false, "'North'", false, "7"));
+        }
+
         // campaigns go to "campaign in (...)" quoted
         [Fact]
         public void CampaignsAreQuotedForTheInList()

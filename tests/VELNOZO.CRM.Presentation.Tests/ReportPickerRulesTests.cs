@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
 using VELNOZO.CRM.Domain;
 using VELNOZO.CRM.Presentation.ViewModel.Controllers;
 using VELNOZO.CRM.Presentation.ViewModel.Reports;
@@ -80,6 +82,33 @@ namespace VELNOZO.CRM.Presentation.Tests
             Assert.Equal("9", manager.RepsIds);
             Assert.Equal("4", manager.CompanyIds);
             Assert.Equal(System.Windows.Forms.DialogResult.OK, manager.DialogResult);
+        }
+
+        // production by mailing without money: a rep (mdiversion 1) himself, else the checked reps or all, never "in ()"
+        [Fact]
+        public void Production_without_money_takes_the_rep_himself_or_the_checked_or_all_reps()
+        {
+            var controller = new Reports();
+            Assert.Equal("7", new MailingListPickerModel(controller, 7, 1, false).RepsOrAll);
+            var manager = new MailingListPickerModel(controller, 7, 4, false);
+            Assert.Equal("7,9", manager.RepsOrAll);
+            manager.RepsList[1].IsChecked = true;
+            Assert.Equal("9", manager.RepsOrAll);
+        }
+
+        // sales by rep summary / by mailings: picking a team picks its reps (the report covers the team its Team parameter names)
+        [Fact]
+        public void Picking_a_team_picks_its_reps()
+        {
+            // the picker's own constructor reads the reps from the database: the reps are handed to it here
+            var model = (SalesByRepSumPickerModel)FormatterServices.GetUninitializedObject(typeof(SalesByRepSumPickerModel));
+            var reps = new List<RepsDTO> { new RepsDTO { ID = 3 }, new RepsDTO { ID = 7, SuperID = 3 }, new RepsDTO { ID = 9 } };
+            typeof(SalesByRepSumPickerModel).GetField("m_all_reps", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(model, reps);
+
+            model.SelectedTeam = new RepsDTO { ID = 3 };
+            Assert.Equal("3,7", model.SelectedRepsStr);
+            model.SelectedTeam = new RepsDTO { ID = -99 };
+            Assert.Equal("", model.SelectedRepsStr);
         }
 
         [Fact]

@@ -38,6 +38,18 @@ namespace VELNOZO.CRM.Tests.Domain
             Assert.DoesNotContain("rs.MailingTagID in(", sql);
         }
 
+        // the Contracts choice (0 all, 1 active, 2 cancelled, 3 pending) of TCW / sales per mailing and rep sales by mailing
+        [Fact]
+        public void SalesPerMailingTakesTheContractsChoice()
+        {
+            Assert.Contains("and sd.contractCanceled = 'C'", rds.GetCommandForSalesPerMailing("", "", -99, false, 0, 2, "1", "11", false).CommandText);
+
+            string all = rds.GetCommandForSalesPerMailingBymailing("", "", "1", "11", 0, 0, "N", "").CommandText;
+            Assert.DoesNotContain("where  and", all);
+            Assert.DoesNotContain("contractCanceled", all);
+            Assert.Contains("sd.contractCanceled = 'P'", rds.GetCommandForSalesPerMailingBymailing("", "", "1", "11", 7, 3, "N", "").CommandText);
+        }
+
         // rep sales by date range: the checked reps and the picked dates, cancelled sales left out
         [Fact]
         public void SalesByDateRangeFiltersThePickedRepsBetweenThePickedDates()

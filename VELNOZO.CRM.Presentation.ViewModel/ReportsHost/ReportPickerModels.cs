@@ -110,6 +110,14 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
         }
 
         /// <summary>
+        ///     The flyers-required pickers continue with a mailing, and with a campaign / rep where "All" is unticked
+        /// </summary>
+        public static bool HasPicks(int mailings, bool all_camps, string camps, bool all_reps, string reps)
+        {
+            return mailings > 0 && (all_camps || camps != string.Empty) && (all_reps || reps != string.Empty);
+        }
+
+        /// <summary>
         ///     The payment method id as the report queries take it: -99 for every method
         /// </summary>
         public static int MethodOrAll(PaymentMethodsDTO method)
@@ -157,6 +165,10 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
             RepsList = ActiveReps();
             SelectedRep = RepsList.FirstOrDefault(p => p.ID == userid);
             IsAllUsers = mdiversion != 1;
+            PaymentTypes = Service.GetAllPaymentTypes().ToList();
+            SelectedPaymentTypes = new List<PaymentTypeDto>();
+            // the payment types and the rate per thousand show where the controller asks for them
+            IsPaymentTypeVisible = IsMultipleVisible = Visibility.Collapsed;
             OkCommand = new RelayCommand(() => this.Close(System.Windows.Forms.DialogResult.OK));
             CancelCommand = new RelayCommand(() => this.Close(System.Windows.Forms.DialogResult.Cancel));
         }
@@ -168,6 +180,16 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
         public bool IsAllUsers { get; set; }
         public bool IsAllMRep { get; set; }
         public bool IsAllRepsEnbl { get; set; }
+        // average dollar rate: the rate per thousand
+        public bool IsMulti { get; set; }
+        public List<PaymentTypeDto> PaymentTypes { get; private set; }
+        public List<PaymentTypeDto> SelectedPaymentTypes { get; set; }
+
+        // the payment type details (ptd.ptd_id); none picked = all of them
+        public string PaymentTypeIds
+        {
+            get { return CheckedOrAll(PaymentTypes, p => SelectedPaymentTypes.Contains(p), p => p.PaymentTypeId); }
+        }
 
         public user SelectedUser
         {
@@ -288,10 +310,14 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
         private List<MailingDto> m_mailings;
         private List<RepsDTO> m_single_reps;
         private bool m_coords;
+        private readonly int m_log_id;
+        private readonly int m_mdi;
 
         public MailingListPickerModel(IReportHostController controller, int logId, int mdiVersion, bool isTeam)
         {
             m_controller = controller;
+            m_log_id = logId;
+            m_mdi = mdiVersion;
             GridList = new List<MailingDto>();
             // no team chosen: "No Selected" (-99)
             TeamsList = new List<RepsDTO> { new RepsDTO { ID = -99, FullName = "No Selected" } };
@@ -401,6 +427,12 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
             get { return IdList(RepsList, p => p.IsChecked, p => p.ID); }
         }
 
+        // production by mailing: a rep (mdiversion 1) himself, the others the checked reps (none: all reps), never an empty in ()
+        public string RepsOrAll
+        {
+            get { return m_mdi == 1 ? m_log_id.ToString() : CheckedOrAll(RepsList, p => p.IsChecked, p => p.ID); }
+        }
+
         public string TagsIds
         {
             get { return IdList(TagsList, p => p.IsChecked, p => p.ID); }
@@ -446,6 +478,19 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
         {
             // the years of an unformatted report show once it is asked for
             m_multi_year = Visibility.Collapsed;
+            // the team, the notice and the entry dates show where the controller asks for them
+            IsTeam = NoticeVisible = DataParameters = Visibility.Collapsed;
+            PaymentTypes = Service.GetAllPaymentTypes().ToList();
+            SelectedPaymentTypes = new List<PaymentTypeDto>();
+        }
+
+        public List<PaymentTypeDto> PaymentTypes { get; private set; }
+        public List<PaymentTypeDto> SelectedPaymentTypes { get; set; }
+
+        // the payment type details (ptd.ptd_id); none picked = all of them
+        public string PaymentTypeIds
+        {
+            get { return CheckedOrAll(PaymentTypes, p => SelectedPaymentTypes.Contains(p), p => p.PaymentTypeId); }
         }
 
         public Visibility IsPayMethod { get; set; }
@@ -880,7 +925,7 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
 
         public List<RepsDTO> TeamsList { get; private set; }
 
-        // a team lists its reps only
+        // a team lists its reps only, and picks them (the report covers the team its Team parameter names)
         public RepsDTO SelectedTeam
         {
             get { return m_team; }
@@ -888,6 +933,7 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
             {
                 m_team = value;
                 RepsList = value == null || value.ID == -99 ? m_all_reps : m_all_reps.Where(p => p.ID == value.ID || p.SuperID == value.ID).ToList();
+                m_all_reps.ForEach(p => p.IsChecked = value != null && value.ID != -99 && RepsList.Contains(p));
                 RaisePropertyChanged("RepsList");
             }
         }
@@ -1365,11 +1411,14 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
             IsAllCamps = true;
             IsAllReps = true;
             IsMUsersEnabled = true;
+            // a rep (mdiversion 1) can't switch to all / other reps: the controller sets it false
+            SwitchReps = true;
             Zones = new List<EnvelopsArea>();
             MRepsList = RepsList;
             SingleRep = RepsList.FirstOrDefault(p => p.ID == log_id);
             CoversList = new List<EnvCoverDTO>();
             Publications = new List<EnvelopsPublication>();
+            PanelsList = new List<PanelsDTO>();
         }
 
         public string TitlePicker { get; set; }
@@ -1450,6 +1499,14 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
             get { return IdList(Mailings, p => p.IsChecked, p => p.Code); }
         }
 
+        public List<PanelsDTO> PanelsList { get; private set; }
+
+        // the checked panels as the queries compare them: 'A','B' (none: all)
+        public string SelectedPanels
+        {
+            get { return QuotedList(PanelsList.Where(p => p.IsChecked).Select(p => p.Panel)); }
+        }
+
         public string SelectedCoversStr
         {
             get { return IdList(CoversList, p => p.IsChecked, p => p.ID); }
@@ -1487,10 +1544,21 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
                 return;
             Zones = Sql.GetZonesForCoversList(SelectedCampaign == null ? string.Empty : SelectedCampaign.Campaign, SelectedYear.Year);
             RaisePropertyChanged("Zones");
+            // the panels of the year and campaign, where the picker shows them
+            if (IsPanelVisible != Visibility.Visible)
+                return;
+            PanelsList = Sql.GetPanelsByCampaign(Convert.ToInt32(SelectedYear.Year), SelectedCampaign == null ? string.Empty : SelectedCampaign.Campaign, true).AsEnumerable()
+                .Select(r => r["panel"].ToString()).Distinct().Select(p => new PanelsDTO { Panel = p }).ToList();
+            RaisePropertyChanged("PanelsList");
         }
 
         protected override void Continue()
         {
+            // a mailing, and the campaign / rep of the list shown where "All" is unticked
+            string camps = IsMultiCampaignVisible == Visibility.Visible ? SelectedMultiCamp : SelectedCampaign == null ? string.Empty : SelectedCampaign.Campaign;
+            string reps = IsSingleRepsVisible == Visibility.Visible ? (SingleRep == null ? string.Empty : SingleRep.ID.ToString()) : IdList(MRepsList, p => p.IsChecked, p => p.ID);
+            if (!HasPicks(M_L.Count, IsAllCamps, camps, IsAllReps || IsRepsVisible != Visibility.Visible, reps))
+                return;
             MultiSelectedUsers = MRepsList.Where(p => p.IsChecked).ToList();
             IsHause = CircType != 2;
             DialogResult = System.Windows.Forms.DialogResult.OK;

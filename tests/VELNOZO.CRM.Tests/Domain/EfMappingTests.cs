@@ -39,5 +39,21 @@ namespace VELNOZO.CRM.Tests.Domain
                 Assert.Equal(column, (string)map.Attribute("ColumnName"));
             }
         }
+
+        // the first-commit SQL inserts these tables without a key value (identity columns): EF must not send the key
+        [Fact]
+        public void Keys_the_first_commit_sql_inserts_without_a_value_are_identity_columns()
+        {
+            XElement ssdl = Part("ssdl");
+            XNamespace s = ssdl.Name.Namespace;
+            var types = ssdl.Descendants(s + "EntitySet").ToDictionary(e => (string)e.Attribute("Table"), e => ((string)e.Attribute("EntityType")).Split('.').Last());
+            foreach (string table in new[] { "areas", "categories", "releaseschedule", "users", "contactdetails", "mailinggroup", "salesdetails", "salesheader" })
+            {
+                XElement type = ssdl.Elements(s + "EntityType").Single(e => (string)e.Attribute("Name") == types[table]);
+                string key = (string)type.Element(s + "Key").Element(s + "PropertyRef").Attribute("Name");
+                XElement p = type.Elements(s + "Property").Single(e => (string)e.Attribute("Name") == key);
+                Assert.True((string)p.Attribute("StoreGeneratedPattern") == "Identity", table + "." + key);
+            }
+        }
     }
 }

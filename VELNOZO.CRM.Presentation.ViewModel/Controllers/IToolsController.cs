@@ -26,6 +26,7 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Controllers
 
         // release schedule wizard
         List<mailingyear> GetAllMailingYears();
+        List<mailinggroup> GetAllMailingGroups();
         List<publication> GetAllPublications();
         List<area> GetAreaByPublication(int pubid);
         List<month> GetAllMonths();

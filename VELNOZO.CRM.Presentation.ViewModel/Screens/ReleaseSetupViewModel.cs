@@ -9,7 +9,7 @@ using VELNOZO.CRM.Presentation.ViewModel.Controllers;
 namespace VELNOZO.CRM.Presentation.ViewModel
 {
     /// <summary>
-    /// Release schedule wizard: year, publication, its areas and the months; the generated releases are added on Finish.
+    /// Release schedule wizard: year, the year's mailing group, publication, its areas and the months; the generated releases are added on Finish.
     /// </summary>
     public class ReleaseSetupViewModel : ScreenViewModelBase
     {
@@ -17,11 +17,15 @@ namespace VELNOZO.CRM.Presentation.ViewModel
         private publication m_selectedPublication;
         private List<area> m_areas = new List<area>();
         private ObservableCollection<releaseschedule> m_schedule;
+        private mailingyear m_selectedYear;
+        private List<mailinggroup> m_allGroups;
+        private List<mailinggroup> m_mailingGroups = new List<mailinggroup>();
 
         public ReleaseSetupViewModel(IToolsController controller)
         {
             this.controller = controller;
             this.Title = "Release Setup";
+            this.m_allGroups = controller.GetAllMailingGroups();
             this.MailingYears = controller.GetAllMailingYears();
             this.SelectedYear = this.MailingYears.FirstOrDefault(p => p.Curr == "Y");
             this.Publications = controller.GetAllPublications();
@@ -33,7 +37,29 @@ namespace VELNOZO.CRM.Presentation.ViewModel
 
         public List<mailingyear> MailingYears { get; private set; }
 
-        public mailingyear SelectedYear { get; set; }
+        public mailingyear SelectedYear
+        {
+            get { return this.m_selectedYear; }
+            set
+            {
+                this.m_selectedYear = value;
+                this.MailingGroups = value == null ? new List<mailinggroup>() : this.m_allGroups.Where(p => p.mailingYear == value.mailingYear1).ToList();
+                this.RaisePropertyChanged("SelectedYear");
+            }
+        }
+
+        /// <summary>The mailing groups of the year: Production lists the releases by group.</summary>
+        public List<mailinggroup> MailingGroups
+        {
+            get { return this.m_mailingGroups; }
+            set
+            {
+                this.m_mailingGroups = value;
+                this.RaisePropertyChanged("MailingGroups");
+            }
+        }
+
+        public mailinggroup SelectedMailingGroup { get; set; }
 
         public List<publication> Publications { get; private set; }
 
@@ -84,7 +110,7 @@ namespace VELNOZO.CRM.Presentation.ViewModel
         // one release a checked area and month of the range (editable in the grid before Finish)
         private void Generate()
         {
-            if (this.SelectedYear == null || this.SelectedPublication == null || this.StartMonth == null || this.EndMonth == null)
+            if (this.SelectedYear == null || this.SelectedMailingGroup == null || this.SelectedPublication == null || this.StartMonth == null || this.EndMonth == null)
             {
                 return;
             }
@@ -96,6 +122,7 @@ namespace VELNOZO.CRM.Presentation.ViewModel
                 {
                     releaseschedule rs = new releaseschedule();
                     rs.mailingYear = year;
+                    rs.mailingGroup = this.SelectedMailingGroup.mailingGroupId;
                     rs.publication_id = this.SelectedPublication.id;
                     rs.area_id = a.id;
                     rs.release_month_num = m.monthNum;

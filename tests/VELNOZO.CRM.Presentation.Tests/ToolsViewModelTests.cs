@@ -43,6 +43,7 @@ namespace VELNOZO.CRM.Presentation.Tests
         public void AddNewcategory(category category) { Call("AddNewcategory"); }
         public void AddNewPageRequest(pagerequest pagerequestRow) { Call("AddNewPageRequest"); }
         public List<mailingyear> GetAllMailingYears() { return new List<mailingyear> { new mailingyear { mailingYear1 = 2026, Curr = "Y" } }; }
+        public List<mailinggroup> GetAllMailingGroups() { return new List<mailinggroup> { new mailinggroup { mailingGroupId = 4, mailingYear = 2025 }, new mailinggroup { mailingGroupId = 6, mailingYear = 2026 }, new mailinggroup { mailingGroupId = 7, mailingYear = 2026 } }; }
         public List<publication> GetAllPublications() { return new List<publication> { new publication { id = 3, name = "North" } }; }
         public List<area> GetAreaByPublication(int pubid) { return Areas; }
         public List<month> GetAllMonths() { return Enumerable.Range(1, 12).Select(m => new month { monthNum = m, monthName = "M" + m, monthShortName = "m" + m }).ToList(); }
@@ -143,10 +144,12 @@ namespace VELNOZO.CRM.Presentation.Tests
         }
 
         [Fact]
-        public void Release_wizard_finishes_with_a_release_per_checked_area_and_month()
+        public void Release_wizard_finishes_with_a_release_per_checked_area_and_month_in_the_picked_mailing_group_of_the_year()
         {
             var tools = new FakeTools { Areas = { new area { id = 9, shortcode = "N1", circulation = 500, IsSelected = true }, new area { id = 10 } } };
             var model = new ReleaseSetupViewModel(tools) { SelectedPublication = new publication { id = 3 } };
+            Assert.Equal(new[] { 6, 7 }, model.MailingGroups.Select(p => p.mailingGroupId));
+            model.SelectedMailingGroup = model.MailingGroups[1];
             model.StartMonth = model.Months[1];
             model.EndMonth = model.Months[2];
 
@@ -156,7 +159,7 @@ namespace VELNOZO.CRM.Presentation.Tests
             var schedule = (ObservableCollection<releaseschedule>)tools.Saved;
             Assert.Equal("FinishReleaseWizard True", tools.Calls.Single());
             Assert.Equal(new[] { "N1m22026", "N1m32026" }, schedule.Select(p => p.displaycode));
-            Assert.All(schedule, p => Assert.True(p.area_id == 9 && p.publication_id == 3 && p.mailingYear == 2026 && p.circulation == 500 && p.active == "Y"));
+            Assert.All(schedule, p => Assert.True(p.area_id == 9 && p.publication_id == 3 && p.mailingYear == 2026 && p.mailingGroup == 7 && p.circulation == 500 && p.active == "Y"));
         }
 
         [Fact]

@@ -1492,6 +1492,11 @@ namespace VELNOZO.CRM.Controllers
             return domainModelService.GetAllMailingYear();
         }
 
+        public List<mailinggroup> GetAllMailingGroups()
+        {
+            return domainModelService.GetAllMailingGroups();
+        }
+
         /// <summary>
         /// Finds the publications by mailing year.
         /// </summary>

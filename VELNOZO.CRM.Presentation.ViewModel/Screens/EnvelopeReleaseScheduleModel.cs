@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using VELNOZO.CRM.Presentation.ViewModel.Base;
 using VELNOZO.CRM.Presentation.ViewModel.Controllers;
 using VELNOZO.CRM.Service.Contracts.DTO;
@@ -6,7 +7,7 @@ using VELNOZO.CRM.Service.Contracts.DTO;
 namespace VELNOZO.CRM.Presentation.ViewModel
 {
     /// <summary>
-    /// Envelope release schedule dialog: the mailing years it offers.
+    /// Envelope release schedule dialog: the mailing years it offers, the current one first.
     /// </summary>
     public class EnvelopeReleaseScheduleModel : ScreenViewModelBase
     {
@@ -15,7 +16,8 @@ namespace VELNOZO.CRM.Presentation.ViewModel
         public EnvelopeReleaseScheduleModel(IToolsController controller)
         {
             this.controller = controller;
-            this.EnvMailingYears = controller.GetYears();
+            string curr = controller.GetCurrYear().ToString();
+            this.EnvMailingYears = controller.GetYears().OrderBy(p => p.Year != curr).ToList(); // the dialog opens on the first: the current year
         }
 
         public List<EnvelopsYears> EnvMailingYears { get; set; }

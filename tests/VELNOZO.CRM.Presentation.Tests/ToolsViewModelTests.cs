@@ -35,7 +35,7 @@ namespace VELNOZO.CRM.Presentation.Tests
 
         public List<RepsDTO> GetRepsByTeam(int team_id) { return new List<RepsDTO>(); }
         public List<QuotesProducts> GetProductListForBudget(int year) { return new List<QuotesProducts>(); }
-        public List<EnvelopsYears> GetYears() { return new List<EnvelopsYears> { new EnvelopsYears { Year = "2026" } }; }
+        public List<EnvelopsYears> GetYears() { return new List<EnvelopsYears> { new EnvelopsYears { Year = "2025" }, new EnvelopsYears { Year = "2026" }, new EnvelopsYears { Year = "2027" } }; }
         public virtual List<ParentToolsDataDTO> GetAllLS() { return new List<ParentToolsDataDTO>(); }
         public List<ChildToolsDataDTO> GetAllLSDetails() { return new List<ChildToolsDataDTO>(); }
         public void SaveData() { Call("SaveData"); }
@@ -160,6 +160,14 @@ namespace VELNOZO.CRM.Presentation.Tests
             Assert.Equal("FinishReleaseWizard True", tools.Calls.Single());
             Assert.Equal(new[] { "N1m22026", "N1m32026" }, schedule.Select(p => p.displaycode));
             Assert.All(schedule, p => Assert.True(p.area_id == 9 && p.publication_id == 3 && p.mailingYear == 2026 && p.mailingGroup == 7 && p.circulation == 500 && p.active == "Y"));
+        }
+
+        [Fact]
+        public void Envelope_release_schedule_years_start_with_the_current_mailing_year_the_dialog_opens_on()
+        {
+            var model = new EnvelopeReleaseScheduleModel(new FakeTools());
+
+            Assert.Equal(new[] { "2026", "2025", "2027" }, model.EnvMailingYears.Select(p => p.Year));
         }
 
         [Fact]

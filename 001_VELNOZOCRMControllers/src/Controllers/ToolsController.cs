@@ -815,6 +815,7 @@ namespace VELNOZO.CRM.Controllers
             IClientListController vc = Unity.ResolveFor<IClientListController>();
             List<mailingyear> lmys = GetAllMailingYears();
             List<RepsDTO> lt = vc.GetREPTeam();
+            lt.Insert(0, new RepsDTO { ID = -99, FName = "All", user_div = "Dummy" }); // the dialog's "all teams" entry
             if (list_isFiltered)
             {
                 lt = lt.Where(p => p.user_div.ToUpper() == div.ToUpper() || p.user_div == "Dummy").ToList();

@@ -91,6 +91,25 @@ namespace VELNOZO.CRM.Controllers
         }
 
         /// <summary>
+        ///     The rows of SQLUtils.GetEnvProdByConditions for the export: User Num from PrevDockNum, Status from the docket
+        ///     status flags (as first-commit GetEnvelopsOrders), Sub Total from the order; a franchise user sees money (ShowFin)
+        ///     only for his division's companies, as the first-commit production queries set ShowFin
+        /// </summary>
+        public static List<DocketProdView> EnvProdView(DataTable dt, VELNOZO.CRM.Utils.SQLUtils utils, bool is_fr, string user_division)
+        {
+            List<DocketProdView> l = EnvProdView(dt);
+            for (int i = 0; i < l.Count; i++)
+            {
+                DataRow r = dt.Rows[i];
+                l[i].UserNumber = r["PrevDockNum"].ToString();
+                l[i].Status = utils.GetDocketStatusLegends(r);
+                l[i].SubTotal = Dec(r["SubTotal"]);
+                l[i].ShowFin = !is_fr || r["CompanyDiv"].ToString() == user_division ? "Y" : "N";
+            }
+            return l;
+        }
+
+        /// <summary>
         ///     The rows of SQLUtils.GetInboundSalesListNoNote / GetInboundSalesListNoSale
         /// </summary>
         public static List<InboundSalesDTO> InboundSales(DataRowCollection rows)

@@ -288,6 +288,7 @@ namespace VELNOZO.CRM.Utils
                 eo2.shipping as Shipping,
                 eo2.size as Stock,
                 eo2.status as ORDST,
+                eo2.subtotal as SubTotal,
                 sum(isnull(eoa.quantity, 0) + isnull(eoa.quantity_a, 0)) as QTY, 
 
                 (
@@ -473,7 +474,7 @@ namespace VELNOZO.CRM.Utils
         sql += " ) ";
       }
 
-      sql += ") and ((eo.status <> 'C' and eo.status <> 'L' and eo.status <> 'Q' and eo.status <> 'A' and eo.status <> 'R' and eo.status <> 'S' and eo.status <> 'D') or eo.status is null) group by bt.name, bt.id, ed.ArtworkRate,d.Name,ea.panel,eo.id,eo.date_created,ed.ID,ed.jira_id,eo2.order_num,eo2.rate,eo2.rate_po,eo2.rate_solo,eo2.shipping,eo2.size,eo2.status,cd.email,cd.ARC, cd.Tier,c.category,u.shortname,stat.statusID,cd.division,stat.statusName,sh.lead_id,cd.companyname,ed.DocketOrderID, ed.Sheets, ed.Instructions, ed.DocketNumber, ed.IsInventory, ed.DocketMailingID, ed.SoloReqDate, ed.UpdatedSoloReqDate, ed.Inventory, ed.Location, ebm.Name, ed.Name, ed.PrevDockNum, ed.NonActive, eds.OnProof, est.description, est.size, eds.Approved, eds.bindery, eds.CreativeCompleted, eds.CreativeRevision, eds.CreativeReceived, eds.SToPrint, eds.Printing, eds.OperationDate, eds.ApprToPrint, eds.Mailed, eds.DelVer, ed.banner,ed.DocketNumber,ea.campaign,ea.Division order by ed.DocketNumber ";
+      sql += ") and ((eo.status <> 'C' and eo.status <> 'L' and eo.status <> 'Q' and eo.status <> 'A' and eo.status <> 'R' and eo.status <> 'S' and eo.status <> 'D') or eo.status is null) group by bt.name, bt.id, ed.ArtworkRate,d.Name,ea.panel,eo.id,eo.date_created,ed.ID,ed.jira_id,eo2.order_num,eo2.rate,eo2.rate_po,eo2.rate_solo,eo2.shipping,eo2.size,eo2.status,eo2.subtotal,cd.email,cd.ARC, cd.Tier,c.category,u.shortname,stat.statusID,cd.division,stat.statusName,sh.lead_id,cd.companyname,ed.DocketOrderID, ed.Sheets, ed.Instructions, ed.DocketNumber, ed.IsInventory, ed.DocketMailingID, ed.SoloReqDate, ed.UpdatedSoloReqDate, ed.Inventory, ed.Location, ebm.Name, ed.Name, ed.PrevDockNum, ed.NonActive, eds.OnProof, est.description, est.size, eds.Approved, eds.bindery, eds.CreativeCompleted, eds.CreativeRevision, eds.CreativeReceived, eds.SToPrint, eds.Printing, eds.OperationDate, eds.ApprToPrint, eds.Mailed, eds.DelVer, ed.banner,ed.DocketNumber,ea.campaign,ea.Division order by ed.DocketNumber ";
 
       DataTable dt = new DataTable();
 
@@ -484,6 +485,13 @@ namespace VELNOZO.CRM.Utils
       SqlDataAdapter adapter = new SqlDataAdapter(cmd);
       adapter.Fill(dt);
       return dt;
+    }
+
+    // the status of a docket row with the EnvelopeDocketStatus flags, as GetEnvelopsOrders reads them
+    public string GetDocketStatusLegends(DataRow r)
+    {
+      return GetDocketStatusLegendsNew(r["CreativeRevision"].ToString(), r["OnProof"].ToString(), r["CreativeCompleted"].ToString(), r["CreativeReceived"].ToString(),
+        r["Approved"].ToString(), r["Printing"].ToString(), r["bindery"].ToString(), r["SToPrint"].ToString(), r["ApprToPrint"].ToString(), r["Mailed"].ToString(), r["DelVer"].ToString());
     }
     #endregion
   }

@@ -24,6 +24,8 @@ namespace VELNOZO.CRM.Presentation.View
             List<EnvelopsOrder> orders = sql_utils.GetMailingdByOrderNUm(order_num);
             m_mailings_list = new List<int>();
             m_indiv_list = new List<IndividualMailingFinDTO>();
+            dgIndiv.ItemsSource = m_indiv_list;
+            m_just_loaded = true; // the loaded quantities and money stay as saved until Execute ends the load
 
             foreach (EnvelopsOrder eo in orders.Take(6))
             {
@@ -33,11 +35,21 @@ namespace VELNOZO.CRM.Presentation.View
                     m_existed_po_dockets.Add(docket_num.ToString());
                 }
 
+                // GetAvailable reads the docket's stock and design from the lane's combos tagged with it: the free lane gets them first
+                string lane = Lane(-1);
+                ((ComboBox)FindName("cbStock" + lane)).Tag = docket_num.ToString();
+                ((ComboBox)FindName("cbDesign" + lane)).Tag = docket_num.ToString();
+                LoadStocks((ComboBox)FindName("cbStock" + lane), eo.Stock_id);
+                int design = GetDock(order_num, eo.Mailing_id).DesignOpt_id;
+                LoadArtworkPackage((ComboBox)FindName("cbDesign" + lane), design > 0 ? design : 5); // 5 for none, as the docket queries' IsNull(designOpt_id, 5)
+
                 GetAvailable(docket_num, new EnvelopsMailing { Id = eo.Mailing_id, Code = eo.Code });
                 m_mailings_list.Add(eo.Mailing_id);
+                LoadSize((ComboBox)FindName("comboBoxSize" + lane), eo.Size, eo.Stock_id.ToString(), false);
 
-                string lane = Lane(eo.Mailing_id);
-                ((DataGrid)FindName("dg" + lane)).ItemsSource = GetOrderAreas(order_num, eo.Mailing_id);
+                List<EnvelopsOrderArea> areas = GetOrderAreas(order_num, eo.Mailing_id);
+                ((DataGrid)FindName("dg" + lane)).ItemsSource = areas;
+                ((DataGrid)FindName("dg" + lane)).Visibility = areas.Count > 0 ? Visibility.Visible : Visibility.Hidden;
                 ((DataGrid)FindName("dg" + lane)).Tag = docket_num.ToString();
                 ((TextBox)FindName("textBoxPrintOnly" + lane)).Text = (eo.Print_only ?? 0).ToString();
                 ((TextBox)FindName("textBoxSolo" + lane)).Text = (eo.Solo ?? 0).ToString();
@@ -72,11 +84,13 @@ namespace VELNOZO.CRM.Presentation.View
                     pmethod = eo.PaymentMethodID,
                     pmethod_str = eo.PaymentMethod,
                     maling_subtotal = eo.SubTotal ?? 0,
-                    mailing_total = eo.Total ?? 0
+                    mailing_total = eo.Total ?? 0,
+                    CommissionRate = eo.Commission
                 });
+                CalculateMailingQTY((TextBox)FindName("textBoxCustSize" + lane), (TextBox)FindName("textBoxPrintOnly" + lane), (TextBox)FindName("textBoxSolo" + lane),
+                    (TextBox)FindName("textBoxAddressedMail" + lane), (TextBox)FindName("textBoxMediaDistribution" + lane), (TextBox)FindName("textBoxMOBO" + lane),
+                    (TextBox)FindName("textBoxFulfillment" + lane), (TextBox)FindName("textBoxInv" + lane), (DataGrid)FindName("dg" + lane));
             }
-
-            dgIndiv.ItemsSource = m_indiv_list;
 
             EnvelopsOrder first = orders.FirstOrDefault();
             if (first != null)
@@ -102,10 +116,39 @@ namespace VELNOZO.CRM.Presentation.View
             }
 
             RecalculateFinancial();
+            FillRates();
         }
 
         /// <summary>
-        /// The lane (1..6) that shows a mailing: its header text block holds the mailing id.
+        /// The order's rate, HST, shipping and GIS boxes and its totals from the mailings' rows, as RateItem_Click fills them.
+        /// </summary>
+        private void FillRates()
+        {
+            if (m_indiv_list.Count == 0)
+            {
+                return;
+            }
+            m_make_calc = false;
+            int n = m_indiv_list.Count;
+            decimal sub_t = m_indiv_list.Sum(p => p.maling_subtotal);
+            decimal hst_t = m_indiv_list.Sum(p => p.hst) / n;
+            textBoxShipping.Text = m_indiv_list.Sum(p => p.shipping).ToString();
+            textBoxGIS.Text = m_indiv_list.Sum(p => p.GIS).ToString();
+            textBoxHST.Text = hst_t.ToString();
+            textBoxRate.Text = (m_indiv_list.Sum(p => p.ratez) / n).ToString();
+            textBoxPORate.Text = (m_indiv_list.Sum(p => p.rate_po) / n).ToString();
+            textBoxSoloRate.Text = (m_indiv_list.Sum(p => p.rate_solo) / n).ToString();
+            textBoxAddressedMailRate.Text = (m_indiv_list.Sum(p => p.rate_addr_mail) / n).ToString();
+            textBoxMediaDistributionRate.Text = (m_indiv_list.Sum(p => p.rate_media_dist) / n).ToString();
+            textBoxMOBORate.Text = (m_indiv_list.Sum(p => p.rate_mobo) / n).ToString();
+            textBoxFulfillmentRate.Text = (m_indiv_list.Sum(p => p.rate_fulfillment) / n).ToString();
+            textBlockSub.Text = sub_t.ToString("N2");
+            textBlockTotal.Text = (sub_t + sub_t * hst_t / 100).ToString("N2");
+            m_make_calc = true;
+        }
+
+        /// <summary>
+        /// The lane (1..6) that shows a mailing: its header text block holds the mailing id (-1: the first free lane).
         /// </summary>
         private string Lane(int mailing_id)
         {

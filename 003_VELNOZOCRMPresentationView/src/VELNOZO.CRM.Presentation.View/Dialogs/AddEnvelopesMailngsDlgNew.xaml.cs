@@ -11,7 +11,7 @@ namespace VELNOZO.CRM.Presentation.View
 {
     /// <summary>
     /// The add envelope order wizard of a sales header: the order (step 0), the mailings (step 2) and the payment (step 3);
-    /// step 2 shows its total quantity here. Finish saves one envelope order row a mailing (SQLUtils.SaveEnvContracts).
+    /// step 2 shows its total quantity here. Finish saves the order, its areas, dockets and docket statuses (SQLUtils.SaveEnvelopesOrderNew).
     /// </summary>
     public partial class AddEnvelopesMailngsDlgNew : Window
     {
@@ -57,6 +57,16 @@ namespace VELNOZO.CRM.Presentation.View
             step0.cbStock.ItemsSource = m_su.GetStocks().AsEnumerable()
                 .Select(r => new EnvelopsStocks { Id = Convert.ToInt32(r["id"].ToString()), Size = r["size"].ToString(), Description = r["description"] + "(" + r["size"] + ")" }).ToList();
             step0.cbStock.SelectedIndex = 0;
+            step0.comboBoxSize.DisplayMemberPath = "Size";
+            step0.cbStock.SelectionChanged += (s, e) => LoadSizes();
+            LoadSizes();
+            step0.cbFolding.DisplayMemberPath = step0.cbPerf.DisplayMemberPath = step0.cbScoring.DisplayMemberPath = "Name";
+            step0.cbFolding.ItemsSource = m_su.GetFoldings();
+            step0.cbFolding.SelectedIndex = 0;
+            step0.cbPerf.ItemsSource = m_su.GetPerf();
+            step0.cbPerf.SelectedIndex = 0;
+            step0.cbScoring.ItemsSource = m_su.GetScoring();
+            step0.cbScoring.SelectedIndex = 0;
             step0.LoadBookingType(booking_types);
             step0.LoadCampType();
             step0.LoadSubscriptionMailingSchedule();
@@ -111,6 +121,16 @@ namespace VELNOZO.CRM.Presentation.View
             step0.DataGridEnvMailings.ItemsSource = dt.AsEnumerable()
                 .Select(r => new EnvelopsMailing { Id = Convert.ToInt32(r["id"].ToString()), Code = r["code"].ToString(), MailingYear = Convert.ToInt32(r["mailingyear"].ToString()) })
                 .ToList();
+        }
+
+        // the envelope sizes of the stock chosen in step 0 (as EditEnvOrdersDlgNew.LoadSize)
+        private void LoadSizes()
+        {
+            var stock = (EnvelopsStocks)step0.cbStock.SelectedItem;
+            step0.comboBoxSize.ItemsSource = stock == null ? null : m_su.GetEnvSizes().AsEnumerable()
+                .Where(r => r["Stocks"].ToString().Split(',').Contains(stock.Id.ToString()))
+                .Select(r => new EnvSizes { Id = Convert.ToInt32(r["ID"].ToString()), Size = r["Size"].ToString() }).ToList();
+            step0.comboBoxSize.SelectedIndex = 0;
         }
 
         private void tabSteps_SelectionChanged(object sender, SelectionChangedEventArgs e)
@@ -231,8 +251,8 @@ namespace VELNOZO.CRM.Presentation.View
         }
 
         /// <summary>
-        /// One envelope order row a mailing, priced at step 3's rates (shipping and postal sort on the first mailing), with
-        /// its areas.
+        /// The order (the next order number, as the cover orders take it), its mailings with their areas and its dockets
+        /// (one a docket group of step 2, numbered from the docket counter) through SQLUtils.SaveEnvelopesOrderNew.
         /// </summary>
         private void btnFinish_Click(object sender, RoutedEventArgs e)
         {
@@ -250,57 +270,122 @@ namespace VELNOZO.CRM.Presentation.View
                 return;
             }
             var promotion = (PaymentPromotionDto)step3.comboBoxPaymentPromotion.SelectedItem;
+            var method = (PaymentMethodsDTO)step3.comboBoxPaymentMethod.SelectedItem;
             var stock = (EnvelopsStocks)step0.cbStock.SelectedItem;
-            decimal rate = Money(step3.textBoxRate), po_rate = Money(step3.textBoxPORate), solo_rate = Money(step3.textBoxSoloRate);
-            decimal addr_rate = Money(step3.textBoxAddressedMailRate), media_rate = Money(step3.textBoxMediaDistributionRate);
-            decimal mobo_rate = Money(step3.textBoxMOBORate), fulfillment_rate = Money(step3.textBoxFulfillmentRate);
-            decimal hst = Money(step3.textBoxHST), shipping = Money(step3.textBoxShipping), gis = Money(step3.textBoxGIS);
-            decimal bill;
-            int cheque;
-            string contract = step3.textboxContract.Text.Trim();
-            bool first = true;
+            var size = (EnvSizes)step0.comboBoxSize.SelectedItem;
+            var booking = (BookingTypeDTO)step0.cbBookingType.SelectedItem;
+            int run_size;
+            if (!int.TryParse(textBoxRunSize.Text.Trim(), out run_size) || run_size <= 0)
+            {
+                run_size = 25000; // step 2's default run size
+            }
+
+            var mailings = new List<IndividualMailingFinDTO>();
+            var areas = new Dictionary<int, List<EnvelopsOrderArea>>();
+            var dockets = new List<DocksDTO>();
+            var weights = new List<decimal>();
+            var groups = new List<string>();
+            int last_docket = m_su.GetGlobalValue(2);
+            if (last_docket == -1)
+            {
+                last_docket = m_su.GetLastDocketNum();
+            }
             for (int i = 0; i < 6; i++)
             {
                 if (m_lane_mailings[i] == 0)
                 {
                     continue;
                 }
-                var areas = (List<EnvelopsOrderArea>)Lane<DataGrid>("dg", i).ItemsSource;
-                int zones = AreasQty(i), po = Qty("textBoxPrintOnly", i), solo = Qty("textBoxSolo", i), addr = Qty("textBoxAddressedMail", i);
-                int media = Qty("textBoxMediaDistribution", i), mobo = Qty("textBoxMOBO", i), fulfillment = Qty("textBoxFulfillment", i);
-                decimal sub = zones * rate + po * po_rate + solo * (po_rate + solo_rate) + addr * addr_rate + media * media_rate
-                    + mobo * mobo_rate + fulfillment * fulfillment_rate;
-                decimal extra = first ? shipping + gis : 0;
-                var order = new EnvelopsOrder
+                // the docket group of the lane (step 2 tags every lane "1" until its group is typed)
+                string group = Lane<TextBox>("textBoxGr", i).Text.Trim().ToUpper();
+                group = group == string.Empty ? "1" : group;
+                if (!groups.Contains(group))
                 {
-                    Header_id = Header,
-                    Mailing_id = m_lane_mailings[i],
-                    Contract_number = contract == string.Empty ? null : contract,
-                    Status = step3.comboBoxStatus.SelectedIndex.ToString(),
-                    Stock_id = stock == null ? 0 : stock.Id,
-                    Print_only = po,
-                    Rate = rate,
-                    Cheque_number = int.TryParse(step3.textBoxChequeNumber.Text.Trim(), out cheque) ? cheque : (int?)null,
-                    Shipping = first ? shipping : 0,
-                    Hst = hst,
-                    SubTotal = decimal.Round(sub, 2),
-                    Total = decimal.Round((sub + extra) * (100 + hst) / 100, 2),
-                    Bill_date = step3.DatePicBill.SelectedDate,
-                    Bill_amount = decimal.TryParse(step3.textBoxBillAmount.Text.Trim(), out bill) ? bill : (decimal?)null,
-                    Quantity = zones + po + solo + addr + media + mobo + fulfillment,
-                    TCirculation = areas.Sum(p => p.Circulation ?? 0),
-                    TAPTCirculation = areas.Sum(p => p.CirculationApt ?? 0),
-                    Terms = step3.textBoxTerms.Text.Trim(),
-                    Date_created = DateTime.Now,
-                    Payment_details_id = payment.PaymentTypeId,
-                    Payment_promotion_id = promotion == null ? (int?)null : promotion.PaymentPromotionId,
-                    Custom_stock = Lane<TextBox>("textBoxCustSize", i).Text.Trim(),
-                    EnteredBy = EnteredBy
-                };
-                m_su.SaveEnvContracts(new List<EnvelopsOrder> { order }, new List<EnvelopsArea>(),
-                    new List<EnvelopsMailing> { new EnvelopsMailing { Id = order.Mailing_id, Code = Lane<TextBlock>("textBlock", i).Text } }, areas);
-                first = false;
+                    groups.Add(group);
+                }
+                decimal weight = Money(Lane<TextBox>("textBoxWeight", i));
+                weights.Add(weight);
+                areas[m_lane_mailings[i]] = (List<EnvelopsOrderArea>)Lane<DataGrid>("dg", i).ItemsSource;
+                mailings.Add(new IndividualMailingFinDTO
+                {
+                    mailing_id = m_lane_mailings[i],
+                    zqty = AreasQty(i), po_qty = Qty("textBoxPrintOnly", i), solo_qty = Qty("textBoxSolo", i), addr_mail_qty = Qty("textBoxAddressedMail", i),
+                    media_dist_qty = Qty("textBoxMediaDistribution", i), mobo_qty = Qty("textBoxMOBO", i), fulfillment_qty = Qty("textBoxFulfillment", i)
+                });
+                var banner = Lane<ComboBox>("comboBoxBanner", i).SelectedItem as SoloBannerTypeDTO;
+                var camp_area = Lane<ComboBox>("cbCampArea", i).SelectedItem as SoloCampaignDTO;
+                var design = Lane<ComboBox>("cbDesign", i).SelectedItem as DesignOptionDTO;
+                dockets.Add(new DocksDTO
+                {
+                    docket_num = (last_docket + groups.IndexOf(group) + 1).ToString(),
+                    docket_mailing_id = m_lane_mailings[i],
+                    stock_id = stock == null ? 0 : stock.Id,
+                    Size = size == null ? "" : size.Size,
+                    Description = Lane<TextBox>("textBoxCustSize", i).Text.Trim(),
+                    Weight = weight,
+                    IsInventory = Lane<CheckBox>("checkBoxInv", i).IsChecked == true,
+                    Inventory = Qty("textBoxInv", i),
+                    Banner = Lane<CheckBox>("cbBanner", i).IsChecked == true,
+                    BannerEnum = banner == null ? 3 : banner.Id,
+                    SoloReqDate = Lane<DatePicker>("DpDatePO", i).SelectedDate,
+                    SoloCampArea_id = camp_area == null ? 1 : camp_area.ID,
+                    DesignOpt_id = design == null ? 5 : design.ID,
+                    bookingType_id = booking == null ? 1 : booking.ID,
+                    folding_id = step0.cbFolding.SelectedItem == null ? 0 : ((FoldingDTO)step0.cbFolding.SelectedItem).ID,
+                    perf_id = step0.cbPerf.SelectedItem == null ? 0 : ((PerfDTO)step0.cbPerf.SelectedItem).ID,
+                    scoring_id = step0.cbScoring.SelectedItem == null ? 0 : ((ScoringDTO)step0.cbScoring.SelectedItem).ID,
+                    PerfTimes = step0.txtPerfHV.Text.Trim(),
+                    ScorefTimes = step0.txtScoringfHV.Text.Trim()
+                });
             }
+            m_su.UpdateGlobalValue(2, last_docket + groups.Count);
+
+            // the next order number (global value 1), as AddEnvCoverOrderView.GetOrderNum takes it
+            int order_num = m_su.GetGlobalValue(1);
+            if (order_num == -1)
+            {
+                order_num = m_su.GetLastOrderNum();
+            }
+            order_num++;
+            m_su.UpdateGlobalValue(1, order_num);
+
+            decimal sub, total, bill, franchise;
+            int cheque, tracking;
+            var order = new EnvOrderSummaryDTO
+            {
+                EnteredBy = EnteredBy,
+                ContractNumber = step3.textboxContract.Text.Trim(),
+                TrackingNumber = int.TryParse(step3.textBoxTracking.Text.Trim(), out tracking) ? tracking : (int?)null,
+                ChangeOrderNumber = step3.textBoxChangeOrder.Text.Trim(),
+                BillAmount = decimal.TryParse(step3.textBoxBillAmount.Text.Trim(), out bill) ? bill : (decimal?)null,
+                BillDate = step3.DatePicBill.SelectedDate,
+                ChequeNumber = int.TryParse(step3.textBoxChequeNumber.Text.Trim(), out cheque) ? cheque : (int?)null,
+                Commission = Money(step3.textBoxCommission),
+                Terms = step3.textBoxTerms.Text.Trim(),
+                Notes = step3.textBoxNotes.Text.Trim()
+            };
+            var money = new IndividualMailingFinDTO
+            {
+                ptype = payment.PaymentTypeId,
+                pptype = promotion == null ? 1 : promotion.PaymentPromotionId,
+                pmethod = method == null ? (int?)null : method.PaymentMethodID,
+                mailing_status = step3.comboBoxStatus.SelectedIndex.ToString(),
+                ratez = Money(step3.textBoxRate), rate_po = Money(step3.textBoxPORate), rate_solo = Money(step3.textBoxSoloRate),
+                rate_addr_mail = Money(step3.textBoxAddressedMailRate), rate_media_dist = Money(step3.textBoxMediaDistributionRate),
+                rate_mobo = Money(step3.textBoxMOBORate), rate_fulfillment = Money(step3.textBoxFulfillmentRate),
+                hst = Money(step3.textBoxHST), shipping = Money(step3.textBoxShipping), GIS = Money(step3.textBoxGIS),
+                maling_subtotal = decimal.TryParse(step3.textBlockSub.Text.Trim(), out sub) ? sub : 0,
+                mailing_total = decimal.TryParse(step3.textBlockTotal.Text.Trim(), out total) ? total : 0,
+                FranchiseRate = decimal.TryParse(step3.textBoxFranchise.Text.Trim(), out franchise) ? franchise : (decimal?)null
+            };
+            var order_type = (EnvOrderType)step0.cbOrderType.SelectedItem;
+            var schedule = (SubscriptionMailingScheduleDTO)step0.cbSubscriptionMailingSchedule.SelectedItem;
+            var camp_type = (CampTypeDTO)step0.cbCampType.SelectedItem;
+            int subscription_length;
+            int.TryParse(step0.textboxSubscriptionLength.Text.Trim(), out subscription_length);
+            m_su.SaveEnvelopesOrderNew(Header, SQLUtils.EnvelopesOrderXml(order_num, order_type == null ? 0 : order_type.Id, run_size,
+                ((EnvelopsPublication)step0.cbPubl.SelectedItem).Id, order, step3.DatePicContract.SelectedDate, money, mailings, areas, dockets,
+                subscription_length, camp_type == null ? 0 : camp_type.ID, schedule == null ? 0 : schedule.ID), weights);
             Close();
         }
     }

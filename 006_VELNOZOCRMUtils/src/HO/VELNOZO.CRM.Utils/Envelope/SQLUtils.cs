@@ -3,6 +3,8 @@ using System.Xml;
 using System.Data;
 using System.Data.SqlClient;
 using System.Collections.Generic;
+using System.Linq;
+using VELNOZO.CRM.Service.Contracts.DTO;
 
 namespace VELNOZO.CRM.Utils
 {
@@ -758,6 +760,135 @@ namespace VELNOZO.CRM.Utils
 				da.Update(ds, "EnvelopeDocketStatus");
 			}
 			catch(Exception){}
+		}
+
+		/// <summary>
+		/// The XML of a new envelope order that SaveEnvelopesOrderNew takes, in the shape its readers read: the root's
+		/// order attributes (SaveOrderInfo, SaveDocketStatus), Financial (SaveOrderInfo), a Mailing a mailing with its
+		/// Zones (SaveOrderInfo, SaveAreas), a Docket a docket number with its Mailing children (SaveDockets). order holds
+		/// the order's texts, money its rates and payment, mailings a row a mailing with its quantities, areas the areas of
+		/// each mailing, dockets a row a mailing (docket_mailing_id) with its stock, size, custom size (Description), weight
+		/// and docket; mailings of the same docket_num make one Docket.
+		/// </summary>
+		public static XmlDocument EnvelopesOrderXml(int order_num, int order_type_id, int run_size, int publication, EnvOrderSummaryDTO order,
+			DateTime? contract_date, IndividualMailingFinDTO money, List<IndividualMailingFinDTO> mailings, Dictionary<int, List<EnvelopsOrderArea>> areas,
+			List<DocksDTO> dockets, int subscription_length, int camp_type_id, int schedule_id)
+		{
+			Func<DateTime?, string> date = d => d.HasValue ? d.Value.ToString("yyyy-MM-dd") : "";
+			// as EditEnvOrdersDlgNew's Ok: a mailing's quantity is its areas' quantity, or its other quantities when it has no areas
+			Func<IndividualMailingFinDTO, int> qty = m => areas[m.mailing_id].Count > 0 ? m.zqty
+				: m.po_qty + m.solo_qty + m.addr_mail_qty + m.media_dist_qty + m.mobo_qty + m.fulfillment_qty;
+			XmlDocument doc = new XmlDocument();
+			XmlElement root = doc.CreateElement("EnvelopesOrder");
+			doc.AppendChild(root);
+			root.SetAttribute("OrderNum", order_num.ToString());
+			root.SetAttribute("OrderTypeId", order_type_id.ToString());
+			root.SetAttribute("RunSize", run_size.ToString());
+			root.SetAttribute("User", order.EnteredBy);
+			root.SetAttribute("UName", order.EnteredBy);
+			root.SetAttribute("Publication", publication.ToString());
+			root.SetAttribute("Weight", dockets[0].Weight.ToString());
+
+			XmlElement fin = doc.CreateElement("Financial");
+			root.AppendChild(fin);
+			fin.SetAttribute("ContractNumber", order.ContractNumber ?? "");
+			fin.SetAttribute("PaymentType", (money.ptype ?? 0).ToString());
+			fin.SetAttribute("PaymentPromotion", (money.pptype ?? 1).ToString());
+			fin.SetAttribute("PaymentMethod", (money.pmethod ?? -99).ToString());
+			fin.SetAttribute("ContractStatus", money.mailing_status ?? "");
+			fin.SetAttribute("Rate", money.ratez.ToString());
+			fin.SetAttribute("PORate", money.rate_po.ToString());
+			fin.SetAttribute("SoloRate", money.rate_solo.ToString());
+			fin.SetAttribute("AddressedMailRate", money.rate_addr_mail.ToString());
+			fin.SetAttribute("MediaDistributionRate", money.rate_media_dist.ToString());
+			fin.SetAttribute("MOBORate", money.rate_mobo.ToString());
+			fin.SetAttribute("FulfillmentRate", money.rate_fulfillment.ToString());
+			fin.SetAttribute("HST", money.hst.ToString());
+			fin.SetAttribute("Shipping", money.shipping.ToString());
+			fin.SetAttribute("GIS", money.GIS.ToString());
+			fin.SetAttribute("SubTotal", money.maling_subtotal.ToString());
+			fin.SetAttribute("Total", money.mailing_total.ToString());
+			fin.SetAttribute("BillDate", date(order.BillDate));
+			fin.SetAttribute("ContractDate", date(contract_date));
+			fin.SetAttribute("ChequeNumber", order.ChequeNumber.HasValue ? order.ChequeNumber.Value.ToString() : "");
+			fin.SetAttribute("BillAmount", order.BillAmount.HasValue ? order.BillAmount.Value.ToString() : "");
+			fin.SetAttribute("TrackingNum", order.TrackingNumber.HasValue ? order.TrackingNumber.Value.ToString() : "");
+			fin.SetAttribute("ChangeOrder", order.ChangeOrderNumber ?? "");
+			fin.SetAttribute("Notes", order.Notes ?? "");
+			fin.SetAttribute("Commission", (order.Commission ?? 0).ToString());
+			fin.SetAttribute("FRRate", money.FranchiseRate.HasValue ? money.FranchiseRate.Value.ToString() : "");
+			fin.SetAttribute("Terms", order.Terms ?? "");
+
+			foreach (IndividualMailingFinDTO m in mailings)
+			{
+				DocksDTO dk = dockets.First(d => d.docket_mailing_id == m.mailing_id);
+				XmlElement el = doc.CreateElement("Mailing");
+				root.AppendChild(el);
+				el.SetAttribute("ID", m.mailing_id.ToString());
+				el.SetAttribute("PrintOnly", m.po_qty.ToString());
+				el.SetAttribute("Solo", m.solo_qty.ToString());
+				el.SetAttribute("AddressedMail", m.addr_mail_qty.ToString());
+				el.SetAttribute("MediaDistribution", m.media_dist_qty.ToString());
+				el.SetAttribute("MOBO", m.mobo_qty.ToString());
+				el.SetAttribute("Fulfillment", m.fulfillment_qty.ToString());
+				el.SetAttribute("CustomSize", dk.Description ?? "");
+				el.SetAttribute("ArtworkRate", "0");
+				el.SetAttribute("Quantity", qty(m).ToString());
+				el.SetAttribute("Stock", dk.stock_id.ToString());
+				el.SetAttribute("Size", dk.Size ?? "");
+				foreach (EnvelopsOrderArea a in areas[m.mailing_id])
+				{
+					XmlElement z = doc.CreateElement("Zones");
+					el.AppendChild(z);
+					z.SetAttribute("ID", a.Area_id.ToString());
+					z.SetAttribute("Circulation", (a.Circulation ?? 0).ToString());
+					z.SetAttribute("CirculationAPT", (a.CirculationApt ?? 0).ToString());
+					z.SetAttribute("Quantity", (a.ReassignQuantity ?? 0).ToString());
+					z.SetAttribute("QuantityA", (a.ReassignQuantityA ?? 0).ToString());
+					z.SetAttribute("IsRunOut", a.IsRunOut.ToString());
+					z.SetAttribute("IsRunOutA", a.IsRunOutA.ToString());
+					z.SetAttribute("IsCircH", a.IsCirculation ? "1" : "0");
+					z.SetAttribute("IsCircA", a.IsCirculationAPT ? "1" : "0");
+				}
+			}
+
+			foreach (string docket_num in dockets.Select(d => d.docket_num).Distinct().ToList())
+			{
+				List<DocksDTO> of_docket = dockets.Where(d => d.docket_num == docket_num).ToList();
+				DocksDTO dk = of_docket[0];
+				XmlElement el = doc.CreateElement("Docket");
+				root.AppendChild(el);
+				el.SetAttribute("DocketNumber", docket_num);
+				el.SetAttribute("DocketNumberUser", dk.prev_docket_num ?? "");
+				el.SetAttribute("ArtNotes", dk.ArtRecNotes ?? "");
+				el.SetAttribute("CustomQuotes", dk.CustomQuote ?? "");
+				el.SetAttribute("Quantity", mailings.Where(m => of_docket.Any(d => d.docket_mailing_id == m.mailing_id)).Sum(qty).ToString());
+				el.SetAttribute("Stock", dk.stock_id.ToString());
+				el.SetAttribute("IsInventory", dk.IsInventory.ToString());
+				el.SetAttribute("IsBanner", dk.Banner.ToString());
+				el.SetAttribute("BannerEnum", dk.BannerEnum.ToString());
+				el.SetAttribute("Inventory", dk.Inventory.ToString());
+				el.SetAttribute("SubscriptionLength", subscription_length.ToString());
+				el.SetAttribute("campType_id", camp_type_id.ToString());
+				el.SetAttribute("folding_id", (dk.folding_id ?? 0).ToString());
+				el.SetAttribute("perf_id", (dk.perf_id ?? 0).ToString());
+				el.SetAttribute("scoring_id", (dk.scoring_id ?? 0).ToString());
+				el.SetAttribute("SubscriptionMailingSchedule_id", schedule_id.ToString());
+				el.SetAttribute("bookingType_id", dk.bookingType_id.ToString());
+				el.SetAttribute("perf_Times", dk.PerfTimes ?? "");
+				el.SetAttribute("score_Times", dk.ScorefTimes ?? "");
+				foreach (DocksDTO d in of_docket)
+				{
+					XmlElement m = doc.CreateElement("Mailing");
+					el.AppendChild(m);
+					m.SetAttribute("ID", d.docket_mailing_id.ToString());
+					m.SetAttribute("POReqDate", d.SoloReqDate.HasValue ? date(d.SoloReqDate) : "NA");
+					m.SetAttribute("SoloCampArea_id", d.SoloCampArea_id.ToString());
+					m.SetAttribute("designOpt_id", d.DesignOpt_id.ToString());
+					m.SetAttribute("ArtworkRate", "0");
+				}
+			}
+			return doc;
 		}
 	}
 }

@@ -35,17 +35,29 @@ namespace VELNOZO.CRM.Presentation.View
                     m_existed_po_dockets.Add(docket_num.ToString());
                 }
 
-                // GetAvailable reads the docket's stock and design from the lane's combos tagged with it: the free lane gets them first
+                // GetAvailable reads the docket's stock, design (and size) from the lane's combos tagged with it: the free lane
+                // gets them first
                 string lane = Lane(-1);
-                ((ComboBox)FindName("cbStock" + lane)).Tag = docket_num.ToString();
-                ((ComboBox)FindName("cbDesign" + lane)).Tag = docket_num.ToString();
-                LoadStocks((ComboBox)FindName("cbStock" + lane), eo.Stock_id);
+                ComboBox cb_stock = (ComboBox)FindName("cbStock" + lane), cb_design = (ComboBox)FindName("cbDesign" + lane);
+                ComboBox cb_size = (ComboBox)FindName("comboBoxSize" + lane);
+                cb_stock.Tag = docket_num.ToString();
+                cb_design.Tag = docket_num.ToString();
+                LoadStocks(cb_stock, eo.Stock_id);
                 int design = GetDock(order_num, eo.Mailing_id).DesignOpt_id;
-                LoadArtworkPackage((ComboBox)FindName("cbDesign" + lane), design > 0 ? design : 5); // 5 for none, as the docket queries' IsNull(designOpt_id, 5)
+                LoadArtworkPackage(cb_design, design > 0 ? design : 5); // 5 for none, as the docket queries' IsNull(designOpt_id, 5)
+                LoadSize(cb_size, eo.Size, eo.Stock_id.ToString(), false);
 
+                // GetAvailable loads the stock and design combos again, which clears their selection on the way: their
+                // handlers (which read the selection) wait until it is done, then the lane takes its stock's sizes and the
+                // order's size
+                cb_stock.SelectionChanged -= cbStock1_SelectionChanged;
+                cbDesign1.SelectionChanged -= cbDesign1_SelectionChanged;
                 GetAvailable(docket_num, new EnvelopsMailing { Id = eo.Mailing_id, Code = eo.Code });
+                cb_stock.SelectionChanged += cbStock1_SelectionChanged;
+                cbDesign1.SelectionChanged += cbDesign1_SelectionChanged;
                 m_mailings_list.Add(eo.Mailing_id);
-                LoadSize((ComboBox)FindName("comboBoxSize" + lane), eo.Size, eo.Stock_id.ToString(), false);
+                cbStock1_SelectionChanged(cb_stock, null);
+                LoadSize(cb_size, eo.Size, eo.Stock_id.ToString(), false);
 
                 List<EnvelopsOrderArea> areas = GetOrderAreas(order_num, eo.Mailing_id);
                 ((DataGrid)FindName("dg" + lane)).ItemsSource = areas;

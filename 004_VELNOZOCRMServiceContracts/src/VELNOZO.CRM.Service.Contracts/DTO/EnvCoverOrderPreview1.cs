@@ -19,6 +19,8 @@ namespace VELNOZO.CRM.Service.Contracts.DTO
         public string DesignOpt { get; set; }
         public int DesignOptID { get; set; }
         public string Dockets { get; set; }
+        /// <summary>The dockets of Dockets, one per zone ("d1,d2"): the client card's cover menu has an item for each.</summary>
+        public string[] DocketList { get { return (Dockets ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries); } }
         public decimal HST { get; set; }
         public int HeaderID { get; set; }
         public int ID { get; set; }

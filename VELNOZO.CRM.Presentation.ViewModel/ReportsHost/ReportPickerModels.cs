@@ -472,6 +472,7 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
     {
         private Visibility m_multi_year;
         private Visibility m_regular_year;
+        private Visibility m_payment_types;
 
         public MailingListPickerViewModel(IReportHostController controller, int logId, int mdiVersion, bool isTeam)
             : base(controller, logId, mdiVersion, isTeam)
@@ -500,7 +501,17 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
         public Visibility IsRegularUsersVisible { get; set; }
         public Visibility IsExtraUsersVisible { get; set; }
         public Visibility IsSignOffVisible { get; set; }
-        public Visibility IsPaymentTypeVisible { get; set; }
+
+        // set after the picker's window is built (no signed contract hides it)
+        public Visibility IsPaymentTypeVisible
+        {
+            get { return m_payment_types; }
+            set
+            {
+                m_payment_types = value;
+                RaisePropertyChanged("IsPaymentTypeVisible");
+            }
+        }
 
         public Visibility IsMultiYearVisible
         {

@@ -43,8 +43,8 @@ namespace VELNOZO.CRM.Presentation.View
                 cb_stock.Tag = docket_num.ToString();
                 cb_design.Tag = docket_num.ToString();
                 LoadStocks(cb_stock, eo.Stock_id);
-                int design = GetDock(order_num, eo.Mailing_id).DesignOpt_id;
-                LoadArtworkPackage(cb_design, design > 0 ? design : 5); // 5 for none, as the docket queries' IsNull(designOpt_id, 5)
+                DocksDTO dock = GetDock(order_num, eo.Mailing_id);
+                LoadArtworkPackage(cb_design, dock.DesignOpt_id > 0 ? dock.DesignOpt_id : 5); // 5 for none, as the docket queries' IsNull(designOpt_id, 5)
                 LoadSize(cb_size, eo.Size, eo.Stock_id.ToString(), false);
 
                 // GetAvailable loads the stock and design combos again, which clears their selection on the way: their
@@ -70,7 +70,7 @@ namespace VELNOZO.CRM.Presentation.View
                 ((TextBox)FindName("textBoxMOBO" + lane)).Text = (eo.MOBO ?? 0).ToString();
                 ((TextBox)FindName("textBoxFulfillment" + lane)).Text = (eo.Fulfillment ?? 0).ToString();
                 ((TextBox)FindName("textBoxCustSize" + lane)).Text = eo.CustSize;
-                ((TextBox)FindName("textBoxWeight" + lane)).Text = eo.Weight.ToString();
+                ((TextBox)FindName("textBoxWeight" + lane)).Text = dock.Weight.ToString(); // the docket's (the order rows hold no weight)
 
                 m_indiv_list.Add(new IndividualMailingFinDTO
                 {

@@ -52,7 +52,7 @@ namespace VELNOZO.CRM.Controllers.Tests
             };
             var areas = new Dictionary<int, List<EnvelopsOrderArea>> { { 10, new List<EnvelopsOrderArea> { Area(100, 1800), Area(101, 1200) } }, { 11, new List<EnvelopsOrderArea> { Area(200, 1200) } } };
             var dockets = mailings.Select(m => new DocksDTO { docket_num = "5501", docket_mailing_id = m.mailing_id, stock_id = 4, Size = "#10", Weight = 1.5m,
-                BannerEnum = 3, DesignOpt_id = 5, SoloCampArea_id = 1, bookingType_id = 1, folding_id = 2, perf_id = 1, scoring_id = 1 }).ToList();
+                BannerEnum = 3, DesignOpt_id = 4, SoloCampArea_id = 1, bookingType_id = 1, folding_id = 2, perf_id = 1, scoring_id = 1 }).ToList();
 
             XmlDocument doc = SQLUtils.EnvelopesOrderXml(7001, 2, 25000, 9, order, null, money, mailings, areas, dockets, 2, 1, 1);
 
@@ -81,6 +81,8 @@ namespace VELNOZO.CRM.Controllers.Tests
             Holds(d, DocketInts, Docket);
             Assert.Equal("4200", d.GetAttribute("Quantity"));
             Assert.Equal(new[] { "10", "11" }, d.SelectNodes("Mailing").Cast<XmlElement>().Select(m => m.GetAttribute("ID")));
+            // the artwork package (design 4) from the second mailing, as the order editor's save sets it
+            Assert.Equal(new[] { "0", "50" }, d.SelectNodes("Mailing").Cast<XmlElement>().Select(m => m.GetAttribute("ArtworkRate")));
             foreach (XmlElement m in d.SelectNodes("Mailing"))
             {
                 Holds(m, DocketMailingInts, new[] { "POReqDate" });

@@ -76,6 +76,8 @@ namespace VELNOZO.CRM.Presentation.View
             for (int i = 0; i < 6; i++)
             {
                 ClearLane(i);
+                int lane = i;
+                Lane<TextBox>("textBoxGr", lane).TextChanged += (s, e) => GroupTags(lane);
             }
 
             step3.PopulatePayment(payments);
@@ -174,6 +176,18 @@ namespace VELNOZO.CRM.Presentation.View
                 ((TabItem)step2.tabControlMailings.Items[i]).Visibility = Visibility.Visible;
             }
             textBlockTotalQTY.Text = GetQTY().ToString();
+        }
+
+        // step 2's inventory, banner and quantity handlers act on the lanes tagged with the same docket group: the lane's controls
+        // take its group (the first-commit textBoxGrN handlers, which did it, wait for an XML the wizard no longer keeps)
+        private void GroupTags(int i)
+        {
+            string group = Lane<TextBox>("textBoxGr", i).Text.Trim().ToUpper();
+            foreach (string name in new[] { "checkBoxInv", "textBoxInv", "cbBanner", "comboBoxBanner", "dg", "DpDatePO", "cbCampArea", "cbDesign",
+                "textBoxPrintOnly", "textBoxSolo", "textBoxAddressedMail", "textBoxMediaDistribution", "textBoxMOBO", "textBoxFulfillment" })
+            {
+                Lane<FrameworkElement>(name, i).Tag = group == string.Empty ? "1" : group;
+            }
         }
 
         private void ClearLane(int i)

@@ -885,7 +885,8 @@ namespace VELNOZO.CRM.Utils
 					m.SetAttribute("POReqDate", d.SoloReqDate.HasValue ? date(d.SoloReqDate) : "NA");
 					m.SetAttribute("SoloCampArea_id", d.SoloCampArea_id.ToString());
 					m.SetAttribute("designOpt_id", d.DesignOpt_id.ToString());
-					m.SetAttribute("ArtworkRate", "0");
+					// as UpdateDocketsAfterOrderModifieswithDueDateMoreBanner: the artwork package (design 4) costs 50 from the second mailing
+					m.SetAttribute("ArtworkRate", d.DesignOpt_id == 4 && mailings.FindIndex(x => x.mailing_id == d.docket_mailing_id) > 0 ? "50" : "0");
 				}
 			}
 			return doc;

@@ -219,7 +219,7 @@ namespace VELNOZO.CRM.Presentation.View
         {
             var list = dgIndiv.ItemsSource as List<IndividualMailingFinDTO>;
             // a removed lane hides its custom-size box (UnVisibleControls); GetAvailable shows it again
-            if (list == null || dg.Visibility != Visibility.Visible || custSize.Visibility != Visibility.Visible)
+            if (list == null || custSize.Visibility != Visibility.Visible)
             {
                 return;
             }
@@ -230,7 +230,7 @@ namespace VELNOZO.CRM.Presentation.View
                 return;
             }
 
-            row.zqty = GetTotalQty(dg);
+            row.zqty = dg.Visibility == Visibility.Visible ? GetTotalQty(dg) : 0; // as Ok: areas only while the grid shows
             row.po_qty = Qty(printOnly);
             row.solo_qty = Qty(solo);
             row.addr_mail_qty = Qty(addressedMail);
@@ -240,14 +240,16 @@ namespace VELNOZO.CRM.Presentation.View
 
             row.zsubtotal = row.zqty * row.ratez;
             row.po_subtotal = row.po_qty * row.rate_po;
-            row.so_subtotal = row.solo_qty * (row.rate_po + row.rate_solo);
+            row.so_subtotal = row.solo_qty * row.rate_solo;
             row.addr_mail_subtotal = row.addr_mail_qty * row.rate_addr_mail;
             row.media_dist_subtotal = row.media_dist_qty * row.rate_media_dist;
             row.mobo_subtotal = row.mobo_qty * row.rate_mobo;
             row.fulfillment_subtotal = row.fulfillment_qty * row.rate_fulfillment;
-            row.maling_subtotal = row.zsubtotal + row.po_subtotal + row.so_subtotal + row.addr_mail_subtotal
+            // as the first-commit EditIndivMailingRate (Rate Item) and UpdateFinOrderData: solo at the solo rate, the row's
+            // subtotal holding its shipping and GIS (UpdateIndivFin saves it as the subtotal and taxes it for the total)
+            row.maling_subtotal = row.zsubtotal + row.po_subtotal + row.so_subtotal + row.shipping + row.GIS + row.addr_mail_subtotal
                 + row.media_dist_subtotal + row.mobo_subtotal + row.fulfillment_subtotal;
-            row.mailing_total = (row.maling_subtotal + row.shipping + row.GIS) * (100 + row.hst) / 100;
+            row.mailing_total = row.maling_subtotal * (100 + row.hst) / 100;
             dgIndiv.Items.Refresh();
         }
 

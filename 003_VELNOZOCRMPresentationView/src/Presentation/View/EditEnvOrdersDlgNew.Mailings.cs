@@ -58,6 +58,13 @@ namespace VELNOZO.CRM.Presentation.View
                 m_mailings_list.Add(eo.Mailing_id);
                 cbStock1_SelectionChanged(cb_stock, null);
                 LoadSize(cb_size, eo.Size, eo.Stock_id.ToString(), false);
+                // the docket's banner, PO date, drop area and inventory (GetAvailable takes them from another lane of the docket
+                // or defaults), which Ok writes back (UpdateMailings, UpdateDocketsAfterOrderModifieswithDueDateMoreBanner); the
+                // inventory box is checked once all lanes are in (GetAvailable would clear a checked docket's run-outs)
+                ((ComboBox)FindName("comBoxBanner" + lane)).SelectedIndex = dock.BannerEnum;
+                ((DatePicker)FindName("DPDatePO" + lane)).SelectedDate = dock.SoloReqDate;
+                LoadSoloCampArea((ComboBox)FindName("cbCampArea" + lane), dock.SoloCampArea_id > 0 ? dock.SoloCampArea_id : 1);
+                ((TextBox)FindName("textBoxInv" + lane)).Text = dock.Inventory.ToString();
 
                 List<EnvelopsOrderArea> areas = GetOrderAreas(order_num, eo.Mailing_id);
                 ((DataGrid)FindName("dg" + lane)).ItemsSource = areas;
@@ -104,6 +111,11 @@ namespace VELNOZO.CRM.Presentation.View
                     (TextBox)FindName("textBoxFulfillment" + lane), (TextBox)FindName("textBoxInv" + lane), (DataGrid)FindName("dg" + lane));
             }
 
+            foreach (EnvelopsOrder eo in orders.Take(6))
+            {
+                ((CheckBox)FindName("checkBoxInv" + Lane(eo.Mailing_id))).IsChecked = GetDock(order_num, eo.Mailing_id).IsInventory;
+            }
+
             EnvelopsOrder first = orders.FirstOrDefault();
             if (first != null)
             {
@@ -124,7 +136,8 @@ namespace VELNOZO.CRM.Presentation.View
                 textBoxBillAmount.Text = first.Bill_amount.HasValue ? first.Bill_amount.Value.ToString() : string.Empty;
                 DatePicBill.SelectedDate = first.Bill_date;
                 textBoxChequeNumber.Text = first.Cheque_number.HasValue ? first.Cheque_number.Value.ToString() : string.Empty;
-                cbBookingType.SelectedItem = m_bookingType.FirstOrDefault(p => p.ID == first.BookingTypeID);
+                // the order rows hold no booking type: the dockets' (Ok writes it to all of them)
+                cbBookingType.SelectedItem = m_bookingType.FirstOrDefault(p => p.ID == GetDock(order_num, first.Mailing_id).bookingType_id);
             }
 
             RecalculateFinancial();

@@ -43,8 +43,8 @@ namespace VELNOZO.CRM.Presentation.View
                 cb_stock.Tag = docket_num.ToString();
                 cb_design.Tag = docket_num.ToString();
                 LoadStocks(cb_stock, eo.Stock_id);
-                int design = GetDock(order_num, eo.Mailing_id).DesignOpt_id;
-                LoadArtworkPackage(cb_design, design > 0 ? design : 5); // 5 for none, as the docket queries' IsNull(designOpt_id, 5)
+                DocksDTO dock = GetDock(order_num, eo.Mailing_id);
+                LoadArtworkPackage(cb_design, dock.DesignOpt_id > 0 ? dock.DesignOpt_id : 5); // 5 for none, as the docket queries' IsNull(designOpt_id, 5)
                 LoadSize(cb_size, eo.Size, eo.Stock_id.ToString(), false);
 
                 // GetAvailable loads the stock and design combos again, which clears their selection on the way: their
@@ -58,6 +58,13 @@ namespace VELNOZO.CRM.Presentation.View
                 m_mailings_list.Add(eo.Mailing_id);
                 cbStock1_SelectionChanged(cb_stock, null);
                 LoadSize(cb_size, eo.Size, eo.Stock_id.ToString(), false);
+                // the docket's banner, PO date, drop area and inventory (GetAvailable takes them from another lane of the docket
+                // or defaults), which Ok writes back (UpdateMailings, UpdateDocketsAfterOrderModifieswithDueDateMoreBanner); the
+                // inventory box is checked once all lanes are in (GetAvailable would clear a checked docket's run-outs)
+                ((ComboBox)FindName("comBoxBanner" + lane)).SelectedIndex = dock.BannerEnum;
+                ((DatePicker)FindName("DPDatePO" + lane)).SelectedDate = dock.SoloReqDate;
+                LoadSoloCampArea((ComboBox)FindName("cbCampArea" + lane), dock.SoloCampArea_id > 0 ? dock.SoloCampArea_id : 1);
+                ((TextBox)FindName("textBoxInv" + lane)).Text = dock.Inventory.ToString();
 
                 List<EnvelopsOrderArea> areas = GetOrderAreas(order_num, eo.Mailing_id);
                 ((DataGrid)FindName("dg" + lane)).ItemsSource = areas;
@@ -70,7 +77,7 @@ namespace VELNOZO.CRM.Presentation.View
                 ((TextBox)FindName("textBoxMOBO" + lane)).Text = (eo.MOBO ?? 0).ToString();
                 ((TextBox)FindName("textBoxFulfillment" + lane)).Text = (eo.Fulfillment ?? 0).ToString();
                 ((TextBox)FindName("textBoxCustSize" + lane)).Text = eo.CustSize;
-                ((TextBox)FindName("textBoxWeight" + lane)).Text = eo.Weight.ToString();
+                ((TextBox)FindName("textBoxWeight" + lane)).Text = dock.Weight.ToString(); // the docket's (the order rows hold no weight)
 
                 m_indiv_list.Add(new IndividualMailingFinDTO
                 {
@@ -104,6 +111,11 @@ namespace VELNOZO.CRM.Presentation.View
                     (TextBox)FindName("textBoxFulfillment" + lane), (TextBox)FindName("textBoxInv" + lane), (DataGrid)FindName("dg" + lane));
             }
 
+            foreach (EnvelopsOrder eo in orders.Take(6))
+            {
+                ((CheckBox)FindName("checkBoxInv" + Lane(eo.Mailing_id))).IsChecked = GetDock(order_num, eo.Mailing_id).IsInventory;
+            }
+
             EnvelopsOrder first = orders.FirstOrDefault();
             if (first != null)
             {
@@ -124,7 +136,8 @@ namespace VELNOZO.CRM.Presentation.View
                 textBoxBillAmount.Text = first.Bill_amount.HasValue ? first.Bill_amount.Value.ToString() : string.Empty;
                 DatePicBill.SelectedDate = first.Bill_date;
                 textBoxChequeNumber.Text = first.Cheque_number.HasValue ? first.Cheque_number.Value.ToString() : string.Empty;
-                cbBookingType.SelectedItem = m_bookingType.FirstOrDefault(p => p.ID == first.BookingTypeID);
+                // the order rows hold no booking type: the dockets' (Ok writes it to all of them)
+                cbBookingType.SelectedItem = m_bookingType.FirstOrDefault(p => p.ID == GetDock(order_num, first.Mailing_id).bookingType_id);
             }
 
             RecalculateFinancial();
@@ -219,7 +232,7 @@ namespace VELNOZO.CRM.Presentation.View
         {
             var list = dgIndiv.ItemsSource as List<IndividualMailingFinDTO>;
             // a removed lane hides its custom-size box (UnVisibleControls); GetAvailable shows it again
-            if (list == null || dg.Visibility != Visibility.Visible || custSize.Visibility != Visibility.Visible)
+            if (list == null || custSize.Visibility != Visibility.Visible)
             {
                 return;
             }
@@ -230,7 +243,7 @@ namespace VELNOZO.CRM.Presentation.View
                 return;
             }
 
-            row.zqty = GetTotalQty(dg);
+            row.zqty = dg.Visibility == Visibility.Visible ? GetTotalQty(dg) : 0; // as Ok: areas only while the grid shows
             row.po_qty = Qty(printOnly);
             row.solo_qty = Qty(solo);
             row.addr_mail_qty = Qty(addressedMail);
@@ -240,14 +253,16 @@ namespace VELNOZO.CRM.Presentation.View
 
             row.zsubtotal = row.zqty * row.ratez;
             row.po_subtotal = row.po_qty * row.rate_po;
-            row.so_subtotal = row.solo_qty * (row.rate_po + row.rate_solo);
+            row.so_subtotal = row.solo_qty * row.rate_solo;
             row.addr_mail_subtotal = row.addr_mail_qty * row.rate_addr_mail;
             row.media_dist_subtotal = row.media_dist_qty * row.rate_media_dist;
             row.mobo_subtotal = row.mobo_qty * row.rate_mobo;
             row.fulfillment_subtotal = row.fulfillment_qty * row.rate_fulfillment;
-            row.maling_subtotal = row.zsubtotal + row.po_subtotal + row.so_subtotal + row.addr_mail_subtotal
+            // as the first-commit EditIndivMailingRate (Rate Item) and UpdateFinOrderData: solo at the solo rate, the row's
+            // subtotal holding its shipping and GIS (UpdateIndivFin saves it as the subtotal and taxes it for the total)
+            row.maling_subtotal = row.zsubtotal + row.po_subtotal + row.so_subtotal + row.shipping + row.GIS + row.addr_mail_subtotal
                 + row.media_dist_subtotal + row.mobo_subtotal + row.fulfillment_subtotal;
-            row.mailing_total = (row.maling_subtotal + row.shipping + row.GIS) * (100 + row.hst) / 100;
+            row.mailing_total = row.maling_subtotal * (100 + row.hst) / 100;
             dgIndiv.Items.Refresh();
         }
 

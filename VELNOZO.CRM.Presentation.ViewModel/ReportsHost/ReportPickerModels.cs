@@ -34,6 +34,16 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
 
         public System.Windows.Forms.DialogResult DialogResult { get; set; }
 
+        // the payment types a picker lists (its constructor loads them) and the picked ones
+        public List<PaymentTypeDto> PaymentTypes { get; protected set; }
+        public List<PaymentTypeDto> SelectedPaymentTypes { get; set; }
+
+        // the payment type details (ptd.ptd_id); none picked = all of them
+        public string PaymentTypeIds
+        {
+            get { return CheckedOrAll(PaymentTypes, p => SelectedPaymentTypes.Contains(p), p => p.PaymentTypeId); }
+        }
+
         protected static global::VELNOZO.CRM.Service.Contracts.IDomainModelService Service
         {
             get { return ControllerBase.Container.ResolveFor<global::VELNOZO.CRM.Service.Contracts.IDomainModelService>(); }
@@ -182,14 +192,6 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
         public bool IsAllRepsEnbl { get; set; }
         // average dollar rate: the rate per thousand
         public bool IsMulti { get; set; }
-        public List<PaymentTypeDto> PaymentTypes { get; private set; }
-        public List<PaymentTypeDto> SelectedPaymentTypes { get; set; }
-
-        // the payment type details (ptd.ptd_id); none picked = all of them
-        public string PaymentTypeIds
-        {
-            get { return CheckedOrAll(PaymentTypes, p => SelectedPaymentTypes.Contains(p), p => p.PaymentTypeId); }
-        }
 
         public user SelectedUser
         {
@@ -485,14 +487,6 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
             SelectedPaymentTypes = new List<PaymentTypeDto>();
         }
 
-        public List<PaymentTypeDto> PaymentTypes { get; private set; }
-        public List<PaymentTypeDto> SelectedPaymentTypes { get; set; }
-
-        // the payment type details (ptd.ptd_id); none picked = all of them
-        public string PaymentTypeIds
-        {
-            get { return CheckedOrAll(PaymentTypes, p => SelectedPaymentTypes.Contains(p), p => p.PaymentTypeId); }
-        }
 
         public Visibility IsPayMethod { get; set; }
         public Visibility RBVisibility { get; set; }
@@ -969,8 +963,6 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
 
         public List<PublicationsDTO> PublList { get; set; }
         public List<CampaignsDTO> CampsList { get; set; }
-        public List<PaymentTypeDto> PaymentTypes { get; private set; }
-        public List<PaymentTypeDto> SelectedPaymentTypes { get; set; }
         public bool IsAllDates { get; set; }
         public bool SoloIncluded { get; set; }
         public bool SoloOnly { get; set; }
@@ -1184,8 +1176,6 @@ namespace VELNOZO.CRM.Presentation.ViewModel.Reports
         public Visibility IsShowVisible1 { get; set; }
         public Visibility IsPaymentMethod { get; set; }
 
-        public List<PaymentTypeDto> PaymentTypes { get; private set; }
-        public List<PaymentTypeDto> SelectedPaymentTypes { get; set; }
         public List<PaymentMethodsDTO> PaymentMethods { get; private set; }
         public PaymentMethodsDTO SelectedPaymentMethod { get; set; }
 

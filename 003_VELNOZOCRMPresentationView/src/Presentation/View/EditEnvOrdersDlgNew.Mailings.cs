@@ -67,7 +67,7 @@ namespace VELNOZO.CRM.Presentation.View
                 ((TextBox)FindName("textBoxInv" + lane)).Text = dock.Inventory.ToString();
 
                 List<EnvelopsOrderArea> areas = GetOrderAreas(order_num, eo.Mailing_id);
-                ((DataGrid)FindName("dg" + lane)).ItemsSource = areas;
+                ((DataGrid)FindName("dg" + lane)).ItemsSource = areas.Count > 0 ? areas : null; // null, as a lane holds before its first areas (AddZonesOperation)
                 ((DataGrid)FindName("dg" + lane)).Visibility = areas.Count > 0 ? Visibility.Visible : Visibility.Hidden;
                 ((DataGrid)FindName("dg" + lane)).Tag = docket_num.ToString();
                 ((TextBox)FindName("textBoxPrintOnly" + lane)).Text = (eo.Print_only ?? 0).ToString();

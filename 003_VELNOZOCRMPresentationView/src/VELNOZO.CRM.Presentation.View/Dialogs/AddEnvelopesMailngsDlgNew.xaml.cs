@@ -73,8 +73,17 @@ namespace VELNOZO.CRM.Presentation.View
 
             step2.LoadDesignOpt(designs);
             step2.LoadStocks();
+            // the drop areas, as the order editor's LoadSoloCampArea reads them
+            List<SoloCampaignDTO> camp = m_su.GetSoloCampaign().AsEnumerable()
+                .Select(r => new SoloCampaignDTO { ID = Convert.ToInt32(r["id"].ToString()), Area = r["Area"].ToString() }).ToList();
+            step2.LoadSoloCampaign(camp, camp, camp, camp, camp, camp);
+            step3.comboBoxPaymentType.DisplayMemberPath = "Displaytext";
+            step3.comboBoxPaymentPromotion.DisplayMemberPath = "Name";
+            step3.comboBoxPaymentMethod.DisplayMemberPath = "PaymentMethod";
             for (int i = 0; i < 6; i++)
             {
+                Lane<ComboBox>("cbDesign", i).DisplayMemberPath = Lane<ComboBox>("comboBoxBanner", i).DisplayMemberPath = "Name";
+                Lane<ComboBox>("cbCampArea", i).DisplayMemberPath = "Area";
                 ClearLane(i);
                 int lane = i;
                 Lane<TextBox>("textBoxGr", lane).TextChanged += (s, e) => GroupTags(lane);

@@ -5,6 +5,9 @@ using VELNOZO.CRM.Common;
 using VELNOZO.CRM.Common.Base.Controllers;
 using Xunit;
 
+// Mono crashes when test classes load these assemblies' types on several threads at once: one at a time
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace VELNOZO.CRM.Common.Tests
 {
     internal interface IScreenController

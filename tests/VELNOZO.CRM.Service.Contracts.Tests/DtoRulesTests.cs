@@ -4,6 +4,9 @@ using VELNOZO.CRM.Domain;
 using VELNOZO.CRM.Service.Contracts;
 using Xunit;
 
+// Mono crashes when test classes load these assemblies' types on several threads at once: one at a time
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace VELNOZO.CRM.Service.Contracts.Tests
 {
     public class DtoRulesTests

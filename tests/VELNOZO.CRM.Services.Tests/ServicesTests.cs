@@ -14,6 +14,9 @@ using VELNOZO.CRM.Services.Comparers;
 using VELNOZO.CRM.Services.Specifications;
 using Xunit;
 
+// Mono crashes when test classes load these assemblies' types on several threads at once: one at a time
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace VELNOZO.CRM.Services.Tests
 {
     public class ServicesTests

@@ -4,6 +4,9 @@ using System.Data.SqlClient;
 using System.Reflection;
 using Xunit;
 
+// Mono crashes when test classes load these assemblies' types on several threads at once: one at a time
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace VELNOZO.CRM.Utils.Tests
 {
     // the helpers that turn a comma list from the pickers into SQL parameters / a checked id list

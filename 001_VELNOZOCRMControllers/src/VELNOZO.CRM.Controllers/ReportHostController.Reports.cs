@@ -103,12 +103,15 @@ namespace VELNOZO.CRM.Controllers
                 case ReportTypes.RepSalesByRepbyMailing:
                     // show type: the picked Contracts choice (0 all, 1 active, 2 cancelled, 3 pending)
                     return Fill(rds.GetCommandForSalesPerMailingBymailing(mailingListPickerViewModel.TagsIds, mailingListPickerViewModel.RepsIds, mailingListPickerViewModel.PaymentTypeIds,
-                        mailingListPickerViewModel.MailingListIds, mailingListPickerViewModel.SelectedSalesRepId, m_selected_index, is_fr, div));
+                        mailingListPickerViewModel.MailingListIds, profileController.CurrentUserProfile.UserDetails.mdiversion == 1 ? user_id : mailingListPickerViewModel.SelectedSalesRepId, m_selected_index, is_fr, div));
                 case ReportTypes.SalesPerMailingReport1:
                     return Fill(rds.GetCommandForProductionByMailing1(mailingListPickerViewModel.TagsIds, false, mailingListPickerViewModel.MailingListIds, is_fr, div));
                 case ReportTypes.SalesPerMailingReport2:
+                    // "Coordinators" ticked: the coordinator picked, or all of them (FillCoords lists them in the single-rep list)
                     return Fill(rds.GetCommandForProductionByMailing2(mailingListPickerViewModel.TagsIds, false, mailingListPickerViewModel.MailingListIds,
-                        mailingListPickerViewModel.RepsOrAll, mailingListPickerViewModel.IsRepsAsCoords, is_fr, div));
+                        !mailingListPickerViewModel.IsRepsAsCoords ? mailingListPickerViewModel.RepsOrAll
+                        : mailingListPickerViewModel.SelectedSalesRepId > 0 ? mailingListPickerViewModel.SelectedSalesRepId.ToString() : string.Join(",", GetCoords().Keys),
+                        mailingListPickerViewModel.IsRepsAsCoords, is_fr, div));
                 case ReportTypes.ProductionNotInArea:
                     return Fill(rds.GetCommandForProductionByArea(GetReleaseAreaIdString(areaPickerViewModel.GridList.Where(p => p.IsChecked).ToList()), is_fr, div));
                 case ReportTypes.NotInByAreaReport:
@@ -135,11 +138,17 @@ namespace VELNOZO.CRM.Controllers
                 case ReportTypes.CampaignContributionByPanel:
                     return sql.GetCampaignContributionReportData(m_campaign_contribution_model.SelectedYear == null ? DateTime.Today.Year : Convert.ToInt32(m_campaign_contribution_model.SelectedYear.Year), 0);
                 case ReportTypes.EnvSummaryRevenueReport:
-                    return Fill(rds.GetSQLCommandForEnvSummaryRevenue(m_flyers_required_picker_model.SelectedReleases, m_flyers_required_picker_model.CircType,
+                    // the FR build: a division user's division, as the size and details reports
+                    return Fill(fr ? rds.GetSQLCommandForEnvSummaryRevenueFR(m_flyers_required_picker_model.SelectedReleases, m_flyers_required_picker_model.CircType,
+                        m_flyers_required_picker_model.SelectedMultiCamp, m_flyers_required_picker_model.SelectedYear == null ? "" : m_flyers_required_picker_model.SelectedYear.Year, div)
+                        : rds.GetSQLCommandForEnvSummaryRevenue(m_flyers_required_picker_model.SelectedReleases, m_flyers_required_picker_model.CircType,
                         m_flyers_required_picker_model.SelectedMultiCamp, m_flyers_required_picker_model.SelectedYear == null ? "" : m_flyers_required_picker_model.SelectedYear.Year));
                 case ReportTypes.EnvelopeFlyersRequired:
                 case ReportTypes.MoneySaverEnvProductionReport:
-                    return Fill(rds.GetSQLCommandForFlyersRequestedReportNew(m_flyers_required_picker_model.SelectedReleases, m_flyers_required_picker_model.SelectedCampaignName));
+                    // the picked panels (none: all), and in the FR build the division; the cover flyers are joined in
+                    string flyers_year = m_flyers_required_picker_model.SelectedYear == null ? "" : m_flyers_required_picker_model.SelectedYear.Year;
+                    return fr ? sql.GetTableForFlyersRequestedReportNewFR(m_flyers_required_picker_model.SelectedReleases, m_flyers_required_picker_model.SelectedCampaignName, flyers_year, div, m_flyers_required_picker_model.SelectedPanels)
+                        : sql.GetTableForFlyersRequestedReportNew(m_flyers_required_picker_model.SelectedReleases, m_flyers_required_picker_model.SelectedCampaignName, flyers_year, m_flyers_required_picker_model.SelectedPanels);
                 case ReportTypes.DistributionSummary:
                     // -99: every rep
                     return Fill(rds.GetSQLCommandForDistribSummaryRep2(m_flyers_required_picker_model.MultiSelectedUsers == null ? "" : string.Join(",", m_flyers_required_picker_model.MultiSelectedUsers.Select(p => p.ID)),

@@ -27,11 +27,10 @@ namespace VELNOZO.CRM.Tests.Domain
             Assert.Contains("ea.campaign in('North')", rds.GetSQLCommandForEnvDetailsRevenue(3, 1, "'North'", false, "").CommandText);
         }
 
-        // flyers required, jobs outstanding, distribution summary: the one campaign, and the picked rep (-99: all reps)
+        // distribution summary: the picked rep (-99: all reps)
         [Fact]
-        public void FlyersAndDistributionTakeOneCampaignAndThePickedRep()
+        public void DistributionTakesThePickedRep()
         {
-            Assert.Contains("ea.campaign = 'North'", rds.GetSQLCommandForFlyersRequestedReportNew("3", "North").CommandText);
             Assert.Contains("sh.assignedto = 7", rds.GetSQLCommandForDistribSummaryRep2("", 3, 7, "North", false, "").CommandText);
             Assert.DoesNotContain("sh.assignedto =", rds.GetSQLCommandForDistribSummaryRep2("", 3, -99, "", false, "").CommandText);
         }

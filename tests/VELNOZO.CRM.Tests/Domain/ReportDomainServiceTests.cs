@@ -2,6 +2,9 @@ using System;
 using VELNOZO.CRM.Domain;
 using Xunit;
 
+// Mono crashes when test classes load these assemblies' types on several threads at once: one at a time
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace VELNOZO.CRM.Tests.Domain
 {
     public class ReportDomainServiceTests

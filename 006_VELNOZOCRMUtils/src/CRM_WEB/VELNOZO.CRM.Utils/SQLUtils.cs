@@ -625,7 +625,6 @@ and eo.mailing_id in(@mailingstr) and eo.stock_id = @stockstr and ea.zone = @zon
             for (int i = 0; i < dt.Rows.Count; i++)
             {
                 string stock_id = dt.Rows[i]["stock_id"].ToString();
-                string zone = dt.Rows[i]["Zone1"].ToString();
                 SqlCommand cmd = new SqlCommand();
 
                 string str_campcond = "";

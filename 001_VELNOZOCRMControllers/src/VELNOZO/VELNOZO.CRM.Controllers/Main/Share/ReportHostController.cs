@@ -410,7 +410,10 @@ namespace VELNOZO.CRM.Controllers
             if (showPaymentType == false)
                 mailingListPickerViewModel.IsPaymentTypeVisible = Visibility.Hidden;
             if (profileController.CurrentUserProfile.UserDetails.mdiversion == 1)
+            {
                 mailingListPickerViewModel.IsRepsForSalesPerMailingVisible = Visibility.Collapsed;
+                mailingListPickerViewModel.RBVisibility = Visibility.Hidden; // a rep sees his own sales only, as in the advanced picker
+            }
             else
             {
                 if (m_show_reps_second_time)

@@ -475,7 +475,8 @@ namespace VELNOZO.CRM.Utils
             }
 
             string sqlstr = "select distinct 'A' as 'Flag', 'ENVELOPE' as companyname, '' as statusName, em.code, '' as Name,  isnull(dr.runnumber,'') as RunNumber, ecd.DocketNum, ecd.Name As DName, ecd.Location, ecd.Instr\r\n" +
-", case when eco.flag = 2 then sum((ea.circulation + ea.circulationAPT)) when eco.flag = 1 then sum(distinct ea.circulation) else sum(distinct ea.circulationAPT) end  as DDD\r\n\r\n " +
+", case when eco.flag = 2 then sum((ea.circulation + ea.circulationAPT)) when eco.flag = 1 then sum(distinct ea.circulation) else sum(distinct ea.circulationAPT) end  as DDD\r\n" +
+",'' as InHomeDate, '' as BPP_OR_CouponSingle\r\n " +
 
 " from envelope_cover_order eco\r\n" +
 "left join envelope_cover_order_area ecoa on ecoa.OrderID = eco.ID\r\n" +

@@ -387,6 +387,8 @@ namespace VELNOZO.CRM.Controllers
             mailingListPickerViewModel.IsVisibleSctiveMailings = Visibility.Hidden;
 
             mailingListPickerViewModel.ControlsStackVislibility = Visibility.Hidden;
+            if (mdiversion == 1)
+                mailingListPickerViewModel.RBVisibility = Visibility.Hidden; // a rep sees his own sales only, as in the advanced picker; set before the window is built (no change notice)
             mailingListPickerView = new MailingListPickerView
             {
                 Owner = mailingListPickerViewModel.MainWindow,
@@ -410,10 +412,7 @@ namespace VELNOZO.CRM.Controllers
             if (showPaymentType == false)
                 mailingListPickerViewModel.IsPaymentTypeVisible = Visibility.Hidden;
             if (profileController.CurrentUserProfile.UserDetails.mdiversion == 1)
-            {
                 mailingListPickerViewModel.IsRepsForSalesPerMailingVisible = Visibility.Collapsed;
-                mailingListPickerViewModel.RBVisibility = Visibility.Hidden; // a rep sees his own sales only, as in the advanced picker
-            }
             else
             {
                 if (m_show_reps_second_time)

@@ -248,10 +248,11 @@ namespace VELNOZO.CRM.Controllers
                     province = province.ToUpper();
 
                     int offset = 0;
+                    string offsetKey = province + meetingDate.ToString("yyyyMMdd");
 
-                    if (provinceOffsets.ContainsKey(province))
+                    if (provinceOffsets.ContainsKey(offsetKey))
                     {
-                        offset = (int)provinceOffsets[province];
+                        offset = (int)provinceOffsets[offsetKey];
                     }
                     else
                     {
@@ -262,13 +263,15 @@ namespace VELNOZO.CRM.Controllers
 
                         JavaScriptSerializer ser = new JavaScriptSerializer();
                         var geocode = ser.Deserialize<VELNOZO.CRM.Service.Contracts.DTO.RootObject>(result);
+                        if (geocode == null || geocode.results == null || !geocode.results.Any())
+                            continue;
                         Location loc = geocode.results[0].geometry.location;
 
                         double lat = loc.lat;
                         double lng = loc.lng;
 
                         DateTime dt = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-                        double ms = (DateTime.Now.ToUniversalTime() - dt).TotalSeconds;
+                        double ms = (meetingDate - dt).TotalSeconds;
 
 
                         url = System.Configuration.ConfigurationManager.AppSettings["GoogleTimeZoneUri"] + "?location=" + lat.ToString() + "," + lng.ToString() + "&timestamp=" + ms.ToString() + "&key=" + Config.GOOGLE_API_KEY;
@@ -283,7 +286,7 @@ namespace VELNOZO.CRM.Controllers
                     
                         offset = 0 - (dst_offset + raw_offset);
 
-                        provinceOffsets.Add(province, offset);
+                        provinceOffsets.Add(offsetKey, offset);
 
                     }
 
@@ -319,7 +322,7 @@ namespace VELNOZO.CRM.Controllers
 
         public void UpdateMeetings(MeetingDto item)
         {
-            string sql = "update meetings set timedateutc='" + item.TimeDateUtc.ToString() + "' where id=" + item.MeetingId.ToString();
+            string sql = "update meetings set timedateutc='" + string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:yyyy-MM-ddTHH:mm:ss}", item.TimeDateUtc) + "' where id=" + item.MeetingId.ToString();
             m_su.executeSql(sql);
         }
 

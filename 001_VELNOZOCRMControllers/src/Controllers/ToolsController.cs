@@ -2136,7 +2136,6 @@ namespace VELNOZO.CRM.Controllers
                 cord.Addr = dt.Rows[i]["address"].ToString();
                 cord.City = dt.Rows[i]["city"].ToString();
                 cord.Phone = dt.Rows[i]["phone1"].ToString();
-                cord.ContactName = dt.Rows[i]["Coord"].ToString();
                 cord.REP = dt.Rows[i]["REP"].ToString();
                 cord.Stage = dt.Rows[i]["Stage"].ToString();
                 cord.Coord = dt.Rows[i]["Coord"].ToString();

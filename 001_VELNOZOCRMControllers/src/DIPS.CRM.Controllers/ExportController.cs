@@ -322,6 +322,11 @@ namespace VELNOZO.CRM.Controllers
             })
             .ContinueWith((p) =>
             {
+                if (p.IsFaulted)
+                {
+                    MessageBox.Show("Unable to export report", "Report Export", MessageBoxButton.OK, MessageBoxImage.Error);
+                    return;
+                }
                 this.SaveReportFile(data);
             }, taskscheduler);
         }
@@ -361,6 +366,11 @@ namespace VELNOZO.CRM.Controllers
             })
             .ContinueWith((p) =>
             {
+                if (p.IsFaulted)
+                {
+                    MessageBox.Show("Unable to export report", "Report Export", MessageBoxButton.OK, MessageBoxImage.Error);
+                    return;
+                }
                 this.SaveReportFile(data);
             }, taskscheduler);
         }

@@ -32,7 +32,7 @@ namespace VELNOZO.CRM.Controllers
             if (datePickerViewModel.IsAllMRep)
             {
                 fromdate = datePickerViewModel.SelectedStartDate.ToString("MM-dd-yyyy");
-                todate = datePickerViewModel.SelectedEndDate.ToString("MM-dd-yyyy");
+                todate = datePickerViewModel.SelectedEndDate.ToString("MM-dd-yyyy' 23:59:59.997'");
 
                 VELNOZO.CRM.Domain.user U = datePickerViewModel.SelectedUser;
                 string repIDs = datePickerViewModel.SelectedReps;

@@ -389,7 +389,7 @@ namespace VELNOZO.CRM.Controllers
                                                                         };
 
 
-            string title = "Quote #" + data.Rows[0]["ID"].ToString() + " " + data.Rows[0]["ContractNum"].ToString();
+            string title = "Quote #" + data.Rows[0]["ID"].ToString() + " " + string.Join("_", data.Rows[0]["ContractNum"].ToString().Split(System.IO.Path.GetInvalidFileNameChars()));
 
             string outputPath = System.IO.Path.GetTempPath();
             Microsoft.Reporting.WinForms.Warning[] warnings;
@@ -522,7 +522,7 @@ namespace VELNOZO.CRM.Controllers
                                                                          rp_Email,rp_RepPhone
                                                                         };
 
-            string title = "Quote #" + data.Rows[0]["ID"].ToString() + " " + data.Rows[0]["quote_name"].ToString();
+            string title = "Quote #" + data.Rows[0]["ID"].ToString() + " " + string.Join("_", data.Rows[0]["quote_name"].ToString().Split(System.IO.Path.GetInvalidFileNameChars()));
 
             string outputPath = System.IO.Path.GetTempPath();
             Microsoft.Reporting.WinForms.Warning[] warnings;

@@ -579,7 +579,10 @@ namespace VELNOZO.CRM.Controllers
       if (newContactViewModel != null) // for avoiding double calling
       {
         NewContactDocument.Close();
-        newContactViewModel.Dispose();
+        if (newContactViewModel != null)
+        {
+          newContactViewModel.Dispose();
+        }
         newContactViewModel = null;
       }
 
@@ -614,9 +617,9 @@ namespace VELNOZO.CRM.Controllers
         newContactViewModel.Province = item.province;
         m_provinceorig = item.province;
 
-        newContactViewModel.m_selectedprovinceorig = newContactViewModel.Provinces.Where(p => p.ShortName == item.province).First();
+        newContactViewModel.m_selectedprovinceorig = newContactViewModel.Provinces.Where(p => p.ShortName == item.province).FirstOrDefault();
 
-        m_selectedprovince = newContactViewModel.Provinces.Where(p => p.ShortName == item.province).First();
+        m_selectedprovince = newContactViewModel.Provinces.Where(p => p.ShortName == item.province).FirstOrDefault();
 
         newContactViewModel.m_postalcodeorig = item.postalcode;
         m_postalcodeorig = item.postalcode;
@@ -1681,7 +1684,7 @@ namespace VELNOZO.CRM.Controllers
       item3.ID = 0;
       item3.Name = (14).ToString();
       l_res.Add(item3);
-      l_res = l_res.OrderBy(item => int.Parse(item.Name)).ToList();
+      l_res = l_res.OrderBy(item => int.Parse(item.Name.Split('/')[0])).ToList();
       return l_res;
     }
 

@@ -196,6 +196,7 @@ namespace VELNOZO.CRM.Controllers
                 }
             }
             
+            reportname = m_st_path + @"\" + reportname;
             if (report_type == 1 || report_type==2 || report_type == 3 || report_type == 4)
             {
                 ReportDataSource ds = new ReportDataSource();

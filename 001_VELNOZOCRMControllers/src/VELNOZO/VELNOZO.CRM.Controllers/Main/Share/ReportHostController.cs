@@ -89,6 +89,7 @@ namespace VELNOZO.CRM.Controllers
 
             if (tab != null)
             {
+                ((SalesAnalysisView)tab.Content).DataContext = salesAnalysisViewModel;
                 DockManager.ActiveContent = tab;
                 return;
             }

@@ -848,7 +848,7 @@ namespace VELNOZO.CRM.Domain
         {
             get
             {
-                return (categorygroup != null) ? categorygroup.display + "SSS" : null;
+                return (categorygroup != null) ? categorygroup.display : null;
             }
         }
     }

@@ -2487,13 +2487,13 @@ namespace VELNOZO.CRM.Domain
                                 "eo.solo, eo.print_only, eo.hst as HSTPR, \r\n" +
                                 "isnull(eo.rate,0) as Rate, isnull(eo.rate_po,0) as RatePO, isnull(eo.rate_solo,0) as RateSolo,\r\n" +
 
-                                "(((sum(isnull(eoa.quantity,0)) + sum(isnull(eoa.quantity_a,0))) * isnull(eo.rate, 0)) + (isnull(eo.rate_po,0) * isnull(eo.print_only,0) + (isnull(eo.solo,0) * (isnull(eo.rate_po,0)) + isnull(eo.shipping,0)))) As SubTotal,\r\n" +
+                                "(((sum(isnull(eoa.quantity,0)) + sum(isnull(eoa.quantity_a,0))) * isnull(eo.rate, 0)) + (isnull(eo.rate_po,0) * isnull(eo.print_only,0) + (isnull(eo.solo,0) * (isnull(eo.rate_solo,0)) + isnull(eo.shipping,0)))) As SubTotal,\r\n" +
 
-                                "((isnull(eo.hst,0)*(((sum(isnull(eoa.quantity,0)) + sum(isnull(eoa.quantity_a,0))) * isnull(eo.rate, 0)) + (isnull(eo.rate_po,0) * isnull(eo.print_only,0)) + (isnull(eo.solo,0) * (isnull(eo.rate_po,0)) + isnull(eo.shipping,0)))/100)) as HST,\r\n" +
+                                "((isnull(eo.hst,0)*(((sum(isnull(eoa.quantity,0)) + sum(isnull(eoa.quantity_a,0))) * isnull(eo.rate, 0)) + (isnull(eo.rate_po,0) * isnull(eo.print_only,0)) + (isnull(eo.solo,0) * (isnull(eo.rate_solo,0)) + isnull(eo.shipping,0)))/100)) as HST,\r\n" +
 
 
-                                "((isnull(eo.hst,0)*(((sum(isnull(eoa.quantity,0)) + sum(isnull(eoa.quantity_a,0))) * isnull(eo.rate, 0)) + (isnull(eo.rate_po,0) * isnull(eo.print_only,0)) + (isnull(eo.solo,0) * (isnull(eo.rate_po,0)) + isnull(eo.shipping,0)))/100))      \r\n" +
-                                "+ ((sum(isnull(eoa.quantity,0)) + sum(isnull(eoa.quantity_a,0))) * isnull(eo.rate, 0)) + (isnull(eo.rate_po,0) * isnull(eo.print_only,0)) + (isnull(eo.solo,0) * (isnull(eo.rate_po,0) + isnull(eo.rate_solo,0)) + isnull(eo.shipping,0))\r\n" +
+                                "((isnull(eo.hst,0)*(((sum(isnull(eoa.quantity,0)) + sum(isnull(eoa.quantity_a,0))) * isnull(eo.rate, 0)) + (isnull(eo.rate_po,0) * isnull(eo.print_only,0)) + (isnull(eo.solo,0) * (isnull(eo.rate_solo,0)) + isnull(eo.shipping,0)))/100))      \r\n" +
+                                "+ ((sum(isnull(eoa.quantity,0)) + sum(isnull(eoa.quantity_a,0))) * isnull(eo.rate, 0)) + (isnull(eo.rate_po,0) * isnull(eo.print_only,0)) + (isnull(eo.solo,0) * (isnull(eo.rate_solo,0)) + isnull(eo.shipping,0))\r\n" +
                                 "As Total\r\n\r\n" +
 
                                 "from envelope_order eo\r\n\r\n" +

@@ -31,7 +31,7 @@ namespace VELNOZO.CRM.Domain
         public void RejectChanges<TEntity, TIdentifier>(string entityName, TEntity entity)
             where TEntity : class, IEntity<TIdentifier>
         {
-            context.ApplyOriginalValues(entityName, entity);
+            context.Refresh(RefreshMode.StoreWins, entity);
         }
 
         public TEntity GetEntityById<TEntity, TIdentifier>(TIdentifier id) where TEntity : class, IEntity<TIdentifier>
@@ -97,7 +97,7 @@ namespace VELNOZO.CRM.Domain
             }
 
             int newMax = Context.ObjectStateManager.GetObjectStateEntries(System.Data.EntityState.Added).
-                Count(p => p.EntitySet.Name == entitySet.EntitySet.Name);
+                Count(p => p.EntitySet.Name == entitySet.EntitySet.Name) + 1;
             if (entitySet.Any())
             {
                 ParameterExpression parameter = Expression.Parameter(typeof(TEntity), "entity");
@@ -106,8 +106,8 @@ namespace VELNOZO.CRM.Domain
                         Expression.Property(parameter, keyNames[0]), new List<ParameterExpression> { parameter }
                     );
                 newMax += entitySet.Max(selectExp);
-                typeof(TEntity).GetProperty(keyNames[0]).SetValue(entity, newMax, null);
             }
+            typeof(TEntity).GetProperty(keyNames[0]).SetValue(entity, newMax, null);
 
             Context.AddObject(entitySet.EntitySet.Name, entity);
             Context.ObjectStateManager.ChangeObjectState(entity, System.Data.EntityState.Added);

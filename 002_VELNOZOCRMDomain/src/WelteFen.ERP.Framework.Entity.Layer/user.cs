@@ -503,7 +503,30 @@ namespace VELNOZO.CRM.Domain
 
         public object Clone()
         {
-            return this.MemberwiseClone();
+            user clone = new user();
+            clone._id = _id;
+            clone._fname = _fname;
+            clone._lname = _lname;
+            clone._shortname = _shortname;
+            clone._phone1 = _phone1;
+            clone._phone2 = _phone2;
+            clone._email = _email;
+            clone._cellphone = _cellphone;
+            clone._cellprovider = _cellprovider;
+            clone._sendmsg = _sendmsg;
+            clone._usergroup_id = _usergroup_id;
+            clone._username = _username;
+            clone._password = _password;
+            clone._active = _active;
+            clone._operid_str = _operid_str;
+            clone._user_division = _user_division;
+            clone._mdiversion = _mdiversion;
+            clone._operid = _operid;
+            clone._payrollStartDate = _payrollStartDate;
+            clone._DatePswCreated = _DatePswCreated;
+            clone._lastLogDate = _lastLogDate;
+            clone._supervisorId = _supervisorId;
+            return clone;
         }
 
         #endregion

@@ -371,7 +371,7 @@ namespace VELNOZO.CRM.Presentation.View
                     PODocketSolo item = (PODocketSolo)GridSoloList.SelectedItems[0];
 
                     soloType = item.SoloType;
-                    mailingId = item.MailingId;
+                    solomailingId = item.MailingId;
                     soloOverPrint = item.OverPrint;
                     item.SoloPrintQty = item.OverPrint + item.SoloQty;
 
@@ -415,7 +415,7 @@ namespace VELNOZO.CRM.Presentation.View
                     PODocketSolo item = (PODocketSolo)GridSoloList.SelectedItems[0];
 
                     soloType = item.SoloType;
-                    mailingId = item.MailingId;
+                    solomailingId = item.MailingId;
                     soloOverPrint = item.OverPrint;
                     soloPrintQty = item.SoloPrintQty;
                     OnSoloPrintQtyChanged();

@@ -419,6 +419,8 @@ namespace VELNOZO.CRM.Presentation.View
                     this.textBoxTracking.Text = order.Tracking;
                 }
                 List<ExpQBInvoicesOrdersLines> l = (List<ExpQBInvoicesOrdersLines>)this.gridLines.ItemsSource;
+                if (l == null || l.Count == 0)
+                    return;
                 decimal tot_am = 0, tot_all = 0;
                 int t_percent = 0;
                 for (int i = 0; i < l.Count; i++)
@@ -860,7 +862,7 @@ namespace VELNOZO.CRM.Presentation.View
                 ((ExpQBInvoicesOrdersLines)gridLines.SelectedItems[i]).ClassRefFullName = s_name;
             }
             this.gridLines.Items.Refresh();
-            if (((ExpQBInvoicesOrdersLines)this.gridLines.Items[0]).ClassRefListID != null &&
+            if (this.gridLines.Items.Count > 0 && ((ExpQBInvoicesOrdersLines)this.gridLines.Items[0]).ClassRefListID != null &&
                 ((ExpQBInvoicesOrdersLines)this.gridLines.Items[0]).ClassRefListID.Trim() != string.Empty)
             {
                 // let's fill window
@@ -1046,7 +1048,7 @@ namespace VELNOZO.CRM.Presentation.View
                 fin.IsIsFinanceCharge = false;
                 fin.TermsRef_ListID = ((ExpQBInvoicesOrdersLinesIssue)this.comboBoxTerms1.SelectedItem).ListID;
                 fin.TermsRef_FullName = ((ExpQBInvoicesOrdersLinesIssue)this.comboBoxTerms1.SelectedItem).Name;
-                fin.DueDate = (DateTime.Now).ToString("yyyy/MM/dd h:mm tt");
+                fin.DueDate = (this.dateDuePicker.SelectedDate ?? DateTime.Now).ToString("yyyy/MM/dd h:mm tt");
                 fin.SalesRep_ListID = ((ExpQBInvoicesOrdersLinesIssue)this.comboBoxRep.SelectedItem).ListID;
                 fin.SalesRep_FullName = ((ExpQBInvoicesOrdersLinesIssue)this.comboBoxRep.SelectedItem).Name;
                 fin.ShipDate = (DateTime.Now).ToString("yyyy/MM/dd h:mm tt");
@@ -1100,7 +1102,7 @@ namespace VELNOZO.CRM.Presentation.View
                     ir = ir + Convert.ToInt32(k) + i;
                     string t_gst_str1 = ir.ToString();
                     fl.TxnLineID = t_gst_str1;
-                    if (this.comboBoxItems.SelectedItem != null)
+                    if (gridLines.SelectedItems.Count == l.Count && this.comboBoxItems.SelectedItem != null)
                     {
                         fl.ItemRef_ListID = ((ExpQBInvoicesOrdersLinesIssue)this.comboBoxItems.SelectedItem).ListID;
                         fl.ItenRef_FullName = ((ExpQBInvoicesOrdersLinesIssue)this.comboBoxItems.SelectedItem).Name;
@@ -1113,7 +1115,7 @@ namespace VELNOZO.CRM.Presentation.View
                     fl.Desc = l[i].Desc;
                     fl.Quantity = l[i].QTY;
                     fl.Rate = l[i].Rate;
-                    if (this.comboBoxIssue.SelectedItem != null)
+                    if (this.checkBoxIssueForAllItems.IsChecked == true && this.comboBoxIssue.SelectedItem != null)
                     {
                         fl.ClassRef_ListID = ((ExpQBInvoicesOrdersLinesIssue)this.comboBoxIssue.SelectedItem).ListID;
                         fl.ClassRef_FullName = ((ExpQBInvoicesOrdersLinesIssue)this.comboBoxIssue.SelectedItem).Name;
@@ -1124,7 +1126,7 @@ namespace VELNOZO.CRM.Presentation.View
                         fl.ClassRef_FullName = l[i].ClassRefFullName;
                     }
                     fl.Amount = Convert.ToSingle(Convert.ToDouble(l[i].Amount));
-                    if (this.comboBoxTaxCodes.SelectedItem != null)
+                    if (this.checkBoxTaxCodesAllItems.IsChecked == true && this.comboBoxTaxCodes.SelectedItem != null)
                     {
                         fl.SalesTaxCodeRef_ListID = ((ExpQBInvoicesOrdersLinesIssue)this.comboBoxTaxCodes.SelectedItem).ListID;
                         fl.SalesTaxCodeRef_FullName = ((ExpQBInvoicesOrdersLinesIssue)this.comboBoxTaxCodes.SelectedItem).Name;

@@ -26,10 +26,10 @@ namespace VELNOZO.CRM.Presentation.View
                 textBoxCustSize1.Visibility = Visibility.Visible;//делаем доступным контрол textBoxCustSize1
                 lblCustSize1.Visibility = Visibility.Visible;//делаем доступным контрол lblCustSize1
 
-                long StockId = GetStock(docket_num.ToString()).Id;//получаем Id склада для выбранного заказа
+                long StockId = GetStock(docket_num.ToString())?.Id ?? 0;//получаем Id склада для выбранного заказа
                 LoadStocks(cbStock1, (int)StockId);//устанавливаем выбранный Stock в комбобокс данной строки расписания
                 LoadSoloCampArea(cbCampArea1, 1);
-                long DesignOptionId = GetArtworkPackage(docket_num.ToString()).ID;
+                long DesignOptionId = GetArtworkPackage(docket_num.ToString())?.ID ?? 0;
                 LoadArtworkPackage(cbDesign1, (int)DesignOptionId);
                 cbStock1.Tag = docket_num.ToString();
 
@@ -101,10 +101,10 @@ namespace VELNOZO.CRM.Presentation.View
                     textBoxCustSize2.Visibility = Visibility.Visible;//делаем доступным контрол textBoxCustSize2
                     lblCustSize2.Visibility = Visibility.Visible;//делаем доступным контрол lblCustSize2
 
-                    long StockId = GetStock(docket_num.ToString()).Id;//получаем Id склада для выбранного заказа
+                    long StockId = GetStock(docket_num.ToString())?.Id ?? 0;//получаем Id склада для выбранного заказа
                     LoadStocks(cbStock2, (int)StockId);//устанавливаем выбранный Stock в комбобокс данной строки расписания
                     LoadSoloCampArea(cbCampArea2, 1);
-                    long DesignOptionId = GetArtworkPackage(docket_num.ToString()).ID;
+                    long DesignOptionId = GetArtworkPackage(docket_num.ToString())?.ID ?? 0;
                     LoadArtworkPackage(cbDesign2, (int)DesignOptionId);
                     cbStock2.Tag = docket_num.ToString();
 
@@ -176,10 +176,10 @@ namespace VELNOZO.CRM.Presentation.View
                         textBoxCustSize3.Visibility = Visibility.Visible;//делаем доступным контрол textBoxCustSize3
                         lblCustSize3.Visibility = Visibility.Visible;//делаем доступным контрол lblCustSize3
 
-                        long StockId = GetStock(docket_num.ToString()).Id;//получаем Id склада для выбранного заказа
+                        long StockId = GetStock(docket_num.ToString())?.Id ?? 0;//получаем Id склада для выбранного заказа
                         LoadStocks(cbStock3, (int)StockId);//устанавливаем выбранный Stock в комбобокс данной строки расписания
                         LoadSoloCampArea(cbCampArea3, 1);
-                        long DesignOptionId = GetArtworkPackage(docket_num.ToString()).ID;
+                        long DesignOptionId = GetArtworkPackage(docket_num.ToString())?.ID ?? 0;
                         LoadArtworkPackage(cbDesign3, (int)DesignOptionId);
                         cbStock3.Tag = docket_num.ToString();
 
@@ -251,10 +251,10 @@ namespace VELNOZO.CRM.Presentation.View
                             textBoxCustSize4.Visibility = Visibility.Visible;//делаем доступным контрол textBoxCustSize4
                             lblCustSize4.Visibility = Visibility.Visible;//делаем доступным контрол lblCustSize4
 
-                            long StockId = GetStock(docket_num.ToString()).Id;//получаем Id склада для выбранного заказа
+                            long StockId = GetStock(docket_num.ToString())?.Id ?? 0;//получаем Id склада для выбранного заказа
                             LoadStocks(cbStock4, (int)StockId);//устанавливаем выбранный Stock в комбобокс данной строки расписания
                             LoadSoloCampArea(cbCampArea4, 1);
-                            long DesignOptionId = GetArtworkPackage(docket_num.ToString()).ID;
+                            long DesignOptionId = GetArtworkPackage(docket_num.ToString())?.ID ?? 0;
                             LoadArtworkPackage(cbDesign4, (int)DesignOptionId);
                             this.cbStock4.Tag = docket_num.ToString();
 
@@ -326,10 +326,10 @@ namespace VELNOZO.CRM.Presentation.View
                                 textBoxCustSize5.Visibility = Visibility.Visible;//делаем доступным контрол textBoxCustSize5
                                 lblCustSize5.Visibility = Visibility.Visible;//делаем доступным контрол lblCustSize5
 
-                                long StockId = GetStock(docket_num.ToString()).Id;//получаем Id склада для выбранного заказа
+                                long StockId = GetStock(docket_num.ToString())?.Id ?? 0;//получаем Id склада для выбранного заказа
                                 LoadStocks(cbStock5, (int)StockId);//устанавливаем выбранный Stock в комбобокс данной строки расписания
                                 LoadSoloCampArea(cbCampArea5, 1);
-                                long DesignOptionId = GetArtworkPackage(docket_num.ToString()).ID;
+                                long DesignOptionId = GetArtworkPackage(docket_num.ToString())?.ID ?? 0;
                                 LoadArtworkPackage(cbDesign5, (int)DesignOptionId);
                                 cbStock5.Tag = docket_num.ToString();
 
@@ -401,10 +401,10 @@ namespace VELNOZO.CRM.Presentation.View
                                     textBoxCustSize6.Visibility = Visibility.Visible;//делаем доступным контрол textBoxCustSize6
                                     lblCustSize6.Visibility = Visibility.Visible;//делаем доступным контрол lblCustSize6
 
-                                    long StockId = GetStock(docket_num.ToString()).Id;//получаем Id склада для выбранного заказа
+                                    long StockId = GetStock(docket_num.ToString())?.Id ?? 0;//получаем Id склада для выбранного заказа
                                     LoadStocks(cbStock6, (int)StockId);//устанавливаем выбранный Stock в комбобокс данной строки расписания
                                     LoadSoloCampArea(cbCampArea6, 1);
-                                    long DesignOptionId = GetArtworkPackage(docket_num.ToString()).ID;
+                                    long DesignOptionId = GetArtworkPackage(docket_num.ToString())?.ID ?? 0;
                                     LoadArtworkPackage(cbDesign6, (int)DesignOptionId);
                                     cbStock6.Tag = docket_num.ToString();
 

@@ -92,6 +92,7 @@ namespace VELNOZO.CRM.Presentation.View
                 WorkerReportsProgress = true
             };
             worker.DoWork += new System.ComponentModel.DoWorkEventHandler(worker_DoWork);
+            worker.RunWorkerCompleted += new System.ComponentModel.RunWorkerCompletedEventHandler(worker_RunWorkerCompleted);
             worker.ProgressChanged += new System.ComponentModel.ProgressChangedEventHandler(worker_ProgressChanged);
             worker.RunWorkerAsync("");
         }
@@ -107,6 +108,7 @@ namespace VELNOZO.CRM.Presentation.View
                 WorkerReportsProgress = true
             };
             worker.DoWork += new System.ComponentModel.DoWorkEventHandler(worker_DoWorkEnv);
+            worker.RunWorkerCompleted += new System.ComponentModel.RunWorkerCompletedEventHandler(worker_RunWorkerCompleted);
             worker.ProgressChanged += new System.ComponentModel.ProgressChangedEventHandler(worker_ProgressChanged);
             worker.RunWorkerAsync("");
         }
@@ -300,9 +302,9 @@ namespace VELNOZO.CRM.Presentation.View
                     // shipping address
                     m_fo.BillAddress_Addr1 = l_customer[i].billaddr;
                     m_fo.BillAddress_Addr2 = l_customer[i].billaddr2;
-                    m_fo.BillAddress_Addr3 = l_customer[i].billaddr2;
-                    m_fo.BillAddress_Addr4 = l_customer[i].billaddr2;
-                    m_fo.BillAddress_Addr5 = l_customer[i].billaddr;
+                    m_fo.BillAddress_Addr3 = string.Empty;
+                    m_fo.BillAddress_Addr4 = string.Empty;
+                    m_fo.BillAddress_Addr5 = string.Empty;
                     m_fo.BillAddress_City = l_customer[i].billcity;
                     m_fo.BillAddress_State = l_customer[i].billprovince;
                     m_fo.BillAddress_PostalCode = l_customer[i].billpostal;
@@ -360,7 +362,7 @@ namespace VELNOZO.CRM.Presentation.View
                     }
 
                     // customer sales tax
-                    QBTaxesMap m_taxmap = constanddata.TaxesMapList.Where(p => p.CRMProvince.Trim() == l_customer[0].billprovince.Trim()).FirstOrDefault();
+                    QBTaxesMap m_taxmap = constanddata.TaxesMapList.Where(p => p.CRMProvince.Trim() == l_customer[i].billprovince.Trim()).FirstOrDefault();
                     if (m_taxmap == null)
                     {
                         // default tax for any other
@@ -720,6 +722,9 @@ namespace VELNOZO.CRM.Presentation.View
                 {
                     m_fo.BillAddress_Addr1 = s_bill.billaddr;
                     m_fo.BillAddress_Addr2 = s_bill.billaddr2;
+                    m_fo.BillAddress_City = s_bill.billcity;
+                    m_fo.BillAddress_State = s_bill.billprovince;
+                    m_fo.BillAddress_PostalCode = s_bill.billpostal;
                 }
                 else
                 {
@@ -739,7 +744,7 @@ namespace VELNOZO.CRM.Presentation.View
                 // used now , original date
                 m_fo.ShipDate = DateTime.Now.ToString("yyyy/MM/dd h:mm tt");
                 // subtotal
-                m_fo.SubTotal = (float)m_l.Sum(p => Convert.ToDecimal(p.Amount));
+                m_fo.SubTotal = (float)lines_added.Sum(p => Convert.ToDecimal(p.Amount));
                 // additional customer data
                 m_fo.ContactName = m_qb_customer_single.addr2;
 
@@ -872,6 +877,7 @@ namespace VELNOZO.CRM.Presentation.View
                         m_cd.id = Convert.ToInt32(l_customer[i].lead_id);
                         m_cd.companyname = l_customer[i].companyname;
                         m_bill.BillAddr = l_customer[i].billaddr;
+                        m_bill.BillAddr2 = l_customer[i].billaddr2;
                         m_bill.BillCity = l_customer[i].billcity;
                         m_bill.BillCountry = l_customer[i].billcountry;
                         m_bill.BillEmail = l_customer[i].billemail;
@@ -961,6 +967,15 @@ namespace VELNOZO.CRM.Presentation.View
         private void worker_ProgressChanged(object sender, System.ComponentModel.ProgressChangedEventArgs e)
         {
             pbCalculationProgress.Value = e.ProgressPercentage;
+        }
+
+        private void worker_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
+        {
+            if (e.Error != null)
+            {
+                MakeDiagnostic1("Export stopped: " + e.Error.Message, Brushes.Red);
+                btnGo.IsEnabled = true;
+            }
         }
 
         private void MakeDiagnostic1(string s, SolidColorBrush color)
@@ -1133,7 +1148,7 @@ namespace VELNOZO.CRM.Presentation.View
                             QBMaps m_item = qb_helper.GetEnvDataForItemMap((crm_item.OrderID), "I");
                             QBMaps m_mapitem = qb_helper.GetItemMap(m_item.ID, "", "Env");
 
-                            if (m_item != null)
+                            if (m_mapitem != null)
                             {
                                 qb_line_item.ItemRefListID = m_mapitem.ID;
                                 // get name to show
@@ -1214,7 +1229,7 @@ namespace VELNOZO.CRM.Presentation.View
                             QBMaps m_item = qb_helper.GetEnvDataForItemMap((crm_item.OrderID), "I");
                             QBMaps m_mapitem = qb_helper.GetItemMap(m_item.ID, "", "Env");
 
-                            if (m_item != null)
+                            if (m_mapitem != null)
                             {
                                 qb_line_item.ItemRefListID = m_mapitem.ID;
                                 // get name to show
@@ -1285,7 +1300,7 @@ namespace VELNOZO.CRM.Presentation.View
                             QBMaps m_item = qb_helper.GetEnvDataForItemMap((crm_item.OrderID), "I");
                             QBMaps m_mapitem = qb_helper.GetItemMap(m_item.ID, "", "Env");
 
-                            if (m_item != null)
+                            if (m_mapitem != null)
                             {
                                 qb_line_item.ItemRefListID = m_mapitem.ID;
                                 // get name to show
@@ -1360,7 +1375,7 @@ namespace VELNOZO.CRM.Presentation.View
                             QBMaps m_item = qb_helper.GetEnvDataForItemMap((crm_item.OrderID), "I");
                             QBMaps m_mapitem = qb_helper.GetItemMap(m_item.ID, "", "Env");
 
-                            if (m_item != null)
+                            if (m_mapitem != null)
                             {
                                 qb_line_item.ItemRefListID = m_mapitem.ID;
                                 // get name to show
@@ -1436,7 +1451,7 @@ namespace VELNOZO.CRM.Presentation.View
                         QBMaps m_item1 = qb_helper.GetEnvDataForItemMap((crm_item.OrderID), "C");
                         QBMaps m_mapitem1 = qb_helper.GetItemMap(m_item1.ID, "", "Cov");
 
-                        if (m_item1 != null)
+                        if (m_mapitem1 != null)
                         {
                             qb_line_item.ItemRefListID = m_mapitem1.ID;
                             // get name to show

@@ -856,15 +856,15 @@ namespace VELNOZO.CRM.Presentation.View
                     item.SubTotal = item.Rate * item.QTY;
                     item.SubTotal = Decimal.Round(item.SubTotal, 2);
 
-                    item.HST = item.SubTotal * item.TAX / 100;
-                    item.Total = item.SubTotal + item.HST;
-                    item.Total = Decimal.Round(item.Total, 2);
-
                     if (item.TAX == 0)
                     {
                         // apply MTax
                         item.TAX = MTax;
                     }
+
+                    item.HST = item.SubTotal * item.TAX / 100;
+                    item.Total = item.SubTotal + item.HST;
+                    item.Total = Decimal.Round(item.Total, 2);
 
                     item.franchise_rate = item1.franchise_rate;
 
@@ -1907,7 +1907,7 @@ namespace VELNOZO.CRM.Presentation.View
           
 
             dataGridZoneIndiv1.ItemsSource = null;
-            dataGridZoneIndiv1.ItemsSource = m_indiv_zones_list;
+            UpdateIndivZones();
 
             dataGridZoneIndiv1.Items.Refresh();
 
@@ -1979,16 +1979,18 @@ namespace VELNOZO.CRM.Presentation.View
                         List<EnvZonesCoverIndivDTO> indivs = m_indiv_zones_list.Where(p => p.CoverID.ToString() == item.CoverID && p.MailingID == item.MailingID).ToList();
                         List<string> exception_zones = sql_utils.GetExceptionCoverZones(item.MailingID, Convert.ToInt32(item.CoverID), m_order_num);
 
-                        for ( int j = 0 ; j < indivs.Count ; j++)
+                        int j;
+                        for ( j = 0 ; j < indivs.Count ; j++)
                         {
-                            if (!exception_zones.Contains(indivs[j].Name))
-                            {
-                                item.Status = status;
-                            }
-                            else
+                            if (exception_zones.Contains(indivs[j].Name))
                             {
                                 failed_activation = failed_activation + item.Mailing + " " + item.Covers +" ";
+                                break;
                             }
+                        }
+                        if (j == indivs.Count)
+                        {
+                            item.Status = status;
                         }
                        
                     }

@@ -178,6 +178,42 @@ namespace VELNOZO.CRM.Presentation.View
             List<int> lst_design = new List<int>();
             List<int> lst_camp_areas = new List<int>();
 
+            if (comboBoxModReasons.SelectedItem == null)
+            {
+                MessageBox.Show("Please select modification reason");
+                return;
+            }
+
+            if (textBlock1.Visibility == Visibility.Visible && CheckWeightIfApplicable(((EnvelopsStocks)cbStock1.SelectedItem).Id, textBoxWeight1.Text) == false)
+            {
+                return;
+            }
+
+            if (textBlock2.Visibility == Visibility.Visible && CheckWeightIfApplicable(((EnvelopsStocks)cbStock2.SelectedItem).Id, textBoxWeight2.Text) == false)
+            {
+                return;
+            }
+
+            if (textBlock3.Visibility == Visibility.Visible && CheckWeightIfApplicable(((EnvelopsStocks)cbStock3.SelectedItem).Id, textBoxWeight3.Text) == false)
+            {
+                return;
+            }
+
+            if (textBlock4.Visibility == Visibility.Visible && CheckWeightIfApplicable(((EnvelopsStocks)cbStock4.SelectedItem).Id, textBoxWeight4.Text) == false)
+            {
+                return;
+            }
+
+            if (textBlock5.Visibility == Visibility.Visible && CheckWeightIfApplicable(((EnvelopsStocks)cbStock5.SelectedItem).Id, textBoxWeight5.Text) == false)
+            {
+                return;
+            }
+
+            if (textBlock6.Visibility == Visibility.Visible && CheckWeightIfApplicable(((EnvelopsStocks)cbStock6.SelectedItem).Id, textBoxWeight6.Text) == false)
+            {
+                return;
+            }
+
             SQLUtils sqlu = new SQLUtils(m_con_str);
 
             if (m_ind2 != -1)
@@ -509,7 +545,9 @@ namespace VELNOZO.CRM.Presentation.View
                 ord.Print_only = qty;
 
                
-                ord.Solo = Convert.ToInt32(textBoxSolo2.Text.Trim());
+                int Solo_qty2_int = 0;
+                Int32.TryParse(textBoxSolo2.Text, out Solo_qty2_int);
+                ord.Solo = Solo_qty2_int;
 
                 int addr_mail_qty2_int = 0;
                 Int32.TryParse(textBoxAddressedMail2.Text, out addr_mail_qty2_int);
@@ -712,7 +750,9 @@ namespace VELNOZO.CRM.Presentation.View
                 ord.Print_only = qty;
 
                
-                ord.Solo = Convert.ToInt32(textBoxSolo3.Text.Trim());
+                int Solo_qty3_int = 0;
+                Int32.TryParse(textBoxSolo3.Text, out Solo_qty3_int);
+                ord.Solo = Solo_qty3_int;
 
                 int addr_mail_qty3_int = 0;
                 Int32.TryParse(textBoxAddressedMail3.Text, out addr_mail_qty3_int);
@@ -913,7 +953,9 @@ namespace VELNOZO.CRM.Presentation.View
                 ord.Print_only = qty;
 
                 
-                ord.Solo = Convert.ToInt32(textBoxSolo4.Text.Trim());
+                int Solo_qty4_int = 0;
+                Int32.TryParse(textBoxSolo4.Text, out Solo_qty4_int);
+                ord.Solo = Solo_qty4_int;
 
                 int addr_mail_qty4_int = 0;
                 Int32.TryParse(textBoxAddressedMail4.Text, out addr_mail_qty4_int);
@@ -1115,7 +1157,9 @@ namespace VELNOZO.CRM.Presentation.View
                 ord.Print_only = qty;
 
                 
-                ord.Solo = Convert.ToInt32(textBoxSolo5.Text.Trim());
+                int Solo_qty5_int = 0;
+                Int32.TryParse(textBoxSolo5.Text, out Solo_qty5_int);
+                ord.Solo = Solo_qty5_int;
 
                 int addr_mail_qty5_int = 0;
                 Int32.TryParse(textBoxAddressedMail5.Text, out addr_mail_qty5_int);
@@ -1318,7 +1362,9 @@ namespace VELNOZO.CRM.Presentation.View
                 ord.Print_only = qty;
 
                
-                ord.Solo = Convert.ToInt32(textBoxSolo6.Text.Trim());
+                int Solo_qty6_int = 0;
+                Int32.TryParse(textBoxSolo6.Text, out Solo_qty6_int);
+                ord.Solo = Solo_qty6_int;
 
                 int addr_mail_qty6_int = 0;
                 Int32.TryParse(textBoxAddressedMail6.Text, out addr_mail_qty6_int);
@@ -1519,7 +1565,7 @@ namespace VELNOZO.CRM.Presentation.View
 
             try
             {
-                ord2.Hst = Convert.ToInt32(textBoxHST.Text.Trim());
+                ord2.Hst = Convert.ToDecimal(textBoxHST.Text.Trim());
             }
             catch
             {

@@ -46,10 +46,10 @@ namespace VELNOZO.CRM.Presentation.View
         {
             SOMEDTO som = (SOMEDTO)DataContext;
             int qty;
-            int.TryParse(txtQtyDel.Text, out qty);
-            som.QTYDelivered = qty;
-            int.TryParse(txtQtyOrd.Text, out qty);
-            som.QTYOrdered = qty;
+            if (int.TryParse(txtQtyDel.Text, out qty) || txtQtyDel.Text.Trim() == string.Empty)
+                som.QTYDelivered = qty;
+            if (int.TryParse(txtQtyOrd.Text, out qty) || txtQtyOrd.Text.Trim() == string.Empty)
+                som.QTYOrdered = qty;
             som.Void = chkVoided.IsChecked == true ? "True" : "False";
             som.NoDocket = chkNoDocket.IsChecked == true;
             som.ExDateInHome = dtExInhomeDate.SelectedDate;
@@ -59,7 +59,7 @@ namespace VELNOZO.CRM.Presentation.View
 
         private void dataGrid_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            kkk = 0;
+            kkk = this.SELQty;
             InitSelection();
             int nMag = 0;    // picks the correct docket no. when several SOM of the same mailing but different dockets are selected
             int nDocket = 0;
@@ -67,7 +67,7 @@ namespace VELNOZO.CRM.Presentation.View
             {
                 SOMEDTO dto = (SOMEDTO)dataGrid.SelectedItems[i];
                 dto.IsChecked = true;
-                kkk = kkk + this.SELQty + dto.Circulation;
+                kkk = kkk + dto.Circulation;
                 nDocket = dto.Key;
                 nMag = dto.mailing_id;
             }

@@ -352,7 +352,7 @@ namespace VELNOZO.CRM.Presentation.View
             if (fr != null)
             {
                 fr.SetAttribute("Sort", "YES");
-                fr.SetAttribute("Ddir", "ASC");
+                fr.SetAttribute("Ddir", e.Column.SortDirection == System.ComponentModel.ListSortDirection.Ascending ? "DESC" : "ASC");
             }
         }
 

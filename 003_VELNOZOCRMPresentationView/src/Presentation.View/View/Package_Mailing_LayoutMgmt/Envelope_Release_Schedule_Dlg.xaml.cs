@@ -61,7 +61,7 @@ namespace VELNOZO.CRM.Presentation.View
             }
             this.comboxMailing.ItemsSource = null;
             this.comboxMailing.ItemsSource = list;
-            this.comboxMailing.SelectedItem = list[0];
+            this.comboxMailing.SelectedItem = list.FirstOrDefault();
             this.year_changed = false;
         }
 
@@ -71,7 +71,12 @@ namespace VELNOZO.CRM.Presentation.View
             PopulateMailings();
 
             int year = Convert.ToInt32(((EnvelopsYears)this.comboxYear.SelectedItem).Year);
-            this.comboxMailing.SelectedItem = ((List<EnvelopsMailing>)this.comboxMailing.ItemsSource)[0];
+            this.comboxMailing.SelectedItem = ((List<EnvelopsMailing>)this.comboxMailing.ItemsSource).FirstOrDefault();
+            if (this.comboxMailing.SelectedItem == null)
+            {
+                Mouse.OverrideCursor = Cursors.Arrow;
+                return;
+            }
             int mailingId = ((EnvelopsMailing)this.comboxMailing.SelectedItem).Id;
             GetScheduleDataByYearAndMailing(year, mailingId);
             GetZoneMailingActivationByYear(year, mailingId);
@@ -148,7 +153,9 @@ namespace VELNOZO.CRM.Presentation.View
             if (this.dataGrid.SelectedIndex >= 0)
             {
                 var issueNum = ((EnvReleaseSchedule)dataGrid.SelectedItems[0]).IssueNum;
+                this.textBoxIssueNum.TextChanged -= textBoxIssueNum_TextChanged;
                 this.textBoxIssueNum.Text = issueNum.ToString();
+                this.textBoxIssueNum.TextChanged += textBoxIssueNum_TextChanged;
             }
         }
 

@@ -168,7 +168,7 @@ namespace VELNOZO.CRM.Presentation.View
             }
 
             string val = GetContactValuesFromControls(textBoxContactName);
-            if (val == null)
+            if (val == null || val == "")
             {
                 msg = "The Contact Name should have a value";
                 ShowMessage(msg);

@@ -202,6 +202,8 @@ namespace VELNOZO.CRM.Presentation.View
             this.CalculateMailingQTY(this.textBoxCustSize4, this.textBoxPrintOnly4, this.textBoxSolo4, this.textBoxAddressedMail4, this.textBoxMediaDistribution4, this.textBoxMOBO4, this.textBoxFulfillment4, this.textBoxInv4, this.dg4);
             this.CalculateMailingQTY(this.textBoxCustSize5, this.textBoxPrintOnly5, this.textBoxSolo5, this.textBoxAddressedMail5, this.textBoxMediaDistribution5, this.textBoxMOBO5, this.textBoxFulfillment5, this.textBoxInv5, this.dg5);
             this.CalculateMailingQTY(this.textBoxCustSize6, this.textBoxPrintOnly6, this.textBoxSolo6, this.textBoxAddressedMail6, this.textBoxMediaDistribution6, this.textBoxMOBO6, this.textBoxFulfillment6, this.textBoxInv6, this.dg6);          
+            Int32 totalqty = m_general.GetQTY();
+            m_general.textBlockTotalQTY.Text = totalqty.ToString();
         }
         private void textBoxInv4_TextChanged(object sender, TextChangedEventArgs e)
         {
@@ -219,6 +221,8 @@ namespace VELNOZO.CRM.Presentation.View
             this.CalculateMailingQTY(this.textBoxCustSize4, this.textBoxPrintOnly4, this.textBoxSolo4, this.textBoxAddressedMail4, this.textBoxMediaDistribution4, this.textBoxMOBO4, this.textBoxFulfillment4, this.textBoxInv4, this.dg4);
             this.CalculateMailingQTY(this.textBoxCustSize5, this.textBoxPrintOnly5, this.textBoxSolo5, this.textBoxAddressedMail5, this.textBoxMediaDistribution5, this.textBoxMOBO5, this.textBoxFulfillment5, this.textBoxInv5, this.dg5);
             this.CalculateMailingQTY(this.textBoxCustSize6, this.textBoxPrintOnly6, this.textBoxSolo6, this.textBoxAddressedMail6, this.textBoxMediaDistribution6, this.textBoxMOBO6, this.textBoxFulfillment6, this.textBoxInv6, this.dg6);
+            Int32 totalqty = m_general.GetQTY();
+            m_general.textBlockTotalQTY.Text = totalqty.ToString();
         }
         private void textBoxInv5_TextChanged(object sender, TextChangedEventArgs e)
         {
@@ -236,6 +240,8 @@ namespace VELNOZO.CRM.Presentation.View
             this.CalculateMailingQTY(this.textBoxCustSize4, this.textBoxPrintOnly4, this.textBoxSolo4, this.textBoxAddressedMail4, this.textBoxMediaDistribution4, this.textBoxMOBO4, this.textBoxFulfillment4, this.textBoxInv4, this.dg4);
             this.CalculateMailingQTY(this.textBoxCustSize5, this.textBoxPrintOnly5, this.textBoxSolo5, this.textBoxAddressedMail5, this.textBoxMediaDistribution5, this.textBoxMOBO5, this.textBoxFulfillment5, this.textBoxInv5, this.dg5);
             this.CalculateMailingQTY(this.textBoxCustSize6, this.textBoxPrintOnly6, this.textBoxSolo6, this.textBoxAddressedMail6, this.textBoxMediaDistribution6, this.textBoxMOBO6, this.textBoxFulfillment6, this.textBoxInv6, this.dg6);
+            Int32 totalqty = m_general.GetQTY();
+            m_general.textBlockTotalQTY.Text = totalqty.ToString();
         }
     }
 }

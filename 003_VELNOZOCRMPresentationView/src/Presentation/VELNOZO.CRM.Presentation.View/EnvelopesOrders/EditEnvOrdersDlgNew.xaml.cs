@@ -261,6 +261,11 @@ namespace VELNOZO.CRM.Presentation.View
                 m_max = m_max_def;
                 textBoxRunSize.Text = m_max_def.ToString();
             }
+            if (m_max == 0)
+            {
+                m_max = m_max_def;
+                textBoxRunSize.Text = m_max_def.ToString();
+            }
             if (sumqty % m_max == 0)
             {
                 ret = 0;

@@ -276,7 +276,7 @@ namespace VELNOZO.CRM.Presentation.View
         {
             MeetingResDTO selitem = (MeetingResDTO)this.cbResult.SelectedItem;
 
-            if (((Convert.ToDateTime(this.textBoxStart.Text) < DateTime.Today) && (selitem != null)) || (Convert.ToDateTime(this.textBoxStart.Text) > DateTime.Today))
+            if (((Convert.ToDateTime(this.textBoxStart.Text, new CultureInfo("en-US")) < DateTime.Today) && (selitem != null)) || (Convert.ToDateTime(this.textBoxStart.Text, new CultureInfo("en-US")) > DateTime.Today))
             {
                 int selresid = selitem == null ? -1 : selitem.ID;
                 NewRes = selresid;

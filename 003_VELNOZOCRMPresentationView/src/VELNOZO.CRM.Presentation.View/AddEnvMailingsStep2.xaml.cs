@@ -385,6 +385,12 @@ namespace VELNOZO.CRM.Presentation.View
                 m_general.textBoxRunSize.Text = m_max_def.ToString();
             }
 
+            if (m_max == 0)
+            {
+                m_max = m_max_def;
+                m_general.textBoxRunSize.Text = m_max_def.ToString();
+            }
+
             if (sumqty % m_max == 0)
             {
                 //no run out

@@ -258,7 +258,12 @@ namespace VELNOZO.CRM.Presentation.View
             {
                 if ((bool)checkBoxInv1.IsChecked)
                 {
+                    SynchroniseCheckInv(textBoxInv4.Tag.ToString(), true);
                     CalculateInv(textBoxGr1.Text.Trim());
+                }
+                if ((bool)cbBanner1.IsChecked)
+                {
+                    SybchronizeBanner(textBoxInv4.Tag.ToString(), true);
                 }
             }
             if (textBoxGr2.Visibility == Visibility.Visible)
@@ -457,7 +462,12 @@ namespace VELNOZO.CRM.Presentation.View
             {
                 if ((bool)checkBoxInv1.IsChecked)
                 {
+                    SynchroniseCheckInv(textBoxInv6.Tag.ToString(), true);
                     CalculateInv(textBoxGr1.Text.Trim());
+                }
+                if ((bool)cbBanner1.IsChecked)
+                {
+                    SybchronizeBanner(textBoxInv6.Tag.ToString(), true);
                 }
             }
             if (textBoxGr2.Visibility == Visibility.Visible)

@@ -213,6 +213,7 @@ namespace VELNOZO.CRM.Presentation.View
 
             if (ret == null)
             {
+                m_d_status = new DocksDTO();
                 return;
             }
             m_d_status = ret;
@@ -599,7 +600,6 @@ namespace VELNOZO.CRM.Presentation.View
                 MessageBox.Show("Please select item");
                 return;
             }
-            m_l.Clear();
             for (int i = 0; i < dataGrid.SelectedItems.Count; i++)
             {
                 CoversDocketData s = new CoversDocketData();
@@ -616,6 +616,7 @@ namespace VELNOZO.CRM.Presentation.View
                     ((CoversDocketData)dataGrid.SelectedItems[i]).Appr = "       N";
                     s.Appr = "N";
                 }
+                m_l.RemoveAll(c => c.CoverID == id);
                 m_l.Add(s);
             }
 
@@ -854,7 +855,7 @@ namespace VELNOZO.CRM.Presentation.View
                     is_limit = false;
                 }
                 else if (checkBoxApp.IsChecked.Value == true &&
-                    (checkBoxComp.IsChecked.Value == true || checkBoxApprPr.IsChecked.Value == true) &&
+                    (checkBoxComp.IsChecked.Value != checkBoxApprPr.IsChecked.Value) &&
                     checkBoxSToPrint.IsChecked.Value == false &&
                     checkBoxPr.IsChecked.Value == false &&
                     checkBoxBin.IsChecked.Value == false &&

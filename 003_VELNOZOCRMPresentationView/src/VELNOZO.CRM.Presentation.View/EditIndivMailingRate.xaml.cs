@@ -437,7 +437,7 @@ namespace VELNOZO.CRM.Presentation.View
                 }
                 catch
                 {
-                    szu = 0;
+                    szu = item.shipping;
                 }
 
                 decimal gis = 0;
@@ -447,7 +447,7 @@ namespace VELNOZO.CRM.Presentation.View
                 }
                 catch
                 {
-                    gis = 0;
+                    gis = item.GIS;
                 }
 
                 decimal hstu = 0;

@@ -440,7 +440,7 @@ namespace VELNOZO.CRM.Presentation.View
                 }
                 catch
                 {
-                    shipping = 0;
+                    shipping = obj.shipping;
                 }
 
                 decimal gis;//无责任1
@@ -450,7 +450,7 @@ namespace VELNOZO.CRM.Presentation.View
                 }
                 catch
                 {
-                    gis = 0;
+                    gis = obj.GIS;
                 }
 
                 decimal hst;//无责任1

@@ -156,8 +156,9 @@ namespace VELNOZO.CRM.Presentation.View
 
         private void btnSend_Click(object sender, RoutedEventArgs e)
         {
-            MailMessage msg = new MailMessage();
-            SmtpClient smtp = new SmtpClient("smtp.gmail.com");
+            using (MailMessage msg = new MailMessage())
+            using (SmtpClient smtp = new SmtpClient("smtp.gmail.com"))
+            {
 
             msg.From = new MailAddress(textBoxYourmail.Text.Trim());
 
@@ -171,13 +172,13 @@ namespace VELNOZO.CRM.Presentation.View
             for (Int32 i = 0; i < textblockBody.LineCount; i++)
             {
                 string lineText = textblockBody.GetLineText(i) as string;
-                sb.AppendFormat(lineText.Trim(), "");
+                sb.Append(lineText.Trim());
                 sb.AppendFormat("<br />");
             }
             sb.AppendFormat("<br />");
             sb.AppendFormat("<br />");
             string s = textboxSign.Text.Trim();
-            sb.AppendFormat("<font face='verdana' font size='3' color='blue'><i>" + s + "</i></font>");
+            sb.Append("<font face='verdana' font size='3' color='blue'><i>" + s + "</i></font>");
             sb.AppendFormat("<br />");
             sb.AppendFormat("<br />");
 
@@ -217,6 +218,7 @@ namespace VELNOZO.CRM.Presentation.View
 
                 for (Int32 i = 0; i < textboxAttach.LineCount; i++)
                 {
+                    if (textboxAttach.GetLineText(i).Trim() == String.Empty) continue;
                     Attachment at = new Attachment(textboxAttach.GetLineText(i).Trim());
                     msg.Attachments.Add(at);
                 }
@@ -227,7 +229,7 @@ namespace VELNOZO.CRM.Presentation.View
             smtp.EnableSsl = true;
 
             smtp.Send(msg);
-
+            }
         }
 
         private void btnClear_Click(object sender, RoutedEventArgs e)

@@ -150,11 +150,11 @@ namespace VELNOZO.CRM.Presentation.View
 
         private void ComboPub_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            if (!m_just_loaded)
+                CheckForSaving();
             m_pub_id = (int)ComboPub.SelectedValue;
             if (m_just_loaded)
                 return;
-
-            CheckForSaving();
 
 
             FillGrid();
@@ -162,11 +162,11 @@ namespace VELNOZO.CRM.Presentation.View
 
         private void ComboPage_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            if (!m_just_loaded)
+                CheckForSaving();
             m_page_id = (int)ComboPage.SelectedValue;
             if (m_just_loaded)
                 return;
-
-            CheckForSaving();
 
 
             FillGrid();
@@ -174,11 +174,11 @@ namespace VELNOZO.CRM.Presentation.View
 
         private void ComboAdSize_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            if (!m_just_loaded)
+                CheckForSaving();
             m_adsize = (double)ComboAdSize.SelectedValue;
             if (m_just_loaded)
                 return;
-
-            CheckForSaving();
 
 
             FillGrid();
@@ -220,7 +220,10 @@ namespace VELNOZO.CRM.Presentation.View
                     {
                         SqlCom.ExecuteNonQuery();
                     }
-                    catch { }
+                    catch (Exception ex)
+                    {
+                        MessageBox.Show(ex.Message, "Rate Commissions", MessageBoxButton.OK, MessageBoxImage.Error);
+                    }
                 }
             }
             SqlCon.Close();

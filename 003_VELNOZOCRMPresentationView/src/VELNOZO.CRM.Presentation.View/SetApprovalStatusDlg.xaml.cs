@@ -54,7 +54,6 @@ namespace VELNOZO.CRM.Presentation.View
                 return;
             }
 
-            m_l.Clear();
             // change display for each selected item
             for (int ii = 0; ii < dataGrid.SelectedItems.Count; ii++)
             {
@@ -79,6 +78,7 @@ namespace VELNOZO.CRM.Presentation.View
                     ((CoversDocketData)dataGrid.SelectedItems[ii]).Appr = "      N";
                     p.Appr = "N";
                 }
+                m_l.RemoveAll(x => x.CoverID == p.CoverID && x.docketnum == p.docketnum);
                 m_l.Add(p);
 
             }

@@ -540,7 +540,7 @@ namespace VELNOZO.CRM.Presentation.View
 				for (int j = 0; j < m_tb_l.Count; j++)
 				{
 					item.UID = item.IDU;
-					if (m_tb_l[j].Text == string.Empty && !m_cb_l[j].IsChecked.Value)
+					if (m_tb_l[j].Text.Trim() == string.Empty && !m_cb_l[j].IsChecked.Value)
 					{
 						continue;
 					}

@@ -415,7 +415,8 @@ namespace VELNOZO.CRM.Presentation.View
             var text = sender as TextBox;
             if (text.Text == string.Empty || text.Text == "-" || text.Text == "-0")
                 return;
-            if (Convert.ToDecimal(text.Text) <= 0)
+            decimal value;
+            if (!decimal.TryParse(text.Text, out value) || value <= 0)
             {
                 SfMessageBox.Show("Please enter a number greater that 0", "Alert", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
@@ -427,7 +428,8 @@ namespace VELNOZO.CRM.Presentation.View
             var text = sender as TextBox;
             if (text.Text == string.Empty || text.Text == "-" || text.Text == "-0")
                 return;
-            if (Convert.ToDecimal(text.Text) <= 0)
+            decimal value;
+            if (!decimal.TryParse(text.Text, out value) || value <= 0)
             {
                 SfMessageBox.Show("Please enter a number greater that 0", "Alert", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
@@ -439,7 +441,8 @@ namespace VELNOZO.CRM.Presentation.View
             var text = sender as TextBox;
             if (text.Text == string.Empty || text.Text == "-" || text.Text == "-0")
                 return;
-            if (Convert.ToDecimal(text.Text) <= 0)
+            decimal value;
+            if (!decimal.TryParse(text.Text, out value) || value <= 0)
             {
                 SfMessageBox.Show("Please enter a number greater that 0", "Alert", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
@@ -451,7 +454,8 @@ namespace VELNOZO.CRM.Presentation.View
             var text = sender as TextBox;
             if (text.Text == string.Empty || text.Text == "-" || text.Text == "-0")
                 return;
-            if (Convert.ToDecimal(text.Text) <= 0)
+            decimal value;
+            if (!decimal.TryParse(text.Text, out value) || value <= 0)
             {
                 SfMessageBox.Show("Please enter a number greater that 0", "Alert", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
@@ -463,7 +467,8 @@ namespace VELNOZO.CRM.Presentation.View
             var text = sender as TextBox;
             if (text.Text == string.Empty || text.Text == "-" || text.Text == "-0")
                 return;
-            if (Convert.ToDecimal(text.Text) <= 0)
+            decimal value;
+            if (!decimal.TryParse(text.Text, out value) || value <= 0)
             {
                 SfMessageBox.Show("Please enter a number greater that 0", "Alert", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
@@ -475,7 +480,8 @@ namespace VELNOZO.CRM.Presentation.View
             var text = sender as TextBox;
             if (text.Text == string.Empty || text.Text == "-" || text.Text == "-0")
                 return;
-            if (Convert.ToDecimal(text.Text) <= 0)
+            decimal value;
+            if (!decimal.TryParse(text.Text, out value) || value <= 0)
             {
                 SfMessageBox.Show("Please enter a number greater that 0", "Alert", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
@@ -487,7 +493,8 @@ namespace VELNOZO.CRM.Presentation.View
             var text = sender as TextBox;
             if (text.Text == string.Empty || text.Text == "-" || text.Text == "-0")
                 return;
-            if (Convert.ToDecimal(text.Text) <= 0)
+            decimal value;
+            if (!decimal.TryParse(text.Text, out value) || value <= 0)
             {
                 SfMessageBox.Show("Please enter a number greater that 0", "Alert", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
@@ -500,7 +507,8 @@ namespace VELNOZO.CRM.Presentation.View
             var text = sender as TextBox;
             if (text.Text == string.Empty || text.Text == "-" || text.Text == "-0")
                 return;
-            if (Convert.ToDecimal(text.Text) <= 0)
+            decimal value;
+            if (!decimal.TryParse(text.Text, out value) || value <= 0)
             {
                 SfMessageBox.Show("Please enter a number greater that 0", "Alert", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
@@ -513,7 +521,8 @@ namespace VELNOZO.CRM.Presentation.View
             var text = sender as TextBox;
             if (text.Text == string.Empty || text.Text == "-" || text.Text == "-0")
                 return;
-            if (Convert.ToDecimal(text.Text) <= 0)
+            decimal value;
+            if (!decimal.TryParse(text.Text, out value) || value <= 0)
             {
                 SfMessageBox.Show("Please enter a number greater that 0", "Alert", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
@@ -526,7 +535,8 @@ namespace VELNOZO.CRM.Presentation.View
             var text = sender as TextBox;
             if (text.Text == string.Empty || text.Text == "-" || text.Text == "-0")
                 return;
-            if (Convert.ToDecimal(text.Text) <= 0)
+            decimal value;
+            if (!decimal.TryParse(text.Text, out value) || value <= 0)
             {
                 SfMessageBox.Show("Please enter a number greater that 0", "Alert", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
@@ -539,7 +549,8 @@ namespace VELNOZO.CRM.Presentation.View
             var text = sender as TextBox;
             if (text.Text == string.Empty || text.Text == "-" || text.Text == "-0")
                 return;
-            if (Convert.ToDecimal(text.Text) <= 0)
+            decimal value;
+            if (!decimal.TryParse(text.Text, out value) || value <= 0)
             {
                 SfMessageBox.Show("Please enter a number greater that 0", "Alert", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
@@ -552,7 +563,8 @@ namespace VELNOZO.CRM.Presentation.View
             var text = sender as TextBox;
             if (text.Text == string.Empty || text.Text == "-" || text.Text == "-0")
                 return;
-            if (Convert.ToDecimal(text.Text) <= 0)
+            decimal value;
+            if (!decimal.TryParse(text.Text, out value) || value <= 0)
             {
                 SfMessageBox.Show("Please enter a number greater that 0", "Alert", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
@@ -566,7 +578,8 @@ namespace VELNOZO.CRM.Presentation.View
             var text = sender as TextBox;
             if (text.Text == string.Empty || text.Text == "-" || text.Text == "-0")
                 return;
-            if (Convert.ToDecimal(text.Text) <= 0)
+            decimal value;
+            if (!decimal.TryParse(text.Text, out value) || value <= 0)
             {
                 SfMessageBox.Show("Please enter a number greater that 0", "Alert", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
@@ -582,7 +595,8 @@ namespace VELNOZO.CRM.Presentation.View
             var text = sender as TextBox;
             if (text.Text == string.Empty || text.Text == "-" || text.Text == "-0")
                 return;
-            if (Convert.ToDecimal(text.Text) <= 0)
+            decimal value;
+            if (!decimal.TryParse(text.Text, out value) || value <= 0)
             {
                 SfMessageBox.Show("Please enter a number greater that 0", "Alert", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
@@ -594,7 +608,8 @@ namespace VELNOZO.CRM.Presentation.View
             var text = sender as TextBox;
             if (text.Text == string.Empty || text.Text == "-" || text.Text == "-0")
                 return;
-            if (Convert.ToDecimal(text.Text) <= 0)
+            decimal value;
+            if (!decimal.TryParse(text.Text, out value) || value <= 0)
             {
                 SfMessageBox.Show("Please enter a number greater that 0", "Alert", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
@@ -606,7 +621,8 @@ namespace VELNOZO.CRM.Presentation.View
             var text = sender as TextBox;
             if (text.Text == string.Empty || text.Text == "-" || text.Text == "-0")
                 return;
-            if (Convert.ToDecimal(text.Text) <= 0)
+            decimal value;
+            if (!decimal.TryParse(text.Text, out value) || value <= 0)
             {
                 SfMessageBox.Show("Please enter a number greater that 0", "Alert", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
@@ -618,7 +634,8 @@ namespace VELNOZO.CRM.Presentation.View
             var text = sender as TextBox;
             if (text.Text == string.Empty || text.Text == "-" || text.Text == "-0")
                 return;
-            if (Convert.ToDecimal(text.Text) <= 0)
+            decimal value;
+            if (!decimal.TryParse(text.Text, out value) || value <= 0)
             {
                 SfMessageBox.Show("Please enter a number greater that 0", "Alert", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
@@ -630,7 +647,8 @@ namespace VELNOZO.CRM.Presentation.View
             var text = sender as TextBox;
             if (text.Text == string.Empty || text.Text == "-" || text.Text == "-0")
                 return;
-            if (Convert.ToDecimal(text.Text) <= 0)
+            decimal value;
+            if (!decimal.TryParse(text.Text, out value) || value <= 0)
             {
                 SfMessageBox.Show("Please enter a number greater that 0", "Alert", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
@@ -642,7 +660,8 @@ namespace VELNOZO.CRM.Presentation.View
             var text = sender as TextBox;
             if (text.Text == string.Empty || text.Text == "-" || text.Text == "-0")
                 return;
-            if (Convert.ToDecimal(text.Text) <= 0)
+            decimal value;
+            if (!decimal.TryParse(text.Text, out value) || value <= 0)
             {
                 SfMessageBox.Show("Please enter a number greater that 0", "Alert", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
@@ -656,7 +675,8 @@ namespace VELNOZO.CRM.Presentation.View
             var text = sender as TextBox;
             if (text.Text == string.Empty || text.Text == "-" || text.Text == "-0")
                 return;
-            if (Convert.ToDecimal(text.Text) < 0)
+            decimal value;
+            if (!decimal.TryParse(text.Text, out value) || value < 0)
             {
                 SfMessageBox.Show("Please enter a non negative number", "Alert", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
@@ -668,7 +688,8 @@ namespace VELNOZO.CRM.Presentation.View
             var text = sender as TextBox;
             if (text.Text == string.Empty || text.Text == "-" || text.Text == "-0")
                 return;
-            if (Convert.ToDecimal(text.Text) < 0)
+            decimal value;
+            if (!decimal.TryParse(text.Text, out value) || value < 0)
             {
                 SfMessageBox.Show("Please enter a non negative number", "Alert", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
@@ -680,7 +701,8 @@ namespace VELNOZO.CRM.Presentation.View
             var text = sender as TextBox;
             if (text.Text == string.Empty || text.Text == "-" || text.Text == "-0")
                 return;
-            if (Convert.ToDecimal(text.Text) < 0)
+            decimal value;
+            if (!decimal.TryParse(text.Text, out value) || value < 0)
             {
                 SfMessageBox.Show("Please enter a non negative number", "Alert", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
@@ -692,7 +714,8 @@ namespace VELNOZO.CRM.Presentation.View
             var text = sender as TextBox;
             if (text.Text == string.Empty || text.Text == "-" || text.Text == "-0")
                 return;
-            if (Convert.ToDecimal(text.Text) < 0)
+            decimal value;
+            if (!decimal.TryParse(text.Text, out value) || value < 0)
             {
                 SfMessageBox.Show("Please enter a non negative number", "Alert", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
@@ -704,7 +727,8 @@ namespace VELNOZO.CRM.Presentation.View
             var text = sender as TextBox;
             if (text.Text == string.Empty || text.Text == "-" || text.Text == "-0")
                 return;
-            if (Convert.ToDecimal(text.Text) < 0)
+            decimal value;
+            if (!decimal.TryParse(text.Text, out value) || value < 0)
             {
                 SfMessageBox.Show("Please enter a non negative number", "Alert", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
@@ -716,7 +740,8 @@ namespace VELNOZO.CRM.Presentation.View
             var text = sender as TextBox;
             if (text.Text == string.Empty || text.Text == "-" || text.Text == "-0")
                 return;
-            if (Convert.ToDecimal(text.Text) < 0)
+            decimal value;
+            if (!decimal.TryParse(text.Text, out value) || value < 0)
             {
                 SfMessageBox.Show("Please enter a non negative number", "Alert", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
@@ -728,7 +753,8 @@ namespace VELNOZO.CRM.Presentation.View
             var text = sender as TextBox;
             if (text.Text == string.Empty || text.Text == "-" || text.Text == "-0")
                 return;
-            if (Convert.ToDecimal(text.Text) < 0)
+            decimal value;
+            if (!decimal.TryParse(text.Text, out value) || value < 0)
             {
                 SfMessageBox.Show("Please enter a non negative number", "Alert", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
@@ -740,7 +766,8 @@ namespace VELNOZO.CRM.Presentation.View
             var text = sender as TextBox;
             if (text.Text == string.Empty || text.Text == "-" || text.Text == "-0")
                 return;
-            if (Convert.ToDecimal(text.Text) < 0)
+            decimal value;
+            if (!decimal.TryParse(text.Text, out value) || value < 0)
             {
                 SfMessageBox.Show("Please enter a non negative number", "Alert", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
@@ -752,7 +779,8 @@ namespace VELNOZO.CRM.Presentation.View
             var text = sender as TextBox;
             if (text.Text == string.Empty || text.Text == "-" || text.Text == "-0")
                 return;
-            if (Convert.ToDecimal(text.Text) < 0)
+            decimal value;
+            if (!decimal.TryParse(text.Text, out value) || value < 0)
             {
                 SfMessageBox.Show("Please enter a non negative number", "Alert", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
@@ -764,7 +792,8 @@ namespace VELNOZO.CRM.Presentation.View
             var text = sender as TextBox;
             if (text.Text == string.Empty || text.Text == "-" || text.Text == "-0")
                 return;
-            if (Convert.ToDecimal(text.Text) < 0)
+            decimal value;
+            if (!decimal.TryParse(text.Text, out value) || value < 0)
             {
                 SfMessageBox.Show("Please enter a non negative number", "Alert", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
@@ -776,7 +805,8 @@ namespace VELNOZO.CRM.Presentation.View
             var text = sender as TextBox;
             if (text.Text == string.Empty || text.Text == "-" || text.Text == "-0")
                 return;
-            if (Convert.ToDecimal(text.Text) < 0)
+            decimal value;
+            if (!decimal.TryParse(text.Text, out value) || value < 0)
             {
                 SfMessageBox.Show("Please enter a non negative number", "Alert", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
@@ -788,7 +818,8 @@ namespace VELNOZO.CRM.Presentation.View
             var text = sender as TextBox;
             if (text.Text == string.Empty || text.Text == "-" || text.Text == "-0")
                 return;
-            if (Convert.ToDecimal(text.Text) < 0)
+            decimal value;
+            if (!decimal.TryParse(text.Text, out value) || value < 0)
             {
                 SfMessageBox.Show("Please enter a non negative number", "Alert", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
@@ -800,7 +831,8 @@ namespace VELNOZO.CRM.Presentation.View
             var text = sender as TextBox;
             if (text.Text == string.Empty || text.Text == "-" || text.Text == "-0")
                 return;
-            if (Convert.ToDecimal(text.Text) < 0)
+            decimal value;
+            if (!decimal.TryParse(text.Text, out value) || value < 0)
             {
                 SfMessageBox.Show("Please enter a non negative number", "Alert", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
@@ -812,7 +844,8 @@ namespace VELNOZO.CRM.Presentation.View
             var text = sender as TextBox;
             if (text.Text == string.Empty || text.Text == "-" || text.Text == "-0")
                 return;
-            if (Convert.ToDecimal(text.Text) < 0)
+            decimal value;
+            if (!decimal.TryParse(text.Text, out value) || value < 0)
             {
                 SfMessageBox.Show("Please enter a non negative number", "Alert", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
@@ -824,7 +857,8 @@ namespace VELNOZO.CRM.Presentation.View
             var text = sender as TextBox;
             if (text.Text == string.Empty || text.Text == "-" || text.Text == "-0")
                 return;
-            if (Convert.ToDecimal(text.Text) < 0)
+            decimal value;
+            if (!decimal.TryParse(text.Text, out value) || value < 0)
             {
                 SfMessageBox.Show("Please enter a non negative number", "Alert", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
@@ -836,7 +870,8 @@ namespace VELNOZO.CRM.Presentation.View
             var text = sender as TextBox;
             if (text.Text == string.Empty || text.Text == "-" || text.Text == "-0")
                 return;
-            if (Convert.ToDecimal(text.Text) < 0)
+            decimal value;
+            if (!decimal.TryParse(text.Text, out value) || value < 0)
             {
                 SfMessageBox.Show("Please enter a non negative number", "Alert", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
@@ -848,7 +883,8 @@ namespace VELNOZO.CRM.Presentation.View
             var text = sender as TextBox;
             if (text.Text == string.Empty || text.Text == "-" || text.Text == "-0")
                 return;
-            if (Convert.ToDecimal(text.Text) < 0)
+            decimal value;
+            if (!decimal.TryParse(text.Text, out value) || value < 0)
             {
                 SfMessageBox.Show("Please enter a non negative number", "Alert", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
@@ -860,7 +896,8 @@ namespace VELNOZO.CRM.Presentation.View
             var text = sender as TextBox;
             if (text.Text == string.Empty || text.Text == "-" || text.Text == "-0")
                 return;
-            if (Convert.ToDecimal(text.Text) < 0)
+            decimal value;
+            if (!decimal.TryParse(text.Text, out value) || value < 0)
             {
                 SfMessageBox.Show("Please enter a non negative number", "Alert", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
@@ -872,7 +909,8 @@ namespace VELNOZO.CRM.Presentation.View
             var text = sender as TextBox;
             if (text.Text == string.Empty || text.Text == "-" || text.Text == "-0")
                 return;
-            if (Convert.ToDecimal(text.Text) < 0)
+            decimal value;
+            if (!decimal.TryParse(text.Text, out value) || value < 0)
             {
                 SfMessageBox.Show("Please enter a non negative number", "Alert", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
@@ -884,7 +922,8 @@ namespace VELNOZO.CRM.Presentation.View
             var text = sender as TextBox;
             if (text.Text == string.Empty || text.Text == "-" || text.Text == "-0")
                 return;
-            if (Convert.ToDecimal(text.Text) < 0)
+            decimal value;
+            if (!decimal.TryParse(text.Text, out value) || value < 0)
             {
                 SfMessageBox.Show("Please enter a non negative number", "Alert", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
@@ -896,7 +935,8 @@ namespace VELNOZO.CRM.Presentation.View
             var text = sender as TextBox;
             if (text.Text == string.Empty || text.Text == "-" || text.Text == "-0")
                 return;
-            if (Convert.ToDecimal(text.Text) < 0)
+            decimal value;
+            if (!decimal.TryParse(text.Text, out value) || value < 0)
             {
                 SfMessageBox.Show("Please enter a non negative number", "Alert", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
@@ -908,7 +948,8 @@ namespace VELNOZO.CRM.Presentation.View
             var text = sender as TextBox;
             if (text.Text == string.Empty || text.Text == "-" || text.Text == "-0")
                 return;
-            if (Convert.ToDecimal(text.Text) < 0)
+            decimal value;
+            if (!decimal.TryParse(text.Text, out value) || value < 0)
             {
                 SfMessageBox.Show("Please enter a non negative number", "Alert", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
@@ -920,7 +961,8 @@ namespace VELNOZO.CRM.Presentation.View
             var text = sender as TextBox;
             if (text.Text == string.Empty || text.Text == "-" || text.Text == "-0")
                 return;
-            if (Convert.ToDecimal(text.Text) < 0)
+            decimal value;
+            if (!decimal.TryParse(text.Text, out value) || value < 0)
             {
                 SfMessageBox.Show("Please enter a non negative number", "Alert", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
@@ -932,7 +974,8 @@ namespace VELNOZO.CRM.Presentation.View
             var text = sender as TextBox;
             if (text.Text == string.Empty || text.Text == "-" || text.Text == "-0")
                 return;
-            if (Convert.ToDecimal(text.Text) < 0)
+            decimal value;
+            if (!decimal.TryParse(text.Text, out value) || value < 0)
             {
                 SfMessageBox.Show("Please enter a non negative number", "Alert", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
@@ -945,7 +988,8 @@ namespace VELNOZO.CRM.Presentation.View
             var text = sender as TextBox;
             if (text.Text == string.Empty || text.Text == "-" || text.Text == "-0")
                 return;
-            if (Convert.ToDecimal(text.Text) < 0)
+            decimal value;
+            if (!decimal.TryParse(text.Text, out value) || value < 0)
             {
                 SfMessageBox.Show("Please enter a non negative number","Alert", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
@@ -957,7 +1001,8 @@ namespace VELNOZO.CRM.Presentation.View
             var text = sender as TextBox;
             if (text.Text == string.Empty || text.Text == "-" || text.Text == "-0")
                 return;
-            if (Convert.ToDecimal(text.Text) < 0)
+            decimal value;
+            if (!decimal.TryParse(text.Text, out value) || value < 0)
             {
                 SfMessageBox.Show("Please enter a non negative number", "Alert", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
@@ -969,7 +1014,8 @@ namespace VELNOZO.CRM.Presentation.View
             var text = sender as TextBox;
             if (text.Text == string.Empty || text.Text == "-" || text.Text == "-0")
                 return;
-            if (Convert.ToDecimal(text.Text) < 0)
+            decimal value;
+            if (!decimal.TryParse(text.Text, out value) || value < 0)
             {
                 SfMessageBox.Show("Please enter a non negative number", "Alert", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
@@ -981,7 +1027,8 @@ namespace VELNOZO.CRM.Presentation.View
             var text = sender as TextBox;
             if (text.Text == string.Empty || text.Text == "-" || text.Text == "-0")
                 return;
-            if (Convert.ToDecimal(text.Text) < 0)
+            decimal value;
+            if (!decimal.TryParse(text.Text, out value) || value < 0)
             {
                 SfMessageBox.Show("Please enter a non negative number", "Alert", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
@@ -993,7 +1040,8 @@ namespace VELNOZO.CRM.Presentation.View
             var text = sender as TextBox;
             if (text.Text == string.Empty || text.Text == "-" || text.Text == "-0")
                 return;
-            if (Convert.ToDecimal(text.Text) < 0)
+            decimal value;
+            if (!decimal.TryParse(text.Text, out value) || value < 0)
             {
                 SfMessageBox.Show("Please enter a non negative number", "Alert", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
@@ -1005,7 +1053,8 @@ namespace VELNOZO.CRM.Presentation.View
             var text = sender as TextBox;
             if (text.Text == string.Empty || text.Text == "-" || text.Text == "-0")
                 return;
-            if (Convert.ToDecimal(text.Text) < 0)
+            decimal value;
+            if (!decimal.TryParse(text.Text, out value) || value < 0)
             {
                 SfMessageBox.Show("Please enter a non negative number", "Alert", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;

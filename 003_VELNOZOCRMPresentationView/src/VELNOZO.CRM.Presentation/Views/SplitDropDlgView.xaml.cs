@@ -250,7 +250,7 @@ namespace VELNOZO.CRM.Presentation.View
                 num = num + 1;
                 nextDropId = docket.ToString() + "-" + num.ToString();
             }
-            while (dropsOfDocketStr.Contains(nextDropId));
+            while (dropsOfDocketStr.Contains(nextDropId) || NewDropSP.Children.OfType<TextBox>().Any(t => t.Text == nextDropId));
 
             // checkbox
             CheckBox chkInitDrop = new CheckBox();
@@ -355,6 +355,21 @@ namespace VELNOZO.CRM.Presentation.View
                 }
                 drops = drops - ctrlToRemoveCount;
                 existingDrops = existingDrops - ctrlToRemoveCount;
+                RenumberDropControls();
+            }
+        }
+        private void RenumberDropControls()
+        {
+            string[] prefixes = { "chkDrop", "txtDropId", "cmbDropType", "txtDropQty", "dtInHomeDate", "cmbArea" };
+            int index = 0;
+            foreach (FrameworkElement child in NewDropSP.Children.OfType<FrameworkElement>())
+            {
+                string prefix = prefixes.FirstOrDefault(p => child.Name.StartsWith(p));
+                if (prefix == null)
+                    continue;
+                if (prefix == "chkDrop")
+                    index = index + 1;
+                child.Name = prefix + index.ToString();
             }
         }
         private T FindControlByNameInUniformGrid<T>(UniformGrid grid, string name) where T : FrameworkElement

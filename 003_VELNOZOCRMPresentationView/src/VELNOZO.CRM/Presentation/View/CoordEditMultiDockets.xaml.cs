@@ -160,7 +160,7 @@ namespace VELNOZO.CRM.Presentation.View
                 textBlockDS.Background = System.Windows.Media.Brushes.LightBlue;
                 m_status_id = 3;
             }
-            else if (checkBoxApp.IsChecked.Value == true && (checkBoxComp.IsChecked.Value == true || checkBoxApprToPrint.IsChecked.Value == true)
+            else if (checkBoxApp.IsChecked.Value == true && (checkBoxComp.IsChecked.Value != checkBoxApprToPrint.IsChecked.Value)
                 && checkBoxSToPrint.IsChecked.Value == false && checkBoxPr.IsChecked.Value == false && checkBoxBin.IsChecked.Value == false)
             {
                 if (checkBoxApp.IsChecked.Value && start_index > 0 && Array.IndexOf(subs, "True", 0, start_index) >= 0)

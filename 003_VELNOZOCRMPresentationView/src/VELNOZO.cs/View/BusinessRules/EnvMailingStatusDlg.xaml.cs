@@ -76,6 +76,7 @@ namespace VELNOZO.CRM.Presentation.View
                 cbReason.SelectedIndex = -1;
                 cbReason.IsEnabled = false;
                 checkBoxSynch.IsChecked = false;
+                MakeSynchr = 0;
                 checkBoxSynch.IsEnabled = false;
             }
             else

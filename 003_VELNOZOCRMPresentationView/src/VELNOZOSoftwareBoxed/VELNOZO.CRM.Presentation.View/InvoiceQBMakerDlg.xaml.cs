@@ -571,7 +571,7 @@ namespace VELNOZO.CRM.Presentation.View
                 if (col_str.Trim() != string.Empty)
                     t2 = t2 + Convert.ToDecimal(col_str.Trim());
             }
-            string tax_str = l[0].TaxPR;
+            string tax_str = l.Count > 0 ? l[0].TaxPR : string.Empty;
             if (tax_str.Trim() == string.Empty)
             {
                 tax = 0;
@@ -636,7 +636,7 @@ namespace VELNOZO.CRM.Presentation.View
 
                         QBMaps itemData = this.m_qb_helper.GetEnvDataForItemMap(l.LineID, "I");
                         QBMaps itemmap = this.m_qb_helper.GetItemMap(itemData.ID, "","Env");
-                        if (itemData != null)
+                        if (itemmap != null)
                         {
                             l.ItemRefListID = itemmap.ID;
                             ExpQBInvoicesOrdersLinesIssue z = ((List<ExpQBInvoicesOrdersLinesIssue>)this.comboBoxItems.ItemsSource).Where(p => p.ListID == itemmap.ID).FirstOrDefault();
@@ -681,7 +681,7 @@ namespace VELNOZO.CRM.Presentation.View
 
                         QBMaps itemData = this.m_qb_helper.GetEnvDataForItemMap(l.LineID, "I");
                         QBMaps itemmap = this.m_qb_helper.GetItemMap(itemData.ID, "","Env");
-                        if (itemData != null)
+                        if (itemmap != null)
                         {
                             l.ItemRefListID = itemmap.ID;
                             ExpQBInvoicesOrdersLinesIssue z = ((List<ExpQBInvoicesOrdersLinesIssue>)this.comboBoxItems.ItemsSource).Where(p => p.ListID == itemmap.ID).FirstOrDefault();
@@ -729,7 +729,7 @@ namespace VELNOZO.CRM.Presentation.View
 
                         QBMaps itemData = this.m_qb_helper.GetEnvDataForItemMap(l.LineID, "I");
                         QBMaps itemmap = this.m_qb_helper.GetItemMap(itemData.ID, "", "Env");
-                        if (itemData != null)
+                        if (itemmap != null)
                         {
                             l.ItemRefListID = itemmap.ID;
                             ExpQBInvoicesOrdersLinesIssue z = ((List<ExpQBInvoicesOrdersLinesIssue>)this.comboBoxItems.ItemsSource).Where(p => p.ListID == itemmap.ID).FirstOrDefault();
@@ -779,7 +779,7 @@ namespace VELNOZO.CRM.Presentation.View
 
                     QBMaps itemData = this.m_qb_helper.GetEnvDataForItemMap(l.LineID, "C");
                     QBMaps itemmap = this.m_qb_helper.GetItemMap(itemData.ID, "","Cov");
-                    if (itemData != null)
+                    if (itemmap != null)
                     {
                         l.ItemRefListID = itemmap.ID;
                         ExpQBInvoicesOrdersLinesIssue z = ((List<ExpQBInvoicesOrdersLinesIssue>)this.comboBoxItems.ItemsSource).Where(p => p.ListID == itemmap.ID).FirstOrDefault();
@@ -912,7 +912,7 @@ namespace VELNOZO.CRM.Presentation.View
             }
             this.gridLines.Items.Refresh();
 // display the issue in the multi bar for the selected first line
-            if (((ExpQBInvoicesOrdersLines)this.gridLines.Items[0]).ClassRefListID != null && ((ExpQBInvoicesOrdersLines)this.gridLines.Items[0]).ClassRefListID.Trim() != string.Empty)
+            if (this.gridLines.Items.Count > 0 && ((ExpQBInvoicesOrdersLines)this.gridLines.Items[0]).ClassRefListID != null && ((ExpQBInvoicesOrdersLines)this.gridLines.Items[0]).ClassRefListID.Trim() != string.Empty)
             {
                 List<ExpQBInvoicesOrdersLinesIssue> l = (List<ExpQBInvoicesOrdersLinesIssue>)this.comboBoxClass.ItemsSource;
                 string classid = ((ExpQBInvoicesOrdersLines)this.gridLines.Items[0]).ClassRefListID;
@@ -1116,7 +1116,7 @@ namespace VELNOZO.CRM.Presentation.View
             o.IsIsFinanceCharge = false;
             o.TermsRef_ListID = ((ExpQBInvoicesOrdersLinesIssue)this.comboBoxTerms1.SelectedItem).ListID;
             o.TermsRef_FullName = ((ExpQBInvoicesOrdersLinesIssue)this.comboBoxTerms1.SelectedItem).Name;
-            o.DueDate = DateTime.Now.ToString("yyyy/MM/dd h:mm tt");
+            o.DueDate = (this.dateDuePicker.SelectedDate ?? DateTime.Now).ToString("yyyy/MM/dd h:mm tt");
             o.SalesRep_ListID = ((ExpQBInvoicesOrdersLinesIssue)this.comboBoxRep.SelectedItem).ListID;
             o.SalesRep_FullName = ((ExpQBInvoicesOrdersLinesIssue)this.comboBoxRep.SelectedItem).Name;
             o.ShipDate = DateTime.Now.ToString("yyyy/MM/dd h:mm tt");
@@ -1172,7 +1172,7 @@ namespace VELNOZO.CRM.Presentation.View
                 rnd = rnd + Convert.ToInt32(st) + i;
                 id = rnd.ToString();
                 l2.TxnLineID = id;
-                if (this.comboBoxItems.SelectedItem != null)
+                if (gridLines.SelectedItems.Count == l.Count && this.comboBoxItems.SelectedItem != null)
                 {
                     l2.ItemRef_ListID = ((ExpQBInvoicesOrdersLinesIssue)this.comboBoxItems.SelectedItem).ListID;
                     l2.ItenRef_FullName = ((ExpQBInvoicesOrdersLinesIssue)this.comboBoxItems.SelectedItem).Name;

@@ -545,7 +545,7 @@ namespace VELNOZO.CRM.Presentation.View
 
             if (m_sender5 != null)
             {
-                checkBoxRunOut1_Click(m_sender5, null);
+                checkBoxRunOut5_Click(m_sender5, null);
             }
 
             if (m_sender6 != null)

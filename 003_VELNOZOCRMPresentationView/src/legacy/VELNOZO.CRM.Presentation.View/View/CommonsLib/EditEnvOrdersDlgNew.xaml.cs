@@ -38,6 +38,12 @@ namespace VELNOZO.CRM.Presentation.View
             if (this.dg3.Visibility != Visibility.Visible) { return; }
 
             this.RefreshCirc(this.dg3);
+            this.CalculateMailingQTY(this.textBoxCustSize1, this.textBoxPrintOnly1, this.textBoxSolo1, this.textBoxAddressedMail1, this.textBoxMediaDistribution1, this.textBoxMOBO1, this.textBoxFulfillment1, this.textBoxInv1, this.dg1);
+            this.CalculateMailingQTY(this.textBoxCustSize2, this.textBoxPrintOnly2, this.textBoxSolo2, this.textBoxAddressedMail2, this.textBoxMediaDistribution2, this.textBoxMOBO2, this.textBoxFulfillment2, this.textBoxInv2, this.dg2);
+            this.CalculateMailingQTY(this.textBoxCustSize3, this.textBoxPrintOnly3, this.textBoxSolo3, this.textBoxAddressedMail3, this.textBoxMediaDistribution3, this.textBoxMOBO3, this.textBoxFulfillment3, this.textBoxInv3, this.dg3);
+            this.CalculateMailingQTY(this.textBoxCustSize4, this.textBoxPrintOnly4, this.textBoxSolo4, this.textBoxAddressedMail4, this.textBoxMediaDistribution4, this.textBoxMOBO4, this.textBoxFulfillment4, this.textBoxInv4, this.dg4);
+            this.CalculateMailingQTY(this.textBoxCustSize5, this.textBoxPrintOnly5, this.textBoxSolo5, this.textBoxAddressedMail5, this.textBoxMediaDistribution5, this.textBoxMOBO5, this.textBoxFulfillment5, this.textBoxInv5, this.dg5);
+            this.CalculateMailingQTY(this.textBoxCustSize6, this.textBoxPrintOnly6, this.textBoxSolo6, this.textBoxAddressedMail6, this.textBoxMediaDistribution6, this.textBoxMOBO6, this.textBoxFulfillment6, this.textBoxInv6, this.dg6);
         }
         #endregion
 

@@ -388,10 +388,10 @@ namespace VELNOZO.CRM.Presentation.View
                 {
                     postalSortCost = 0;
                 }
-                int hst = 0;
+                decimal hst = 0;
                 try
                 {
-                    hst = Convert.ToInt32(this.textBoxHST.Text.Trim());
+                    hst = Convert.ToDecimal(this.textBoxHST.Text.Trim());
                 }
                 catch
                 {

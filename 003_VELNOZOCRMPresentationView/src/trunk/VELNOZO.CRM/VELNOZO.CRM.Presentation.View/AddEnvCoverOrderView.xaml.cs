@@ -516,21 +516,58 @@ namespace VELNOZO.CRM.Presentation.View
             {
                 return;
             }
+            List<EnvCoverOrderPreview1> curr_preview = (List<EnvCoverOrderPreview1>)dataGridPreview1.ItemsSource;
+            List<EnvZonesCoverIndivDTO> sel_zones = m_indiv_zones_list.Where(p => p.MailingID == selected_item.MailingID &&
+                p.CoverID == Convert.ToInt32(selected_item.CoverID)).ToList();
             for (int i = 0; i < m_covers_list.Count; i++)
             {
                 string new_cov_id = m_covers_list[i].ID.ToString();
-                if (!c_id_list.Contains(new_cov_id))
+                if (!c_id_list.Contains(new_cov_id) &&
+                    !curr_preview.Any(p => p.MailingID == selected_item.MailingID && p.CoverID == new_cov_id))
                 {
-                    curr_cover = curr_cover + "," + new_cov_id;
-                    curr_covers = curr_covers + "," + m_covers_list[i].Name;
-
+                    EnvCoverOrderPreview1 new_i = new EnvCoverOrderPreview1();
+                    new_i.ID = curr_preview.Max(p => p.ID) + 1;
+                    new_i.MailingID = selected_item.MailingID;
+                    new_i.Mailing = selected_item.Mailing;
+                    new_i.CoverID = new_cov_id;
+                    new_i.Covers = m_covers_list[i].Name;
+                    new_i.BookingTypeID = selected_item.BookingTypeID;
+                    if (new_i.Covers == "Poly Cover Back" || new_i.Covers == "Poly Cover Front")
+                    {
+                        new_i.CoverTypeID = ((EnvCoverTypeDTO)(comboBoxCoverType.SelectedItem)).ID;
+                        new_i.CoverType = ((EnvCoverTypeDTO)(comboBoxCoverType.SelectedItem)).Name;
+                    }
+                    else
+                    {
+                        new_i.CoverTypeID = 5;
+                        new_i.CoverType = "N/A";
+                    }
+                    new_i.DesignOptID = selected_item.DesignOptID;
+                    new_i.DesignOpt = selected_item.DesignOpt;
+                    curr_preview.Add(new_i);
+                    foreach (EnvZonesCoverIndivDTO z in sel_zones)
+                    {
+                        EnvZonesCoverIndivDTO new_indiv = new EnvZonesCoverIndivDTO();
+                        new_indiv.MailingID = z.MailingID;
+                        new_indiv.CoverID = m_covers_list[i].ID;
+                        new_indiv.Name = z.Name;
+                        new_indiv.TAG = z.TAG;
+                        new_indiv.Camp = z.Camp;
+                        new_indiv.Circ = z.Circ;
+                        new_indiv.Active = z.Active;
+                        new_indiv.ZonesID = z.ZonesID;
+                        new_indiv.ID = z.ID;
+                        m_indiv_zones_list.Add(new_indiv);
+                    }
                 }
 
             }
             selected_item.CoverID = selected_item.CoverID.Replace(selected_item.CoverID, curr_cover);
             selected_item.Covers = selected_item.Covers.Replace(selected_item.Covers, curr_covers);
 
+            MakePrevQty1();
             dataGridPreview1.Items.Refresh();
+            BuildFinPreview();
         }
 
         private void ItemAddZone_Click(object sender, RoutedEventArgs e)
@@ -1092,9 +1129,7 @@ namespace VELNOZO.CRM.Presentation.View
                     (EnvZonesCoverIndivDTO)dataGridZoneIndiv1.SelectedItems[i];
                 m_indiv_zones_list.Remove(selectedCoverZone);
             }
-            dataGridZoneIndiv1.ItemsSource = null;
-            dataGridZoneIndiv1.ItemsSource = m_indiv_zones_list;
-            dataGridZoneIndiv1.Items.Refresh();
+            UpdateIndivZones();
             MakePrevQty1();
             dataGridPreview1.Items.Refresh();
             BuildFinPreview();

@@ -78,6 +78,7 @@ namespace VELNOZO.CRM.Presentation.View
             {
                 this.checkBoxSynch.IsEnabled = false;
                 this.checkBoxSynch.IsChecked = false;
+                MakeSynch = 0;
             }
         }
     }

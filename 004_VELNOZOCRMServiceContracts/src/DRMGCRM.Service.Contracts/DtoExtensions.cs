@@ -111,7 +111,7 @@ namespace VELNOZO.CRM.Service.Contracts
             }
             if (invoice.SalesRepRef != null)
             {
-                invoiceDtoToReturn.SalesRepRef = invoice.SalesRepRef.ToString();
+                invoiceDtoToReturn.SalesRepRef = invoice.SalesRepRef.FullName.GetValue();
             }
             if (invoice.ShipAddress != null)
             {

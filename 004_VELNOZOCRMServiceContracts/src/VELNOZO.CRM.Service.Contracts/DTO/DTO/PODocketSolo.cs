@@ -29,6 +29,6 @@ public class PODocketSolo
 
     public override int GetHashCode()
     {
-        return Docket.GetHashCode() + SoloType.GetHashCode() + MailingId.GetHashCode();
+        return Docket.GetHashCode() + (SoloType?.GetHashCode() ?? 0) + MailingId.GetHashCode();
     }
 }

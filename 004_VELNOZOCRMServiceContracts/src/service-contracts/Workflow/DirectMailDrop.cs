@@ -169,6 +169,11 @@ namespace VELNOZO.CRM.Service.Contracts.Workflow {
                 .Permit(Trigger.Recycle, States["ToBeRecycled"])
                 .Permit(Trigger.Unknown, States["Unknown"]);
 
+            _machine.Configure(States["PrintandHoldOutOfStock"])
+                .Permit(Trigger.Hold, States["OnHold"])
+                .Permit(Trigger.Recycle, States["ToBeRecycled"])
+                .Permit(Trigger.Unknown, States["Unknown"]);
+
             _machine.OnUnhandledTrigger((state, trigger) => {
                 if (!_machine.IsInState(States["Unknown"]) && _machine.CanFire(Trigger.Unknown)) {
                     _machine.Fire(Trigger.Unknown);
@@ -422,7 +427,7 @@ namespace VELNOZO.CRM.Service.Contracts.Workflow {
             if (drop.Field<string>("AdSize") == "Supplied Print") {
                 drop["ArtApprovalChecked"] = true;
                 drop["HasJiraId"] = true;
-                drop["DropAccApprPrintChecked"] = true;
+                drop["DropAcctApprovalChecked"] = true;
                 drop["DropOnRunChecked"] = true;
                 drop["DropPrinted"] = true;
             }

@@ -228,7 +228,7 @@ namespace VELNOZO.CRM.Services
                 searchText = "";
             lock (LockObject)
             {
-                return database.GetMyLeads(userId, stage).Take(take).Skip(skip).ToList()
+                return database.GetMyLeads(userId, stage).ToList()
                 .Where(cd => cd.province != null && cd.province.IndexOf(searchText, StringComparison.OrdinalIgnoreCase) >= 0 ||
                             cd.city != null && cd.city.IndexOf(searchText, StringComparison.OrdinalIgnoreCase) >= 0 ||
                             cd.address != null && cd.address.IndexOf(searchText, StringComparison.OrdinalIgnoreCase) >= 0 ||

@@ -161,7 +161,7 @@ namespace VELNOZO.CRM.Services
                     {
                         var releaseDto = new CRM.Service.Contracts.DTO.ReleaseWithDesignOptDto();
                         releaseDto.ReleaseId = lReader.GetInt32(0);
-                        releaseDto.MailingName = lReader.GetString(1);
+                        releaseDto.MailingName = lReader.IsDBNull(1) ? null : lReader.GetString(1);
                         releaseDto.DisplayCode = lReader.GetString(2);
                         releaseDto.Circulation = lReader.GetInt32(3);
                         releaseDto.Division = "";

@@ -60,6 +60,7 @@ namespace VELNOZO.CRM.Services
         private List<VendorDto> GetVendorsForCompany(string companyFile)
         {
             bool sessionBegun = false;
+            bool connectionOpen = false;
             try
             {
                 List<VendorDto> vendors = new List<VendorDto>();
@@ -67,6 +68,7 @@ namespace VELNOZO.CRM.Services
                 sessionManager = new QBSessionManager();
 
                 sessionManager.OpenConnection("", QuickBookApplciationName);
+                connectionOpen = true;
                 sessionManager.BeginSession(companyFile, ENOpenMode.omDontCare);
                 sessionBegun = true;
                 IMsgSetRequest lMsgSetRequest = GetLatestMsgSetRequest(sessionManager);
@@ -101,7 +103,8 @@ namespace VELNOZO.CRM.Services
             {
                 MessageBox.Show(lException.Message);
                 if (sessionBegun) { sessionManager.EndSession(); sessionManager.CloseConnection(); }
-                if (sessionBegun) { sessionManager.EndSession(); sessionManager.CloseConnection(); }
+                else if (connectionOpen) sessionManager.CloseConnection();
+                sessionBegun = false;
 
                 return null;
             }
@@ -109,8 +112,7 @@ namespace VELNOZO.CRM.Services
             {
                 if (sessionManager != null)
                 {
-                    sessionManager.EndSession();
-                    sessionManager.CloseConnection();
+                    if (sessionBegun) { sessionManager.EndSession(); sessionManager.CloseConnection(); }
                     CloseQBApp();
                 }
             }
@@ -135,6 +137,7 @@ namespace VELNOZO.CRM.Services
         private List<CustomerDto> GetCustomersForCompany(string company)
         {
             bool sessionBegun = false;
+            bool connectionOpen = false;
             try
             {
                 List<CustomerDto> customers = new List<CustomerDto>();
@@ -142,6 +145,7 @@ namespace VELNOZO.CRM.Services
                 sessionManager = new QBSessionManager();
 
                 sessionManager.OpenConnection("", QuickBookApplciationName);
+                connectionOpen = true;
                 sessionManager.BeginSession(company, ENOpenMode.omDontCare);
                 sessionBegun = true;
                 IMsgSetRequest lMsgSetRequest = GetLatestMsgSetRequest(sessionManager);
@@ -177,15 +181,15 @@ namespace VELNOZO.CRM.Services
             {
                 MessageBox.Show(lException.Message);
                 if (sessionBegun) { sessionManager.EndSession(); sessionManager.CloseConnection(); }
-                if (sessionBegun) { sessionManager.EndSession(); sessionManager.CloseConnection(); }
+                else if (connectionOpen) sessionManager.CloseConnection();
+                sessionBegun = false;
                 return null;
             }
             finally
             {
                 if(sessionManager != null)
                 {
-                    sessionManager.EndSession();
-                    sessionManager.CloseConnection();
+                    if (sessionBegun) { sessionManager.EndSession(); sessionManager.CloseConnection(); }
                     CloseQBApp();
                 }
             }
@@ -200,6 +204,7 @@ namespace VELNOZO.CRM.Services
         private List<BillDto> GetBillForCompany(string company)
         {
             bool sessionBegun = false;
+            bool connectionOpen = false;
             try
             {
                 List<BillDto> bills = new List<BillDto>();
@@ -207,6 +212,7 @@ namespace VELNOZO.CRM.Services
                 sessionManager = new QBSessionManager();
 
                 sessionManager.OpenConnection("", QuickBookApplciationName);
+                connectionOpen = true;
                 sessionManager.BeginSession(company, ENOpenMode.omDontCare);
                 sessionBegun = true;
                 IMsgSetRequest lMsgSetRequest = GetLatestMsgSetRequest(sessionManager);
@@ -243,15 +249,15 @@ namespace VELNOZO.CRM.Services
             {
                 MessageBox.Show(lException.Message);
                 if (sessionBegun) { sessionManager.EndSession(); sessionManager.CloseConnection(); }
-                if (sessionBegun) { sessionManager.EndSession(); sessionManager.CloseConnection(); }
+                else if (connectionOpen) sessionManager.CloseConnection();
+                sessionBegun = false;
                 return null;
             }
             finally
             {
                 if (sessionManager != null)
                 {
-                    sessionManager.EndSession();
-                    sessionManager.CloseConnection();
+                    if (sessionBegun) { sessionManager.EndSession(); sessionManager.CloseConnection(); }
                     CloseQBApp();
                 }
             }
@@ -263,6 +269,7 @@ namespace VELNOZO.CRM.Services
         private List<InvoiceDto> GetInvoiceForCompany(string company)
         {
             bool sessionBegun = false;
+            bool connectionOpen = false;
             try
             {
                 List<InvoiceDto> invoices = new List<InvoiceDto>();
@@ -270,6 +277,7 @@ namespace VELNOZO.CRM.Services
                 sessionManager = new QBSessionManager();
 
                 sessionManager.OpenConnection("", QuickBookApplciationName);
+                connectionOpen = true;
                 sessionManager.BeginSession(company, ENOpenMode.omDontCare);
                 sessionBegun = true;
                 IMsgSetRequest lMsgSetRequest = GetLatestMsgSetRequest(sessionManager);
@@ -306,7 +314,8 @@ namespace VELNOZO.CRM.Services
             {
                 MessageBox.Show(lException.Message);
                 if (sessionBegun) { sessionManager.EndSession(); sessionManager.CloseConnection(); }
-                if (sessionBegun) { sessionManager.EndSession(); sessionManager.CloseConnection(); }
+                else if (connectionOpen) sessionManager.CloseConnection();
+                sessionBegun = false;
 
                 return null;
             }
@@ -314,8 +323,7 @@ namespace VELNOZO.CRM.Services
             {
                 if (sessionManager != null)
                 {
-                    sessionManager.EndSession();
-                    sessionManager.CloseConnection();
+                    if (sessionBegun) { sessionManager.EndSession(); sessionManager.CloseConnection(); }
                     CloseQBApp();
                 }
             }

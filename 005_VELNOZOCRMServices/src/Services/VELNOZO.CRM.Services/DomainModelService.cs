@@ -43,6 +43,7 @@ namespace VELNOZO.CRM.Services
             }
 
 
+            data = data.Distinct().ToList();
             var resultIEnum = data.Where(cd => (
                 (cd.companyname != null && cd.companyname.IndexOf(searchText, StringComparison.OrdinalIgnoreCase) >= 0) ||
                 (cd.contactname != null && cd.contactname.IndexOf(searchText, StringComparison.OrdinalIgnoreCase) >= 0) ||

@@ -33,7 +33,7 @@ namespace VELNOZO.CRM.Services
             //Fill taxDetal Table by calling Sp method of fill
             taxAdapter.Fill(taxDetail, salesId);
 
-            return taxDetail[0][0].ToString();
+            return taxDetail.Rows.Count > 0 ? taxDetail[0][0].ToString() : String.Empty;
         }
 
         public void AddLeadNote(leadnote note)

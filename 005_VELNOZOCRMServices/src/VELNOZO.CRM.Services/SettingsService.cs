@@ -53,6 +53,10 @@ namespace VELNOZO.CRM.Services
 
         public UserSettingDto Read()
         {
+            if (this.isoStore.GetFileNames(this.GetStorageFile()).Length == 0)
+            {
+                return null;
+            }
             using (var isoStream = new IsolatedStorageFileStream(this.GetStorageFile(), FileMode.Open, this.isoStore))
             {
                 var serializer = new XmlSerializer(typeof(UserSettingDto));

@@ -108,6 +108,7 @@ namespace VELNOZO.CRM.Services
 
 		public void SaveNotes(IEnumerable<NoteDto> noteDtos)
 		{
+			int nextNoteId = 0;
 			foreach (var noteDto in noteDtos)
 			{
 				Note note = crmCore.Notes.FirstOrDefault(p => p.Id == noteDto.Id);
@@ -120,6 +121,8 @@ namespace VELNOZO.CRM.Services
 					{
 						newNoteId = noteRes.Id + 1;
 					}
+					newNoteId = Math.Max(newNoteId, nextNoteId);
+					nextNoteId = newNoteId + 1;
 					noteEntity.Id = newNoteId;
 					crmCore.AddToNotes(noteEntity);
 				}
@@ -196,7 +199,7 @@ namespace VELNOZO.CRM.Services
 
 		public string GetMailingGroupsByPublicationId(int publicationId)
 		{
-			List<mailinggroup> mailingGroups = service.GetBySpecification<mailinggroup, int>(p => p.releaseschedules.Count > 0 && (p.releaseschedules.FirstOrDefault()).id == publicationId).ToList();
+			List<mailinggroup> mailingGroups = service.GetBySpecification<mailinggroup, int>(p => p.releaseschedules.Count > 0 && (p.releaseschedules.FirstOrDefault()).publication_id == publicationId).ToList();
 			mailinggroup mailinggroup = mailingGroups.FirstOrDefault();
 			if (mailinggroup == null)
 			{

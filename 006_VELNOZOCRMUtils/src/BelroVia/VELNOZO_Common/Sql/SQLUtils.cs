@@ -420,7 +420,7 @@ where u.active = 'Y' order by lname asc ";
             sql.Connection = conn;
             conn.Open();
 
-            string query_str = "UPDATE contactdetails SET clientdate = '" + clientdate.ToString() + "' , datelogged = '" + entryDate.ToString() + "' where id in(" + lead_id.ToString() + ")";
+            string query_str = "UPDATE contactdetails SET clientdate = " + (clientdate.HasValue ? "'" + clientdate.ToString() + "'" : "NULL") + " , datelogged = " + (entryDate.HasValue ? "'" + entryDate.ToString() + "'" : "NULL") + " where id in(" + lead_id.ToString() + ")";
             sql.CommandText = query_str;
             try
             {

@@ -471,7 +471,7 @@ ISNULL((
                       users u on u.id = sh.assignedto left join
                       source s on s.id = sh.leadsourceid
                       left join users u1 on u1.id = cd.loggedby
-                      left join meetings me on me.leadid = cd.id and me.userid = sh.assignedto 
+                      left join (select distinct leadid, userid from meetings) me on me.leadid = cd.id and me.userid = sh.assignedto 
 
                       where clientdate is not null @rep_cond_str and clientdate between @stdate and @enddate and sh.stage = 'P' and sh.active = 'Y' and sh.id = (select MAX(sh2.id) from salesheader sh2 where sh2.lead_id = cd.id and clientdate between @stdate and @enddate  )  group by sh.id, cd.id,cg.display, cs.category, u.shortname, u.fname, u.lname, u1.fname, u1.lname,  cd.companyname, s.display,  cd.clientdate order by u.shortname, cd.companyname";
             sqlcmd = sqlcmd.Replace("@rep_cond_str", repscond);

@@ -382,7 +382,7 @@ where 1=1 @repsparamstr and dg.status = @statusparam and u.active = 'Y'  @nullpa
             {
                 String ids = getIds(a);
 
-                UpdateMags(ids, status, user_id, a[0].Note);
+                UpdateMags(ids, status, user_id, a[0].Note ?? "");
             }
 
             a = l.Where(p => p.Type == "E").ToList();
@@ -390,7 +390,7 @@ where 1=1 @repsparamstr and dg.status = @statusparam and u.active = 'Y'  @nullpa
             {
                 String ids = getIds(a);
 
-                UpdateEnv(ids, status, user_id, a[0].Note);
+                UpdateEnv(ids, status, user_id, a[0].Note ?? "");
             }
 
             a = l.Where(p => p.Type == "C").ToList();
@@ -398,7 +398,7 @@ where 1=1 @repsparamstr and dg.status = @statusparam and u.active = 'Y'  @nullpa
             {
                 String ids = getIds(a);
 
-                UpdateCov(ids, status, user_id, a[0].Note);
+                UpdateCov(ids, status, user_id, a[0].Note ?? "");
             }
 
             a = l.Where(p => p.Type == "D").ToList();
@@ -406,7 +406,7 @@ where 1=1 @repsparamstr and dg.status = @statusparam and u.active = 'Y'  @nullpa
             {
                 String ids = getIds(a);
 
-                UpdateDig(ids, status, user_id, a[0].Note);
+                UpdateDig(ids, status, user_id, a[0].Note ?? "");
             }
 
             if (update_contract_details)

@@ -226,7 +226,7 @@ namespace VELNOZO.CRM.Utils
                         }
                         en.Print_only = QueryHelper.ParseIntWithDefault(dataTable.Rows[i]["print_only"].ToString(), 0);
                         en.Tracking = QueryHelper.ParseIntWithDefault(dataTable.Rows[i]["Tracking"].ToString(), null);
-                        en.Commission = (decimal)QueryHelper.ParseNullableDecimal(dataTable.Rows[i]["commission"].ToString());
+                        en.Commission = QueryHelper.ParseNullableDecimal(dataTable.Rows[i]["commission"].ToString()) ?? 0.0M;
 
 
 

@@ -208,13 +208,13 @@ namespace VELNOZO.CRM.Utils
                     "hst, Report, MailingYear, MailingMonth, REP, SuperID, SuperName, CustomNum, Publication, dateCreated, " +
                     "page, commission, notes, paytext, DockStatus, DateModified,Banner, franchise_rate, campaign, coverType, designOpt, artworkRate) values(" + 
                     
-                    "'" + pay_method_str + "', "  + "'" + change_order_str + "', '" + lead_str +
-                    "','" + categ_str + "','" + cnld_str + "'," + tracking_str +
-                    ",'" + num + "','" + st + "','" + rep + "','" + comp + "','" + code + "'," + 
+                    "'" + pay_method_str.Replace("'", "''") + "', "  + "'" + change_order_str.Replace("'", "''") + "', '" + lead_str.Replace("'", "''") +
+                    "','" + categ_str + "','" + cnld_str.Replace("'", "''") + "'," + tracking_str +
+                    ",'" + num.Replace("'", "''") + "','" + st.Replace("'", "''") + "','" + rep.Replace("'", "''") + "','" + comp + "','" + code.Replace("'", "''") + "'," + 
                     tax + "," + rate + "," + zone + "," + sub_total + "," + total + "," + hst + ",'" + 
-                    Banner_str + "'," + m_year + ",'" + m_month + "','" + m_ns + "'," + super_dv_str + ",'" +
-                    spnsr + "','" + custn + "','" + ptype + "','" + dte_c + "','" + m_name + "' " +
-                    "," + cms.ToString() + ", '" + nts + "', '" + paytxt + "', '', '" + dte_m + "'," + "''," + franchise_rate_str  + ", '" + campaign_str + "','" + cover_type_str + "','" + design_type_str + "'," + artwork_rate_str + ")";
+                    Banner_str + "'," + m_year + ",'" + m_month.Replace("'", "''") + "','" + m_ns.Replace("'", "''") + "'," + super_dv_str + ",'" +
+                    spnsr + "','" + custn.Replace("'", "''") + "','" + ptype + "','" + dte_c.Replace("'", "''") + "','" + m_name + "' " +
+                    "," + cms.ToString() + ", '" + nts + "', '" + paytxt + "', '', '" + dte_m.Replace("'", "''") + "'," + "''," + franchise_rate_str  + ", '" + campaign_str.Replace("'", "''") + "','" + cover_type_str.Replace("'", "''") + "','" + design_type_str.Replace("'", "''") + "'," + artwork_rate_str + ")";
 
                 cmd.CommandText = qry;
                 cmd.ExecuteNonQuery();
@@ -429,7 +429,7 @@ namespace VELNOZO.CRM.Utils
                 int qty_ordered_int = 0;
                 try
                 {
-                    qty_ordered_int = Convert.ToInt32(dt.Rows[i]["TransmittedDate"].ToString());
+                    qty_ordered_int = Convert.ToInt32(dt.Rows[i]["OrderedQTY"].ToString());
                 }
                 catch
                 {
@@ -607,7 +607,7 @@ namespace VELNOZO.CRM.Utils
             {
                 qry = "select * from envelope_cover_order eco\r\n" +
                     "left join envelope_mailing em on em.id = eco.mailing_id\r\n" +
-                    "where CONVERT(varchar(10), eco.datecreated, 111) between '" + st_date + "' and '" + end_date + "' and eco.status <> 'C' and eco.status <> 'L' and eco.status <> 'Q' and eco.status <> 'A' and eco.status <> 'R' and eco.status <> 'S' and eco.status <> 'D' @mailingsparam_str";
+                    "where CONVERT(varchar(10), eco.datecreated, 111) between '" + st_date.Replace("'", "''") + "' and '" + end_date.Replace("'", "''") + "' and eco.status <> 'C' and eco.status <> 'L' and eco.status <> 'Q' and eco.status <> 'A' and eco.status <> 'R' and eco.status <> 'S' and eco.status <> 'D' @mailingsparam_str";
             }
 
             qry = qry.Replace("@mailingsparam_str", mailings_param_str);
@@ -736,7 +736,7 @@ namespace VELNOZO.CRM.Utils
             {
                 qry = "select * from envelope_cover_order eco\r\n" +
                     "left join envelope_mailing em on em.id = eco.mailing_id\r\n" +
-                    "where CONVERT(varchar(10), eco.datecreated, 111) between '" + st_date + "' and '" + end_date + "' and eco.status <> 'C' and eco.status <> 'L' and  eco.status <> 'Q' and eco.status <> 'A' and eco.status <> 'R' and eco.status <> 'S' and eco.status <> 'D'";
+                    "where CONVERT(varchar(10), eco.datecreated, 111) between '" + st_date.Replace("'", "''") + "' and '" + end_date.Replace("'", "''") + "' and eco.status <> 'C' and eco.status <> 'L' and  eco.status <> 'Q' and eco.status <> 'A' and eco.status <> 'R' and eco.status <> 'S' and eco.status <> 'D'";
             }
 
             DataTable dt = new DataTable();

@@ -544,6 +544,9 @@ left join envelope_po_docket po on po.po_id = epo.ID
                 string run_number = dt.Rows[i]["run_number"].ToString();
                 string docket_data = dt.Rows[i]["docket_data"].ToString();
 
+                if (docket_data.Trim() == string.Empty)
+                    continue;
+
                 XmlDocument xDoc = new XmlDocument();
                 xDoc.LoadXml(docket_data);
 
@@ -609,6 +612,9 @@ left join envelope_po_docket po on po.po_id = epo.ID
             {
                 string run_number = dt.Rows[i]["run_number"].ToString();
                 string docket_data = dt.Rows[i]["docket_data"].ToString();
+
+                if (docket_data.Trim() == string.Empty)
+                    continue;
 
                 XmlDocument xDoc = new XmlDocument();
                 xDoc.LoadXml(docket_data);

@@ -260,8 +260,10 @@ namespace VELNOZO.CRM.Utils
             string camp = s.Campaign;
             string q = @"Insert into EnvPrintOrderPrint 
             (DocketNum, Client, Size, NumUp, Panels, QTY, Mailing, Camp, UserDocketNum, InsertQty, SoloQty, POQty, AddressQty, MediaQty, MOBOQty, FullfillmentQty, Folding, RepName, FoldSize, FlatSize, ArtNotes)
-              Values (@DocketNum, @Client ,@Size ," + item.NumUp.ToString() + "," + panels.ToString() + "," + item.QtyPerDocket.ToString() + " ,@Mailing,@Camp,@UserDocketNum," + s.InsertQty.ToString() + "," + s.SoloQty.ToString() + "," + s.POQty.ToString() + "," + s.AddressQty.ToString() + "," + s.MediaQty.ToString() + "," + s.MOBOQty.ToString() + "," + s.FullfillmentQty.ToString() + ",@Folding,@RepName,@FoldSize,@FlatSize,@ArtNotes)";
+              Values (@DocketNum, @Client ,@Size ,@NumUp,@Panels," + item.QtyPerDocket.ToString() + " ,@Mailing,@Camp,@UserDocketNum," + s.InsertQty.ToString() + "," + s.SoloQty.ToString() + "," + s.POQty.ToString() + "," + s.AddressQty.ToString() + "," + s.MediaQty.ToString() + "," + s.MOBOQty.ToString() + "," + s.FullfillmentQty.ToString() + ",@Folding,@RepName,@FoldSize,@FlatSize,@ArtNotes)";
             cmd.CommandText = q;
+            cmd.Parameters.AddWithValue("@NumUp", (object)item.NumUp ?? DBNull.Value);
+            cmd.Parameters.AddWithValue("@Panels", (object)panels ?? DBNull.Value);
             cmd.Parameters.AddWithValue("@DocketNum", (object)item.DocketNum ?? DBNull.Value);
             cmd.Parameters.AddWithValue("@Client", client ?? "");
             cmd.Parameters.AddWithValue("@Size", item.Size ?? "");
@@ -654,6 +656,7 @@ namespace VELNOZO.CRM.Utils
             DataSet ds2 = new DataSet();
             ap2.Fill(ds2, "envelope_release_schedule");
             SqlCommandBuilder bd2 = new SqlCommandBuilder(ap2);
+            list = ds2.Tables["envelope_release_schedule"].Rows.Cast<DataRow>().Select(r => list.First(p => p.ID.ToString() == r["ID"].ToString())).ToList();
             for (int i = 0; i < list.Count; i++)
             {
                 ds2.Tables["envelope_release_schedule"].Rows[i]["active"] = list[i].Active.Trim();
@@ -691,7 +694,7 @@ namespace VELNOZO.CRM.Utils
                     ds2.Tables["envelope_release_schedule"].Rows[i]["mailing_date"] = list[i].MailinggDate;
                 }
                 ds2.Tables["envelope_release_schedule"].Rows[i]["schedule_circ"] = list[i].ScheduleCirc;
-                ds2.Tables["envelope_release_schedule"].Rows[i]["IssueNum"] = list[i].IssueNum;
+                ds2.Tables["envelope_release_schedule"].Rows[i]["IssueNum"] = (object)list[i].IssueNum ?? DBNull.Value;
 
             }
             ap2.Update(ds2, "envelope_release_schedule");

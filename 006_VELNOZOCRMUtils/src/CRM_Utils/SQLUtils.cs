@@ -67,6 +67,7 @@ namespace VELNOZO.CRM.Utils
                 }
                 catch (Exception ex)
                 {
+                    throw;
                 }
             }
         }
@@ -119,6 +120,7 @@ namespace VELNOZO.CRM.Utils
                 }
                 catch (Exception ex)
                 {
+                    throw;
                 }
             }
         }
@@ -143,6 +145,7 @@ namespace VELNOZO.CRM.Utils
                 }
                 catch (Exception ex)
                 {
+                    throw;
                 }
             }
         }
@@ -175,6 +178,7 @@ namespace VELNOZO.CRM.Utils
                 }
                 catch (Exception ex)
                 {
+                    throw;
                 }
             }
         }
@@ -209,6 +213,7 @@ namespace VELNOZO.CRM.Utils
                 }
                 catch (Exception ex)
                 {
+                    throw;
                 }
             }
         }
@@ -343,6 +348,7 @@ namespace VELNOZO.CRM.Utils
                 }
                 catch (Exception ex)
                 {
+                    throw;
                 }
                 finally
                 {
@@ -354,11 +360,11 @@ namespace VELNOZO.CRM.Utils
             if (soloDropList != null && soloDropList.Count > 0)
             {
                 if (!String.IsNullOrEmpty(coordList))
-                    soloDropList = soloDropList.Where(item => coordList.Contains(item.CoordId.ToString())).ToList();
+                    soloDropList = soloDropList.Where(item => coordList.Split(',').Select(s => s.Trim()).Contains(item.CoordId.ToString())).ToList();
                 if (!String.IsNullOrEmpty(repList))
-                    soloDropList = soloDropList.Where(item => repList.Contains(item.REPId.ToString())).ToList();
+                    soloDropList = soloDropList.Where(item => repList.Split(',').Select(s => s.Trim()).Contains(item.REPId.ToString())).ToList();
                 if (!String.IsNullOrEmpty(distApprStatusIdList))
-                    soloDropList = soloDropList.Where(item => distApprStatusIdList.Contains(item.DistributionApprovalStatusId.ToString())).ToList();
+                    soloDropList = soloDropList.Where(item => distApprStatusIdList.Split(',').Select(s => s.Trim()).Contains(item.DistributionApprovalStatusId.ToString())).ToList();
                 if (!String.IsNullOrEmpty(dropStatusList))
                 {
                     listOfDropStatus = dropStatusList.ToLower().Split(',').ToList<string>();

@@ -599,7 +599,7 @@ left join envelope_stock es on es.id = eo.stock_id
 left join envelope_order_area eoa on eoa.order_id = eo.order_num and eoa.mailing_id = eo.mailing_id
 left join envelope_area ea on ea.id = eoa.area_id 
 left join envelope_mailing em on em.id = eo.mailing_id
-where  ((eo.status <> 'C' and eo.status <> 'L' and eo.status <> 'Q' and eo.status <> 'A' and eo.status <> 'R' and eo.status <> 'S' and eo.status <> 'D') or eo.status is null) and ea.zone is not null  
+where  ((eo.status <> 'C' and eo.status <> 'L' and eo.status <> 'Q' and eo.status <> 'A' and eo.status <> 'R' and eo.status <> 'S' and eo.status <> 'D') or eo.status is null) and ea.zone is not null  @campcond
 and eo.mailing_id in(@mailingstr) and eo.stock_id = @stockstr and ea.zone = @zone_name"
 .Replace("@mailingstr", AddListParameters(cmd, "mailing", mailings))
 .Replace("@campcond", str_campcond);

@@ -367,7 +367,7 @@ namespace VELNOZO.CRM.Utils
                     int docket_id = GetOrigMailingDocketID(list[i].OrderNum, list[i].DocketNum, list[i].OrigMailingID);
                     UpdateMailingInOrder(list[i].OrderID, list[i].MailingID);
                     UpdateMailingInDockets(docket_id, list[i].MailingID);
-                    for (int j = 0; j < list[i].ZonesList.Count; j++)
+                    for (int j = 0; list[i].ZonesList != null && j < list[i].ZonesList.Count; j++)
                     {
                         UpdateMailingInZones(list[i].MailingID, list[i].ZonesList[j], list[i].OrderNum, list[i].OrigMailingID);
                     }

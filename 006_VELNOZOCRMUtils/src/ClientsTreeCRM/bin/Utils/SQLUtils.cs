@@ -106,7 +106,7 @@ namespace VELNOZO.CRM.Utils
             }
             else if (st_gr == 2)
             {
-                st_gr_condition_str = " and cd.clientStatus in(2) ";
+                st_gr_condition_str = " and cd.clientStatus in(2,3,4,11) ";
             }
             else if (st_gr == 3)
             {

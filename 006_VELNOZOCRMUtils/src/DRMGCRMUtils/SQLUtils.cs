@@ -448,6 +448,7 @@ namespace VELNOZO.CRM.Utils
             catch (Exception ex)
             {
                 Console.Write(ex.Message);
+                throw;
             }
 
             try
@@ -457,6 +458,7 @@ namespace VELNOZO.CRM.Utils
             catch(Exception ex)
             {
                 Console.Write(ex.Message);
+                throw;
             }
         }
         public void SaveCoverOrder(List<EnvCoverOrderPreview1> l, int order_num, int header, string status, int enter_by,
@@ -554,7 +556,7 @@ namespace VELNOZO.CRM.Utils
             }
             catch (Exception)
             {
-
+                throw;
             }
 
             
@@ -565,7 +567,7 @@ namespace VELNOZO.CRM.Utils
             }
             catch (Exception)
             {
-
+                throw;
             }
 
         }
@@ -610,7 +612,7 @@ namespace VELNOZO.CRM.Utils
             }
             catch (Exception)
             {
-
+                throw;
             }
 
         }

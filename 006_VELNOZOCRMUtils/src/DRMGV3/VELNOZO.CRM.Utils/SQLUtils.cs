@@ -28,7 +28,7 @@ namespace VELNOZO.CRM.Utils
 			string ssql_tag_cond_add_string = "";
 			if(tag_fliter.Trim() != string.Empty)
 			{
-				ssql_tag_cond_add_string = " and t.ID in (" + tag_fliter + ") ";
+				ssql_tag_cond_add_string = " and t.ID in (@tag_ids) ";
 			}
 
 			string ssql_stat_gr_cond_add_string = "";
@@ -121,6 +121,8 @@ namespace VELNOZO.CRM.Utils
 			ssql = ssql.Replace("@ord_tag_str", ssql_tag_ord_str);
 			SqlCommand command = new SqlCommand(ssql, myConnection);
 			command.Parameters.AddWithValue("@stage", stage ?? string.Empty);
+			if (tag_fliter.Trim() != string.Empty)
+				command.CommandText = command.CommandText.Replace("@tag_ids", AddInListParameters(command, "@tag_id", tag_fliter));
 			SqlDataAdapter da = new SqlDataAdapter(command);
 
 			da.Fill(table);
@@ -164,10 +166,7 @@ namespace VELNOZO.CRM.Utils
 		{
 			if (search == null) search = "";
 			DataTable table = new DataTable();
-			if (search.Contains("'") == true)
-			{
-				search = search.Substring(0, search.LastIndexOf("'"));
-			}
+
 
 			SqlConnection myConnection = new SqlConnection(m_conn_str);
 
@@ -237,16 +236,16 @@ namespace VELNOZO.CRM.Utils
 			if (selected_mails.Trim() != string.Empty)
 			{
 				cond_add_str = "and rs.id in (@selected_mails) ";
-				cond_add_str = cond_add_str.Replace("@selected_mails", selected_mails);
+				cond_add_str = cond_add_str.Replace("@selected_mails", AddInListParameters(newCommand1, "@p_mail", selected_mails));
 				if (selected_reps.Trim() != string.Empty)
 				{
 					cond_add_str += "and u.id in (@selected_reps) ";
-					cond_add_str = cond_add_str.Replace("@selected_reps", selected_reps);
+					cond_add_str = cond_add_str.Replace("@selected_reps", AddInListParameters(newCommand1, "@p_rep", selected_reps));
 				}
 				if (selected_adsize.Trim() != string.Empty)
 				{
 					cond_add_str += "and a.adsize in (@selected_adsize) ";
-					cond_add_str = cond_add_str.Replace("@selected_adsize", selected_adsize);
+					cond_add_str = cond_add_str.Replace("@selected_adsize", AddInListParameters(newCommand1, "@p_adsize", selected_adsize));
 				}
 			}
 			else
@@ -254,22 +253,22 @@ namespace VELNOZO.CRM.Utils
 				if (selected_reps.Trim() != string.Empty)
 				{
 					cond_add_str += "and u.id in (@selected_reps) ";
-					cond_add_str = cond_add_str.Replace("@selected_reps", selected_reps);
+					cond_add_str = cond_add_str.Replace("@selected_reps", AddInListParameters(newCommand1, "@p_rep", selected_reps));
 				}
 				if (selected_publ.Trim() != string.Empty)
 				{
 					cond_add_str += "and rs.publication_id in (@selected_publ) ";
-					cond_add_str = cond_add_str.Replace("@selected_publ", selected_publ);
+					cond_add_str = cond_add_str.Replace("@selected_publ", AddInListParameters(newCommand1, "@p_publ", selected_publ));
 				}
 				if (selected_years.Trim() != string.Empty)
 				{
 					cond_add_str += "and rs.mailingYear in (@selected_years) ";
-					cond_add_str = cond_add_str.Replace("@selected_years", selected_years);
+					cond_add_str = cond_add_str.Replace("@selected_years", AddInListParameters(newCommand1, "@p_year", selected_years));
 				}
 				if (selected_adsize.Trim() != string.Empty)
 				{
 					cond_add_str += "and a.adsize in (@selected_adsize) ";
-					cond_add_str = cond_add_str.Replace("@selected_adsize", selected_adsize);
+					cond_add_str = cond_add_str.Replace("@selected_adsize", AddInListParameters(newCommand1, "@p_adsize", selected_adsize));
 				}
 			}
 			ssql1 = ssql1 + cond_begin_str + cond_add_str + " order by rs.mailingYear, u.shortname, a.adsizedesc";

@@ -123,6 +123,10 @@ namespace VELNOZO.CRM.Utils
 
             List<String> zones = null;
             int zones_tot = 0;
+            List<int> zones_ids = null;
+
+            if (mailings_ids.Count > 0)
+                GetZonesData(order_num, String.Join(",", mailings_ids), out zones_ids, out zones, out zones_tot);
 
             int total_dock_qty = zones_tot + tot_solo + tot_po + inventory;
 

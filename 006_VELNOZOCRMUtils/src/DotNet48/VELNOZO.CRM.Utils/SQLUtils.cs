@@ -229,7 +229,7 @@ left join paymenttypedetail ptd on ptd.ptd_id = sd.paymenttypedetail_id left joi
             List<EnvZoneData> ZonesData = new List<EnvZoneData>();
 
             string SQlQr = @"select distinct ea.tag as TAG, eco.id, p.pt_text + ' - ' + ptd.ptd_shortname as Disp, pm.PaymentMethod, eco.status as OrdStat, eco.tax as CoverTax, eco.order_num, ec.Name as Product, eco.rate, em.code, em.date, case when flag = 2 then sum(isnull(ea.circulation,0) + isnull(ea.circulationapt,0)) when flag = 0 then sum(isnull(ea.circulationapt,0)) when flag = 1 then sum(isnull(ea.circulation,0)) end as QTY555,
-case when flag = 2 then sum(isnull(ea.circulation,0) + isnull(ea.circulationapt,0)) * eco.rate when flag = 0 then sum(isnull(ea.circulationapt,0)) * eco.rate when flag = 1 then sum(isnull(ea.circulation,0)) end  as SubT555,
+case when flag = 2 then sum(isnull(ea.circulation,0) + isnull(ea.circulationapt,0)) * eco.rate when flag = 0 then sum(isnull(ea.circulationapt,0)) * eco.rate when flag = 1 then sum(isnull(ea.circulation,0)) * eco.rate end  as SubT555,
 ecd.DocketNum, ecd.Name as DocketName, ecd.Sheets, ecd.Location, ecd.Instr, ecd.ArtNotes,  ea.campaign, ea.zone, ea.name as zonename, ea.active as ZoneActive,
 
 case 
@@ -299,7 +299,7 @@ left join PaymentMethod pm on pm.ID = eco.PaymentMethodID
 
 where eco.ID = @coveridparam
 group by eco.tax, pm.PaymentMethod, p.pt_text, ptd.ptd_shortname, eco.id, eco.order_num, ecd.DocketNum, ecd.Sheets, ecd.Location, ecd.Instr, ecd.ArtNotes,  ea.campaign, ea.zone, flag, eco.rate, em.code, em.date, 
-eds.CreativeReceived, eds.Approved, eds.CreativeCompleted, eds.SToPrint, eds.Printing, eds.Bindery, eds.CreativeRevision, eds.OnProof, ec.name, ea.name, ea.active, ecd.name, eco.status, ea.tag".Replace("@coveridparam", id.ToString());
+eds.CreativeReceived, eds.Approved, eds.CreativeCompleted, eds.SToPrint, eds.Printing, eds.Bindery, eds.CreativeRevision, eds.OnProof, eds.ApprToPrint, eds.Mailed, eds.DelVer, ec.name, ea.name, ea.active, ecd.name, eco.status, ea.tag".Replace("@coveridparam", id.ToString());
 
             DataTable DT5 = new DataTable();
             SqlConnection cn = new SqlConnection(m_conn_str);
@@ -389,8 +389,16 @@ eds.CreativeReceived, eds.Approved, eds.CreativeCompleted, eds.SToPrint, eds.Pri
             SalesData.PaymentMethod = DT5.Rows[0]["PaymentMethod"].ToString();
             SalesData.OrderNum = DT5.Rows[0]["order_num"].ToString();
             SalesData.MailingName = DT5.Rows[0]["code"].ToString();
-            DateTime dt1 = Convert.ToDateTime(DT5.Rows[0]["date"].ToString());
-            SalesData.MailingDate = dt1.ToString("yyyy-MM-dd");
+            string md = DT5.Rows[0]["date"].ToString();
+            if (md.Trim() == string.Empty)
+            {
+                SalesData.MailingDate = "";
+            }
+            else
+            {
+                DateTime dt1 = Convert.ToDateTime(md.Trim());
+                SalesData.MailingDate = dt1.ToString("yyyy-MM-dd");
+            }
             SalesData.Product = DT5.Rows[0]["Product"].ToString();
             string tmp = DT5.Rows[0]["rate"].ToString();
             if (tmp.Trim() != string.Empty)

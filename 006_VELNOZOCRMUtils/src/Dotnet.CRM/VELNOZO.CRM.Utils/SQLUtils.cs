@@ -98,6 +98,8 @@ where me.opportunity_id = " + opportunity_id.ToString() + " and apstatus = 'A'";
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+                conn.Close();
+                throw;
             }
             conn.Close();
 

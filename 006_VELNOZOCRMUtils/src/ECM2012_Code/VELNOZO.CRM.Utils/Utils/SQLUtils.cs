@@ -726,9 +726,9 @@ namespace VELNOZO.CRM.Utils
             {
                 string dateordered = po_details.DateOrdered.Value.ToString("yyyy/MM/dd");
                 string datereceived = po_details.DateReceived.Value.ToString("yyyy/MM/dd");
-                query = "INSERT INTO envelope_print_order (date_to_ship, print_stock, sheet_size, run_number, supplier_id, ";
+                query = "INSERT INTO envelope_print_order (date_to_ship, sheet_count, print_stock, sheet_size, run_number, supplier_id, ";
                 query += "quantity, user_id, date_ordered, date_received, date_created, date_modified, qty_printed ,is_custom, changeorder, venderDocket, formNumber, Notes) ";
-                query += "Values (@datetoship, " + po_details.PrintStock.ToString() + ", @sheet_size,";
+                query += "Values (@datetoship, " + po_details.SheetCount.ToString() + ", " + po_details.PrintStock.ToString() + ", @sheet_size,";
                 query += "@run_number," + po_details.SupplierID.ToString() + "," + po_details.Quantity.ToString() + "," + po_details.UserID.ToString() + ",";
                 query += "'" + dateordered + "', '" + datereceived + "', @datecreated, null," + po_details.QtyPrinted.ToString() + ", @is_custom, @changeorder , @venderdocket , @formnumber, @notes);SELECT SCOPE_IDENTITY()";
             }

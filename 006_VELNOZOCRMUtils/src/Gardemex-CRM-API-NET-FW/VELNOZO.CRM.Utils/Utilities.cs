@@ -3,6 +3,7 @@ using System.CodeDom;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Net.Http;
@@ -647,8 +648,8 @@ namespace VELNOZO.CRM.Utils
 "                   WHERE Zone_Tp = '" + type + "'\n" +
 "                   AND Zone_Id = " + MagAreaIDs +"\r\n"+ 
 "                   AND Rep_id =  " + SelectedRep +"\r\n" +
-"                   AND Start_Dt = '" + SDate.ToShortDateString() +"') \n" +
-" INSERT INTO [dbo].[Zone_Rep] ([Zone_Tp],[Zone_Id],[Rep_id],[Start_Dt],[End_Dt]) VALUES ('"+type+"', "+MagAreaIDs+","+SelectedRep+", '"+SDate.ToShortDateString()+"', '"+EDate.ToShortDateString()+"')";
+"                   AND Start_Dt = '" + SDate.ToString("yyyyMMdd", CultureInfo.InvariantCulture) +"') \n" +
+" INSERT INTO [dbo].[Zone_Rep] ([Zone_Tp],[Zone_Id],[Rep_id],[Start_Dt],[End_Dt]) VALUES ('"+type+"', "+MagAreaIDs+","+SelectedRep+", '"+SDate.ToString("yyyyMMdd", CultureInfo.InvariantCulture)+"', '"+EDate.ToString("yyyyMMdd", CultureInfo.InvariantCulture)+"')";
 
             DataTable areas = new DataTable();
             SqlConnection con = new SqlConnection(m_conn_str);

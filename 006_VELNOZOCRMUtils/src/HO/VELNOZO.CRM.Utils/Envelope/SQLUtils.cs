@@ -487,6 +487,7 @@ namespace VELNOZO.CRM.Utils
 			}
 			catch(Exception)
 			{
+				throw;
 			}
 			
 			
@@ -570,6 +571,7 @@ namespace VELNOZO.CRM.Utils
 			}
 			catch(Exception)
 			{
+				throw;
 			}
 			
 		}
@@ -708,6 +710,7 @@ namespace VELNOZO.CRM.Utils
 			}
 			catch(Exception)
 			{
+				throw;
 			}
 		}
 		
@@ -759,7 +762,7 @@ namespace VELNOZO.CRM.Utils
 				
 				da.Update(ds, "EnvelopeDocketStatus");
 			}
-			catch(Exception){}
+			catch(Exception){ throw; }
 		}
 
 		/// <summary>

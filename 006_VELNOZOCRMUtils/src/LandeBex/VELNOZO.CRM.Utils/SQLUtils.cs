@@ -96,7 +96,7 @@ namespace VELNOZO.CRM.Utils
             string wherecondstr = "";
             if( user_id != -99)
             {
-                wherecondstr = " where an.id = " + user_id.ToString() + " ";
+                wherecondstr = " where an.user_id = " + user_id.ToString() + " ";
             }
 
             DateTime currentdate = DateTime.Now;

@@ -164,7 +164,7 @@ order by u.shortname";
                       salesheader sh on sh.lead_id = cd.id inner join 
                       users u on u.id = sh.assignedto left join
                       source s on s.id = cd.leadsource
-                      where clientdate is not null and  CONVERT(varchar(10), clientdate, 111) between @st_date and @end_date and leadsource in (2,6,7) and sh.stage = 'P' group by u.shortname, u.fname, u.lname, s.display union select u.shortname, (u.fname + ' ' + u.lname) as UName, 'Misc', count(*) as num, 2 from contactdetails cd inner join salesheader sh on sh.lead_id = cd.id inner join users u on u.id = sh.assignedto left join source s on s.id = cd.leadsource where CONVERT(varchar(10), clientdate, 111) between @st_date and @end_date and sh.stage = 'P' and leadsource not in (2,6,7) group by u.shortname, u.fname, u.lname, s.display order by u.shortname, 4, s.display";
+                      where clientdate is not null and  CONVERT(varchar(10), clientdate, 111) between @st_date and @end_date and leadsource in (2,6,7) and sh.stage = 'P' group by u.shortname, u.fname, u.lname, s.display union all select u.shortname, (u.fname + ' ' + u.lname) as UName, 'Misc', count(*) as num, 2 from contactdetails cd inner join salesheader sh on sh.lead_id = cd.id inner join users u on u.id = sh.assignedto left join source s on s.id = cd.leadsource where CONVERT(varchar(10), clientdate, 111) between @st_date and @end_date and sh.stage = 'P' and leadsource not in (2,6,7) group by u.shortname, u.fname, u.lname order by u.shortname, 4, s.display";
             cmd.CommandText = sql_str;
             cmd.Parameters.AddWithValue("@st_date", st_date ?? string.Empty);
             cmd.Parameters.AddWithValue("@end_date", end_date ?? string.Empty);
@@ -246,6 +246,7 @@ order by u.shortname";
                     int m_id = System.Convert.ToInt32(mails.Rows[j]["id"].ToString());
                     string m_dc = mails.Rows[j]["displaycode"].ToString();
                     string area = mails.Rows[j]["area"].ToString();
+                    if (mails.Rows[j]["areaid"] == DBNull.Value) continue;
                     int area_id = System.Convert.ToInt32(mails.Rows[j]["areaid"].ToString());
                     int month = System.Convert.ToInt32(mails.Rows[j]["release_month_num"].ToString());
                     MAPCategMailings item = new MAPCategMailings();

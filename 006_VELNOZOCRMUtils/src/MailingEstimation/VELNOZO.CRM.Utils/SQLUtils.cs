@@ -573,6 +573,7 @@ namespace VELNOZO.CRM.Utils
                     }
                     catch (Exception ex)
                     {
+                        result = 0;
                         Console.WriteLine(ex.InnerException);
                     }
                 }

@@ -312,7 +312,7 @@ where sh.lead_id = " + lead_id.ToString() + " @usercondstr order by u.fname";
             {
                 SqlCommandBuilder cmdBldr = new SqlCommandBuilder(myAdap);
 
-                ds.Tables["Quotes"].Rows[0]["closing_date"] = closing_date;
+                ds.Tables["Quotes"].Rows[0]["closing_date"] = closing_date.HasValue ? (object)closing_date.Value : DBNull.Value;
                 if (orig != closing_date)
                 {
                     ds.Tables["Quotes"].Rows[0]["date_modified"] = today;

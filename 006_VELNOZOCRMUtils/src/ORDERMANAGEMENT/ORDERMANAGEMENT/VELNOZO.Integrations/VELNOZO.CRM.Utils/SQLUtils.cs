@@ -130,9 +130,9 @@ where  sh.assignedto = @userparamstr @paramdatastr @paramprtype ";
                 SODetailsData1 tmp_rec = new SODetailsData1();
 
                 tmp_rec.PaymentMethodID = adoQuery.Rows[i]["PaymentMethodID"].ToString();
-                tmp_rec.ReasonCancelation = adoQuery.Rows[i]["Reason"].ToString();
-                tmp_rec.ManagementNote = adoQuery.Rows[i]["mgrnote"].ToString();
                 tmp_rec.ReasonCancelation = "";
+                tmp_rec.ManagementNote = adoQuery.Rows[i]["mgrnote"].ToString();
+                tmp_rec.ReasonCancelation = adoQuery.Rows[i]["Reason"].ToString();
                 tmp_rec.Banner = adoQuery.Rows[i]["Banner"].ToString();
                 tmp_rec.SoloReqDate = adoQuery.Rows[i]["SoloReqDate"].ToString();
                 tmp_rec.ExtSoloReqDates = GetExtSoloReqDates(adoQuery.Rows[i]["Mailing_Id"].ToString(),
@@ -623,26 +623,26 @@ and (exists
 
     select sd.id from salesdetails sd
     left join releaseschedule rs on rs.id = sd.release_id
-    where sd.salesheader_id = sh.id and rs.mailingYear between @paramfromyear and @paramendyear and rs.release_month_num between @paramfrommonth and @paramtomonth
+    where sd.salesheader_id = sh.id and rs.mailingYear * 12 + rs.release_month_num between @paramfromyear * 12 + @paramfrommonth and @paramendyear * 12 + @paramtomonth
     
 ) 
 or exists
 (
    select eo.id from envelope_order eo
    left join envelope_mailing em on em.id = eo.mailing_id
-   where eo.header_id = sh.id and em.mailingyear between @paramfromyear and @paramendyear and Month(em.date) between @paramfrommonth and @paramtomonth
+   where eo.header_id = sh.id and em.mailingyear * 12 + Month(em.date) between @paramfromyear * 12 + @paramfrommonth and @paramendyear * 12 + @paramtomonth
 )
 or exists
 (
    select eco.id from envelope_cover_order eco
    left join envelope_mailing em on em.id = eco.mailing_id
-   where eco.header = sh.id and em.mailingyear between @paramfromyear and @paramendyear and Month(em.date) between @paramfrommonth and @paramtomonth
+   where eco.header = sh.id and em.mailingyear * 12 + Month(em.date) between @paramfromyear * 12 + @paramfrommonth and @paramendyear * 12 + @paramtomonth
 )
 
 or exists
 (
    select do.id from digital_order do
-   where do.header_id = sh.id and Year(do.Month) between @paramfromyear and @paramendyear and Month(do.Month) between @paramfrommonth and @paramtomonth
+   where do.header_id = sh.id and Year(do.Month) * 12 + Month(do.Month) between @paramfromyear * 12 + @paramfrommonth and @paramendyear * 12 + @paramtomonth
 )
 
 
@@ -762,6 +762,11 @@ where cd.clientStatus = 1 @paramuserstr and sh.stage = 'P' and sh.active = 'Y' @
                 {
                     arr_res.Add(to_date.Month);
                 }                          
+            }
+
+            if (!arr_res.Contains(to_date.Month))
+            {
+                arr_res.Add(to_date.Month);
             }
 
             arr_res.Sort();

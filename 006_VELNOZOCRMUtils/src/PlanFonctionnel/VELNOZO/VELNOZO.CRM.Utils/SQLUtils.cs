@@ -206,7 +206,7 @@ namespace VELNOZO.CRM.Utils
 
             catch (Exception)
             {
-
+                throw;
             }
             return dataTable;
 

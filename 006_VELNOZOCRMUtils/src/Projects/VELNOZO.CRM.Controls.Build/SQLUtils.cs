@@ -153,7 +153,7 @@ namespace VELNOZO.CRM.Utils
 
 
                 (
-                  select min(operationdate) from envelopedocketstatus where DocketID = ed.DocketOrderID and CreativeReceived = 1
+                  select min(operationdate) from envelopedocketstatus where DocketID = ed.DocketNumber and CreativeReceived = 1
                 ) as OperationDate,
                 (
                   select eo1.order_num from envelope_order eo1 where eo1.order_num = ed.DocketOrderID and eo1.mailing_id = ed.DocketMailingID and eo1.status <> 'C' and eo1.status <> 'L' and eo1.status <> 'Q' and eo1.status <> 'A' and eo1.status <> 'R' and eo1.status <> 'S' and eo1.status <> 'D'
@@ -201,7 +201,7 @@ namespace VELNOZO.CRM.Utils
                 
                 from EnvelopeDocket ed
                 left join envelope_bindery_instr ebm on ebm.ID = ed.binderyinstrid                
-                left join envelope_order eo on eo.order_num = ed.DocketOrderID and ed.DocketOrderID = (select MAX(id) from envelope_order where ed.DocketOrderID = order_num)
+                left join envelope_order eo on eo.order_num = ed.DocketOrderID and eo.id = (select MAX(id) from envelope_order where ed.DocketOrderID = order_num and ed.DocketMailingID = mailing_id)
                 left join envelope_order_area eoa on eoa.order_id = ed.DocketOrderID and eoa.mailing_id = ed.DocketMailingID
                 left join envelope_area ea on ea.id = eoa.area_id
                 left join EnvelopeDocketStatus eds on ed.DocketNumber = eds.DocketID 
@@ -310,7 +310,7 @@ namespace VELNOZO.CRM.Utils
                   select sum(Fulfillment) from envelope_order where order_num = ed.DocketOrderID and mailing_id = ed.DocketMailingID
                 ) as Fulfillment,
                 (
-                  select min(operationdate) from envelopedocketstatus where DocketID = ed.DocketOrderID and CreativeReceived = 1
+                  select min(operationdate) from envelopedocketstatus where DocketID = ed.DocketNumber and CreativeReceived = 1
                 ) as OperationDate,
                 (
                    select sum(quantity_d) from envelope_docket_inventory where DocketID = ed.DocketNumber
@@ -433,7 +433,7 @@ namespace VELNOZO.CRM.Utils
                 
                 from EnvelopeDocket ed
                 left join envelope_bindery_instr ebm on ebm.ID = ed.binderyinstrid
-                left join envelope_order eo on eo.order_num = ed.DocketOrderID and ed.DocketOrderID = (select MAX(id) from envelope_order where ed.DocketOrderID = order_num)
+                left join envelope_order eo on eo.order_num = ed.DocketOrderID and eo.id = (select MAX(id) from envelope_order where ed.DocketOrderID = order_num and ed.DocketMailingID = mailing_id)
                 left join envelope_order_area eoa on eoa.order_id = ed.DocketOrderID and eoa.mailing_id = ed.DocketMailingID
                 left join envelope_area ea on ea.id = eoa.area_id
                 left join EnvelopeDocketStatus eds on ed.DocketNumber = eds.DocketID 

@@ -610,7 +610,7 @@ namespace VELNOZO.CRM.Utils
                 else
                     row["DomNo"] = ddto.dom_no;
 
-                row["NoExpiryDate"] = ddto.NoExpiryDate;
+                row["NoExpiryDate"] = ddto.NoExpiryDate.HasValue ? (object)ddto.NoExpiryDate.Value : DBNull.Value;
                 if (ddto.ExpiryDate.HasValue)
                     row["ExpiryDate"] = ddto.ExpiryDate;
                 else

@@ -322,7 +322,7 @@ namespace VELNOZO.CRM.Utils
             {
                 dataRow["Banner"] = DBNull.Value;
             }
-            if (order_data.SoloReqDate == string.Empty)
+            if (order_data.SoloReqDate.Trim() == string.Empty)
             {
                 dataRow["SoloReqDate"] = DBNull.Value;
             }

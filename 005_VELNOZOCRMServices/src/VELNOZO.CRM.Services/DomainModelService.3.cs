@@ -144,7 +144,7 @@ namespace VELNOZO.CRM.Services
                 string sqlString = "";
                 if (!is_pending)
                 {
-                    sqlString = "select sum(subtotal) as DDD  from salesdetails sd left join releaseschedule rs on rs.id = sd.release_id left join paymenttypedetail pd on pd.ptd_id = sd.paymenttypedetail_id left join paymenttype pt on pt.pt_id = pd.ptd_paymenttype_id left join salesheader sh on sh.id = sd.salesheader_id left join contactdetails cd on cd.id= sh.lead_id where rs.mailingGroup = " + key.ToString() + " and pt.pt_id = 2 and sd.contractCanceled <> 'C' and sd.contractCanceled != 'L' and sd.contractCanceled != 'Q' and sd.contractCanceled != 'A' and sd.contractCanceled != 'R' and sd.contractCanceled != 'S' and sd.contractCanceled != 'D' and sd.contractCanceled <> 'P' @frparamstr";
+                    sqlString = "select sum(subtotal) as DDD  from salesdetails sd left join releaseschedule rs on rs.id = sd.release_id left join paymenttypedetail pd on pd.ptd_id = sd.paymenttypedetail_id left join paymenttype pt on pt.pt_id = pd.ptd_paymenttype_id left join salesheader sh on sh.id = sd.salesheader_id left join contactdetails cd on cd.id= sh.lead_id where rs.mailingGroup = " + key.ToString() + " and pt.pt_id = 2 and ((sd.contractCanceled <> 'C' and sd.contractCanceled != 'L' and sd.contractCanceled != 'Q' and sd.contractCanceled != 'A' and sd.contractCanceled != 'R' and sd.contractCanceled != 'S' and sd.contractCanceled != 'D' and sd.contractCanceled <> 'P') or sd.contractCanceled is null) @frparamstr";
                 }
                 else
                 {
@@ -184,7 +184,7 @@ namespace VELNOZO.CRM.Services
                 string sqlString = "";
                 if (!is_pending)
                 {
-                    sqlString = "select sum(subtotal) as DDD  from salesdetails sd left join releaseschedule rs on rs.id = sd.release_id left join paymenttypedetail pd on pd.ptd_id = sd.paymenttypedetail_id left join paymenttype pt on pt.pt_id = pd.ptd_paymenttype_id left join salesheader sh on sh.id = sd.salesheader_id left join contactdetails cd on cd.id= sh.lead_id where rs.mailingGroup = " + sub_id.ToString() + " and rs.MailingTagID = " + key.ToString() + " and pt.pt_id = 2 and sd.contractCanceled <> 'C' and sd.contractCanceled <> 'P' and sd.contractCanceled != 'L' and sd.contractCanceled != 'Q' and sd.contractCanceled != 'A' and sd.contractCanceled != 'R' and sd.contractCanceled != 'S' and sd.contractCanceled != 'D' @frparamstr";
+                    sqlString = "select sum(subtotal) as DDD  from salesdetails sd left join releaseschedule rs on rs.id = sd.release_id left join paymenttypedetail pd on pd.ptd_id = sd.paymenttypedetail_id left join paymenttype pt on pt.pt_id = pd.ptd_paymenttype_id left join salesheader sh on sh.id = sd.salesheader_id left join contactdetails cd on cd.id= sh.lead_id where rs.mailingGroup = " + sub_id.ToString() + " and rs.MailingTagID = " + key.ToString() + " and pt.pt_id = 2 and ((sd.contractCanceled <> 'C' and sd.contractCanceled <> 'P' and sd.contractCanceled != 'L' and sd.contractCanceled != 'Q' and sd.contractCanceled != 'A' and sd.contractCanceled != 'R' and sd.contractCanceled != 'S' and sd.contractCanceled != 'D') or sd.contractCanceled is null) @frparamstr";
                 }
                 else
                 {

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using VELNOZO.CRM.Domain;
 using VELNOZO.CRM.Service.Contracts;
+using VELNOZO.CRM.Service.Contracts.DTO;
 using Xunit;
 
 // Mono crashes when test classes load these assemblies' types on several threads at once: one at a time
@@ -43,6 +44,14 @@ namespace VELNOZO.CRM.Service.Contracts.Tests
         {
             Assert.Equal("Ann Lee", new user { fname = "Ann", lname = "Lee" }.GetFullName());
             Assert.Equal(string.Empty, ((user)null).GetFullName());
+        }
+
+        [Fact]
+        public void Solo_records_without_a_solo_type_can_be_deduplicated()
+        {
+            var solos = new[] { new PODocketSolo { Docket = 5, MailingId = 9 }, new PODocketSolo { Docket = 5, MailingId = 9 } };
+
+            Assert.Single(solos.Distinct());
         }
     }
 }

@@ -303,7 +303,7 @@ namespace VELNOZO.CRM.Presentation.View
                     if (ele != null)
                     {
                         ele.SetAttribute("Sort", "YES");
-                        ele.SetAttribute("Ddir", "ASC");
+                        ele.SetAttribute("Ddir", e.Column.SortDirection == System.ComponentModel.ListSortDirection.Ascending ? "DESC" : "ASC");
                     }
                 }
         }

@@ -228,7 +228,7 @@ namespace VELNOZO.CRM.Presentation.View
                 if (node != null)
                 {
                     node.SetAttribute("Sort", "YES");
-                    node.SetAttribute("Ddir", "ASC");
+                    node.SetAttribute("Ddir", e.Column.SortDirection == ListSortDirection.Ascending ? "DESC" : "ASC");
                 }
             }
             m_sorted_col = e.Column.Header.ToString();

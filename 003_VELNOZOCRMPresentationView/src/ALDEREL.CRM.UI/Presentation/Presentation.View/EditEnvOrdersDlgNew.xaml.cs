@@ -445,8 +445,8 @@ namespace VELNOZO.CRM.Presentation.View
                         IndividualMailingFinDTO temp = new IndividualMailingFinDTO();
                         temp.mailing_id = mailing.Id;
                         temp.mailing_name = mailing.Code;
-                        int iHST = 0;
-                        try { iHST = Convert.ToInt32(textBoxHST.Text.Trim()); }
+                        decimal iHST = 0;
+                        try { iHST = Convert.ToDecimal(textBoxHST.Text.Trim()); }
                         catch { iHST = 0; }
                         temp.hst = iHST;
                         temp.ptype = grid_data[0].ptype;

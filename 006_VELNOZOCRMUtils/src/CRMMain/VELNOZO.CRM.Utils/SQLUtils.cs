@@ -442,13 +442,13 @@ namespace VELNOZO.CRM.Utils
                     "hst, Report, MailingYear, MailingMonth, REP, SuperID, SuperName, CustomNum, Publication, dateCreated, " +
                     "page, commission, notes, paytext, DockStatus, DateModified,Banner, franchise_rate, SoloReqDate, TransmittedDate, OrderedQTY) values(" +
 
-                    "'" + pay_method_str + "', " + "'" + change_order_str + "', '" + lead_str +
-                    "','" + categ_str + "','" + cnld_str + "'," + tracking_str +
-                    ",'" + num + "','" + st + "','" + rep + "','" + comp + "','" + code + "'," +
+                    "'" + pay_method_str.Replace("'", "''") + "', " + "'" + change_order_str.Replace("'", "''") + "', '" + lead_str.Replace("'", "''") +
+                    "','" + categ_str + "','" + cnld_str.Replace("'", "''") + "'," + tracking_str +
+                    ",'" + num.Replace("'", "''") + "','" + st.Replace("'", "''") + "','" + rep.Replace("'", "''") + "','" + comp + "','" + code.Replace("'", "''") + "'," +
                     tax + "," + rate + "," + zone + "," + sub_total + "," + total + "," + hst + ",'" +
-                    Banner_str + "'," + m_year + ",'" + m_month + "','" + m_ns + "'," + super_dv_str + ",'" +
-                    spnsr + "','" + custn + "','" + ptype + "','" + dte_c + "','" + m_name + "' " +
-                    "," + cms.ToString() + ", '" + nts + "', '" + paytxt + "', '', '" + dte_m + "'," + "''," + franchise_rate_str + ",'" + SoloReqDate_str + "', '" + TransmittedDate_str + "', " +
+                    Banner_str + "'," + m_year + ",'" + m_month.Replace("'", "''") + "','" + m_ns.Replace("'", "''") + "'," + super_dv_str + ",'" +
+                    spnsr + "','" + custn.Replace("'", "''") + "','" + ptype + "','" + dte_c.Replace("'", "''") + "','" + m_name + "' " +
+                    "," + cms.ToString() + ", '" + nts + "', '" + paytxt + "', '', '" + dte_m.Replace("'", "''") + "'," + "''," + franchise_rate_str + ",'" + SoloReqDate_str.Replace("'", "''") + "', '" + TransmittedDate_str.Replace("'", "''") + "', " +
                     qty_ordered_int.ToString() + ")";
 
                 cmd.CommandText = qry;

@@ -23,7 +23,7 @@ namespace VELNOZO.CRM.Utils
             }
             else if (st_gr == 2)
             {
-                statgrcond = " and cd.clientStatus in(2) ";
+                statgrcond = " and cd.clientStatus in(2,3,4,11) ";
             }
             else if (st_gr == 3)
             {

@@ -383,7 +383,7 @@ namespace VELNOZO.CRM.Utils
             }
             else if (st_gr == 2)
             {
-                status_group_cond = " and cd.clientStatus in(2) ";
+                status_group_cond = " and cd.clientStatus in(2,3,4,11) ";
             }
             else if (st_gr == 3)
             {

@@ -36,7 +36,7 @@ namespace VELNOZO.CRM.Utils
 			if (st_gr == 1)
 				ssql_stat_gr_cond_add_string = " and (cd.clientStatus is null or cd.clientStatus in(1,5,6,7,8,9,10,12)) ";
 			else if (st_gr == 2)
-				ssql_stat_gr_cond_add_string = " and cd.clientStatus in(2) ";
+				ssql_stat_gr_cond_add_string = " and cd.clientStatus in(2,3,4,11) ";
 			else if (st_gr == 3)
 				ssql_stat_gr_cond_add_string = " and cd.clientStatus in(3) ";
 			else if (st_gr == 4)

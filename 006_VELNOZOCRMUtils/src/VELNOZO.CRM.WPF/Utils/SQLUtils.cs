@@ -166,7 +166,7 @@ namespace VELNOZO.CRM.Utils
 
                 if (!string.IsNullOrEmpty(distApprStatusIdList))
                 {
-                    soloDataList = soloDataList.Where(item => distApprStatusIdList.Contains(item.DistributionApprovalStatusId.ToString())).ToList();
+                    soloDataList = soloDataList.Where(item => distApprStatusIdList.Split(',').Select(s => s.Trim()).Contains(item.DistributionApprovalStatusId.ToString())).ToList();
                 }
 
                 if (!string.IsNullOrEmpty(dropStatusList))

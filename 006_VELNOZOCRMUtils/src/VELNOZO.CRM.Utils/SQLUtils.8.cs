@@ -173,12 +173,12 @@ namespace VELNOZO.CRM.Utils
 
             if (!string.IsNullOrEmpty(coordList))
             {
-                result = result.Where(item => coordList.Contains(item.CoordId.ToString())).ToList();
+                result = result.Where(item => coordList.Split(',').Select(s => s.Trim()).Contains(item.CoordId.ToString())).ToList();
             }
 
             if (!string.IsNullOrEmpty(repList))
             {
-                result = result.Where(item => repList.Contains(item.REPId.ToString())).ToList();
+                result = result.Where(item => repList.Split(',').Select(s => s.Trim()).Contains(item.REPId.ToString())).ToList();
             }
 
 

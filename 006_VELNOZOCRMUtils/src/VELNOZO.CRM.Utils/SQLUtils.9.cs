@@ -156,15 +156,15 @@ namespace VELNOZO.CRM.Utils
             {
                 if(!string.IsNullOrEmpty(coordList))
                 {
-                    soloDropViewDataDTOs = soloDropViewDataDTOs.Where(item => coordList.Contains(item.CoordId.ToString())).ToList();
+                    soloDropViewDataDTOs = soloDropViewDataDTOs.Where(item => coordList.Split(',').Select(s => s.Trim()).Contains(item.CoordId.ToString())).ToList();
                 }
                 if(!string.IsNullOrEmpty(repList))
                 {
-                    soloDropViewDataDTOs = soloDropViewDataDTOs.Where(item => repList.Contains(item.REPId.ToString())).ToList();
+                    soloDropViewDataDTOs = soloDropViewDataDTOs.Where(item => repList.Split(',').Select(s => s.Trim()).Contains(item.REPId.ToString())).ToList();
                 }
                 if(!string.IsNullOrEmpty(distApprStatusIdList))
                 {
-                    soloDropViewDataDTOs = soloDropViewDataDTOs.Where(item => distApprStatusIdList.Contains(item.DistributionApprovalStatusId.ToString())).ToList();
+                    soloDropViewDataDTOs = soloDropViewDataDTOs.Where(item => distApprStatusIdList.Split(',').Select(s => s.Trim()).Contains(item.DistributionApprovalStatusId.ToString())).ToList();
                 }
                 if(!string.IsNullOrEmpty(dropStatusList))
                 {

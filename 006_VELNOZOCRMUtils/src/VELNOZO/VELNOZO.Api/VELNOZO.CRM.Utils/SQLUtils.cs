@@ -90,15 +90,15 @@ namespace VELNOZO.CRM.Utils
             {
                 if (!string.IsNullOrEmpty(coordList))
                 {
-                    listSoloDropViewData = listSoloDropViewData.Where(item => coordList.Contains(item.CoordId.ToString())).ToList();
+                    listSoloDropViewData = listSoloDropViewData.Where(item => coordList.Split(',').Select(s => s.Trim()).Contains(item.CoordId.ToString())).ToList();
                 }
                 if (!string.IsNullOrEmpty(repList))
                 {
-                    listSoloDropViewData = listSoloDropViewData.Where(item => repList.Contains(item.REPId.ToString())).ToList();
+                    listSoloDropViewData = listSoloDropViewData.Where(item => repList.Split(',').Select(s => s.Trim()).Contains(item.REPId.ToString())).ToList();
                 }
                 if (!string.IsNullOrEmpty(distApprStatusIdList))
                 {
-                    listSoloDropViewData = listSoloDropViewData.Where(item => distApprStatusIdList.Contains(item.DistributionApprovalStatusId.ToString())).ToList();
+                    listSoloDropViewData = listSoloDropViewData.Where(item => distApprStatusIdList.Split(',').Select(s => s.Trim()).Contains(item.DistributionApprovalStatusId.ToString())).ToList();
                 }
                 if (!string.IsNullOrEmpty(dropStatusList))
                 {
@@ -191,15 +191,15 @@ namespace VELNOZO.CRM.Utils
             {
                 if (!string.IsNullOrEmpty(coordList))
                 {
-                    listSoloDropViewData = listSoloDropViewData.Where(item => coordList.Contains(item.CoordId.ToString())).ToList();
+                    listSoloDropViewData = listSoloDropViewData.Where(item => coordList.Split(',').Select(s => s.Trim()).Contains(item.CoordId.ToString())).ToList();
                 }
                 if (!string.IsNullOrEmpty(repList))
                 {
-                    listSoloDropViewData = listSoloDropViewData.Where(item => repList.Contains(item.REPId.ToString())).ToList();
+                    listSoloDropViewData = listSoloDropViewData.Where(item => repList.Split(',').Select(s => s.Trim()).Contains(item.REPId.ToString())).ToList();
                 }
                 if (!string.IsNullOrEmpty(distApprStatusIdList))
                 {
-                    listSoloDropViewData = listSoloDropViewData.Where(item => distApprStatusIdList.Contains(item.DistributionApprovalStatusId.ToString())).ToList();
+                    listSoloDropViewData = listSoloDropViewData.Where(item => distApprStatusIdList.Split(',').Select(s => s.Trim()).Contains(item.DistributionApprovalStatusId.ToString())).ToList();
                 }
                 if (!string.IsNullOrEmpty(dropStatusList))
                 {
@@ -296,15 +296,15 @@ namespace VELNOZO.CRM.Utils
             {
                 if (!string.IsNullOrEmpty(coordList))
                 {
-                    listSoloDropViewData = listSoloDropViewData.Where(item => coordList.Contains(item.CoordId.ToString())).ToList();
+                    listSoloDropViewData = listSoloDropViewData.Where(item => coordList.Split(',').Select(s => s.Trim()).Contains(item.CoordId.ToString())).ToList();
                 }
                 if (!string.IsNullOrEmpty(repList))
                 {
-                    listSoloDropViewData = listSoloDropViewData.Where(item => repList.Contains(item.REPId.ToString())).ToList();
+                    listSoloDropViewData = listSoloDropViewData.Where(item => repList.Split(',').Select(s => s.Trim()).Contains(item.REPId.ToString())).ToList();
                 }
                 if (!string.IsNullOrEmpty(distApprStatusIdList))
                 {
-                    listSoloDropViewData = listSoloDropViewData.Where(item => distApprStatusIdList.Contains(item.DistributionApprovalStatusId.ToString())).ToList();
+                    listSoloDropViewData = listSoloDropViewData.Where(item => distApprStatusIdList.Split(',').Select(s => s.Trim()).Contains(item.DistributionApprovalStatusId.ToString())).ToList();
                 }
                 if (!string.IsNullOrEmpty(dropStatusList))
                 {

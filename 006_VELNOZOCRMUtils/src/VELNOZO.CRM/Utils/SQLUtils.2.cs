@@ -235,7 +235,7 @@ namespace VELNOZO.CRM.Utils
 
                 if (!string.IsNullOrEmpty(distApprStatusIdList))
                 {
-                    soloDropViewDataDTOs = soloDropViewDataDTOs.Where(item => distApprStatusIdList.Contains(item.DistributionApprovalStatusId.ToString())).ToList();
+                    soloDropViewDataDTOs = soloDropViewDataDTOs.Where(item => distApprStatusIdList.Split(',').Select(s => s.Trim()).Contains(item.DistributionApprovalStatusId.ToString())).ToList();
                 }
 
                 if (!string.IsNullOrEmpty(dropStatusList))

@@ -133,15 +133,15 @@ namespace VELNOZO.CRM.Utils
             {
                 if (!String.IsNullOrEmpty(coordList))
                 {
-                    soloDropList = soloDropList.Where(item => coordList.Contains(item.CoordId.ToString())).ToList();
+                    soloDropList = soloDropList.Where(item => coordList.Split(',').Select(s => s.Trim()).Contains(item.CoordId.ToString())).ToList();
                 }
                 if (!String.IsNullOrEmpty(repList))
                 {
-                    soloDropList = soloDropList.Where(item => repList.Contains(item.REPId.ToString())).ToList();
+                    soloDropList = soloDropList.Where(item => repList.Split(',').Select(s => s.Trim()).Contains(item.REPId.ToString())).ToList();
                 }
                 if (!String.IsNullOrEmpty(distApprStatusIdList))
                 {
-                    soloDropList = soloDropList.Where(item => distApprStatusIdList.Contains(item.DistributionApprovalStatusId.ToString())).ToList();
+                    soloDropList = soloDropList.Where(item => distApprStatusIdList.Split(',').Select(s => s.Trim()).Contains(item.DistributionApprovalStatusId.ToString())).ToList();
                 }
                 if (!String.IsNullOrEmpty(dropStatusList))
                 {

@@ -18,8 +18,8 @@ namespace VELNOZO.CRM.Utils {
             cmd.Parameters.AddWithValue("@Zone_Tp", type.ToString());
             cmd.Parameters.AddWithValue("@Zone_Id", EnvAreaIDs);
             cmd.Parameters.AddWithValue("@Rep_id", SelectedRep);
-            cmd.Parameters.AddWithValue("@Start_Dt", SDate.ToShortDateString());
-            cmd.Parameters.AddWithValue("@End_Dt", EDate.ToShortDateString());
+            cmd.Parameters.AddWithValue("@Start_Dt", SDate.ToString("yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture));
+            cmd.Parameters.AddWithValue("@End_Dt", EDate.ToString("yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture));
             var adapter = new SqlDataAdapter(cmd);
             adapter.Fill(result_table);
         }

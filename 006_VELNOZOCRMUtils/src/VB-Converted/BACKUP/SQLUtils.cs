@@ -56,6 +56,7 @@ namespace VELNOZO.CRM.Utils
                     curr_mailing_id = Convert.ToInt32(mailings.Rows[m]["id"].ToString());
                     curr_dispcode = mailings.Rows[m]["displaycode"].ToString();
                     curr_area = mailings.Rows[m]["area"].ToString();
+                    if (mailings.Rows[m]["areaid"] == DBNull.Value) continue;
                     curr_area_id = Convert.ToInt32(mailings.Rows[m]["areaid"].ToString());
                     curr_month = Convert.ToInt32(mailings.Rows[m]["release_month_num"].ToString());
                     mapelement = new MAPCategMailings();

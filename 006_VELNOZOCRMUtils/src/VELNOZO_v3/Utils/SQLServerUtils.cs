@@ -60,6 +60,7 @@ namespace VELNOZO.CRM.Utils
                     }
                     catch (Exception e)
                     {
+                        returnedValue = 0;
                         Console.WriteLine(e.InnerException);
                     }
                 }

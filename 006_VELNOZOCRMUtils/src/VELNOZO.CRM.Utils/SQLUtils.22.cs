@@ -250,7 +250,7 @@ namespace VELNOZO.CRM.Utils
             {
                 drw["Banner"] = DBNull.Value;
             }
-            if ((order_data.SoloReqDate == null) || (order_data.SoloReqDate == string.Empty))
+            if ((order_data.SoloReqDate == null) || (order_data.SoloReqDate.Trim() == string.Empty))
             {
                 drw["SoloReqDate"] = DBNull.Value;
             } else

@@ -193,7 +193,7 @@ namespace VELNOZO.CRM.Controllers
             else
             {
                 string from = datePickerViewModel.SelectedStartDate.ToString("MM-dd-yyyy");
-                string to = datePickerViewModel.SelectedEndDate.ToString("MM-dd-yyyy");
+                string to = datePickerViewModel.SelectedEndDate.ToString("MM-dd-yyyy' 23:59:59.997'");
 
                 VELNOZO.CRM.Domain.user U = datePickerViewModel.SelectedUser;
                 string IDs = datePickerViewModel.SelectedReps;
@@ -352,7 +352,7 @@ namespace VELNOZO.CRM.Controllers
                     tableAdapter.Connection = new SqlConnection(connectionString);
                     VELNOZO.CRM.Presentation.View.Reports.brateviaDataSet.CallInDataDataTable dataTable = new VELNOZO.CRM.Presentation.View.Reports.brateviaDataSet.CallInDataDataTable();
                     tableAdapter.ClearBeforeFill = true;
-                    tableAdapter.Fill(dataTable, datePickerViewModel.SelectedStartDate, datePickerViewModel.SelectedEndDate);
+                    tableAdapter.Fill(dataTable, datePickerViewModel.SelectedStartDate, datePickerViewModel.SelectedEndDate.AddDays(1).AddMilliseconds(-3));
                     ReportDataSource reportDataSource = new ReportDataSource() { Name = "CallInData_DataTable1", Value = dataTable };
 
                     telemarketingCallin1ReportViewModel.Model.ReportDataSources.Add(reportDataSource);
@@ -361,7 +361,7 @@ namespace VELNOZO.CRM.Controllers
                 else
                 {
                     string from = datePickerViewModel.SelectedStartDate.ToString("MM-dd-yyyy");
-                    string to = datePickerViewModel.SelectedEndDate.ToString("MM-dd-yyyy");
+                    string to = datePickerViewModel.SelectedEndDate.ToString("MM-dd-yyyy' 23:59:59.997'");
 
                     VELNOZO.CRM.Domain.user U = datePickerViewModel.SelectedUser;
                     string str;
@@ -407,7 +407,7 @@ namespace VELNOZO.CRM.Controllers
             else
             {
                 string from = datePickerViewModel.SelectedStartDate.ToString("MM-dd-yyyy");
-                string to = datePickerViewModel.SelectedEndDate.ToString("MM-dd-yyyy");
+                string to = datePickerViewModel.SelectedEndDate.ToString("MM-dd-yyyy' 23:59:59.997'");
 
                 VELNOZO.CRM.Domain.user U = datePickerViewModel.SelectedUser;
                 string str;
@@ -470,8 +470,8 @@ namespace VELNOZO.CRM.Controllers
             meetingsTableAdapter.Connection = new SqlConnection(connectionString);
 
             this.telemarketingLeadsReportViewModel.Model.ReportPath = m_st_path + "\\Reports\\TelemarketingLeadReport.rdlc";
-            tableAdapter.Fill(dataTable, datePickerViewModel.SelectedStartDate, datePickerViewModel.SelectedEndDate, datePickerViewModel.SelectedSalesRepId);
-            meetingsTableAdapter.Fill(meetingsTable, datePickerViewModel.SelectedSalesRepId, datePickerViewModel.SelectedStartDate, datePickerViewModel.SelectedEndDate);
+            tableAdapter.Fill(dataTable, datePickerViewModel.SelectedStartDate, datePickerViewModel.SelectedEndDate.AddDays(1).AddMilliseconds(-3), datePickerViewModel.SelectedSalesRepId);
+            meetingsTableAdapter.Fill(meetingsTable, datePickerViewModel.SelectedSalesRepId, datePickerViewModel.SelectedStartDate, datePickerViewModel.SelectedEndDate.AddDays(1).AddMilliseconds(-3));
 
             ReportDataSource reportDataSource = new ReportDataSource() { Name = "AdminReportData_TelemarketingLeads", Value = dataTable };
             ReportDataSource reportDataSource1 = new ReportDataSource() { Name = "AdminReportData_TelemarketingMeetings", Value = meetingsTable };

@@ -260,10 +260,6 @@ namespace VELNOZO.CRM.Utils
             }
             else
             {
-                if (filter.Contains("'"))
-                {
-                    filter = filter.Substring(0, filter.LastIndexOf("'"));
-                }
                 string filter_cond = "";
                 if (!filter.Contains("*"))
                 {
@@ -348,10 +344,6 @@ namespace VELNOZO.CRM.Utils
                 return null;
             }
             search_text = search_text.Trim();
-            if (search_text.Contains("'"))
-            {
-                search_text = search_text.Substring(0, search_text.LastIndexOf("'"));
-            }
 
             //based on Change log #4 on Trello: the newest activity date should be searched and sorted by the final result
             string phone_cond;
@@ -487,10 +479,6 @@ namespace VELNOZO.CRM.Utils
                 return null;
             }
             search_text = search_text.Trim();
-            if (search_text.Contains("'"))
-            {
-                search_text = search_text.Substring(0, search_text.LastIndexOf("'"));
-            }
             string phone_cond;
             if (phone == null || phone.Trim() == String.Empty)
             {

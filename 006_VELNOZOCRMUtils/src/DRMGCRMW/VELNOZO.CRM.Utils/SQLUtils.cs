@@ -639,10 +639,6 @@ namespace VELNOZO.CRM.Utils
             else
             {
 
-                if (filter.Contains("'"))
-                {
-                    filter = filter.Substring(0,filter.LastIndexOf("'"));
-                }
                 qry = " SELECT LEADID as LEADID, name As Name, Division, rep As Rep, [Rep Name] as 'Rep Name', @pivotstr , (@pivottotal) as Total " +
                  "FROM @temptable " +
                  "PIVOT " +

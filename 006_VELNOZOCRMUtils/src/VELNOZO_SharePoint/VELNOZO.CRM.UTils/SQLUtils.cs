@@ -525,7 +525,6 @@ namespace VELNOZO.CRM.Utils
         /// <returns></returns>
         public DataTable GetDocketSearchByComp(string filter)
         {
-            if (filter.Contains("'")) filter = filter.Substring(0, filter.LastIndexOf("'"));
             string qry = "select  distinct cd.companyname, case when NonActive = 1 then 'N' else 'Y' end as NonActiveS , case when Banner is null or Banner = 0 then 'N' else 'Y' end as BannerS, Quantity, DocketNumber, Name, Instructions, MMailing, Location, Convert(varchar(10), DateCreated, 111) as DateCreated   \r\nfrom EnvelopeDocket ed\r\nleft join envelope_order eo on eo.order_num = ed.DocketOrderID\r\nleft join salesheader sh on sh.id = eo.header_id\r\nleft join users u on u.id = sh.assignedto\r\nleft join contactdetails cd on cd.id = sh.lead_id where cd.companyname like('%' + @filter + '%')";
             DataTable dt = new DataTable();
             SqlConnection con = new SqlConnection(m_conn_str);

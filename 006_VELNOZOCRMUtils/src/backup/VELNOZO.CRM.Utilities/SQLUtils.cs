@@ -622,7 +622,6 @@ where mailingGroup in(@mailings_str) and releaseschedule.active = 'Y'";
         {
             DataTable dt = new DataTable();
 
-			if (addr != null && addr != string.Empty && addr.Contains("'")) addr = addr.Substring(0, addr.LastIndexOf("'"));
 			
 			string sql = "";
 			sql = @"select distinct top(25) cd.id as ID, cd.companyname AS 'Company Name', cd.contactname as Contact, cd.address As Address, city As City, cd.phone1 as Phone, u.shortname As Rep, case sh.stage when 'P' then 'Client' when 'S' then 'Lead' end  As Stage, Convert(varchar, cd.clientdate, 101) as 'Client Date'

@@ -183,8 +183,6 @@ namespace VELNOZO.CRM.Utils {
             return result;
         }
         public DataTable GetEnvelopsAreas(string filter, string year, bool active_only) {
-            if (filter.Contains("'"))
-                filter = filter.Substring(0, filter.LastIndexOf("'"));
 
             string qString;
             if (!active_only)
@@ -206,8 +204,6 @@ namespace VELNOZO.CRM.Utils {
         public DataTable GetEnvelopsAreas(string filter, string year, int mailing_id, bool active_only) {
 
             var i_year = Int32.Parse(year);
-            if (filter.Contains("'"))
-                filter = filter.Substring(0, filter.LastIndexOf("'"));
             string qString = "";
             if (i_year < 2023) {
                 if (!active_only)

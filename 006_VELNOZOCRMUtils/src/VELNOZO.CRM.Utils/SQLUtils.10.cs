@@ -18,8 +18,8 @@ namespace VELNOZO.CRM.Utils {
             cmd.Parameters.AddWithValue("@Zone_Tp", type.ToString());
             cmd.Parameters.AddWithValue("@Zone_Id", EnvAreaIDs);
             cmd.Parameters.AddWithValue("@Rep_id", SelectedRep);
-            cmd.Parameters.AddWithValue("@Start_Dt", SDate.ToShortDateString());
-            cmd.Parameters.AddWithValue("@End_Dt", EDate.ToShortDateString());
+            cmd.Parameters.AddWithValue("@Start_Dt", SDate.ToString("yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture));
+            cmd.Parameters.AddWithValue("@End_Dt", EDate.ToString("yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture));
             var adapter = new SqlDataAdapter(cmd);
             adapter.Fill(result_table);
         }
@@ -183,8 +183,6 @@ namespace VELNOZO.CRM.Utils {
             return result;
         }
         public DataTable GetEnvelopsAreas(string filter, string year, bool active_only) {
-            if (filter.Contains("'"))
-                filter = filter.Substring(0, filter.LastIndexOf("'"));
 
             string qString;
             if (!active_only)
@@ -206,8 +204,6 @@ namespace VELNOZO.CRM.Utils {
         public DataTable GetEnvelopsAreas(string filter, string year, int mailing_id, bool active_only) {
 
             var i_year = Int32.Parse(year);
-            if (filter.Contains("'"))
-                filter = filter.Substring(0, filter.LastIndexOf("'"));
             string qString = "";
             if (i_year < 2023) {
                 if (!active_only)

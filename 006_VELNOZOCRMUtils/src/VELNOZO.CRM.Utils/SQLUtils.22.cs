@@ -250,7 +250,7 @@ namespace VELNOZO.CRM.Utils
             {
                 drw["Banner"] = DBNull.Value;
             }
-            if ((order_data.SoloReqDate == null) || (order_data.SoloReqDate == string.Empty))
+            if ((order_data.SoloReqDate == null) || (order_data.SoloReqDate.Trim() == string.Empty))
             {
                 drw["SoloReqDate"] = DBNull.Value;
             } else
@@ -383,7 +383,7 @@ namespace VELNOZO.CRM.Utils
             }
             else if (st_gr == 2)
             {
-                status_group_cond = " and cd.clientStatus in(2) ";
+                status_group_cond = " and cd.clientStatus in(2,3,4,11) ";
             }
             else if (st_gr == 3)
             {

@@ -146,7 +146,7 @@ where u.id in (@selected_data) and  rs.release_month_num in (@selected_months) a
                                 }
 
                             }
-                            prevDate = (Convert.ToInt32(year) + 1).ToString();
+                            prevDate = year_int.ToString();
                         }
 
                         string prevKey = user_id + prevDate;
@@ -601,7 +601,7 @@ where pub.active = 'Y' and rs.mailingYear in (@selected_years) and rs.release_mo
                                 }
 
                             }
-                            prevDate = (Convert.ToInt32(year) + 1).ToString();
+                            prevDate = year_int.ToString();
                         }
 
                         string prevKey = user_id + prevDate;

@@ -69,7 +69,7 @@ where ";
 
                 if (!is_all_dates)
                 {
-                    sql_3 = sql_3 + " CONVERT(varchar(10), eco.datecreated, 111) between '" + start_date + "' and '" + end_date + "' and ";
+                    sql_3 = sql_3 + " CONVERT(varchar(10), eco.datecreated, 111) between '" + (start_date ?? "").Replace("'", "''") + "' and '" + (end_date ?? "").Replace("'", "''") + "' and ";
                 }
 
 
@@ -140,8 +140,8 @@ where ";
             sql_1 += @" @whereres @paymentparamstr
                 group by u.shortname, u.fname, u.lname, pub.shortname,rs.release_month, rs.mailingYear,mg.mailingName,u.active";
 
-            sql_1 = sql_1.Replace("@startdate", start_date);
-            sql_1 = sql_1.Replace("@enddate", end_date);
+            sql_1 = sql_1.Replace("@startdate", (start_date ?? "").Replace("'", "''"));
+            sql_1 = sql_1.Replace("@enddate", (end_date ?? "").Replace("'", "''"));
             sql_1 = sql_1.Replace("@whereres", where_res);
             if (publ_str != "")
             {
@@ -270,8 +270,8 @@ where ";
             }
 
 
-            sql_2 = sql_2.Replace("@startdate", start_date);
-            sql_2 = sql_2.Replace("@enddate", end_date);
+            sql_2 = sql_2.Replace("@startdate", (start_date ?? "").Replace("'", "''"));
+            sql_2 = sql_2.Replace("@enddate", (end_date ?? "").Replace("'", "''"));
             sql_2 = sql_2.Replace("@wherecamp", camp_str);
             sql_2 = sql_2.Replace("@whererep", rep_str);
             sql_2 = sql_2.Replace("@whereenvm", where_env_m_str);

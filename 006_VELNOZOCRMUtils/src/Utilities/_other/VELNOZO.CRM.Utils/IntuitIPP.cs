@@ -36,9 +36,9 @@ namespace VELNOZO.CRM.Utils
 
             String sql_string;
             sql_string = @"select * from customer 
-                              where (FullName like('%' + @search + '%') or BillAddress_Addr1 like (@addr + '%') " +
+                              where (FullName like('%' + @search + '%') or (@addr <> '' and (BillAddress_Addr1 like (@addr + '%') " +
                               @" or BillAddress_Addr2 like (@addr + '%') or BillAddress_Addr3 like (@addr + '%') " +
-                              @" or BillAddress_Addr4 like (@addr + '%') or BillAddress_Addr5 like (@addr + '%')) and (AccountNumber is null) order by FullName";
+                              @" or BillAddress_Addr4 like (@addr + '%') or BillAddress_Addr5 like (@addr + '%')))) and (AccountNumber is null) order by FullName";
 
             DataTable tbl_to_fill = new DataTable();
 
@@ -90,8 +90,8 @@ namespace VELNOZO.CRM.Utils
             qb_customer.CustNum = tbl_to_fill.Rows[0]["AccountNumber"].ToString();
             qb_customer.ListID = tbl_to_fill.Rows[0]["ListID"].ToString();
 
-            qb_customer.SalesTaxCode = tbl_to_fill.Rows[0]["SalesTaxCode_Ref_ListID"].ToString(); 
-            qb_customer.SalesTaxCodeName = tbl_to_fill.Rows[0]["SalesTaxCode_Ref_FullName"].ToString(); 
+            qb_customer.SalesTaxCode = tbl_to_fill.Rows[0]["SalesTaxCodeRef_ListID"].ToString(); 
+            qb_customer.SalesTaxCodeName = tbl_to_fill.Rows[0]["SalesTaxCodeRef_FullName"].ToString(); 
 
             customers.Add(qb_customer);
             return customers;

@@ -172,9 +172,10 @@ where DocketNumber = " + docket_num.ToString();
         public DataTable GetPanelListByCamps(string campaigns)
         {
             DataTable table = new DataTable();
-            string query = "SELECT '(' + campaign + ')' + panel AS CampPanel, panel FROM envelope_area where campaign in (" + campaigns + ") group by campaign,panel";
+            string query = "SELECT '(' + campaign + ')' + panel AS CampPanel, panel FROM envelope_area where campaign in (" + SqlInListParamNames(campaigns, "camp") + ") group by campaign,panel";
             SqlConnection conn = new SqlConnection(m_conn_str);
             SqlCommand cmd = new SqlCommand(query, conn);
+            AddSqlInListParams(cmd, campaigns, "camp");
             SqlDataAdapter Adapter = new SqlDataAdapter(cmd);
             Adapter.Fill(table);
             return table;
@@ -183,9 +184,10 @@ where DocketNumber = " + docket_num.ToString();
         public DataTable GetPanelListByCampsAndYear(string campaigns, int mailingYear)
         {
             DataTable table = new DataTable();
-            string query = "SELECT '(' + campaign + ')' + panel AS CampPanel, panel FROM envelope_area where active='Y' AND Year=" + mailingYear.ToString() + " and campaign in (" + campaigns + ") group by campaign,panel";
+            string query = "SELECT '(' + campaign + ')' + panel AS CampPanel, panel FROM envelope_area where active='Y' AND Year=" + mailingYear.ToString() + " and campaign in (" + SqlInListParamNames(campaigns, "camp") + ") group by campaign,panel";
             SqlConnection conn = new SqlConnection(m_conn_str);
             SqlCommand cmd = new SqlCommand(query, conn);
+            AddSqlInListParams(cmd, campaigns, "camp");
             SqlDataAdapter Adapter = new SqlDataAdapter(cmd);
             Adapter.Fill(table);
             return table;
@@ -194,9 +196,10 @@ where DocketNumber = " + docket_num.ToString();
         public DataTable GetZoneListByPanels(string panels)
         {
             DataTable table = new DataTable();
-            string query = "SELECT '(' + panel + ')' + zone AS PanelZone, zone AS Zone FROM envelope_area where panel in (" + panels + ") group by panel,zone";
+            string query = "SELECT '(' + panel + ')' + zone AS PanelZone, zone AS Zone FROM envelope_area where panel in (" + SqlInListParamNames(panels, "panel") + ") group by panel,zone";
             SqlConnection conn = new SqlConnection(m_conn_str);
             SqlCommand cmd = new SqlCommand(query, conn);
+            AddSqlInListParams(cmd, panels, "panel");
             SqlDataAdapter Adapter = new SqlDataAdapter(cmd);
             Adapter.Fill(table);
             return table;
@@ -205,9 +208,10 @@ where DocketNumber = " + docket_num.ToString();
         public DataTable GetZoneListByPanelsAndYear(string panels, int mailingYear)
         {
             DataTable table = new DataTable();
-            string query = "SELECT '(' + panel + ')' + zone AS PanelZone, zone AS Zone FROM envelope_area where  active='Y' AND year=" + mailingYear.ToString() + " and panel in (" + panels + ") group by panel,zone";
+            string query = "SELECT '(' + panel + ')' + zone AS PanelZone, zone AS Zone FROM envelope_area where  active='Y' AND year=" + mailingYear.ToString() + " and panel in (" + SqlInListParamNames(panels, "panel") + ") group by panel,zone";
             SqlConnection conn = new SqlConnection(m_conn_str);
             SqlCommand cmd = new SqlCommand(query, conn);
+            AddSqlInListParams(cmd, panels, "panel");
             SqlDataAdapter Adapter = new SqlDataAdapter(cmd);
             Adapter.Fill(table);
             return table;
@@ -320,7 +324,7 @@ where DocketNumber = " + docket_num.ToString();
         {
             string query;
 
-            query = "select distinct id,zone,circulation from envelope_area where Year = " + year.ToString() + " and campaign = '" + campaign + "'";
+            query = "select distinct id,zone,circulation from envelope_area where Year = " + year.ToString() + " and campaign = '" + campaign.Replace("'", "''") + "'";
 
             if (active_only)
             {
@@ -337,7 +341,7 @@ where DocketNumber = " + docket_num.ToString();
 
             if (panel != string.Empty)
             {
-                panel_prm_str = " and panel in(" + panel + ") ";
+                panel_prm_str = " and panel in(" + SqlInListParamNames(panel, "panel") + ") ";
             }
 
 
@@ -377,6 +381,7 @@ where DocketNumber = " + docket_num.ToString();
 
             SqlCommand cmd = new SqlCommand(query, conn);
             cmd.Parameters.AddWithValue("@campaign", campaign);
+            if (panel != string.Empty) { AddSqlInListParams(cmd, panel, "panel"); }
 
             SqlDataAdapter Adapter = new SqlDataAdapter(cmd);
 
@@ -480,7 +485,7 @@ where campaign is not null and em.id = " + mailing_id.ToString() + " and ea.camp
 
             if (isInList)
             {
-                query = query.Replace("@zcodestr", z_code);
+                query = query.Replace("@zcodestr", SqlInListParamNames(z_code, "zc"));
             }
 
 
@@ -490,6 +495,7 @@ where campaign is not null and em.id = " + mailing_id.ToString() + " and ea.camp
             SqlCommand cmd = new SqlCommand(query, conn);
             cmd.Parameters.AddWithValue("@campaign", campaign);
             cmd.Parameters.AddWithValue("@div", (object)div ?? DBNull.Value);
+            if (isInList) { AddSqlInListParams(cmd, z_code, "zc"); }
 
             SqlDataAdapter Adapter = new SqlDataAdapter(cmd);
 
@@ -627,7 +633,7 @@ where campaign is not null and em.id = " + mailing_id.ToString() + " and ea.camp
 
             if (isInList)
             {
-                query = query.Replace("@zcodestr", z_code);
+                query = query.Replace("@zcodestr", SqlInListParamNames(z_code, "zc"));
             }
 
 
@@ -637,6 +643,7 @@ where campaign is not null and em.id = " + mailing_id.ToString() + " and ea.camp
             SqlCommand cmd = new SqlCommand(query, conn);
             cmd.Parameters.AddWithValue("@campaign", campaign);
             cmd.Parameters.AddWithValue("@div", (object)div ?? DBNull.Value);
+            if (isInList) { AddSqlInListParams(cmd, z_code, "zc"); }
 
             SqlDataAdapter Adapter = new SqlDataAdapter(cmd);
 
@@ -664,6 +671,44 @@ where campaign is not null and em.id = " + mailing_id.ToString() + " and ea.camp
             }
 
             return table;
+        }
+
+        private static List<string> SplitSqlInList(string list)
+        {
+            List<string> items = new List<string>();
+            System.Text.StringBuilder sb = new System.Text.StringBuilder();
+            bool quoted = false;
+            foreach (char c in list)
+            {
+                if (c == '\'') { quoted = !quoted; }
+                if (c == ',' && !quoted) { items.Add(sb.ToString()); sb.Length = 0; }
+                else { sb.Append(c); }
+            }
+            items.Add(sb.ToString());
+            for (int i = 0; i < items.Count; i++)
+            {
+                string v = items[i].Trim();
+                if (v.Length >= 2 && v[0] == '\'' && v[v.Length - 1] == '\'')
+                {
+                    v = v.Substring(1, v.Length - 2).Replace("''", "'");
+                }
+                items[i] = v;
+            }
+            return items;
+        }
+
+        private static string SqlInListParamNames(string list, string prefix)
+        {
+            int count = SplitSqlInList(list).Count;
+            string[] names = new string[count];
+            for (int i = 0; i < count; i++) { names[i] = "@" + prefix + i.ToString(); }
+            return string.Join(",", names);
+        }
+
+        private static void AddSqlInListParams(SqlCommand cmd, string list, string prefix)
+        {
+            List<string> items = SplitSqlInList(list);
+            for (int i = 0; i < items.Count; i++) { cmd.Parameters.AddWithValue("@" + prefix + i.ToString(), items[i]); }
         }
 
 

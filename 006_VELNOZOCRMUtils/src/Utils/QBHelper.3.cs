@@ -82,7 +82,7 @@ namespace VELNOZO.CRM.Utils
                 tracking = fo.Tracking ?? "";
             }
             string simplesql = "insert into invoice (TxnID, TimeCreated, CustomerRef_ListID, CustomerRef_FullName, ClassRef_ListID, ClassRef_FullName, ARAccountRef_ListID, ARAccountRef_FullName, TemplateRef_ListID, TemplateRef_FullName,\r\n                                BillAddress_Addr1, BillAddress_Addr2, BillAddress_Addr3, BillAddress_Addr4, BillAddress_Addr5, BillAddress_City, BillAddress_State, BillAddress_PostalCode, IsPending, IsFinanceCharge, \r\n                                TermsRef_ListID, TermsRef_FullName, DueDate, SalesRepRef_ListID, SalesRepRef_FullName, ShipDate, Subtotal, SalesTaxPercentage, SalesTaxTotal, CurrencyRef_ListID, CurrencyRef_FullName, \r\n                                ExchangeRate, CustomerSalesTaxCodeRef_ListID, CustomerSalesTaxCodeRef_FullName, CustomField2, CustomField7, CustomField4, CustomField5, Status, TxnDate)\r\n                                \r\n                                Values(@TxnIDparam, @TimeCreatedparam, NULL, @CustomerRef_FullNameparam, @ClassRef_ListIDparam, @ClassRef_FullNameparam, @ARAccountRef_ListIDparam, @ARAccountRef_FullNameparam, @TemplateRef_ListIDparam, @TemplateRef_FullNameparam,\r\n                                        @BillAddress_Addr1param, @BillAddress_Addr2param, @BillAddress_Addr3param, NULL, NULL, @BillAddressCityparam, @BillAddress_Stateparam, @BillAddress_PostalCodeparam, 'False', 'False',\r\n                                        @TermsRef_ListIDparam, @TermsRef_FullNameparam, @DueDateparam, @SalesRepRef_ListIDparam, @SalesRepRef_FullNameparam, @ShipDateparam, @Subtotalparam, @SalesTaxPercentageparam, @SalesTaxTotalparam, @CurrencyRef_ListIDparam, @CurrencyRef_FullNameparam, \r\n                                        @ExchangeRateparam, @CustomerSalesTaxCodeRef_ListIDparam, @CustomerSalesTaxCodeRef_FullNameparam, @CustomField6param, @CustomField7param, @CustoField8param, @CustomField11param, 'ADD', @TxnDateParam)";
-            if (fo.BillAddress_Addr1.Trim().Length > 41)
+            if (fo.BillAddress_Addr1 != null && fo.BillAddress_Addr1.Trim().Length > 41)
                 fo.BillAddress_Addr1 = fo.BillAddress_Addr1.Substring(0, 41);
             SqlConnection sql_conn = new SqlConnection(m_qb_conn_str);
             SqlCommand cmd = new SqlCommand();
@@ -145,7 +145,7 @@ namespace VELNOZO.CRM.Utils
         //quickbooks
         private void UpdateQBCoverID(string old_id, string new_id)
         {
-            string simplesql = "update invoicelinedetail set CustomField2 = @newidparam where CustomField2 = @oldidparam and CustomField2 = 'C'";
+            string simplesql = "update invoicelinedetail set CustomField2 = @newidparam where CustomField2 = @oldidparam and CustomField1 = 'C'";
             SqlConnection sql_conn = new SqlConnection(m_qb_conn_str);
             SqlCommand cmd = new SqlCommand();
             cmd.Connection = sql_conn;

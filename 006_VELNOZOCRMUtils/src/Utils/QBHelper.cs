@@ -563,11 +563,11 @@ where eco.id = " + id.ToString();
             }
 
             // remaining references
-            String ctp_r = customer_tp_ref.ListID ?? string.Empty;
-            String ctp_n = customer_tp_ref.FullName ?? string.Empty;
+            String ctp_r = customer_tp_ref != null ? customer_tp_ref.ListID ?? string.Empty : string.Empty;
+            String ctp_n = customer_tp_ref != null ? customer_tp_ref.FullName ?? string.Empty : string.Empty;
 
-            String cter_m = customer_terms_ref.ListID ?? string.Empty;
-            String cter_n = customer_terms_ref.FullName ?? string.Empty;
+            String cter_m = customer_terms_ref != null ? customer_terms_ref.ListID ?? string.Empty : string.Empty;
+            String cter_n = customer_terms_ref != null ? customer_terms_ref.FullName ?? string.Empty : string.Empty;
 
 
             object cslr_m;
@@ -583,8 +583,8 @@ where eco.id = " + id.ToString();
                 cslr_n = DBNull.Value;
             }
 
-            String ctr_m = customer_tax_ref.ListID ?? string.Empty;
-            String ctr_n = customer_tax_ref.FullName ?? string.Empty;
+            String ctr_m = customer_tax_ref != null ? customer_tax_ref.ListID ?? string.Empty : string.Empty;
+            String ctr_n = customer_tax_ref != null ? customer_tax_ref.FullName ?? string.Empty : string.Empty;
             String csal_t = "Canada";
 
             String cpymer_m = customer_paymeth_ref.ListID ?? string.Empty;

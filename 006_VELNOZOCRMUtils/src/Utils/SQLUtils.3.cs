@@ -110,7 +110,7 @@ namespace VELNOZO.CRM.Utils
             {
                 sqlstr = "select 'INS' as Dummy, ea.zone as Zone1, (ea.code + ' ' +  ea.name + ' ' +  ea.tag) As Zone, (IsNull(ea.circulationAPT,0) + IsNull(ea.circulation,0)) As Circ, " +
                     "COUNT(*) as Inserts, (SUM(IsNull(eoa.quantity,0) + IsNull(eoa.quantity_a,0))) As QTY, AVG(eo.rate) as Rate, em.code, " +
-                    "SUM((IsNull(eoa.quantity,0) + IsNull(eoa.quantity_a,0)) * eo.rate) as SubT, ((SUM((IsNull(eoa.quantity_a,0) + IsNull(eoa.quantity,0)) * eo.rate) / (IsNull(ea.circulationAPT,0) + IsNull(ea.circulation,0)) * 1000)) as Revenue, DATALENGTH(ea.zone) as KKK\r\n" +
+                    "SUM((IsNull(eoa.quantity,0) + IsNull(eoa.quantity_a,0)) * eo.rate) as SubT, ((SUM((IsNull(eoa.quantity_a,0) + IsNull(eoa.quantity,0)) * eo.rate) / NULLIF(IsNull(ea.circulationAPT,0) + IsNull(ea.circulation,0), 0) * 1000)) as Revenue, DATALENGTH(ea.zone) as KKK\r\n" +
                     "from envelope_order eo\r\n" +
                     "left join envelope_order_area eoa on eoa.order_id = eo.order_num and eoa.mailing_id = eo.mailing_id\r\n" +
                     "left join envelope_area ea on ea.id = eoa.area_id\r\n" +
@@ -438,14 +438,14 @@ namespace VELNOZO.CRM.Utils
 
             if (stage == "P")
             {
-                sqlstr = "select distinct top 0 cd.*, u1.shortname as coord,  sh.dateassigned, s.display as leadsourcedisplay, u.shortname, c.display as category, sh.LeadSourceDetailsName as CallInDisp, sh.LeadSourceName As SourceDisp,\r\n                 --cl.display as CallInDisp, \r\n                " +
+                sqlstr = "select distinct cd.*, u1.shortname as coord,  sh.dateassigned, s.display as leadsourcedisplay, u.shortname, c.display as category, sh.LeadSourceDetailsName as CallInDisp, sh.LeadSourceName As SourceDisp,\r\n                 --cl.display as CallInDisp, \r\n                " +
                         "--sour.display as SourceDisp,\r\n                @lastactives,@lastorders\r\n\r\n" +
                         "                from contactdetails cd left join \r\n\tsource s on cd.leadsource = s.id left join \r\n\tsalesheader sh on sh.lead_id = cd.id and sh.id = (select MAX(salesheader.id) as ddd from salesheader where cd.id = lead_id)  left join\r\n    users u on u.id = sh.assignedto left join\r\n\tcategorygroup c on c.id = cd.categorygroupid left join\r\n\tcallinsource cl on cl.callin_id = cd.callinsourceid --left join\r\n\t--salesdetails sd on sd.salesheader_id = sh.id left join\r\n\t--releaseschedule rs on rs.id = sd.release_id \r\n    LEFT join source sour on sour.id = cd.leadsource\r\n    left join users u1 on u1.id = sh.coordID\r\n\r\n    --left join envelope_order eo on eo.header_id = sh.id\r\n    --left join envelope_mailing em on em.id = eo.mailing_id\r\n\t\t\r\n" +
                         "\twhere   sh.stage = @stage @statgrcond  order by cd.companyname";
             }
             else
             {
-                sqlstr = "select distinct top 0 cd.*, u1.shortname as coord,  sh.dateassigned, s.display as leadsourcedisplay, u.shortname, c.display as category, \r\n                sh.LeadSourceDetailsName as CallInDisp, sh.LeadSourceName As SourceDisp, \r\n                --cl.display as CallInDisp, \r\n                @lastactives,@lastorders \r\n\r\n\r\n\r\n\r\n\tfrom contactdetails cd left join \r\n\tsource s on cd.leadsource = s.id left join \r\n\tsalesheader sh on sh.lead_id = cd.id left join\r\n\tusers u on u.id = sh.assignedto left join\r\n\tcategorygroup c on c.id = cd.categorygroupid left join\r\n\tcallinsource cl on cl.callin_id = cd.callinsourceid\r\n    left join users u1 on u1.id = sh.coordID\r\n\twhere sh.stage = @stage @statgrcond order by cd.companyname";
+                sqlstr = "select distinct cd.*, u1.shortname as coord,  sh.dateassigned, s.display as leadsourcedisplay, u.shortname, c.display as category, \r\n                sh.LeadSourceDetailsName as CallInDisp, sh.LeadSourceName As SourceDisp, \r\n                --cl.display as CallInDisp, \r\n                @lastactives,@lastorders \r\n\r\n\r\n\r\n\r\n\tfrom contactdetails cd left join \r\n\tsource s on cd.leadsource = s.id left join \r\n\tsalesheader sh on sh.lead_id = cd.id left join\r\n\tusers u on u.id = sh.assignedto left join\r\n\tcategorygroup c on c.id = cd.categorygroupid left join\r\n\tcallinsource cl on cl.callin_id = cd.callinsourceid\r\n    left join users u1 on u1.id = sh.coordID\r\n\twhere sh.stage = @stage @statgrcond order by cd.companyname";
             }
 
             sqlstr = sqlstr.Replace("@statgrcond", st_cond);

@@ -57,7 +57,7 @@ left join paymenttypedetail ptd on ptd.ptd_id = eco.paymentdetail
 left join paymenttype pt on pt.pt_id = ptd.ptd_paymenttype_id
 left join paymentmethod pm on pm.id = eco.paymentmethodid
 left join salesheader sh on sh.id = eco.header
-where sh.lead_id = " + lead_id.ToString() + " and sh.assignedto = " + rep_id.ToString() + " and sh.active = 'Y' @monthcondstr @showcondstr";
+where em.mailingyear = " + year.ToString() + " and sh.lead_id = " + lead_id.ToString() + " and sh.assignedto = " + rep_id.ToString() + " and sh.active = 'Y' @monthcondstr @showcondstr";
 
             strSQL = strSQL.Replace("@monthcondstr", monthcondstr).Replace("@showcondstr",showcondstr);
 

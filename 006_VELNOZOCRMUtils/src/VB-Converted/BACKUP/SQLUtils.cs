@@ -653,7 +653,7 @@ namespace VELNOZO.CRM.Utils
                     data_set.Tables["CoversRepTable"].Rows[i]["SH_Active"] = active;
 
                     // Find Company
-                    var tempCo = orders_list.Where(p => p.mailing_id == mailing_id && p.cover_id == cover_id && p.zones.Contains(zone)).FirstOrDefault();
+                    var tempCo = orders_list.Where(p => p.mailing_id == mailing_id && p.cover_id == cover_id && ZoneListHas(p.zones, zone)).FirstOrDefault();
 
                     if (tempCo != null)
                     {
@@ -664,6 +664,11 @@ namespace VELNOZO.CRM.Utils
                 }
                 adapter.Update(data_set, "CoversRepTable");
             }
+        }
+
+        private static bool ZoneListHas(string zones, string zone)
+        {
+            return zones != null && zone != null && zones.Split(new[] { ',', ';' }).Any(z => z.Trim() == zone.Trim());
         }
 
         private List<CoversREPDTO> GetCoversOrders()

@@ -414,13 +414,13 @@ namespace VELNOZO.CRM.Utils
             oraConnection.Open();
 
             string sql = @"INSERT INTO salesheader (lead_id, assignedto, dateassigned, sh_status, DS, DO, CS, SPJ, category_id, exclusive, date_created, stage, archive, active, leadclientstatusid, coordid, leadsourceid, leadsourcename) 
-            values(@leadidparam, @assignedtoparam, @dateassignedparam, 0, 'N', 'N', 'N', 'N', @categidstr, 'N', @datecreatedparam, 'S', 'N', 'Y', 0, -999, 6, 'Self Generated')";
+            values(@leadidparam, @assignedtoparam, @dateassignedparam, 0, 'N', 'N', 'N', 'N', 0, 'N', @datecreatedparam, 'S', 'N', 'Y', 0, @coordidparam, 6, 'Self Generated')";
             oraCommand.CommandText = sql;
             oraCommand.Parameters.AddWithValue("@leadidparam", lead_id);
             oraCommand.Parameters.AddWithValue("@assignedtoparam", assign_to);
             oraCommand.Parameters.AddWithValue("@dateassignedparam", DateTime.Now);
             oraCommand.Parameters.AddWithValue("@datecreatedparam", DateTime.Now);
-            oraCommand.Parameters.AddWithValue("@categidstr", coord_id.ToString());
+            oraCommand.Parameters.AddWithValue("@coordidparam", coord_id);
 
             oraCommand.ExecuteNonQuery();
             oraConnection.Close();

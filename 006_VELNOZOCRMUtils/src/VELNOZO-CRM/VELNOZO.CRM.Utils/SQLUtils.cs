@@ -331,7 +331,7 @@ namespace VELNOZO.CRM.Utils
             left join contactdetails cd on cd.id = m.leadid
             left join users u on u.id = m.userid
             left join salesheader sh on sh.lead_id = m.leadid
-            where m.userid in (@reps_str) and m.active = 'Y' and companyname is not null and m.leadid is not null and YEAR(m.timedate) = "+ year.ToString() + " and MONTH(m.timedate) = " + month.ToString() + " order by REP--u.fname, u.lname").Replace("@reps_str", reps);
+            where m.userid in (@reps_str) and m.active = 'Y' and companyname is not null and m.leadid is not null and YEAR(m.timedate) = "+ year.ToString() + " and MONTH(m.timedate) = " + month.ToString() + " order by REP--u.fname, u.lname").Replace("@reps_str", ToIdList(reps));
             SqlConnection objConnection = new SqlConnection(m_conn_str);
             SqlDataAdapter tmpDataAdapter = new SqlDataAdapter(new SqlCommand(s_query, objConnection));
             tmpDataAdapter.Fill(dtbl);
@@ -357,7 +357,7 @@ namespace VELNOZO.CRM.Utils
             left join contactdetails cd on cd.id = m.leadid
             left join users u on u.id = m.userid
             left join salesheader sh on sh.lead_id = m.leadid
-            where m.userid in (@reps_str) and m.active = 'Y' and companyname is not null and m.leadid is not null order by REP--u.fname, u.lname".Replace("@reps_str", reps);
+            where m.userid in (@reps_str) and m.active = 'Y' and companyname is not null and m.leadid is not null order by REP--u.fname, u.lname".Replace("@reps_str", ToIdList(reps));
             SqlConnection objConnection = new SqlConnection(m_conn_str);
             SqlDataAdapter tmpDataAdapter = new SqlDataAdapter(new SqlCommand(s_query, objConnection));
             tmpDataAdapter.Fill(dtbl);
@@ -375,11 +375,12 @@ namespace VELNOZO.CRM.Utils
         public List<VELNOZO.CRM.Service.Contracts.DTO.QBLogData> GetLogData(int user_id, DateTime from, DateTime to)
         {
             DataTable dtbl = new DataTable();
-            string s_query = "select * from QBLogTable where user_id = " + user_id.ToString() + " and log_date between '@fromparam' and '@endparam' ";
-            s_query = s_query.Replace("@fromparam", from.Date.ToString());
-            s_query = s_query.Replace("@endparam", to.Date.ToString());
+            string s_query = "select * from QBLogTable where user_id = " + user_id.ToString() + " and log_date >= @fromparam and log_date < @endparam ";
             SqlConnection objConnection = new SqlConnection(m_conn_str);
-            SqlDataAdapter tmpDataAdapter = new SqlDataAdapter(new SqlCommand(s_query, objConnection));
+            SqlCommand cmd = new SqlCommand(s_query, objConnection);
+            cmd.Parameters.AddWithValue("@fromparam", from.Date);
+            cmd.Parameters.AddWithValue("@endparam", to.Date.AddDays(1));
+            SqlDataAdapter tmpDataAdapter = new SqlDataAdapter(cmd);
             tmpDataAdapter.Fill(dtbl);
             List<VELNOZO.CRM.Service.Contracts.DTO.QBLogData> retvals = new List<Service.Contracts.DTO.QBLogData>();
             for (int i = 0; i < dtbl.Rows.Count; i++)

@@ -464,7 +464,7 @@ namespace VELNOZO.CRM.Utils
             {
                 System.Windows.Forms.MessageBox.Show(ex.Message);
                 myConnection.Close();
-                return;
+                throw;
             }
             myConnection.Close();           
         }
@@ -489,6 +489,7 @@ namespace VELNOZO.CRM.Utils
             {
                 System.Windows.Forms.MessageBox.Show(ex.Message);
                 myConnection.Close();
+                throw;
             }
             myConnection.Close();
 
@@ -535,6 +536,7 @@ namespace VELNOZO.CRM.Utils
             {
                 System.Windows.Forms.MessageBox.Show(ex.Message);
                 myConnection.Close();
+                throw;
             }
             myConnection.Close();
         }
@@ -555,6 +557,7 @@ namespace VELNOZO.CRM.Utils
             {
                 System.Windows.Forms.MessageBox.Show(ex.Message);
                 myConnection.Close();
+                throw;
             }
             myConnection.Close();
         }
@@ -601,7 +604,7 @@ namespace VELNOZO.CRM.Utils
 
         public void AddSaleNoteForOpportunity(int loggedby, int leadid, int opportunity_id, string notes)
         {
-            notes = notes.Replace("'", "''");
+            notes = (notes ?? "").Replace("'", "''");
             string sql = " insert into salenotes(";
             if (opportunity_id > 0)
                 sql = sql + "opportunity_id,";

@@ -88,7 +88,7 @@ left join EnvelopeDocketStatus eds on envd.DocketNumber = eds.DocketID
 
 and eds.ID = (SELECT MAX(EnvelopeDocketStatus.ID) AS DDD  FROM EnvelopeDocketStatus where envd.DocketNumber = DocketID)
 
-where em.mailingyear = @year  and ((eo.status <> 'C' and eo.status <> 'L' and eo.status <> 'Q' and eo.status <> 'A' and eo.status <> 'R' and eo.status <> 'S' and eo.status <> 'D') or eo.status is null) and ea.campaign is null " + sizes_cond_str + @" group by eo.size, es.id, es.description, cd.companyname, envd.DocketMailingID, envd.DocketNumber, envd.DocketOrderID, envd.PrevDockNum, envd.Name, envd.Sheets, envd.Instructions, envd.SoloReqDate, envd.Location, envd.NonActive, eds.OnProof, eds.CreativeCompleted, eds.CreativeRevision, eds.Approved, eds.CreativeReceived, eds.bindery, eds.Printing, eds.SToPrint, es.size, envd.folding_id, envd.perf_id, envd.scoring_id order by cd.companyname";
+where em.mailingyear = @year  and ((eo.status <> 'C' and eo.status <> 'L' and eo.status <> 'Q' and eo.status <> 'A' and eo.status <> 'R' and eo.status <> 'S' and eo.status <> 'D') or eo.status is null) and ea.campaign is null " + sizes_cond_str + @" group by eo.size, es.id, es.description, cd.companyname, envd.DocketMailingID, envd.DocketNumber, envd.DocketOrderID, envd.PrevDockNum, envd.Name, envd.Sheets, envd.Instructions, envd.SoloReqDate, envd.UpdatedSoloReqDate, envd.Location, envd.NonActive, eds.OnProof, eds.CreativeCompleted, eds.CreativeRevision, eds.Approved, eds.CreativeReceived, eds.bindery, eds.Printing, eds.SToPrint, es.size, envd.folding_id, envd.perf_id, envd.scoring_id order by cd.companyname";
 
             // Create DataTable
             DataTable dt = new DataTable();

@@ -205,8 +205,12 @@ namespace VELNOZO.CRM.Utils
             r["NonActive"] = new_docket.non_active;
             r["DateCreated"] = DateTime.Now;
             ds.Tables["EnvelopeDocket"].Rows.Add(r);
+            var ins = scb.GetInsertCommand().Clone();
+            ins.CommandText += "; SELECT CAST(SCOPE_IDENTITY() AS int) AS ID";
+            ins.UpdatedRowSource = UpdateRowSource.FirstReturnedRecord;
+            da.InsertCommand = ins;
             da.Update(ds, "EnvelopeDocket");
-            return LastDocketID();
+            return Convert.ToInt32(r["ID"]);
         }
 
         private void SaveDocketStatus(int dock_id, DocksDTO ddto)

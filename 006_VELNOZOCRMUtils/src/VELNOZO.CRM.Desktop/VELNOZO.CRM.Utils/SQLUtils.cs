@@ -103,7 +103,15 @@ left join users u on u.id = cd.loggedby where cd.id = " + lead_id.ToString();
                 ret_item.LeadSourceID = Convert.ToInt32(val.Trim());
             }
 
-            ret_item.LeadSourceDetailID = Convert.ToInt32(dt.Rows[0]["LeadSourceDetailID"].ToString());
+            val = dt.Rows[0]["LeadSourceDetailID"].ToString();
+            if (val.Trim() == string.Empty)
+            {
+                ret_item.LeadSourceDetailID = 0;
+            }
+            else
+            {
+                ret_item.LeadSourceDetailID = Convert.ToInt32(val.Trim());
+            }
             ret_item.LoggedPerson = dt.Rows[0]["LoggedPerson"].ToString();
 
             val = dt.Rows[0]["ClientStatus"].ToString();
@@ -335,9 +343,12 @@ and
                 phone = phone.Replace(")", "");
                 phone = phone.Replace("x", "");
                 phone = phone.Replace("-", "");
-                sql_duplicates += "or Replace(Replace(Replace(Replace(Replace(cd.phone1, ' ', ''),'(',''),')',''),'-',''),'x','') like(@phoneparam + '%') ";
+                sql_duplicates += (sql_params.Count > 0 ? "or " : " ") + "Replace(Replace(Replace(Replace(Replace(cd.phone1, ' ', ''),'(',''),')',''),'-',''),'x','') like(@phoneparam + '%') ";
                 sql_params.Add(new SqlParameter("@phoneparam", phone.Trim()));
             }
+
+            if (sql_params.Count == 0)
+                sql_duplicates += " 1 = 0 ";
 
             sql_duplicates += " ) order by cd.companyname";
 

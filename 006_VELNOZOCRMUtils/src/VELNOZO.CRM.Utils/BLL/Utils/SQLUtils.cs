@@ -307,7 +307,7 @@ where ea.Year = em.mailingyear and cd.id is not null and  eco.status = 'C' and e
             {
                 SQL = "select uf1.campaign, uf1.code, uf1.name, sum(uf1.QTY) as QTY, avg(uf1.rate) as Rate, sum(uf1.SubT) as SubT  \r\n" +
             "            from unstuffcoversorder1 uf1\r\n" +
-            "            where campaign = 'GTA' group by uf1.campaign, uf1.code, uf1.name order by code, name";
+            "            where campaign = @camp group by uf1.campaign, uf1.code, uf1.name order by code, name";
             }else
             {
                 SQL = "select uf1.campaign, uf1.code, uf1.name, sum(uf1.QTY) as QTY, avg(uf1.rate) as Rate, sum(uf1.SubT) as SubT  \r\n" +
@@ -318,6 +318,7 @@ where ea.Year = em.mailingyear and cd.id is not null and  eco.status = 'C' and e
             DataTable coverRevenueData = new DataTable();
             SqlConnection conn = new SqlConnection(m_conn_str);
             SqlDataAdapter cmd = new SqlDataAdapter(new System.Data.SqlClient.SqlCommand { Connection = conn, CommandText = SQL });
+            cmd.SelectCommand.Parameters.AddWithValue("@camp", camp.Trim());
             cmd.Fill(coverRevenueData);
 
             return coverRevenueData;
@@ -329,11 +330,11 @@ where ea.Year = em.mailingyear and cd.id is not null and  eco.status = 'C' and e
 
             "case when flag = 2 then sum(isnull(ea.circulation,0) + isnull(ea.circulationapt,0)) * uf.rate when flag = 0 then sum(isnull(ea.circulationapt,0)) * uf.rate when flag = 1 then sum(isnull(ea.circulation,0)) * uf.rate end  as SubT,\r\n\r\n" +
 
-            "case when flag = 2 then((sum(isnull(ea.circulation,0) + isnull(ea.circulationAPT,0)) * uf.rate) / (sum(isnull(ea.circulation,0) + isnull(ea.circulationAPT,0))) * 1000) \r\n\r\n" +
+            "case when flag = 2 then((sum(isnull(ea.circulation,0) + isnull(ea.circulationAPT,0)) * uf.rate) / nullif(sum(isnull(ea.circulation,0) + isnull(ea.circulationAPT,0)), 0) * 1000) \r\n\r\n" +
 
-            "when flag = 0 then((sum(isnull(ea.circulationAPT,0)) * uf.rate) / sum(IsNull(ea.circulationAPT, 0)) * 1000 )\r\n\r\n" +
+            "when flag = 0 then((sum(isnull(ea.circulationAPT,0)) * uf.rate) / nullif(sum(IsNull(ea.circulationAPT, 0)), 0) * 1000 )\r\n\r\n" +
 
-            "when flag = 1 then((sum(isnull(ea.circulation,0)) * uf.rate) / sum(IsNull(ea.circulation, 0)) * 1000 )\r\n\r\n" +
+            "when flag = 1 then((sum(isnull(ea.circulation,0)) * uf.rate) / nullif(sum(IsNull(ea.circulation, 0)), 0) * 1000 )\r\n\r\n" +
 
             "end as Rev\r\n          \r\n\r\n" +
 

@@ -45,7 +45,7 @@ namespace VELNOZO.CRM.Utils
 
             fromtable = table.Compute("Sum(OrderCount)", "fromtab <> -1").ToString();
 
-            if (Convert.ToInt32(fromtable) >= z)
+            if (fromtable != string.Empty && Convert.ToInt32(fromtable) >= z)
             {
 
                 for (int i = 0; i < table.Rows.Count; i++)
@@ -280,10 +280,10 @@ namespace VELNOZO.CRM.Utils
                     quotesNewData.CreatedDate = Convert.ToDateTime(createdDate);
                 }
 
-                QuotesNewData quotesNewData1 = quotesNewDatas.Where((QuotesNewData p) => p.ContractID == quotesNewData.ContractID).FirstOrDefault();
+                QuotesNewData quotesNewData1 = quotesNewDatas.Where((QuotesNewData p) => p.ContractID == quotesNewData.ContractID).LastOrDefault();
                 if (quotesNewData1 != null)
                 {
-                    quotesNewData.ContractSubTotal = quotesNewData.ContractSubTotal + quotesNewData1.OrderSubtotal;
+                    quotesNewData.ContractSubTotal = quotesNewData1.ContractSubTotal + quotesNewData.OrderSubtotal;
                 }
                 else
                 {

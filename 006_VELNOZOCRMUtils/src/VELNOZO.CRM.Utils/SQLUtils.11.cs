@@ -69,13 +69,13 @@ namespace VELNOZO.CRM.Utils
                     medd_val = eolist[i].MediaDistribution.Value;
                     mob_val = eolist[i].MOBO.Value;
                     ful_val = eolist[i].Fulfillment.Value;
-                    decimal rate_val = eo.Rate.Value;
-                    decimal rate_po_val = eo.Rate_PO.Value;
-                    decimal rate_so_val = eo.Rate_Solo.Value;
-                    decimal rate_am_val = eo.Rate_Addr_Mail.Value;
-                    decimal rate_medd_val = eo.Rate_Media_Dist.Value;
-                    decimal rate_mob_val = eo.Rate_MOBO.Value;
-                    decimal rate_ful_val = eo.Rate_Fulfillment.Value;
+                    decimal rate_val = eo.Rate.GetValueOrDefault();
+                    decimal rate_po_val = eo.Rate_PO.GetValueOrDefault();
+                    decimal rate_so_val = eo.Rate_Solo.GetValueOrDefault();
+                    decimal rate_am_val = eo.Rate_Addr_Mail.GetValueOrDefault();
+                    decimal rate_medd_val = eo.Rate_Media_Dist.GetValueOrDefault();
+                    decimal rate_mob_val = eo.Rate_MOBO.GetValueOrDefault();
+                    decimal rate_ful_val = eo.Rate_Fulfillment.GetValueOrDefault();
 
                     decimal q_sum_val = (decimal)qty_val * rate_val;
                     decimal po_sum_val = (decimal)po_val * rate_po_val;
@@ -436,7 +436,7 @@ namespace VELNOZO.CRM.Utils
             SqlCommand acomm_cust = new SqlCommand(sql_stat, conn_cust);
             SqlDataAdapter adapt_cust = new SqlDataAdapter(acomm_cust);
             adapt_cust.Fill(dt_cust);
-            if(dt_cust.Rows[0]["status"].ToString()=="C")
+            if(dt_cust.Rows.Count > 0 && dt_cust.Rows[0]["status"].ToString()=="C")
                 return false;
             else
                 return true;

@@ -261,7 +261,7 @@ CreativeCompleted, CreativeReceived, Approved, SToPrint, Printing, Bindery,Creat
             string[] camp_values = new string[0];
             if (camp.Trim() != String.Empty)
             {
-                camp_values = camp.Split(new[] { "','" }, StringSplitOptions.None);
+                camp_values = camp.Trim().Trim('\'').Split(new[] { "','" }, StringSplitOptions.None);
                 camp_con_str = " and ea.campaign in ( " + string.Join(", ", camp_values.Select((c, i) => "@campaign" + i.ToString(CultureInfo.InvariantCulture))) + " )";
             }
 

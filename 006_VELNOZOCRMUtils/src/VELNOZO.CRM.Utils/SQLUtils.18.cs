@@ -219,12 +219,13 @@ namespace VELNOZO.CRM.Utils
 
             string l_queryStr = @"select COUNT (distinct cd.id) AS Number, sum(cd.EstOrderVal) as Est
             from contactdetails cd 
-            left join contactdetails_tag ct on ct.ContactID = cd.id
-            left join salesheader sh on sh.lead_id = cd.id
-            where @tagparam_str and cd.clientStatus = 1 and sh.assignedto = ";
+            where cd.clientStatus = 1 and cd.id in (select c2.id from contactdetails c2
+            left join contactdetails_tag ct on ct.ContactID = c2.id
+            left join salesheader sh on sh.lead_id = c2.id
+            where @tagparam_str and sh.assignedto = ";
 
             l_queryStr = l_queryStr.Replace("@tagparam_str", l_TagParameter);
-            l_queryStr += rep_id.ToString(); 
+            l_queryStr += rep_id.ToString() + ")"; 
 
             SqlConnection l_sqlConn = new SqlConnection(this.m_conn_str);
             SqlCommand l_sqlCommand = new SqlCommand(l_queryStr, l_sqlConn);

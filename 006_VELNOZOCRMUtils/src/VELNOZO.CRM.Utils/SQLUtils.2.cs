@@ -515,7 +515,7 @@ IsNull(
 (
    select sum(som.psc_ordered) from statement_of_mailing som 
    left join statement_of_mailing_details somd on somd.SOMID = som.ID
-   where somd.Key_number = rs.id
+   where somd.Key_number = rs.id and somd.type = 'M'
    
 ),0) as ORD,
 STUFF
@@ -524,7 +524,7 @@ STUFF
      select distinct ',' + som.som 
      from statement_of_mailing som
      left join statement_of_mailing_details somd on somd.SOMID = som.ID
-     where somd.Key_number = rs.id
+     where somd.Key_number = rs.id and somd.type = 'M'
      for XML PATH('')
   ), 1, 1, ''
 ) as SOM , '' as banner 

@@ -133,7 +133,7 @@ order by eo.mailing_id ";
 
         item.DocketStatus = dt.Rows[i]["DockStatus"].ToString();
         item.CompanyName = dt.Rows[i]["companyname"].ToString();
-        item.AssignTo = Convert.ToInt32(dt.Rows[i]["assignedto"].ToString());
+        item.AssignTo = dt.Rows[i]["assignedto"] == DBNull.Value ? 0 : Convert.ToInt32(dt.Rows[i]["assignedto"].ToString());
         item.Product = dt.Rows[i]["Descr"].ToString();
         item.DocketNum = dt.Rows[i]["DocketNumber"].ToString();
         item.DocketStatus = dt.Rows[i]["DockStatus"].ToString();
@@ -165,7 +165,7 @@ order by eo.mailing_id ";
         if (mdi == 1)
         {
           item_result.Details = new List<WebDetailsData>();
-          List<TempEnvData> temped = obj.Where(p => p.Name.ToUpper() == item_result.Name.ToUpper() && p.AssignTo == user_id).ToList();
+          List<TempEnvData> temped = line.Where(p => p.Name.ToUpper() == item_result.Name.ToUpper() && p.AssignTo == user_id).ToList();
           for (int i1 = 0; i1 < temped.Count; i1++)
           {
             WebDetailsData rowno = new WebDetailsData();

@@ -304,7 +304,7 @@ namespace VELNOZO.CRM.Utils
             values(@salesheaderparam, @releaseidparam, @adsizeparam, @pagerequestparam, @circulationparam, @rateparam, @subtotalparam, @gstparam, @totalparam, 0, 0, 'Y', 0, @mailingyearparam, 'N', @coverlogoparam, @paydetailparam, @entrydateparam, @signedparam, @contractnumparam, '', @contractlengthparam, @contractCanceledparam, 0, @cleapdealsparam, 'VELNOZO', @paymentmethodparam, @entbyparam, 'WEBSO');" + "SELECT SCOPE_IDENTITY()";
             decimal gst_calc = 0;
             decimal subtotal_calc = 0;
-            if (item.Subtotal == -1 && item.Rate != -1)
+            if (item.Rate != -1)
             {
                 subtotal_calc = item.Rate * item.Circualtion;
                 subtotal_calc = Math.Round(subtotal_calc, 2);

@@ -690,7 +690,7 @@ namespace VELNOZO.CRM.Utils
             if (item.Status != null && item.Status != "")
                 str_updatesql += "status=@status,";
 
-            str_updatesql += "Contract_number = " + item.OredrNum + ", discount = " + item.Discount.ToString() + ", product_id = " + item.Product + ", price = " + item.Rate.ToString() + ", tax = " + item.Tax.ToString() + ", subtotal = " + subtotal.ToString() + ", total = " + total.ToString() + ", paymentmethod = " + PaymentMethod + ", paymentdetail = " + PaymentType + ", Fee = " + fee.ToString() + ", date_modified = '" + dt_modified + "', modby_id = " + item.ModBy.ToString() + ", application = 'WEBSO' where id = " + editID.ToString();
+            str_updatesql += "Contract_number = @contract_number, discount = " + item.Discount.ToString() + ", product_id = " + item.Product + ", price = " + item.Rate.ToString() + ", tax = " + item.Tax.ToString() + ", subtotal = " + subtotal.ToString() + ", total = " + total.ToString() + ", paymentmethod = @paymentmethod, paymentdetail = @paymentdetail, Fee = " + fee.ToString() + ", date_modified = '" + dt_modified + "', modby_id = " + item.ModBy.ToString() + ", application = 'WEBSO' where id = " + editID.ToString();
 
             SqlConnection sqlconn = new SqlConnection(m_conn_str);
             SqlCommand sqlComm = new SqlCommand();
@@ -698,6 +698,9 @@ namespace VELNOZO.CRM.Utils
             sqlComm.Connection = sqlconn;
             if (item.Status != null && item.Status != "")
                 sqlComm.Parameters.AddWithValue("@status", item.Status);
+            sqlComm.Parameters.AddWithValue("@contract_number", item.OredrNum == "NULL" ? DBNull.Value : (object)item.OredrNum ?? DBNull.Value);
+            sqlComm.Parameters.AddWithValue("@paymentmethod", (object)PaymentMethod ?? DBNull.Value);
+            sqlComm.Parameters.AddWithValue("@paymentdetail", (object)PaymentType ?? DBNull.Value);
 
             sqlconn.Open();
             sqlComm.CommandText = str_updatesql;

@@ -265,7 +265,7 @@ namespace VELNOZO.CRM.Utils
             var datefilter = "";
             if (!all_dates)
             {
-                datefilter = " and CAST(dg.date_created as Date) between '" + from + "' and '" + to + "' ";
+                datefilter = " and (@from is null or CAST(dg.date_created as Date) >= @from) and (@to is null or CAST(dg.date_created as Date) <= @to) ";
             }
 
 
@@ -306,6 +306,11 @@ where Year(dg.Month) = " + year + @" @monthscondstr @productcondstr @repscondstr
             var cmd = new SqlCommand(query, conn) { CommandTimeout = 0 };
             if (reason_query != "")
                 cmd.Parameters.AddWithValue("@reason", SelectedCancellationReason.Name.Trim());
+            if (!all_dates)
+            {
+                cmd.Parameters.Add("@from", SqlDbType.Date).Value = (object)from ?? DBNull.Value;
+                cmd.Parameters.Add("@to", SqlDbType.Date).Value = (object)to ?? DBNull.Value;
+            }
             var da = new SqlDataAdapter(cmd);
             da.Fill(dt);
             return dt;

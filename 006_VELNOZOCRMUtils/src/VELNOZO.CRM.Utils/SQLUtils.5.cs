@@ -432,7 +432,7 @@ inner join clientstatus cl on cl.statusId = cd.clientStatus
 where  em.mailingyear = " + year.ToString() + " and ((eo.status <> 'C' and eo.status <> 'L' and eo.status <> 'Q' and eo.status <> 'A' and eo.status <> 'R' and eo.status <> 'S' and eo.status <> 'D') or eo.status is null)  @monthscondstr @repscondstr  and cd.clientStatus in(6,10,12,8,9,5)  and eoa.area_id is not null union "
                 .Replace("@monthscondstr", months_str_cond).Replace("@repscondstr", rep_cond);
 
-            string sql1 = @"select distinct eco.qty as Circ, eco.order_num as order_num, u.fname + ' ' + u.lname as REP, em.code as code, ec.Name as Size, cd.companyname,  cl.statusName, eco.rate, eco.subtotal from envelope_cover_order eco
+            string sql1 = @"select distinct eco.qty as Circ, eco.order_num as order_num, u.fname + ' ' + u.lname as REP, em.code as code, ec.Name as Size, cd.companyname,  cl.statusName, eco.subtotal, eco.rate from envelope_cover_order eco
 left join envelope_mailing em on em.id = eco.mailing_id
 left join envelope_cover ec on ec.ID = eco.cover_id
 left join salesheader sh on sh.id = eco.header

@@ -30,9 +30,9 @@ namespace VELNOZO.CRM.Utils
 
             string sqlstr = "select distinct eco.mailing_id, em.code,  eco.cover_id, ec.Name, ea.zone as zones, case when flag = 2 then sum(isnull(ea.circulation,0) + isnull(ea.circulationapt,0)) when flag = 0 then sum(isnull(ea.circulationapt,0)) when flag = 1 then sum(isnull(ea.circulation,0)) end as QTY,  ea.campaign, eco.rate,\r\n" +
 "case when flag = 2 then sum(isnull(ea.circulation,0) + isnull(ea.circulationapt,0)) * eco.rate when flag = 0 then sum(isnull(ea.circulationapt,0)) * eco.rate when flag = 1 then sum(isnull(ea.circulation,0)) * eco.rate end  as SubT,\r\n\r\n" +
-"case when flag = 2 then((sum(isnull(ea.circulation,0) + isnull(ea.circulationAPT,0)) * eco.rate) / (sum(isnull(ea.circulation,0) + isnull(ea.circulationAPT,0))) * 1000) \r\n\r\n" +
-"when flag = 0 then((sum(isnull(ea.circulationAPT,0)) * eco.rate) / sum(IsNull(ea.circulationAPT, 0)) * 1000 )\r\n\r\n" +
-"when flag = 1 then((sum(isnull(ea.circulation,0)) * eco.rate) / sum(IsNull(ea.circulation, 0)) * 1000 )\r\n\r\n" +
+"case when flag = 2 then((sum(isnull(ea.circulation,0) + isnull(ea.circulationAPT,0)) * eco.rate) / nullif(sum(isnull(ea.circulation,0) + isnull(ea.circulationAPT,0)), 0) * 1000) \r\n\r\n" +
+"when flag = 0 then((sum(isnull(ea.circulationAPT,0)) * eco.rate) / nullif(sum(IsNull(ea.circulationAPT, 0)), 0) * 1000 )\r\n\r\n" +
+"when flag = 1 then((sum(isnull(ea.circulation,0)) * eco.rate) / nullif(sum(IsNull(ea.circulation, 0)), 0) * 1000 )\r\n\r\n" +
 "end as Rev\r\n\r\n\r\n" +
 "into unstuffcoversorder1 from envelope_cover_order eco\r\n\r\n" +
 "left join envelope_mailing em on em.id = eco.mailing_id\r\n" +
@@ -73,9 +73,9 @@ namespace VELNOZO.CRM.Utils
 
             string sqlstr = "select distinct eco.mailing_id, em.code,  eco.cover_id, ec.Name, ea.zone as zones, case when flag = 2 then sum(isnull(ea.circulation,0) + isnull(ea.circulationapt,0)) when flag = 0 then sum(isnull(ea.circulationapt,0)) when flag = 1 then sum(isnull(ea.circulation,0)) end as QTY,  ea.campaign, eco.rate,\r\n" +
 "case when flag = 2 then sum(isnull(ea.circulation,0) + isnull(ea.circulationapt,0)) * eco.rate when flag = 0 then sum(isnull(ea.circulationapt,0)) * eco.rate when flag = 1 then sum(isnull(ea.circulation,0)) * eco.rate end  as SubT,\r\n\r\n" +
-"case when flag = 2 then((sum(isnull(ea.circulation,0) + isnull(ea.circulationAPT,0)) * eco.rate) / (sum(isnull(ea.circulation,0) + isnull(ea.circulationAPT,0))) * 1000) \r\n\r\n" +
-"when flag = 0 then((sum(isnull(ea.circulationAPT,0)) * eco.rate) / sum(IsNull(ea.circulationAPT, 0)) * 1000 )\r\n\r\n" +
-"when flag = 1 then((sum(isnull(ea.circulation,0)) * eco.rate) / sum(IsNull(ea.circulation, 0)) * 1000 )\r\n\r\n" +
+"case when flag = 2 then((sum(isnull(ea.circulation,0) + isnull(ea.circulationAPT,0)) * eco.rate) / nullif(sum(isnull(ea.circulation,0) + isnull(ea.circulationAPT,0)), 0) * 1000) \r\n\r\n" +
+"when flag = 0 then((sum(isnull(ea.circulationAPT,0)) * eco.rate) / nullif(sum(IsNull(ea.circulationAPT, 0)), 0) * 1000 )\r\n\r\n" +
+"when flag = 1 then((sum(isnull(ea.circulation,0)) * eco.rate) / nullif(sum(IsNull(ea.circulation, 0)), 0) * 1000 )\r\n\r\n" +
 "end as Rev\r\n\r\n\r\n" +
 "into unstuffcoversorder1 from envelope_cover_order eco\r\n\r\n" +
 "left join envelope_mailing em on em.id = eco.mailing_id\r\n" +

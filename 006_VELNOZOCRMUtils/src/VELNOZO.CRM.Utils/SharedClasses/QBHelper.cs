@@ -184,7 +184,7 @@ where em.mailingyear = " + year.ToString() + " and eo.header_id = " + header_id.
 
                 try
                 {
-                    eo.Hst = (decimal)Convert.ToInt32(dt.Rows[i]["hst"].ToString());
+                    eo.Hst = Convert.ToDecimal(dt.Rows[i]["hst"].ToString());
                 }
                 catch
                 {

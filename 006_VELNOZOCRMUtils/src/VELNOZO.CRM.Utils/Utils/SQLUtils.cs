@@ -53,7 +53,7 @@ namespace VELNOZO.CRM.Utils
             string rep_sts = "";
             if (rep_group == 0)
             {
-                rep_sts = " and eo.status <> 'L' and eo.status <> 'Q' and eo.status <> 'A' and eo.status <> 'R' and eo.status <> 'S' and eo.status <> 'D' ";
+                rep_sts = " and ((eo.status <> 'L' and eo.status <> 'Q' and eo.status <> 'A' and eo.status <> 'R' and eo.status <> 'S' and eo.status <> 'D') or eo.status is null) ";
             }
             else if (rep_group == 1)
             {

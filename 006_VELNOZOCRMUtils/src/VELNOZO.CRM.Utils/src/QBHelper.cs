@@ -205,6 +205,8 @@ namespace VELNOZO.CRM.Utils
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+                cn.Close();
+                throw;
             }
             cn.Close();
         }
@@ -293,7 +295,7 @@ namespace VELNOZO.CRM.Utils
             cmd.Parameters.AddWithValue("@ARAccountRef_ListIDparam", fo.ARAccountRef_ListID ?? String.Empty);
             cmd.Parameters.AddWithValue("@ARAccountRef_FullNameparam", fo.ARAccountRef_FullName ?? String.Empty);
             cmd.Parameters.AddWithValue("@TemplateRef_ListIDparam", fo.TemplateRef_ListID ?? String.Empty);
-            cmd.Parameters.AddWithValue("@TemplateRef_FullNameparam", fo.TermsRef_FullName ?? String.Empty);
+            cmd.Parameters.AddWithValue("@TemplateRef_FullNameparam", fo.TemplateRef_FullName ?? String.Empty);
             cmd.Parameters.AddWithValue("@BillAddress_Addr1param", fo.BillAddress_Addr1 ?? String.Empty);
             cmd.Parameters.AddWithValue("@BillAddress_Addr2param", fo.BillAddress_Addr2 ?? String.Empty);
             cmd.Parameters.AddWithValue("@BillAddress_Addr3param", fo.BillAddress_Addr3 ?? String.Empty);
@@ -329,6 +331,8 @@ namespace VELNOZO.CRM.Utils
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+                cn.Close();
+                throw;
             }
             cn.Close();
 

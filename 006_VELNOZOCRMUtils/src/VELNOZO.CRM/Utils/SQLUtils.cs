@@ -302,13 +302,14 @@ where rs.mailingGroup = " + mailinggroup.ToString() + " and rs.publication_id = 
         }
         public void AddUserLoginData(int userId, DateTime? lastLoginDate)
         {
-            string sql = "Insert into userLoginHistory values( " + userId.ToString() + ", '" +lastLoginDate.ToString()+ "')";
+            string sql = "Insert into userLoginHistory values( " + userId.ToString() + ", @loginDate)";
 
             SqlConnection connection = new SqlConnection(m_conn_str);
             SqlCommand command = new SqlCommand();
             command.Connection = connection;
             connection.Open();
             command.CommandText = sql;
+            command.Parameters.AddWithValue("@loginDate", (object)lastLoginDate ?? DBNull.Value);
             command.ExecuteNonQuery();
             connection.Close();
         }

@@ -292,7 +292,7 @@ where ed.DocketNumber = @docknum";
         public void UpdateLocation(int dock_num, string location)
         {
             DateTime dt = DateTime.Now;
-            string sqlupdloc = @"update envelopedocket set location = @location,DateModified = '" + dt.ToString() + "' where DocketNumber = " + dock_num.ToString();
+            string sqlupdloc = @"update envelopedocket set location = @location,DateModified = @datemodified where DocketNumber = " + dock_num.ToString();
             SqlConnection conupdloc = new SqlConnection(m_conn_str);
             SqlCommand cmdupdloc = new SqlCommand
             {
@@ -301,6 +301,7 @@ where ed.DocketNumber = @docknum";
             conupdloc.Open();
             cmdupdloc.CommandText = sqlupdloc;
             cmdupdloc.Parameters.AddWithValue("@location", location ?? String.Empty);
+            cmdupdloc.Parameters.AddWithValue("@datemodified", dt);
             cmdupdloc.ExecuteNonQuery();
             conupdloc.Close();
         }

@@ -390,8 +390,8 @@ namespace VELNOZO.CRM.Utils
             sql_cmd.Parameters.AddWithValue("@listidpar", listid ?? string.Empty);
             sql_cmd.Parameters.AddWithValue("@paymentid", PayType.ListID ?? string.Empty);
             sql_cmd.Parameters.AddWithValue("@paymentname", PayType.FullName ?? string.Empty);
-            sql_cmd.Parameters.AddWithValue("@termsid", ter.ListID ?? string.Empty);
-            sql_cmd.Parameters.AddWithValue("@termsname", ter.FullName ?? string.Empty);
+            sql_cmd.Parameters.AddWithValue("@termsid", ter == null ? string.Empty : (ter.ListID ?? string.Empty));
+            sql_cmd.Parameters.AddWithValue("@termsname", ter == null ? string.Empty : (ter.FullName ?? string.Empty));
             sql_con.Open();
             sql_cmd.CommandText = query_str;
             try

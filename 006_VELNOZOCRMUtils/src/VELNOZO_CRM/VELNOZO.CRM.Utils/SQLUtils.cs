@@ -111,6 +111,7 @@ namespace VELNOZO.CRM.Utils
                 catch (Exception exception)
                 {
                     Console.WriteLine(exception.InnerException);
+                    throw;
                 }
             }
         }
@@ -146,6 +147,7 @@ namespace VELNOZO.CRM.Utils
                     catch (Exception exception)
                     {
                         Console.WriteLine(exception.InnerException);
+                        throw;
                     }
                 }
             }

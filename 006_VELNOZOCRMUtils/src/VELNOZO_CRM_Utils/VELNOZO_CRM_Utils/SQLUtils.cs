@@ -389,7 +389,7 @@ where envd.DocketNumber = " + dock_num.ToString();
             string sql = @"select dp.product_name from digital_order do
             left join digital_products dp on dp.id = do.product_id
             left join salesheader sh on sh.id = do.header_id 
-            where do.header_id = " + header.ToString()+" order by do.id";
+            where do.header_id = " + header.ToString() + " and do.date_created >= dateadd(mm,-" + month_num.ToString() + ",sh.ShDateMod) order by do.id";
             DataRowCollection row = querySql(sql);
             string retRes = "";
             if(row != null && row.Count > 0)

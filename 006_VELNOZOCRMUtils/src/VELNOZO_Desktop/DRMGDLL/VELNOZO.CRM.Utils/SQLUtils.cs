@@ -558,7 +558,7 @@ namespace VELNOZO.CRM.Utils
                 }
                 else
                 {
-                    et.Quantity = System.Convert.ToInt32(dt_ord.Rows[i]["AptCirc"].ToString());
+                    et.Quantity = tapel;
                 }
 
                 res.Add(et);
@@ -804,6 +804,8 @@ namespace VELNOZO.CRM.Utils
                     dr_ord["taptcirculation"] = 0;
                 }
 
+                dr_ord["runsize"] = eo.RunSize;
+                dr_ord["custom_stock"] = eo.CustSize;
                 dr_ord["print_only"] = eo.Print_only;
                 dr_ord["solo"] = eo.Solo;
                 dr_ord["AddressedMail"] = eo.AddressedMail;

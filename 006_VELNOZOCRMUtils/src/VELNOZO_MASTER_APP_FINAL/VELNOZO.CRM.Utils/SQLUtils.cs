@@ -40,6 +40,9 @@ namespace VELNOZO.CRM.Utils
                     MessageBox.Show(ex.Message);
                 }
             }
+
+            sqlquery.Dispose();
+            SqlCon.Close();
         }
 
         public void SavePresetExcliseve1(List<PagesRequestDTO> pg1, int u_id, bool b)
@@ -73,6 +76,8 @@ namespace VELNOZO.CRM.Utils
                     MessageBox.Show(ex.Message);
                 }
             }
+
+            SqlCon.Close();
         }
 
         public DataTable LoadPresetExclusive1(int user_id)

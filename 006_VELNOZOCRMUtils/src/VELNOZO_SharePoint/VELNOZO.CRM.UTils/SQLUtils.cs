@@ -430,7 +430,7 @@ namespace VELNOZO.CRM.Utils
             {
                 cmd.ExecuteNonQuery();
             }
-            catch { }
+            catch { con.Close(); throw; }
         }
         /// <summary>
         /// Clean mailings from an order area

@@ -19,7 +19,7 @@ namespace VELNOZO.CRM.Utils
             string tag_str = "";
             if (tags.Trim() != string.Empty)
             {
-                tag_str = " and ct.TagID in(" + AddListParameters(cmd, "p_tag", tags) + ") ";
+                tag_str = " and exists (select 1 from contactdetails_tag ctf where ctf.ContactID = cd.id and ctf.TagID in(" + AddListParameters(cmd, "p_tag", tags) + ")) ";
             }
 
             string date_cond_str = "";
@@ -191,13 +191,13 @@ c.statusName, ec.Name, un.rate, un.tax,
 
 case when un.flag = 2 then sum(isnull(ea.circulation,0) + isnull(ea.circulationapt,0)) * un.rate when un.flag = 0 then sum(isnull(ea.circulationapt,0)) * un.rate when un.flag = 1 then sum(isnull(ea.circulation,0)) * un.rate end  as SubT,
 case when un.flag = 2 then sum(isnull(ea.circulation,0) + isnull(ea.circulationapt,0)) when un.flag = 0 then sum(isnull(ea.circulationapt,0)) when un.flag = 1 then sum(isnull(ea.circulation,0)) end as QTY, 
-case when un.flag = 2 then ((sum(ea.circulation + ea.circulationAPT) * un.Rate) * un.tax) / 100 
-when un.flag = 0 then ((sum(ea.circulationAPT) * un.Rate) * un.tax) / 100 
-when un.flag = 1 then ((sum(ea.circulation) * un.Rate) * un.tax) / 100 
+case when un.flag = 2 then ((sum(isnull(ea.circulation,0) + isnull(ea.circulationAPT,0)) * un.Rate) * un.tax) / 100 
+when un.flag = 0 then ((sum(isnull(ea.circulationAPT,0)) * un.Rate) * un.tax) / 100 
+when un.flag = 1 then ((sum(isnull(ea.circulation,0)) * un.Rate) * un.tax) / 100 
 end as HST,
-case when un.flag = 2 then (sum(ea.circulation + ea.circulationAPT) * un.Rate) + (((sum(ea.circulation + ea.circulationAPT) * un.Rate) * un.tax) / 100) 
-when un.flag = 0 then (sum(ea.circulationApt) * un.Rate) + (((sum(ea.circulationAPT) * un.Rate) * un.tax) / 100) 
-when un.flag = 1 then (sum(ea.circulation) * un.Rate) + (((sum(ea.circulation) * un.Rate) * un.tax) / 100) 
+case when un.flag = 2 then (sum(isnull(ea.circulation,0) + isnull(ea.circulationAPT,0)) * un.Rate) + (((sum(isnull(ea.circulation,0) + isnull(ea.circulationAPT,0)) * un.Rate) * un.tax) / 100) 
+when un.flag = 0 then (sum(isnull(ea.circulationApt,0)) * un.Rate) + (((sum(isnull(ea.circulationAPT,0)) * un.Rate) * un.tax) / 100) 
+when un.flag = 1 then (sum(isnull(ea.circulation,0)) * un.Rate) + (((sum(isnull(ea.circulation,0)) * un.Rate) * un.tax) / 100) 
 end as Total
 
 from UnstuffCoversOrder un 
@@ -215,7 +215,7 @@ left join clientstatus c on c.statusId = cd.clientStatus
 left join envelope_cover ec on ec.ID = un.cover_id
 left join categorygroup c1 on c1.id = cd.categorygroupid
 left join users u1 on u1.id = eco.EnterBy
-left join contactdetails_tag ct on ct.ContactID = cd.id
+left join (select distinct ContactID from contactdetails_tag) ct on ct.ContactID = cd.id
 
 where ea.Year = @p_year and ea.active = 'Y' @mailing_cond_str @user_cond_str  @clientstatus_cond_str @camp_cond_str  @cl_cond_str @enterbycond_str @date_cond_str @covers_cond_str @track_cond_str @year_cond_str  group by eco.contract_date, c.statusId,  cd.id, eco.datecreated, eco.datemod, eco.changeorder, u1.fname, u1.lname, sh.id, cd.CustomNum, c1.id, c1.display, c.statusName, em.code, un.order_num, un.flag, un.Rate, u.fname, u.lname, u.shortname, cd.companyname, ec.name, eco.ContractNum, eco.Tracking, eco.status, un.tax order by cd.companyname";
 

@@ -246,10 +246,11 @@ namespace VELNOZO.CRM.Utils
                     catch (Exception ex)
                     {
                         Console.WriteLine(ex.Message);
+                        throw;
                     }
                 }
             }
-            catch (Exception) { }
+            catch (Exception) { throw; }
         }
         public DateTime? GetLatestInHomeDateByDocketandMailingId(int docket, int mailingId)
         {
@@ -403,7 +404,7 @@ namespace VELNOZO.CRM.Utils
                 }
 
             }
-            catch (Exception) { }
+            catch (Exception) { rt = 0; }
             return rt;
         }
         public List<JiraUser> GetJiraSettingUserFromDatabase()

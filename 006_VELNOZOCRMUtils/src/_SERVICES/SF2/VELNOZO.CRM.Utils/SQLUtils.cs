@@ -221,7 +221,7 @@ namespace VELNOZO.CRM.Utils
         }
         private string GetDockets(int mailing_id, int year, string ids)
         {
-            string str = "select DocketNum  from envelope_cover_docket ecd\r\nleft join envelope_area ea on ea.zone = ecd.Zone\r\nwhere ecd.Year = 2017 and ecd.MailingID = " + mailing_id.ToString() + " and ea.id in(" + ids + ") and ea.Year = " + year.ToString();
+            string str = "select DocketNum  from envelope_cover_docket ecd\r\nleft join envelope_area ea on ea.zone = ecd.Zone\r\nwhere ecd.Year = " + year.ToString() + " and ecd.MailingID = " + mailing_id.ToString() + " and ea.id in(" + ids + ") and ea.Year = " + year.ToString();
             DataTable dt = new DataTable();
             SqlConnection con = new SqlConnection(m_conn_str);
             SqlDataAdapter adapter = new SqlDataAdapter(new SqlCommand(str, con));

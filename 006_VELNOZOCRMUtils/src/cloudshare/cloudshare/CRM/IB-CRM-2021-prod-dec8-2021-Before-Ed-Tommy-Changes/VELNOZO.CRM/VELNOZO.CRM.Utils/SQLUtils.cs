@@ -479,7 +479,8 @@ namespace VELNOZO.CRM.Utils
                 EnvZoneData z = new EnvZoneData();
                 z.ID = Convert.ToInt32(dt2.Rows[i]["ID"].ToString());
                 z.Campaign = dt2.Rows[i]["Campaign"].ToString();
-                z.Quantity = Convert.ToInt32(dt2.Rows[i]["Circulation"].ToString());
+                string circ = dt2.Rows[i]["Circulation"].ToString();
+                z.Quantity = circ.Trim() != String.Empty ? Convert.ToInt32(circ) : 0;
                 z.Tag = dt2.Rows[i]["Tag"].ToString();
                 z.Zone = dt2.Rows[i]["Zone"].ToString();
                 z.ZoneCode = dt2.Rows[i]["Code"].ToString();

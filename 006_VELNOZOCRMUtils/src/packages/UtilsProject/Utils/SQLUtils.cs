@@ -74,7 +74,7 @@ namespace VELNOZO.CRM.Utils
             try { Quantity = Convert.ToInt32(myDataSet.Tables["EnvelopeDocket"].Rows[0]["Quantity"].ToString()); }
             catch { Quantity = 0; }
 
-            bool? NonActive = (bool?)myDataSet.Tables["EnvelopeDocket"].Rows[0]["NonActive"];
+            bool? NonActive = myDataSet.Tables["EnvelopeDocket"].Rows[0]["NonActive"] as bool?;
 
             DateTime? DateCreated;
             try { DateCreated = Convert.ToDateTime(myDataSet.Tables["EnvelopeDocket"].Rows[0]["DateCreated"].ToString()); }
@@ -216,7 +216,7 @@ namespace VELNOZO.CRM.Utils
                 catch
                 {
                     myConnection.Close();
-                    return;
+                    throw;
                 }
             }
 
@@ -260,11 +260,11 @@ namespace VELNOZO.CRM.Utils
 
 
                     if (BinderyID != -1) {
-                        query = "Update EnvelopeDocket set bookingType_id = " + bookingType_id.ToString() + " ,SoloCampArea_id = " + soloCampArea.ToString() +" ,designOpt_id = " + designOpt.ToString() + " , ArtworkRate = " + ArtworkRate.ToString() + " , stockid = " + stock_id.ToString() + ", BinderyInstrID = " + BinderyID.ToString() + ", Inventory = " + inv_l[j].ToString() + ", IsInventory = @isinv, Banner = @isban, @podateparam, @duedateparam, @earlydateparam, ASAP = @isasap ";
+                        query = "Update EnvelopeDocket set bookingType_id = " + (bookingType_id.HasValue ? bookingType_id.ToString() : "null") + " ,SoloCampArea_id = " + soloCampArea.ToString() +" ,designOpt_id = " + designOpt.ToString() + " , ArtworkRate = " + ArtworkRate.ToString() + " , stockid = " + stock_id.ToString() + ", BinderyInstrID = " + BinderyID.ToString() + ", Inventory = " + inv_l[j].ToString() + ", IsInventory = @isinv, Banner = @isban, @podateparam, @duedateparam, @earlydateparam, ASAP = @isasap ";
                     }
                     else
                     {
-                        query = "Update EnvelopeDocket set bookingType_id = " + bookingType_id.ToString() + " ,SoloCampArea_id = " + soloCampArea.ToString() + " ,designOpt_id = " + designOpt.ToString() + " , ArtworkRate = " + ArtworkRate.ToString() + ", stockid = " + stock_id.ToString() + ", Inventory = " + inv_l[j].ToString() + ", IsInventory = @isinv,  BinderyInstrID = null, Banner = @isban, @podateparam, @duedateparam, @earlydateparam, ASAP = @isasap ";
+                        query = "Update EnvelopeDocket set bookingType_id = " + (bookingType_id.HasValue ? bookingType_id.ToString() : "null") + " ,SoloCampArea_id = " + soloCampArea.ToString() + " ,designOpt_id = " + designOpt.ToString() + " , ArtworkRate = " + ArtworkRate.ToString() + ", stockid = " + stock_id.ToString() + ", Inventory = " + inv_l[j].ToString() + ", IsInventory = @isinv,  BinderyInstrID = null, Banner = @isban, @podateparam, @duedateparam, @earlydateparam, ASAP = @isasap ";
                     }
                     //обновление веса
                     if (l_o[j].Weight > 0) {
@@ -285,7 +285,7 @@ namespace VELNOZO.CRM.Utils
                 catch
                 {
                     myConnection.Close();
-                    return;
+                    throw;
                 }
             }
 
@@ -334,11 +334,11 @@ namespace VELNOZO.CRM.Utils
 
 
                     if (BinderyID != -1) {
-                        query = "Update EnvelopeDocket set bookingType_id = " + bookingType_id.ToString() + " ,SoloCampArea_id = " + soloCampArea.ToString() +" , designOpt_id = " + designOpt.ToString() + " , ArtworkRate = " + ArtworkRate.ToString() + " , stockid = " + stock_id.ToString() + ", BinderyInstrID = " + BinderyID.ToString() + ", Inventory = " + inv_l[j].ToString() + ", IsInventory = @isinv, Banner = @isban,  BannerEnum= @bannerEnum,  @podateparam ";
+                        query = "Update EnvelopeDocket set bookingType_id = " + (bookingType_id.HasValue ? bookingType_id.ToString() : "null") + " ,SoloCampArea_id = " + soloCampArea.ToString() +" , designOpt_id = " + designOpt.ToString() + " , ArtworkRate = " + ArtworkRate.ToString() + " , stockid = " + stock_id.ToString() + ", BinderyInstrID = " + BinderyID.ToString() + ", Inventory = " + inv_l[j].ToString() + ", IsInventory = @isinv, Banner = @isban,  BannerEnum= @bannerEnum,  @podateparam ";
                     }
                     else
                     {
-                       query = "Update EnvelopeDocket set bookingType_id = " + bookingType_id.ToString() + " ,SoloCampArea_id = " + soloCampArea.ToString() +" , designOpt_id = " + designOpt.ToString() + " , ArtworkRate = " + ArtworkRate.ToString() + ", stockid = " + stock_id.ToString() + ", Inventory = " + inv_l[j].ToString() + ", IsInventory = @isinv,  BinderyInstrID = null, Banner = @isban,  BannerEnum= @bannerEnum, @podateparam";
+                       query = "Update EnvelopeDocket set bookingType_id = " + (bookingType_id.HasValue ? bookingType_id.ToString() : "null") + " ,SoloCampArea_id = " + soloCampArea.ToString() +" , designOpt_id = " + designOpt.ToString() + " , ArtworkRate = " + ArtworkRate.ToString() + ", stockid = " + stock_id.ToString() + ", Inventory = " + inv_l[j].ToString() + ", IsInventory = @isinv,  BinderyInstrID = null, Banner = @isban,  BannerEnum= @bannerEnum, @podateparam";
                     }
                     //обновление веса
                     if(l_o[j].Weight > 0){
@@ -357,7 +357,7 @@ namespace VELNOZO.CRM.Utils
                 catch
                 {
                     myConnection.Close();
-                    return;
+                    throw;
                 }
             }
 

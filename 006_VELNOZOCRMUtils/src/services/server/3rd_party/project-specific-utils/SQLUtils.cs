@@ -175,7 +175,7 @@ namespace VELNOZO.CRM.Utils
                 {
                     var ContList = ListGroup[i].GroupBy(d => d.ContractNum).Select(group => group.ToList()).ToList();
 
-                    int count = ContList.Count;
+                    int count = ListGroup[i].Count;
 
                     for(int j = 0; j < ContList.Count; j++)
                     {

@@ -243,7 +243,7 @@ namespace VELNOZO.CRM.Utils
             string dateRangeCond = "";
             if (blnDateRange && startDate != null && endDate != null)
             {
-                dateRangeCond = dateRangeCond + " and cd.datelogged >= '" + startDate + "' and  cd.datelogged <= '" + endDate.Value.AddDays(1) + "' ";
+                dateRangeCond = dateRangeCond + " and cd.datelogged >= '" + startDate.Value.ToString("yyyy-MM-dd'T'HH:mm:ss.fff", CultureInfo.InvariantCulture) + "' and  cd.datelogged <= '" + endDate.Value.AddDays(1).ToString("yyyy-MM-dd'T'HH:mm:ss.fff", CultureInfo.InvariantCulture) + "' ";
             }
             else
             {

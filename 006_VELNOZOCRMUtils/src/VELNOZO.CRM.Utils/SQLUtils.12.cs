@@ -233,7 +233,8 @@ where ext.docket_num = @docknumparam order by RN";
                     string Quantity = dtTemp.Rows[i]["SoloQTY"].ToString();
                     if (Quantity == String.Empty || Quantity == "0")
                     {
-                        obj.SoloQty = Convert.ToInt32(dtTemp.Rows[i]["solo"].ToString());
+                        string Solo = dtTemp.Rows[i]["solo"].ToString();
+                        obj.SoloQty = Solo == String.Empty ? 0 : Convert.ToInt32(Solo);
                     }
                     else
                     {

@@ -30,7 +30,7 @@ namespace VELNOZO.CRM.Utils
             decimal decTotal = 0;
             decimal decTaxRate = GetTaxByOrder(Convert.ToInt32(item.ID), "salesdetails", "salesheader_id") / 100;
             string sStatus = item.Status;
-            if (item.SubTotal == -1 && item.Rate != -1)
+            if (item.Rate != -1)
             {
                 decSubtotal = item.Rate * item.Circulation;
                 decSubtotal = System.Math.Round(decSubtotal, 2);

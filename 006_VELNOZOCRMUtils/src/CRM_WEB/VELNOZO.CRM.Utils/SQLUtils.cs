@@ -391,7 +391,7 @@ where epo.run_number = @run_num";
             else
             {
                 if ((approved == "True") &&
-                    ((adm_pros == "True") || (apprtoprint == "True")) &&
+                    ((adm_pros == "True") != (apprtoprint == "True")) &&
                     (senttoprint != "True") &&
                     (printing != "True") &&
                     (bindery != "True") &&

@@ -288,7 +288,7 @@ where eo.id in (@idsparam)  and (eo.status is null or eo.status = '')  group by 
                     catch { eo.Rate = null; }
                     if (eo.Rate == null) qb.Rate = 0.0M; else qb.Rate = eo.Rate.Value;
 
-                    try { eo.Hst = Convert.ToInt32(tb1.Rows[i]["hst"].ToString()); }
+                    try { eo.Hst = Convert.ToDecimal(tb1.Rows[i]["hst"].ToString()); }
                     catch { eo.Hst = null; }
                     if (eo.Hst == null) { qb.TaxPr = 0; qb.GST = 0.0M; } else qb.TaxPr = (int)eo.Hst.Value;
 

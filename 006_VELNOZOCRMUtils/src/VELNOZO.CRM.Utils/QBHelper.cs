@@ -180,7 +180,7 @@ where em.mailingyear = " + year.ToString() + " and eo.header_id = " + header_id.
                     #region hst
                     try
                     {
-                        en.Hst = (decimal)Convert.ToInt32(dt.Rows[kl]["hst"].ToString());
+                        en.Hst = Convert.ToDecimal(dt.Rows[kl]["hst"].ToString());
                     }
                     catch
                     {

@@ -55,7 +55,7 @@ namespace VELNOZO.CRM.Utils
             }
             else 
             {
-                show_param = " and eo.status <> 'L' and eo.status <> 'Q' and eo.status <> 'A' and eo.status <> 'R' and eo.status <> 'S' and eo.status <> 'D' ";
+                show_param = " and ((eo.status <> 'L' and eo.status <> 'Q' and eo.status <> 'A' and eo.status <> 'R' and eo.status <> 'S' and eo.status <> 'D') or eo.status is null) ";
             }
 
 

@@ -60,7 +60,7 @@ namespace VELNOZO.CRM.Utils
             string orderStatuscondstr = "";
             if (orderStatus == 0)
             {
-                orderStatuscondstr = " and  eo.status <> 'L' and eo.status <> 'Q' and eo.status <> 'A' and eo.status <> 'R' and eo.status <> 'S' and eo.status <> 'D' ";
+                orderStatuscondstr = " and  ((eo.status <> 'L' and eo.status <> 'Q' and eo.status <> 'A' and eo.status <> 'R' and eo.status <> 'S' and eo.status <> 'D') or eo.status is null) ";
             }
             else if (orderStatus == 1)
             {

@@ -341,7 +341,7 @@ namespace VELNOZO.CRM.Utils
       }
       else
       {
-        cond5 = " and do.status <> 'L' and do.status <> 'Q' and do.status <> 'A' and do.status <> 'R' and do.status <> 'S' and do.status <> 'D' ";
+        cond5 = " and ((do.status <> 'L' and do.status <> 'Q' and do.status <> 'A' and do.status <> 'R' and do.status <> 'S' and do.status <> 'D') or do.status is null) ";
       }
 
       if (payment_method != -99)

@@ -138,7 +138,7 @@ namespace VELNOZO.CRM.Utils
                     }
                     catch (Exception)
                     {
-
+                        throw;
                     }
                     finally
                     {

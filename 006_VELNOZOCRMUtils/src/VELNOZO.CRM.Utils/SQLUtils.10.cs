@@ -284,6 +284,7 @@ where order_num =@order_num";
                     cmd.ExecuteNonQuery();
                 } catch (Exception ex) {
                     Console.WriteLine(ex.InnerException);
+                    throw;
                 }
             }
         }
@@ -482,7 +483,7 @@ where edo.DocketNumber =  " + item.Docket.ToString();
                     eo_row["cheque_number"] = envelops_order_list[i].Cheque_number;
                 else
                     eo_row["cheque_number"] = System.DBNull.Value;
-                eo_row["shipping"] = envelops_order_list[i].Shipping;
+                eo_row["shipping"] = envelops_order_list[i].Shipping.HasValue ? (object)envelops_order_list[i].Shipping : System.DBNull.Value;
                 eo_row["hst"] = envelops_order_list[i].Hst;
 
                 if (envelops_order_list[i].SubTotal.HasValue)

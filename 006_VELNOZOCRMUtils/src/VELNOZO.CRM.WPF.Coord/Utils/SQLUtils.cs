@@ -125,6 +125,7 @@ namespace VELNOZO.CRM.Utils
                     }
                     catch (Exception ex)
                     {
+                        throw;
                     }
                 }
             }
@@ -300,6 +301,7 @@ namespace VELNOZO.CRM.Utils
                 catch (Exception ex)
                 {
                     System.Console.WriteLine(ex.InnerException);
+                    throw;
                 }
             }
         }
@@ -321,6 +323,7 @@ namespace VELNOZO.CRM.Utils
                 catch (Exception ex)
                 {
                     System.Console.WriteLine(ex.InnerException);
+                    throw;
                 }
             }
         }
@@ -342,6 +345,7 @@ namespace VELNOZO.CRM.Utils
                 catch (Exception ex)
                 {
                     System.Console.WriteLine(ex.InnerException);
+                    throw;
                 }
             }
         }
@@ -444,6 +448,7 @@ namespace VELNOZO.CRM.Utils
                 catch (Exception ex)
                 {
                     Console.WriteLine(ex.Message);
+                    throw;
                 }
             }
 
@@ -471,6 +476,7 @@ namespace VELNOZO.CRM.Utils
                 }
                 catch (Exception ex)
                 {
+                    throw;
                 }
             }
         }

@@ -145,6 +145,7 @@ namespace VELNOZO.CRM.Utils
                     catch (Exception ex)
                     {
                         Console.WriteLine(ex.InnerException);
+                        throw;
                     }
                 }
             }
@@ -177,7 +178,7 @@ namespace VELNOZO.CRM.Utils
 
                 if (!string.IsNullOrEmpty(dropTypeIdList))
                 {
-                    soloDataList = soloDataList.Where(item => dropTypeIdList.Contains(item.SoloDropTypeId.ToString())).ToList();
+                    soloDataList = soloDataList.Where(item => dropTypeIdList.Split(',').Select(s => s.Trim()).Contains(item.SoloDropTypeId.ToString())).ToList();
                 }
 
             }

@@ -213,6 +213,7 @@ namespace VELNOZO.CRM.Utils
                     catch (System.Exception ex)
                     {
                         Console.WriteLine(ex.InnerException);
+                        throw;
                     };
                 }
             }
@@ -246,7 +247,7 @@ namespace VELNOZO.CRM.Utils
 
                 if (!string.IsNullOrEmpty(dropTypeIdList))
                 {
-                    soloDropViewDataDTOs = soloDropViewDataDTOs.Where(item => dropTypeIdList.Contains(item.SoloDropTypeId.ToString())).ToList();
+                    soloDropViewDataDTOs = soloDropViewDataDTOs.Where(item => dropTypeIdList.Split(',').Select(s => s.Trim()).Contains(item.SoloDropTypeId.ToString())).ToList();
                 }
 
                 if (!string.IsNullOrEmpty(selectedAdSizeIdList))
@@ -381,6 +382,7 @@ namespace VELNOZO.CRM.Utils
                     catch (Exception e)
                     {
                         Console.WriteLine(e.StackTrace);
+                        throw;
                     }
                 }
             }

@@ -339,11 +339,11 @@ namespace VELNOZO.CRM.Utils
             {
                 return null;
             }
-            if (search_text.Trim() == String.Empty && phone.Trim() == String.Empty)
+            if ((search_text ?? String.Empty).Trim() == String.Empty && (phone ?? String.Empty).Trim() == String.Empty)
             {
                 return null;
             }
-            search_text = search_text.Trim();
+            search_text = (search_text ?? String.Empty).Trim();
 
             //based on Change log #4 on Trello: the newest activity date should be searched and sorted by the final result
             string phone_cond;
@@ -474,11 +474,11 @@ namespace VELNOZO.CRM.Utils
             {
                 return null;
             }
-            if (search_text.Trim() == String.Empty && phone.Trim() == String.Empty)
+            if ((search_text ?? String.Empty).Trim() == String.Empty && (phone ?? String.Empty).Trim() == String.Empty)
             {
                 return null;
             }
-            search_text = search_text.Trim();
+            search_text = (search_text ?? String.Empty).Trim();
             string phone_cond;
             if (phone == null || phone.Trim() == String.Empty)
             {

@@ -67,7 +67,7 @@ namespace VELNOZO.CRM.Utils
             }
             catch (Exception ex)
             {
-
+                returnedValue = 0;
             }
             return returnedValue;
         }

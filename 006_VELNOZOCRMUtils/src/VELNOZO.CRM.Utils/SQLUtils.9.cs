@@ -173,7 +173,7 @@ namespace VELNOZO.CRM.Utils
                 }
                 if(!string.IsNullOrEmpty(dropTypeIdList))
                 {
-                    soloDropViewDataDTOs = soloDropViewDataDTOs.Where(item => dropTypeIdList.Contains(item.SoloDropTypeId.ToString())).ToList();
+                    soloDropViewDataDTOs = soloDropViewDataDTOs.Where(item => dropTypeIdList.Split(',').Select(s => s.Trim()).Contains(item.SoloDropTypeId.ToString())).ToList();
                 }
             }
                 

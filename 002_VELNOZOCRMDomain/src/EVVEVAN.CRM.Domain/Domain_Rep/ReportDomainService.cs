@@ -1546,7 +1546,7 @@ namespace VELNOZO.CRM.Domain
             }
             else
             {
-                stat_sql_str = "select 'INS' as Dummy, ea.zone as Zone1, (ea.code + ' ' +  ea.name + ' ' +  ea.tag) As Zone, (IsNull(ea.circulationAPT,0) + IsNull(ea.circulation,0)) As Circ, COUNT(*) as Inserts, (SUM(IsNull(eoa.quantity,0) + IsNull(eoa.quantity_a,0))) As QTY, AVG(eo.rate) as Rate, em.code, SUM((IsNull(eoa.quantity,0) + IsNull(eoa.quantity_a,0)) * eo.rate) as SubT, ((SUM((IsNull(eoa.quantity_a,0) + IsNull(eoa.quantity,0)) * eo.rate) / (IsNull(ea.circulationAPT,0) + IsNull(ea.circulation,0)) * 1000)) as Revenue\r\n" +
+                stat_sql_str = "select 'INS' as Dummy, ea.zone as Zone1, (ea.code + ' ' +  ea.name + ' ' +  ea.tag) As Zone, (IsNull(ea.circulationAPT,0) + IsNull(ea.circulation,0)) As Circ, COUNT(*) as Inserts, (SUM(IsNull(eoa.quantity,0) + IsNull(eoa.quantity_a,0))) As QTY, AVG(eo.rate) as Rate, em.code, SUM((IsNull(eoa.quantity,0) + IsNull(eoa.quantity_a,0)) * eo.rate) as SubT, ((SUM((IsNull(eoa.quantity_a,0) + IsNull(eoa.quantity,0)) * eo.rate) / NULLIF(IsNull(ea.circulationAPT,0) + IsNull(ea.circulation,0), 0) * 1000)) as Revenue\r\n" +
                                 "from envelope_order eo\r\n" +
                                 "left join envelope_order_area eoa on eoa.order_id = eo.order_num and eoa.mailing_id = eo.mailing_id\r\n" +
                                 "left join envelope_area ea on ea.id = eoa.area_id\r\n" +
@@ -1608,7 +1608,7 @@ namespace VELNOZO.CRM.Domain
             }
             else
             {
-                stat_sql_str = "select 'INS' as Dummy, ea.zone as Zone1, (ea.code + ' ' +  ea.name + ' ' +  ea.tag) As Zone, (IsNull(ea.circulationAPT,0) + IsNull(ea.circulation,0)) As Circ, COUNT(*) as Inserts, (SUM(IsNull(eoa.quantity,0) + IsNull(eoa.quantity_a,0))) As QTY, AVG(eo.rate) as Rate, em.code, SUM((IsNull(eoa.quantity,0) + IsNull(eoa.quantity_a,0)) * eo.rate) as SubT, ((SUM((IsNull(eoa.quantity_a,0) + IsNull(eoa.quantity,0)) * eo.rate) / (IsNull(ea.circulationAPT,0) + IsNull(ea.circulation,0)) * 1000)) as Revenue\r\n" +
+                stat_sql_str = "select 'INS' as Dummy, ea.zone as Zone1, (ea.code + ' ' +  ea.name + ' ' +  ea.tag) As Zone, (IsNull(ea.circulationAPT,0) + IsNull(ea.circulation,0)) As Circ, COUNT(*) as Inserts, (SUM(IsNull(eoa.quantity,0) + IsNull(eoa.quantity_a,0))) As QTY, AVG(eo.rate) as Rate, em.code, SUM((IsNull(eoa.quantity,0) + IsNull(eoa.quantity_a,0)) * eo.rate) as SubT, ((SUM((IsNull(eoa.quantity_a,0) + IsNull(eoa.quantity,0)) * eo.rate) / NULLIF(IsNull(ea.circulationAPT,0) + IsNull(ea.circulation,0), 0) * 1000)) as Revenue\r\n" +
                                 "from envelope_order eo\r\n" +
                                 "left join envelope_order_area eoa on eoa.order_id = eo.order_num and eoa.mailing_id = eo.mailing_id\r\n" +
                                 "left join envelope_area ea on ea.id = eoa.area_id\r\n" +

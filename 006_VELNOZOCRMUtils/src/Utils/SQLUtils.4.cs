@@ -63,7 +63,7 @@ namespace VELNOZO.CRM.Utils
 			var rep_group_cond_str = "";
 			if (rep_group == 0)
 			{
-				rep_group_cond_str = " and eo.status <> 'L' and eo.status <> 'Q' and eo.status <> 'A' and eo.status <> 'R' and eo.status <> 'S' and eo.status <> 'D' ";
+				rep_group_cond_str = " and ((eo.status <> 'L' and eo.status <> 'Q' and eo.status <> 'A' and eo.status <> 'R' and eo.status <> 'S' and eo.status <> 'D') or eo.status is null) ";
 			}
 			else if (rep_group == 1)
 			{

@@ -61,7 +61,7 @@ namespace VELNOZO.CRM.Utils
             if (rep_group == 0)
             {
                 // all
-                rep_gr_cond_str = " and eo.status <> 'L' and eo.status <> 'Q' and eo.status <> 'A' and eo.status <> 'R' and eo.status <> 'S' and eo.status <> 'D' ";
+                rep_gr_cond_str = " and ((eo.status <> 'L' and eo.status <> 'Q' and eo.status <> 'A' and eo.status <> 'R' and eo.status <> 'S' and eo.status <> 'D') or eo.status is null) ";
             }
             else if (rep_group == 1)
             {
@@ -207,7 +207,7 @@ CreativeCompleted, CreativeReceived, Approved, SToPrint, Printing, Bindery,Creat
             if (rep_gr == 0)
             {
                 // all
-                rep_gr_cond_str = " and eco.status <> 'L' and eco.status <> 'Q' and eco.status <> 'A' and eco.status <> 'R' and eco.status <> 'S' and eco.status <> 'D' ";
+                rep_gr_cond_str = " and ((eco.status <> 'L' and eco.status <> 'Q' and eco.status <> 'A' and eco.status <> 'R' and eco.status <> 'S' and eco.status <> 'D') or eco.status is null) ";
             }
             else if (rep_gr == 1)
             {

@@ -136,7 +136,7 @@ namespace VELNOZO.CRM.Utils
             string repgroupcondstr = "";
             if (report_group == 0)
             {
-                repgroupcondstr = " and eco.status <> 'L' and eco.status <> 'Q' and eco.status <> 'A' and eco.status <> 'R' and eco.status <> 'S' and eco.status <> 'D' ";
+                repgroupcondstr = " and ((eco.status <> 'L' and eco.status <> 'Q' and eco.status <> 'A' and eco.status <> 'R' and eco.status <> 'S' and eco.status <> 'D') or eco.status is null) ";
             }
             else if (report_group == 1)
             {
@@ -235,7 +235,7 @@ namespace VELNOZO.CRM.Utils
             string repgroupcondstr = "";
             if (report_group == 0)
             {
-                repgroupcondstr = " and eco.status <> 'L' and eco.status <> 'Q' and eco.status <> 'A' and eco.status <> 'R' and eco.status <> 'S' and eco.status <> 'D' ";
+                repgroupcondstr = " and ((eco.status <> 'L' and eco.status <> 'Q' and eco.status <> 'A' and eco.status <> 'R' and eco.status <> 'S' and eco.status <> 'D') or eco.status is null) ";
             }
             else if (report_group == 1)
             {
@@ -339,7 +339,7 @@ namespace VELNOZO.CRM.Utils
             string repgroupcondstr = "";
             if (report_group == 0)
             {
-                repgroupcondstr = " and eco.status <> 'L' and eco.status <> 'Q' and eco.status <> 'A' and eco.status <> 'R' and eco.status <> 'S' and eco.status <> 'D' ";
+                repgroupcondstr = " and ((eco.status <> 'L' and eco.status <> 'Q' and eco.status <> 'A' and eco.status <> 'R' and eco.status <> 'S' and eco.status <> 'D') or eco.status is null) ";
             }
             else if (report_group == 1)
             {

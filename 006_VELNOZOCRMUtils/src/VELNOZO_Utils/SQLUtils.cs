@@ -321,7 +321,7 @@ where ea.Year = @p_year and ea.active = 'Y' @mailing_cond_str @user_cond_str  @c
             if (rep_gr == 0)
             {
                 rep_group_cond_str = " and " +
-                    " eo.status <> 'L' and eo.status <> 'Q' and eo.status <> 'A' and eo.status <> 'R' and eo.status <> 'S' and eo.status <> 'D' ";
+                    " ((eo.status <> 'L' and eo.status <> 'Q' and eo.status <> 'A' and eo.status <> 'R' and eo.status <> 'S' and eo.status <> 'D') or eo.status is null) ";
             }
 
             else if (rep_gr == 1)

@@ -149,14 +149,14 @@ left join envelope_order eo on eo.order_num = ed.DocketOrderID and ed.DocketMail
 --and ed.DocketOrderID = (select MAX(id) from envelope_order where ed.DocketOrderID = order_num)
 left join envelope_order_area eoa on eoa.order_id = ed.DocketOrderID and eoa.mailing_id = ed.DocketMailingID
 left join envelope_area ea on ea.id = eoa.area_id
-left join envelope_release_schedule ers on ers.mailing_id = eo.mailing_id and ers.campaign = ea.campaign @FDatecondstr @TDatecondstr
+left join envelope_release_schedule ers on ers.mailing_id = eo.mailing_id and ers.campaign = ea.campaign
 left join EnvelopeDocketStatus eds on ed.DocketNumber = eds.DocketID
 and eds.ID = (SELECT MAX(EnvelopeDocketStatus.ID) AS DDD  FROM EnvelopeDocketStatus where ed.DocketNumber = DocketID)
 left join envelope_stock est on est.id = ed.StockID
 left join envelope_docket_inventory edi on edi.DocketID = ed.DocketNumber
 left join salesheader sh on sh.id = header_id
 left join contactdetails cd on cd.id = lead_id
-where ((eo.status <> 'C' and eo.status <> 'L' and eo.status <> 'Q' and eo.status <> 'A' and eo.status <> 'R' and eo.status <> 'S' and eo.status <> 'D'  ) or eo.status is null) @mailingcondstr @campcondstr @panelcondstr @filtercondstr  
+where ((eo.status <> 'C' and eo.status <> 'L' and eo.status <> 'Q' and eo.status <> 'A' and eo.status <> 'R' and eo.status <> 'S' and eo.status <> 'D'  ) or eo.status is null) @FDatecondstr @TDatecondstr @mailingcondstr @campcondstr @panelcondstr @filtercondstr  
 group by ed.jira_id,ed.DocketOrderID, ed.DocketNumber, ea.campaign, ed.Inventory, ed.PrevDockNum, ed.DocketMailingID, ed.NonActive, eds.OnProof,est.description, est.size, eds.Approved, eds.bindery, eds.CreativeCompleted, eds.CreativeRevision, eds.CreativeReceived, eds.SToPrint, eds.Printing, eds.OperationDate, eds.ApprToPrint, eds.Mailed, eds.DelVer order by CompanyName, ed.DocketNumber";
 
 

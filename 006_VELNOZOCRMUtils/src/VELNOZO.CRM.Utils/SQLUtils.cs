@@ -155,13 +155,13 @@ namespace VELNOZO.CRM.Utils
 "c.statusName, ec.Name, eco.rate, eco.tax,\r\n\r\n" +
 "case when eco.flag = 2 then sum(isnull(ea.circulation,0) + isnull(ea.circulationapt,0)) * eco.rate when eco.flag = 0 then sum(isnull(ea.circulationapt,0)) * eco.rate when eco.flag = 1 then sum(isnull(ea.circulation,0)) * eco.rate end  as SubT,\r\n" +
 "case when eco.flag = 2 then sum(isnull(ea.circulation,0) + isnull(ea.circulationapt,0)) when eco.flag = 0 then sum(isnull(ea.circulationapt,0)) when eco.flag = 1 then sum(isnull(ea.circulation,0)) end as QTY, \r\n" +
-"case when eco.flag = 2 then ((sum(ea.circulation + ea.circulationAPT) * eco.Rate) * eco.tax) / 100 \r\n" +
-"when eco.flag = 0 then ((sum(ea.circulationAPT) * eco.Rate) * eco.tax) / 100 \r\n" +
-"when eco.flag = 1 then ((sum(ea.circulation) * eco.Rate) * eco.tax) / 100 \r\n" +
+"case when eco.flag = 2 then ((sum(isnull(ea.circulation,0) + isnull(ea.circulationAPT,0)) * eco.Rate) * eco.tax) / 100 \r\n" +
+"when eco.flag = 0 then ((sum(isnull(ea.circulationAPT,0)) * eco.Rate) * eco.tax) / 100 \r\n" +
+"when eco.flag = 1 then ((sum(isnull(ea.circulation,0)) * eco.Rate) * eco.tax) / 100 \r\n" +
 "end as HST,\r\n" +
-"case when eco.flag = 2 then (sum(ea.circulation + ea.circulationAPT) * eco.Rate) + (((sum(ea.circulation + ea.circulationAPT) * eco.Rate) * eco.tax) / 100) \r\n" +
-"when eco.flag = 0 then (sum(ea.circulationApt) * eco.Rate) + (((sum(ea.circulationAPT) * eco.Rate) * eco.tax) / 100) \r\n" +
-"when eco.flag = 1 then (sum(ea.circulation) * eco.Rate) + (((sum(ea.circulation) * eco.Rate) * eco.tax) / 100) \r\n" +
+"case when eco.flag = 2 then (sum(isnull(ea.circulation,0) + isnull(ea.circulationAPT,0)) * eco.Rate) + (((sum(isnull(ea.circulation,0) + isnull(ea.circulationAPT,0)) * eco.Rate) * eco.tax) / 100) \r\n" +
+"when eco.flag = 0 then (sum(isnull(ea.circulationApt,0)) * eco.Rate) + (((sum(isnull(ea.circulationAPT,0)) * eco.Rate) * eco.tax) / 100) \r\n" +
+"when eco.flag = 1 then (sum(isnull(ea.circulation,0)) * eco.Rate) + (((sum(isnull(ea.circulation,0)) * eco.Rate) * eco.tax) / 100) \r\n" +
 "end as Total,\r\n" +
 "ea.campaign,  cast(ect.Name as varchar(200)) as CoverType, cast(do.Name as varchar(200)) as designOpt, eco.ArtworkRate, ppn.name as promocode  \r\n\r\n" +
 
@@ -254,13 +254,13 @@ namespace VELNOZO.CRM.Utils
 "c.statusName, ec.Name, eco.rate, eco.tax,\r\n\r\n" +
 "case when eco.flag = 2 then sum(isnull(ea.circulation,0) + isnull(ea.circulationapt,0)) * eco.rate when eco.flag = 0 then sum(isnull(ea.circulationapt,0)) * eco.rate when eco.flag = 1 then sum(isnull(ea.circulation,0)) * eco.rate end  as SubT,\r\n" +
 "case when eco.flag = 2 then sum(isnull(ea.circulation,0) + isnull(ea.circulationapt,0)) when eco.flag = 0 then sum(isnull(ea.circulationapt,0)) when eco.flag = 1 then sum(isnull(ea.circulation,0)) end as QTY, \r\n" +
-"case when eco.flag = 2 then ((sum(ea.circulation + ea.circulationAPT) * eco.Rate) * eco.tax) / 100 \r\n" +
-"when eco.flag = 0 then ((sum(ea.circulationAPT) * eco.Rate) * eco.tax) / 100 \r\n" +
-"when eco.flag = 1 then ((sum(ea.circulation) * eco.Rate) * eco.tax) / 100 \r\n" +
+"case when eco.flag = 2 then ((sum(isnull(ea.circulation,0) + isnull(ea.circulationAPT,0)) * eco.Rate) * eco.tax) / 100 \r\n" +
+"when eco.flag = 0 then ((sum(isnull(ea.circulationAPT,0)) * eco.Rate) * eco.tax) / 100 \r\n" +
+"when eco.flag = 1 then ((sum(isnull(ea.circulation,0)) * eco.Rate) * eco.tax) / 100 \r\n" +
 "end as HST,\r\n" +
-"case when eco.flag = 2 then (sum(ea.circulation + ea.circulationAPT) * eco.Rate) + (((sum(ea.circulation + ea.circulationAPT) * eco.Rate) * eco.tax) / 100) \r\n" +
-"when eco.flag = 0 then (sum(ea.circulationApt) * eco.Rate) + (((sum(ea.circulationAPT) * eco.Rate) * eco.tax) / 100) \r\n" +
-"when eco.flag = 1 then (sum(ea.circulation) * eco.Rate) + (((sum(ea.circulation) * eco.Rate) * eco.tax) / 100) \r\n" +
+"case when eco.flag = 2 then (sum(isnull(ea.circulation,0) + isnull(ea.circulationAPT,0)) * eco.Rate) + (((sum(isnull(ea.circulation,0) + isnull(ea.circulationAPT,0)) * eco.Rate) * eco.tax) / 100) \r\n" +
+"when eco.flag = 0 then (sum(isnull(ea.circulationApt,0)) * eco.Rate) + (((sum(isnull(ea.circulationAPT,0)) * eco.Rate) * eco.tax) / 100) \r\n" +
+"when eco.flag = 1 then (sum(isnull(ea.circulation,0)) * eco.Rate) + (((sum(isnull(ea.circulation,0)) * eco.Rate) * eco.tax) / 100) \r\n" +
 "end as Total,\r\n" +
 "ea.campaign, cast(ect.Name as varchar(200)) as CoverType, cast(do.Name as varchar(200)) as designOpt, eco.ArtworkRate, ppn.name as promocode \r\n\r\n" +
 
@@ -360,13 +360,13 @@ namespace VELNOZO.CRM.Utils
 "c.statusName, ec.Name, eco.rate, eco.tax,\r\n\r\n" +
 "case when eco.flag = 2 then sum(isnull(ea.circulation,0) + isnull(ea.circulationapt,0)) * eco.rate when eco.flag = 0 then sum(isnull(ea.circulationapt,0)) * eco.rate when eco.flag = 1 then sum(isnull(ea.circulation,0)) * eco.rate end  as SubT,\r\n" +
 "case when eco.flag = 2 then sum(isnull(ea.circulation,0) + isnull(ea.circulationapt,0)) when eco.flag = 0 then sum(isnull(ea.circulationapt,0)) when eco.flag = 1 then sum(isnull(ea.circulation,0)) end as QTY, \r\n" +
-"case when eco.flag = 2 then ((sum(ea.circulation + ea.circulationAPT) * eco.Rate) * eco.tax) / 100 \r\n" +
-"when eco.flag = 0 then ((sum(ea.circulationAPT) * eco.Rate) * eco.tax) / 100 \r\n" +
-"when eco.flag = 1 then ((sum(ea.circulation) * eco.Rate) * eco.tax) / 100 \r\n" +
+"case when eco.flag = 2 then ((sum(isnull(ea.circulation,0) + isnull(ea.circulationAPT,0)) * eco.Rate) * eco.tax) / 100 \r\n" +
+"when eco.flag = 0 then ((sum(isnull(ea.circulationAPT,0)) * eco.Rate) * eco.tax) / 100 \r\n" +
+"when eco.flag = 1 then ((sum(isnull(ea.circulation,0)) * eco.Rate) * eco.tax) / 100 \r\n" +
 "end as HST,\r\n" +
-"case when eco.flag = 2 then (sum(ea.circulation + ea.circulationAPT) * eco.Rate) + (((sum(ea.circulation + ea.circulationAPT) * eco.Rate) * eco.tax) / 100) \r\n" +
-"when eco.flag = 0 then (sum(ea.circulationApt) * eco.Rate) + (((sum(ea.circulationAPT) * eco.Rate) * eco.tax) / 100) \r\n" +
-"when eco.flag = 1 then (sum(ea.circulation) * eco.Rate) + (((sum(ea.circulation) * eco.Rate) * eco.tax) / 100) \r\n" +
+"case when eco.flag = 2 then (sum(isnull(ea.circulation,0) + isnull(ea.circulationAPT,0)) * eco.Rate) + (((sum(isnull(ea.circulation,0) + isnull(ea.circulationAPT,0)) * eco.Rate) * eco.tax) / 100) \r\n" +
+"when eco.flag = 0 then (sum(isnull(ea.circulationApt,0)) * eco.Rate) + (((sum(isnull(ea.circulationAPT,0)) * eco.Rate) * eco.tax) / 100) \r\n" +
+"when eco.flag = 1 then (sum(isnull(ea.circulation,0)) * eco.Rate) + (((sum(isnull(ea.circulation,0)) * eco.Rate) * eco.tax) / 100) \r\n" +
 "end as Total,\r\n\r\n" +
 "Year(em.date) as MailingYear, case when MONTH(em.date) = 1 then  'January' \r\n" +
 "when MONTH(em.date) = 2 then  'February' when MONTH(em.date) = 3 then  'March' \r\n" +

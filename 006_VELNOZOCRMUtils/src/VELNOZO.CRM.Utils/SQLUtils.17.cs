@@ -592,7 +592,7 @@ namespace VELNOZO.CRM.Utils
             {
                 res = "Approved";
             }
-                 else if (approved == "True" && (adm_pros == "True" || apprtoprint == "True") && senttoprint != "True" && printing != "True" && bindery != "True" && mailed != "True" && delver != "True")
+                 else if (approved == "True" && ((adm_pros == "True") != (apprtoprint == "True")) && senttoprint != "True" && printing != "True" && bindery != "True" && mailed != "True" && delver != "True")
             {
                 res = "Ready To Print";
             }

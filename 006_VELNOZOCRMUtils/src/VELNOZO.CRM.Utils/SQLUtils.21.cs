@@ -34,7 +34,7 @@ then 'On Proof Depending'
 when (eds.CreativeRevision <> 1 or eds.CreativeRevision = 1) and (eds.OnProof <> 1 or eds.OnProof = 1) and eds.Approved = 1 and (eds.CreativeCompleted <> 1 or eds.CreativeCompleted is null) and (eds.Stoprint <> 1 or eds.SToPrint is null) and (eds.Printing <> 1 or eds.Printing is null) and (eds.Bindery <> 1 or eds.Bindery is null) and (eds.apprtoprint <> 1 or eds.ApprToPrint is null) and (eds.mailed <> 1 or eds.Mailed is null) and (eds.delver <> 1 or eds.DelVer is null) 
 then 'Approved'
 
-when (eds.CreativeRevision <> 1 or eds.CreativeRevision = 1) and (eds.OnProof <> 1 or eds.OnProof = 1) and eds.Approved = 1 and (eds.CreativeCompleted = 1 or eds.apprtoprint = 1) and (eds.Stoprint <> 1 or eds.SToPrint is null) and (eds.Printing <> 1 or eds.Printing is null) and (eds.Bindery <> 1 or eds.Bindery is null) and (eds.mailed <> 1 or eds.Mailed is null) and (eds.delver <> 1 or eds.DelVer is null) 
+when (eds.CreativeRevision <> 1 or eds.CreativeRevision = 1) and (eds.OnProof <> 1 or eds.OnProof = 1) and eds.Approved = 1 and (eds.CreativeCompleted = 1 or eds.apprtoprint = 1) and (eds.CreativeCompleted <> 1 or eds.CreativeCompleted is null or eds.apprtoprint <> 1 or eds.ApprToPrint is null) and (eds.Stoprint <> 1 or eds.SToPrint is null) and (eds.Printing <> 1 or eds.Printing is null) and (eds.Bindery <> 1 or eds.Bindery is null) and (eds.mailed <> 1 or eds.Mailed is null) and (eds.delver <> 1 or eds.DelVer is null) 
 then 'Ready To Print'
 
 when (eds.CreativeRevision <> 1 or eds.CreativeRevision = 1) and (eds.OnProof <> 1 or eds.OnProof = 1) and eds.Approved = 1 and eds.CreativeCompleted = 1 and eds.apprtoprint = 1 and (eds.Stoprint <> 1 or eds.SToPrint is null) and (eds.Printing <> 1 or eds.Printing is null) and (eds.Bindery <> 1 or eds.Bindery is null) and (eds.mailed <> 1 or eds.Mailed is null) and (eds.delver <> 1 or eds.DelVer is null) 
@@ -133,7 +133,7 @@ order by eo.mailing_id ";
 
         item.DocketStatus = dt.Rows[i]["DockStatus"].ToString();
         item.CompanyName = dt.Rows[i]["companyname"].ToString();
-        item.AssignTo = Convert.ToInt32(dt.Rows[i]["assignedto"].ToString());
+        item.AssignTo = dt.Rows[i]["assignedto"] == DBNull.Value ? 0 : Convert.ToInt32(dt.Rows[i]["assignedto"].ToString());
         item.Product = dt.Rows[i]["Descr"].ToString();
         item.DocketNum = dt.Rows[i]["DocketNumber"].ToString();
         item.DocketStatus = dt.Rows[i]["DockStatus"].ToString();
@@ -165,7 +165,7 @@ order by eo.mailing_id ";
         if (mdi == 1)
         {
           item_result.Details = new List<WebDetailsData>();
-          List<TempEnvData> temped = obj.Where(p => p.Name.ToUpper() == item_result.Name.ToUpper() && p.AssignTo == user_id).ToList();
+          List<TempEnvData> temped = line.Where(p => p.Name.ToUpper() == item_result.Name.ToUpper() && p.AssignTo == user_id).ToList();
           for (int i1 = 0; i1 < temped.Count; i1++)
           {
             WebDetailsData rowno = new WebDetailsData();

@@ -30,9 +30,9 @@ namespace VELNOZO.CRM.Utils
 
             string sqlstr = "select distinct eco.mailing_id, em.code,  eco.cover_id, ec.Name, ea.zone as zones, case when flag = 2 then sum(isnull(ea.circulation,0) + isnull(ea.circulationapt,0)) when flag = 0 then sum(isnull(ea.circulationapt,0)) when flag = 1 then sum(isnull(ea.circulation,0)) end as QTY,  ea.campaign, eco.rate,\r\n" +
 "case when flag = 2 then sum(isnull(ea.circulation,0) + isnull(ea.circulationapt,0)) * eco.rate when flag = 0 then sum(isnull(ea.circulationapt,0)) * eco.rate when flag = 1 then sum(isnull(ea.circulation,0)) * eco.rate end  as SubT,\r\n\r\n" +
-"case when flag = 2 then((sum(isnull(ea.circulation,0) + isnull(ea.circulationAPT,0)) * eco.rate) / (sum(isnull(ea.circulation,0) + isnull(ea.circulationAPT,0))) * 1000) \r\n\r\n" +
-"when flag = 0 then((sum(isnull(ea.circulationAPT,0)) * eco.rate) / sum(IsNull(ea.circulationAPT, 0)) * 1000 )\r\n\r\n" +
-"when flag = 1 then((sum(isnull(ea.circulation,0)) * eco.rate) / sum(IsNull(ea.circulation, 0)) * 1000 )\r\n\r\n" +
+"case when flag = 2 then((sum(isnull(ea.circulation,0) + isnull(ea.circulationAPT,0)) * eco.rate) / nullif(sum(isnull(ea.circulation,0) + isnull(ea.circulationAPT,0)), 0) * 1000) \r\n\r\n" +
+"when flag = 0 then((sum(isnull(ea.circulationAPT,0)) * eco.rate) / nullif(sum(IsNull(ea.circulationAPT, 0)), 0) * 1000 )\r\n\r\n" +
+"when flag = 1 then((sum(isnull(ea.circulation,0)) * eco.rate) / nullif(sum(IsNull(ea.circulation, 0)), 0) * 1000 )\r\n\r\n" +
 "end as Rev\r\n\r\n\r\n" +
 "into unstuffcoversorder1 from envelope_cover_order eco\r\n\r\n" +
 "left join envelope_mailing em on em.id = eco.mailing_id\r\n" +
@@ -73,9 +73,9 @@ namespace VELNOZO.CRM.Utils
 
             string sqlstr = "select distinct eco.mailing_id, em.code,  eco.cover_id, ec.Name, ea.zone as zones, case when flag = 2 then sum(isnull(ea.circulation,0) + isnull(ea.circulationapt,0)) when flag = 0 then sum(isnull(ea.circulationapt,0)) when flag = 1 then sum(isnull(ea.circulation,0)) end as QTY,  ea.campaign, eco.rate,\r\n" +
 "case when flag = 2 then sum(isnull(ea.circulation,0) + isnull(ea.circulationapt,0)) * eco.rate when flag = 0 then sum(isnull(ea.circulationapt,0)) * eco.rate when flag = 1 then sum(isnull(ea.circulation,0)) * eco.rate end  as SubT,\r\n\r\n" +
-"case when flag = 2 then((sum(isnull(ea.circulation,0) + isnull(ea.circulationAPT,0)) * eco.rate) / (sum(isnull(ea.circulation,0) + isnull(ea.circulationAPT,0))) * 1000) \r\n\r\n" +
-"when flag = 0 then((sum(isnull(ea.circulationAPT,0)) * eco.rate) / sum(IsNull(ea.circulationAPT, 0)) * 1000 )\r\n\r\n" +
-"when flag = 1 then((sum(isnull(ea.circulation,0)) * eco.rate) / sum(IsNull(ea.circulation, 0)) * 1000 )\r\n\r\n" +
+"case when flag = 2 then((sum(isnull(ea.circulation,0) + isnull(ea.circulationAPT,0)) * eco.rate) / nullif(sum(isnull(ea.circulation,0) + isnull(ea.circulationAPT,0)), 0) * 1000) \r\n\r\n" +
+"when flag = 0 then((sum(isnull(ea.circulationAPT,0)) * eco.rate) / nullif(sum(IsNull(ea.circulationAPT, 0)), 0) * 1000 )\r\n\r\n" +
+"when flag = 1 then((sum(isnull(ea.circulation,0)) * eco.rate) / nullif(sum(IsNull(ea.circulation, 0)), 0) * 1000 )\r\n\r\n" +
 "end as Rev\r\n\r\n\r\n" +
 "into unstuffcoversorder1 from envelope_cover_order eco\r\n\r\n" +
 "left join envelope_mailing em on em.id = eco.mailing_id\r\n" +
@@ -136,7 +136,7 @@ namespace VELNOZO.CRM.Utils
             string repgroupcondstr = "";
             if (report_group == 0)
             {
-                repgroupcondstr = " and eco.status <> 'L' and eco.status <> 'Q' and eco.status <> 'A' and eco.status <> 'R' and eco.status <> 'S' and eco.status <> 'D' ";
+                repgroupcondstr = " and ((eco.status <> 'L' and eco.status <> 'Q' and eco.status <> 'A' and eco.status <> 'R' and eco.status <> 'S' and eco.status <> 'D') or eco.status is null) ";
             }
             else if (report_group == 1)
             {
@@ -155,13 +155,13 @@ namespace VELNOZO.CRM.Utils
 "c.statusName, ec.Name, eco.rate, eco.tax,\r\n\r\n" +
 "case when eco.flag = 2 then sum(isnull(ea.circulation,0) + isnull(ea.circulationapt,0)) * eco.rate when eco.flag = 0 then sum(isnull(ea.circulationapt,0)) * eco.rate when eco.flag = 1 then sum(isnull(ea.circulation,0)) * eco.rate end  as SubT,\r\n" +
 "case when eco.flag = 2 then sum(isnull(ea.circulation,0) + isnull(ea.circulationapt,0)) when eco.flag = 0 then sum(isnull(ea.circulationapt,0)) when eco.flag = 1 then sum(isnull(ea.circulation,0)) end as QTY, \r\n" +
-"case when eco.flag = 2 then ((sum(ea.circulation + ea.circulationAPT) * eco.Rate) * eco.tax) / 100 \r\n" +
-"when eco.flag = 0 then ((sum(ea.circulationAPT) * eco.Rate) * eco.tax) / 100 \r\n" +
-"when eco.flag = 1 then ((sum(ea.circulation) * eco.Rate) * eco.tax) / 100 \r\n" +
+"case when eco.flag = 2 then ((sum(isnull(ea.circulation,0) + isnull(ea.circulationAPT,0)) * eco.Rate) * eco.tax) / 100 \r\n" +
+"when eco.flag = 0 then ((sum(isnull(ea.circulationAPT,0)) * eco.Rate) * eco.tax) / 100 \r\n" +
+"when eco.flag = 1 then ((sum(isnull(ea.circulation,0)) * eco.Rate) * eco.tax) / 100 \r\n" +
 "end as HST,\r\n" +
-"case when eco.flag = 2 then (sum(ea.circulation + ea.circulationAPT) * eco.Rate) + (((sum(ea.circulation + ea.circulationAPT) * eco.Rate) * eco.tax) / 100) \r\n" +
-"when eco.flag = 0 then (sum(ea.circulationApt) * eco.Rate) + (((sum(ea.circulationAPT) * eco.Rate) * eco.tax) / 100) \r\n" +
-"when eco.flag = 1 then (sum(ea.circulation) * eco.Rate) + (((sum(ea.circulation) * eco.Rate) * eco.tax) / 100) \r\n" +
+"case when eco.flag = 2 then (sum(isnull(ea.circulation,0) + isnull(ea.circulationAPT,0)) * eco.Rate) + (((sum(isnull(ea.circulation,0) + isnull(ea.circulationAPT,0)) * eco.Rate) * eco.tax) / 100) \r\n" +
+"when eco.flag = 0 then (sum(isnull(ea.circulationApt,0)) * eco.Rate) + (((sum(isnull(ea.circulationAPT,0)) * eco.Rate) * eco.tax) / 100) \r\n" +
+"when eco.flag = 1 then (sum(isnull(ea.circulation,0)) * eco.Rate) + (((sum(isnull(ea.circulation,0)) * eco.Rate) * eco.tax) / 100) \r\n" +
 "end as Total,\r\n" +
 "ea.campaign,  cast(ect.Name as varchar(200)) as CoverType, cast(do.Name as varchar(200)) as designOpt, eco.ArtworkRate, ppn.name as promocode  \r\n\r\n" +
 
@@ -235,7 +235,7 @@ namespace VELNOZO.CRM.Utils
             string repgroupcondstr = "";
             if (report_group == 0)
             {
-                repgroupcondstr = " and eco.status <> 'L' and eco.status <> 'Q' and eco.status <> 'A' and eco.status <> 'R' and eco.status <> 'S' and eco.status <> 'D' ";
+                repgroupcondstr = " and ((eco.status <> 'L' and eco.status <> 'Q' and eco.status <> 'A' and eco.status <> 'R' and eco.status <> 'S' and eco.status <> 'D') or eco.status is null) ";
             }
             else if (report_group == 1)
             {
@@ -254,13 +254,13 @@ namespace VELNOZO.CRM.Utils
 "c.statusName, ec.Name, eco.rate, eco.tax,\r\n\r\n" +
 "case when eco.flag = 2 then sum(isnull(ea.circulation,0) + isnull(ea.circulationapt,0)) * eco.rate when eco.flag = 0 then sum(isnull(ea.circulationapt,0)) * eco.rate when eco.flag = 1 then sum(isnull(ea.circulation,0)) * eco.rate end  as SubT,\r\n" +
 "case when eco.flag = 2 then sum(isnull(ea.circulation,0) + isnull(ea.circulationapt,0)) when eco.flag = 0 then sum(isnull(ea.circulationapt,0)) when eco.flag = 1 then sum(isnull(ea.circulation,0)) end as QTY, \r\n" +
-"case when eco.flag = 2 then ((sum(ea.circulation + ea.circulationAPT) * eco.Rate) * eco.tax) / 100 \r\n" +
-"when eco.flag = 0 then ((sum(ea.circulationAPT) * eco.Rate) * eco.tax) / 100 \r\n" +
-"when eco.flag = 1 then ((sum(ea.circulation) * eco.Rate) * eco.tax) / 100 \r\n" +
+"case when eco.flag = 2 then ((sum(isnull(ea.circulation,0) + isnull(ea.circulationAPT,0)) * eco.Rate) * eco.tax) / 100 \r\n" +
+"when eco.flag = 0 then ((sum(isnull(ea.circulationAPT,0)) * eco.Rate) * eco.tax) / 100 \r\n" +
+"when eco.flag = 1 then ((sum(isnull(ea.circulation,0)) * eco.Rate) * eco.tax) / 100 \r\n" +
 "end as HST,\r\n" +
-"case when eco.flag = 2 then (sum(ea.circulation + ea.circulationAPT) * eco.Rate) + (((sum(ea.circulation + ea.circulationAPT) * eco.Rate) * eco.tax) / 100) \r\n" +
-"when eco.flag = 0 then (sum(ea.circulationApt) * eco.Rate) + (((sum(ea.circulationAPT) * eco.Rate) * eco.tax) / 100) \r\n" +
-"when eco.flag = 1 then (sum(ea.circulation) * eco.Rate) + (((sum(ea.circulation) * eco.Rate) * eco.tax) / 100) \r\n" +
+"case when eco.flag = 2 then (sum(isnull(ea.circulation,0) + isnull(ea.circulationAPT,0)) * eco.Rate) + (((sum(isnull(ea.circulation,0) + isnull(ea.circulationAPT,0)) * eco.Rate) * eco.tax) / 100) \r\n" +
+"when eco.flag = 0 then (sum(isnull(ea.circulationApt,0)) * eco.Rate) + (((sum(isnull(ea.circulationAPT,0)) * eco.Rate) * eco.tax) / 100) \r\n" +
+"when eco.flag = 1 then (sum(isnull(ea.circulation,0)) * eco.Rate) + (((sum(isnull(ea.circulation,0)) * eco.Rate) * eco.tax) / 100) \r\n" +
 "end as Total,\r\n" +
 "ea.campaign, cast(ect.Name as varchar(200)) as CoverType, cast(do.Name as varchar(200)) as designOpt, eco.ArtworkRate, ppn.name as promocode \r\n\r\n" +
 
@@ -339,7 +339,7 @@ namespace VELNOZO.CRM.Utils
             string repgroupcondstr = "";
             if (report_group == 0)
             {
-                repgroupcondstr = " and eco.status <> 'L' and eco.status <> 'Q' and eco.status <> 'A' and eco.status <> 'R' and eco.status <> 'S' and eco.status <> 'D' ";
+                repgroupcondstr = " and ((eco.status <> 'L' and eco.status <> 'Q' and eco.status <> 'A' and eco.status <> 'R' and eco.status <> 'S' and eco.status <> 'D') or eco.status is null) ";
             }
             else if (report_group == 1)
             {
@@ -360,13 +360,13 @@ namespace VELNOZO.CRM.Utils
 "c.statusName, ec.Name, eco.rate, eco.tax,\r\n\r\n" +
 "case when eco.flag = 2 then sum(isnull(ea.circulation,0) + isnull(ea.circulationapt,0)) * eco.rate when eco.flag = 0 then sum(isnull(ea.circulationapt,0)) * eco.rate when eco.flag = 1 then sum(isnull(ea.circulation,0)) * eco.rate end  as SubT,\r\n" +
 "case when eco.flag = 2 then sum(isnull(ea.circulation,0) + isnull(ea.circulationapt,0)) when eco.flag = 0 then sum(isnull(ea.circulationapt,0)) when eco.flag = 1 then sum(isnull(ea.circulation,0)) end as QTY, \r\n" +
-"case when eco.flag = 2 then ((sum(ea.circulation + ea.circulationAPT) * eco.Rate) * eco.tax) / 100 \r\n" +
-"when eco.flag = 0 then ((sum(ea.circulationAPT) * eco.Rate) * eco.tax) / 100 \r\n" +
-"when eco.flag = 1 then ((sum(ea.circulation) * eco.Rate) * eco.tax) / 100 \r\n" +
+"case when eco.flag = 2 then ((sum(isnull(ea.circulation,0) + isnull(ea.circulationAPT,0)) * eco.Rate) * eco.tax) / 100 \r\n" +
+"when eco.flag = 0 then ((sum(isnull(ea.circulationAPT,0)) * eco.Rate) * eco.tax) / 100 \r\n" +
+"when eco.flag = 1 then ((sum(isnull(ea.circulation,0)) * eco.Rate) * eco.tax) / 100 \r\n" +
 "end as HST,\r\n" +
-"case when eco.flag = 2 then (sum(ea.circulation + ea.circulationAPT) * eco.Rate) + (((sum(ea.circulation + ea.circulationAPT) * eco.Rate) * eco.tax) / 100) \r\n" +
-"when eco.flag = 0 then (sum(ea.circulationApt) * eco.Rate) + (((sum(ea.circulationAPT) * eco.Rate) * eco.tax) / 100) \r\n" +
-"when eco.flag = 1 then (sum(ea.circulation) * eco.Rate) + (((sum(ea.circulation) * eco.Rate) * eco.tax) / 100) \r\n" +
+"case when eco.flag = 2 then (sum(isnull(ea.circulation,0) + isnull(ea.circulationAPT,0)) * eco.Rate) + (((sum(isnull(ea.circulation,0) + isnull(ea.circulationAPT,0)) * eco.Rate) * eco.tax) / 100) \r\n" +
+"when eco.flag = 0 then (sum(isnull(ea.circulationApt,0)) * eco.Rate) + (((sum(isnull(ea.circulationAPT,0)) * eco.Rate) * eco.tax) / 100) \r\n" +
+"when eco.flag = 1 then (sum(isnull(ea.circulation,0)) * eco.Rate) + (((sum(isnull(ea.circulation,0)) * eco.Rate) * eco.tax) / 100) \r\n" +
 "end as Total,\r\n\r\n" +
 "Year(em.date) as MailingYear, case when MONTH(em.date) = 1 then  'January' \r\n" +
 "when MONTH(em.date) = 2 then  'February' when MONTH(em.date) = 3 then  'March' \r\n" +

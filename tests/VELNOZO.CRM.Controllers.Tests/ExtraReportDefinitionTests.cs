@@ -39,7 +39,7 @@ namespace VELNOZO.CRM.Controllers.Tests
         public void Each_rdlc_declares_the_data_sets_and_parameters_its_code_supplies()
         {
             string root = Path.GetFullPath(Path.Combine(Here(), "..", ".."));
-            string code = string.Join("\n", Directory.GetFiles(Path.Combine(root, "001_VELNOZOCRMControllers"), "*.cs", SearchOption.AllDirectories)
+            string code = string.Join("\n", Directory.GetFiles(Path.Combine(root, "VELNOZO.CRM.Controllers"), "*.cs", SearchOption.AllDirectories)
                 .Where(f => !f.Contains("/obj/")).Select(File.ReadAllText));
             foreach (ReportTypes type in DataSet1Reports)
                 Assert.Equal("DataSet1|", Declared(root, ReportFiles.For(type)));
@@ -58,7 +58,7 @@ namespace VELNOZO.CRM.Controllers.Tests
         [Fact]
         public void Individual_flyers_queries_group_by_columns_of_eds()
         {
-            string code = File.ReadAllText(Path.Combine(Here(), "..", "..", "006_VELNOZOCRMUtils", "src", "VELNOZO.CRM.Utils", "SQLUtils.13.cs"));
+            string code = File.ReadAllText(Path.Combine(Here(), "..", "..", "VELNOZO.CRM.Utils", "src", "VELNOZO.CRM.Utils", "SQLUtils.13.cs"));
             string method = Regex.Match(code, @"DataTable GetDataForIndicFlyersFR\((.|\n)*?\n        }").Value;
             Assert.Equal(4, Regex.Matches(method, @"group by [^""]*eds\.DelVer""").Count);
             Assert.DoesNotContain("eds,", method);

@@ -42,7 +42,7 @@ namespace VELNOZO.CRM.Controllers.Tests
             var failures = new List<string>();
             var checkedReports = new HashSet<string>();
             // each controller method that fills a report: the .rdlc it names, the data sources and parameters it sets
-            foreach (string file in Directory.GetFiles(Path.Combine(root, "001_VELNOZOCRMControllers"), "*.cs", SearchOption.AllDirectories).Where(f => !f.Contains("/obj/") && !f.Contains("/bin/")))
+            foreach (string file in Directory.GetFiles(Path.Combine(root, "VELNOZO.CRM.Controllers"), "*.cs", SearchOption.AllDirectories).Where(f => !f.Contains("/obj/") && !f.Contains("/bin/")))
             {
                 foreach (string method in Regex.Split(File.ReadAllText(file), @"\n {8}(?=(?:(?:public|private|protected|internal|static)\s+)*[\w<>\[\],]+\s+\w+\s*\()"))
                 {

@@ -55,7 +55,7 @@ namespace VELNOZO.CRM.Presentation.Tests
         // the flags of the list that the view binds to the attribute
         private static string[] Bound(string view, string attribute, params string[] flags)
         {
-            XDocument doc = XDocument.Load(Path.Combine(Here(), "..", "..", "003_VELNOZOCRMPresentationView", "src", view));
+            XDocument doc = XDocument.Load(Path.Combine(Here(), "..", "..", "VELNOZO.CRM.Presentation.View", "src", view));
             var bound = doc.Descendants().Select(e => (string)e.Attribute(attribute)).Where(v => v != null).ToList();
             return flags.Where(f => bound.Contains("{Binding " + f + "}")).OrderBy(f => f).ToArray();
         }

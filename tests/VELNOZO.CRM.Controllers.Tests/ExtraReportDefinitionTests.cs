@@ -58,7 +58,7 @@ namespace VELNOZO.CRM.Controllers.Tests
         [Fact]
         public void Individual_flyers_queries_group_by_columns_of_eds()
         {
-            string code = File.ReadAllText(Path.Combine(Here(), "..", "..", "VELNOZO.CRM.Utils", "src", "VELNOZO.CRM.Utils", "SQLUtils.13.cs"));
+            string code = File.ReadAllText(Path.Combine(Here(), "..", "..", "VELNOZO.CRM.Utils", "src", "VELNOZO.CRM.Utils", "SQLUtils.IndividualFlyersReport.cs"));
             string method = Regex.Match(code, @"DataTable GetDataForIndicFlyersFR\((.|\n)*?\n        }").Value;
             Assert.Equal(4, Regex.Matches(method, @"group by [^""]*eds\.DelVer""").Count);
             Assert.DoesNotContain("eds,", method);

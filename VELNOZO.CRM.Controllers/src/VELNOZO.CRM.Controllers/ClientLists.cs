@@ -92,8 +92,8 @@ namespace VELNOZO.CRM.Controllers
 
         /// <summary>
         ///     The rows of SQLUtils.GetEnvProdByConditions for the export: User Num from PrevDockNum, Status from the docket
-        ///     status flags (as first-commit GetEnvelopsOrders), Sub Total from the order; a franchise user sees money (ShowFin)
-        ///     only for his division's companies, as the first-commit production queries set ShowFin
+        ///     status flags (as GetEnvelopsOrders reads them), Sub Total from the order; a franchise user sees money (ShowFin)
+        ///     only for his division's companies, as the production queries set ShowFin
         /// </summary>
         public static List<DocketProdView> EnvProdView(DataTable dt, VELNOZO.CRM.Utils.SQLUtils utils, bool is_fr, string user_division)
         {

@@ -1,4 +1,4 @@
-// Completion of the typed data set brateviaDataSet (003 holds the InitVars fragment of its Designer file):
+// Completion of the typed data set brateviaDataSet (brateviaDataSet.Designer.cs holds the InitVars fragment of the generated file):
 // one DataTable per report table, whose columns come from the query that fills it, and the table adapters the reports use.
 using System;
 using System.Data;

@@ -258,7 +258,7 @@ namespace VELNOZO.CRM.Presentation.View
             row.media_dist_subtotal = row.media_dist_qty * row.rate_media_dist;
             row.mobo_subtotal = row.mobo_qty * row.rate_mobo;
             row.fulfillment_subtotal = row.fulfillment_qty * row.rate_fulfillment;
-            // as the first-commit EditIndivMailingRate (Rate Item) and UpdateFinOrderData: solo at the solo rate, the row's
+            // as EditIndivMailingRate (Rate Item) and UpdateFinOrderData take it: solo at the solo rate, the row's
             // subtotal holding its shipping and GIS (UpdateIndivFin saves it as the subtotal and taxes it for the total)
             row.maling_subtotal = row.zsubtotal + row.po_subtotal + row.so_subtotal + row.shipping + row.GIS + row.addr_mail_subtotal
                 + row.media_dist_subtotal + row.mobo_subtotal + row.fulfillment_subtotal;

@@ -188,7 +188,7 @@ namespace VELNOZO.CRM.Presentation.View
         }
 
         // step 2's inventory, banner and quantity handlers act on the lanes tagged with the same docket group: the lane's controls
-        // take its group (the first-commit textBoxGrN handlers, which did it, wait for an XML the wizard no longer keeps)
+        // take its group (the textBoxGrN handlers, which would do it, wait for an XML the wizard does not keep)
         private void GroupTags(int i)
         {
             string group = Lane<TextBox>("textBoxGr", i).Text.Trim().ToUpper();

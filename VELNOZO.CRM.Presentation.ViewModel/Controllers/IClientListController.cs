@@ -5,7 +5,7 @@ using VELNOZO.CRM.Service.Contracts.DTO;
 namespace VELNOZO.CRM.Presentation.ViewModel.Controllers
 {
     /// <summary>
-    /// Client list, leads, sales lists and the order dialogs they open; the other controllers and the 003 dialogs call it.
+    /// Client list, leads, sales lists and the order dialogs they open; the other controllers and the view dialogs call it.
     /// </summary>
     public interface IClientListController
     {

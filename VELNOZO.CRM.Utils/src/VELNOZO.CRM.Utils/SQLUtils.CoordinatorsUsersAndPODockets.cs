@@ -278,7 +278,7 @@ from users u left join mdiVersion m on m.itemValue = u.mdiversion where 1 = 1 ";
 
         #region Envelope orders
         // after an order's contract changed: the solo request dates of its dockets follow the new mailings; the stored
-        // procedure of the method's name, as the first commit's solo-drop methods run theirs (SplitSoloDropBySplittedDrops,
+        // procedure of the method's name, as the solo-drop methods run theirs (SplitSoloDropBySplittedDrops,
         // CreateOrEditSoloDropByListOfDrops, GetDocketDropsfromSoloReqDateTable on the SoloReqdates table)
         public void UpdateSoloreqdatesTableAftereEditContract(int order_num)
         {

@@ -126,7 +126,7 @@ uc.fname + ' ' + uc.lname as Coord, ud.fname + ' ' + ud.lname as DigCoord, u.fna
         {
             SqlCommand cmd = new SqlCommand("update salesheader set DigCoordID = @coord_id, DigCoordName = @name where id in(" + ToIdList(sh_ids) + ")", new SqlConnection(m_conn_str));
             cmd.Parameters.AddWithValue("@coord_id", coord_id);
-            cmd.Parameters.AddWithValue("@name", (object)name ?? "");
+            cmd.Parameters.AddWithValue("@name", name ?? "");
             ExecuteCommand(cmd);
         }
         #endregion

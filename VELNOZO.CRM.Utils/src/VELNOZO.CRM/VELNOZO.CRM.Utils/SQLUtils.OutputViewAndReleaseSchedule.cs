@@ -351,7 +351,7 @@ where mailingyear = " + year.ToString() + @" and rs.active = 'Y' order by pub.na
 
             SqlConnection conn = new SqlConnection(m_conn_str);
             var cmd = new SqlCommand(sqlstr, conn);
-            cmd.Parameters.AddWithValue("@div", (object)div ?? "");
+            cmd.Parameters.AddWithValue("@div", div ?? "");
             SqlDataAdapter da = new SqlDataAdapter(cmd);
             da.Fill(dt_res);
 
@@ -420,7 +420,7 @@ where res.mailingYear = " + year.ToString() + @" @areacond @publcond @divcond an
             SqlConnection conn = new SqlConnection(m_conn_str);
             var cmd = new SqlCommand(sqlstr, conn);
             cmd.Parameters.AddWithValue("@area_filter", area_filter);
-            cmd.Parameters.AddWithValue("@div", (object)div ?? "");
+            cmd.Parameters.AddWithValue("@div", div ?? "");
             SqlDataAdapter da = new SqlDataAdapter(cmd);
             da.Fill(dt_res);
 

@@ -14,7 +14,7 @@ namespace VELNOZO.CRM.Common.Tests
     {
     }
 
-    // a controller as the 001 ones are written: it registers its handler with the Messenger in its constructor
+    // a controller as the CRM's controllers are written: it registers its handler with the Messenger in its constructor
     internal class ScreenController : ControllerBase, IScreenController
     {
         public readonly List<Messages> Handled = new List<Messages>();

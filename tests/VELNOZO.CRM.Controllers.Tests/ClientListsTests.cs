@@ -129,7 +129,7 @@ namespace VELNOZO.CRM.Controllers.Tests
             Assert.Single(service.Calls, m => m.MethodName == "Save");
         }
 
-        // the client card's cover, digital and proposal tabs: the first-commit queries' column names (GetEnvCoverOrders,
+        // the client card's cover, digital and proposal tabs: the queries' column names (GetEnvCoverOrders,
         // GetDigitalOrders, GetQuotesListForCalendar) on the properties the grids bind
         [Fact]
         public void ClientCardTabsMapTheRenamedQueryColumns()

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace VELNOZO.CRM.Controllers.Tests
 {
-    // the Tools / Export rules of issue 31 that run without WPF and a database
+    // the Tools / Export rules that run without WPF and a database
     public class ToolsExportRulesTests
     {
         [Fact]

@@ -40,9 +40,9 @@ namespace VELNOZO.CRM.Tests.Domain
             }
         }
 
-        // the first-commit SQL inserts these tables without a key value (identity columns): EF must not send the key
+        // the CRM's SQL inserts these tables without a key value (identity columns): EF must not send the key
         [Fact]
-        public void Keys_the_first_commit_sql_inserts_without_a_value_are_identity_columns()
+        public void Keys_the_sql_inserts_without_a_value_are_identity_columns()
         {
             XElement ssdl = Part("ssdl");
             XNamespace s = ssdl.Name.Namespace;

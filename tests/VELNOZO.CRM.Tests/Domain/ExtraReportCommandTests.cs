@@ -3,7 +3,7 @@ using Xunit;
 
 namespace VELNOZO.CRM.Tests.Domain
 {
-    // the ExtraMessages reports' commands with the arguments their pickers now give
+    // the ExtraMessages reports' commands with the arguments their pickers give
     public class ExtraReportCommandTests
     {
         private readonly ReportDomainService rds = new ReportDomainService();

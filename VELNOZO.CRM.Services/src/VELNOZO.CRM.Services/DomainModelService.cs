@@ -121,8 +121,8 @@ namespace VELNOZO.CRM.Services
                            LoggedBy = contact.loggedby ?? 0,
                            AppStatus = m.apstatus,
                            Active = m.active,
-                           MeetingResID = (int?)m.meetingresid == null ? -1 : (int)m.meetingresid,
-                           Probability = (int?)m.probability == null ? -1 : (int)m.probability
+                           MeetingResID = m.meetingresid == null ? -1 : (int)m.meetingresid,
+                           Probability = m.probability == null ? -1 : (int)m.probability
                        })
                 .OrderByDescending(x => x.TimeDate).ToList();
 

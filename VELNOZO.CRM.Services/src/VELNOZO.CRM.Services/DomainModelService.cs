@@ -74,8 +74,7 @@ namespace VELNOZO.CRM.Services
 
         public salenote GetSaleNoteById(int note_id)
         {
-            var notes = service.GetEntityById<salenote, int>(note_id);
-            return notes;
+            return service.GetEntityById<salenote, int>(note_id);
         }
 
         public IEnumerable<MeetingDto> GetMeetingsByLeadId(int leadId)

@@ -209,16 +209,14 @@ namespace VELNOZO.CRM.Services
         {
             var sqlUtils = new SQLUtils(m_conn_str_for_adapter);
 
-            decimal amount = sqlUtils.GetArtWorkRateBySalesDetailID(Id);
-            return amount;
+            return sqlUtils.GetArtWorkRateBySalesDetailID(Id);
            
         }
 
         private string GetArtWorkPackageBySalesDetailID(int Id)
         {
             var sqlUtils = new SQLUtils(m_conn_str_for_adapter);
-            string amount = sqlUtils.GetArtWorkPackageBySalesDetailID(Id);
-            return amount;
+            return sqlUtils.GetArtWorkPackageBySalesDetailID(Id);
         }
 
         private BookingTypeDTO GetBookingTypeBySalesDetailID(int Id)
@@ -244,8 +242,7 @@ namespace VELNOZO.CRM.Services
         private decimal GetTaxBySalesDetailID(int Id)
         {
             var sqlUtils = new SQLUtils(m_conn_str_for_adapter);
-            decimal amount = sqlUtils.GetTaxBySalesDetailID(Id);
-            return amount;
+            return sqlUtils.GetTaxBySalesDetailID(Id);
         }
 
         public contactdetail GetContactDetailById(int Id)

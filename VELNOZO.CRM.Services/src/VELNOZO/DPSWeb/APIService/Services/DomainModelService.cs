@@ -411,8 +411,7 @@ namespace VELNOZO.CRM.Services
 
 		public List<publication> GetPublicationsShowToAll()
 		{
-			var result = service.GetBySpecification<publication, int>(p => p.showtoall == "Y").ToList();
-			return result;
+			return service.GetBySpecification<publication, int>(p => p.showtoall == "Y").ToList();
 		}
 
 		public List<publication> GetAllPublications()

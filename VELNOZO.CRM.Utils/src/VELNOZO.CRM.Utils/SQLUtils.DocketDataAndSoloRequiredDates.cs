@@ -355,10 +355,10 @@ where ext.docket_num = @docknumparam order by RN";
                 }
 
 
-                obj.name = dtTemp.Rows[i]["Name"].ToString().ToString();
+                obj.name = dtTemp.Rows[i]["Name"].ToString();
                 try
                 {
-                    obj.Date = Convert.ToDateTime(dtTemp.Rows[i]["date"].ToString().ToString());
+                    obj.Date = Convert.ToDateTime(dtTemp.Rows[i]["date"].ToString());
                 }
                 catch
                 {
@@ -366,7 +366,7 @@ where ext.docket_num = @docknumparam order by RN";
                 }
                 try
                 {
-                    obj.po_ready = Convert.ToDateTime(dtTemp.Rows[i]["PO_Ready"].ToString().ToString());
+                    obj.po_ready = Convert.ToDateTime(dtTemp.Rows[i]["PO_Ready"].ToString());
                 }
                 catch
                 {

@@ -208,7 +208,7 @@ namespace VELNOZO.CRM.Utils
                         }
 
                         en.DropCost = 0.0M;
-                        en.SubTotalWS = (decimal)sub_ws - gis;
+                        en.SubTotalWS = sub_ws - gis;
                         en.Date_created = QueryHelper.ParseDateTimeWithNullDefault(dataTable.Rows[i]["date_created"].ToString());
                         en.Date_modified = QueryHelper.ParseDateTimeWithNullDefault(dataTable.Rows[i]["date_modified"].ToString());
                         en.DocketNum = QueryHelper.ParseIntWithDefault(dataTable.Rows[i]["DocketNumber"].ToString(), 0);

@@ -252,7 +252,7 @@ namespace VELNOZO.CRM.Utils
             int qty = 0;
             try
             {
-                qty = (int)item.QtyPerDocketOrdered;
+                qty = item.QtyPerDocketOrdered;
             }
             catch (Exception) { qty = 0; }
             SQLUtils su = new SQLUtils(m_conn_str);

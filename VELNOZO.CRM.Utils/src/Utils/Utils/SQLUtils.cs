@@ -302,22 +302,22 @@ namespace VELNOZO.CRM.Utils
                 Int32.TryParse(meeting_id, out int_meeting_id);
                 decimal? CustomerAverageSale = null;
                 if (data.Ppr.CustomerAverageSale != null)
-                    CustomerAverageSale = (decimal)data.Ppr.CustomerAverageSale;
+                    CustomerAverageSale = data.Ppr.CustomerAverageSale;
 
                 decimal? CustomerClosePrice = null;
                 if (data.Ppr.CustomerClosePrice != null)
-                    CustomerClosePrice = (decimal)data.Ppr.CustomerClosePrice;
+                    CustomerClosePrice = data.Ppr.CustomerClosePrice;
 
                 decimal? CustomerLeadRequestQuote = null;
                 if (data.Ppr.CustomerLeadRequestQuote != null)
-                    CustomerLeadRequestQuote = (decimal)data.Ppr.CustomerLeadRequestQuote;
+                    CustomerLeadRequestQuote = data.Ppr.CustomerLeadRequestQuote;
 
                 decimal? QuotePrice = null;
                 if (data.Ppr.QuotePrice != null)
-                    QuotePrice = (decimal)data.Ppr.QuotePrice;
+                    QuotePrice = data.Ppr.QuotePrice;
 
-                bool Sold = (bool)data.Ppr.Sold;
-                bool FollowUp = (bool)data.Ppr.FollowUp;
+                bool Sold = data.Ppr.Sold;
+                bool FollowUp = data.Ppr.FollowUp;
                 string MainInterest = data.Ppr.MainInterest;
                 int ResultID = data.Ppr.ResultID;
 

@@ -219,7 +219,7 @@ where em.mailingyear = " + year.ToString() + " and eo.header_id = " + header_id.
                 else
                 {
                     rrr.SubTotal = (decimal)eo.SubTotal;
-                    rrr.GST = (decimal)rrr.SubTotal * rrr.TaxPr / 100;
+                    rrr.GST = rrr.SubTotal * rrr.TaxPr / 100;
                 }
 
 

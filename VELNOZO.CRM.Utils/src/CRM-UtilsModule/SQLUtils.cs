@@ -547,8 +547,7 @@ left join Magazines_Tag mt on mt.ID = rs.MailingTagID
 where mg.mailingyear in (@mailingyears) and mg.mailinggroupid is not null and rs.active = 'Y' @publidparamstr @divparamstr order by display";
 
             sqlcmd = sqlcmd.Replace("@mailingyears", ToIdList(years_str)).Replace("@divparamstr", div_cond).Replace("@publidparamstr", publ_cond);
-            SqlCommand m_cmd = new SqlCommand(sqlcmd);
-            return m_cmd;
+            return new SqlCommand(sqlcmd);
         }
 
         public SqlCommand GetMailingsListByYears(String years_str, int publ_id)
@@ -562,8 +561,7 @@ publications p on p.id = rs.publication_id
 where mg.mailingyear in (@mailingyears) and mg.mailinggroupid is not null and rs.active = 'Y' and rs.publication_id = " + publ_id.ToString() + " order by display";
             sqlcmd = sqlcmd.Replace("@mailingyears", ToIdList(years_str));
 
-            SqlCommand m_cmd = new SqlCommand(sqlcmd);
-            return m_cmd;
+            return new SqlCommand(sqlcmd);
         }
     }
 }

@@ -155,8 +155,7 @@ namespace VELNOZO.CRM.Utils
             var _data = this.GetCoversOrder(mailings);
             MakeUnStuffCoversOrder(_data);
 
-            var _dtbl = MakeCoversOrder(year, camps, show_code);
-            return _dtbl;
+            return MakeCoversOrder(year, camps, show_code);
         }
 
         private System.Data.DataTable MakeCoversOrder(int year, string camp, int show_code)
@@ -217,8 +216,7 @@ namespace VELNOZO.CRM.Utils
             var _data = this.GetCoversOrder(mailings);
             MakeUnStuffCoversOrder(_data);
 
-            var _dtbl = GetFinalCoversProdView(year, camps, type);
-            return _dtbl;
+            return GetFinalCoversProdView(year, camps, type);
         }
 
         public System.Data.DataTable GetCoversDataProdViewNewWithCondition(List<EnvProdViewSelection> conditions, int year, bool IsShowCancelCovers)

@@ -54,8 +54,7 @@ namespace VELNOZO.CRM.Utils
                 }
                 catch
                 {
-                    decimal val = 0;
-                    return val;
+                    return 0;
                 }
             }
             return sub_total;
@@ -93,15 +92,13 @@ namespace VELNOZO.CRM.Utils
             {
                 if(tmpDataTable.Rows[0][0].ToString().Trim() == "")
                 {
-                    decimal val = 0;
-                    return val;
+                    return 0;
                 }
                 return Convert.ToDecimal(tmpDataTable.Rows[0][0].ToString());
             }
             else
             {
-                decimal val = 0;
-                return val;
+                return 0;
             }
         }
         public decimal? GetProductionTotalValues(int prod_id, string field, string type, int sub_id, bool is_fr, string division)
@@ -137,15 +134,13 @@ namespace VELNOZO.CRM.Utils
             {
                 if (tmpDataTable.Rows[0][0].ToString().Trim() == "")
                 {
-                    decimal val = 0;
-                    return val;
+                    return 0;
                 }
                 return Convert.ToDecimal(tmpDataTable.Rows[0][0].ToString());
             }
             else
             {
-                decimal val = 0;
-                return val;
+                return 0;
             }
         }
 
@@ -209,15 +204,13 @@ namespace VELNOZO.CRM.Utils
             {
                 if (tmpDataTable.Rows[0][0].ToString().Trim() == "")
                 {
-                    decimal val = 0;
-                    return val;
+                    return 0;
                 }
                 return Convert.ToDecimal(tmpDataTable.Rows[0][0].ToString());
             }
             else
             {
-                decimal val = 0;
-                return val;
+                return 0;
             }
         }
         public void MakeProduvtionMap(List<string> l)

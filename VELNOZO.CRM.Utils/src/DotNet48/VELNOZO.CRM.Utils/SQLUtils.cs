@@ -203,7 +203,7 @@ left join paymenttypedetail ptd on ptd.ptd_id = sd.paymenttypedetail_id left joi
 
                 int temploop = dayscount % 5;
 
-                if ((((int)dt.DayOfWeek) + temploop) > 5)
+                if ((((int)dt.DayOfWeek) + temploop) > (int)DayOfWeek.Friday)
                     temploop = temploop + 2;
 
 

@@ -596,7 +596,7 @@ ORDER BY u.shortname asc";
             return true;
         }
 
-        public List<PublicationsDTO> GetDrrr()
+        public List<PublicationsDTO> GetPublicationsActiveIn2014()
         {
             List<PublicationsDTO> retList = new List<PublicationsDTO>();
             DataTable dt = new DataTable();

@@ -119,18 +119,18 @@ namespace VELNOZO.CRM.Controllers
                 }
             }
 
-            string zzz = "";
+            string fr_text = "";
 
             if (fr == true)
             {
-                zzz = "Local/In Bound";
+                fr_text = "Local/In Bound";
             }
          
 
             ReportParameter reportPar1 = new ReportParameter("Camp", viewcamp);
             ReportParameter reportPar2 = new ReportParameter("Mailing", m_sel_mailing);
             ReportParameter reportPar3 = new ReportParameter("RepDate", reportdate);
-            ReportParameter reportPar4 = new ReportParameter("FR", zzz);
+            ReportParameter reportPar4 = new ReportParameter("FR", fr_text);
 
               ReportDataSource dataSource3 = new ReportDataSource()
             {
@@ -223,18 +223,18 @@ namespace VELNOZO.CRM.Controllers
                 Value = sq
             };
 
-            string zzz = "";
+            string fr_text = "";
 
             if (fr == true)
             {
-                zzz = "Local/In Bound";
+                fr_text = "Local/In Bound";
             }
 
 
             ReportParameter reportPar1 = new ReportParameter("SelectedMailing", _mailingCode);
             ReportParameter reportPar2 = new ReportParameter("TodayDate", _attr5);
             ReportParameter reportPar3 = new ReportParameter("Campaign", viewcamp);
-            ReportParameter reportPar4 = new ReportParameter("FR", zzz);
+            ReportParameter reportPar4 = new ReportParameter("FR", fr_text);
           
             individualFlyersReqReport.Model.ReportParameters = new ReportParameter[]
               {

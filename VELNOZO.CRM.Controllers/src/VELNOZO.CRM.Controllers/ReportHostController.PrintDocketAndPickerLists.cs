@@ -292,8 +292,7 @@ namespace VELNOZO.CRM.Controllers
 
         public List<CampaignsDTO> GetCampaignsPanelsByYear1(int year, bool active_only)
         {
-            var l = new SQLUtils(connectionString).GetCampaignsPanelsByYear1(year, active_only);
-            return l;
+            return new SQLUtils(connectionString).GetCampaignsPanelsByYear1(year, active_only);
         }
 
         public List<EnvelopsArea> GetEnvelopZonesByYearCampaign(int year, string campaign, bool active_only)

@@ -377,8 +377,7 @@ namespace VELNOZO.CRM.Controllers
     public int GetAreasQTY(List<int> ids)
     {
       SQLUtils dbutil = new SQLUtils(this.domainModelService.GetConnStrForAfapter());
-      int res = dbutil.GetAreasQTY(ids);
-      return res;
+      return dbutil.GetAreasQTY(ids);
     }
 
     public ArtProductionData GetArtProductionData(int prod_id)
@@ -802,8 +801,7 @@ namespace VELNOZO.CRM.Controllers
     public int GetLastYearFromDB()
     {
       var dbutil = new SQLUtils(this.domainModelService.GetConnStrForAfapter());
-      int res = dbutil.GetLastYearFromDB();
-      return res;
+      return dbutil.GetLastYearFromDB();
     }
     
     public string GetStringDueDateFromrelSchedule(int id)
@@ -2263,15 +2261,13 @@ namespace VELNOZO.CRM.Controllers
     public int GetMailingIdByMagazineMailing(string mailing)
     {
       var dbutil = new SQLUtils(this.domainModelService.GetConnStrForAfapter());
-      int res = dbutil.GetMailingIdByMagazineMailing(mailing);
-      return res;
+      return dbutil.GetMailingIdByMagazineMailing(mailing);
     }
 
     public EnvelopsMailing GetEnvelopeMailingDataByID(int id)
     {
       var dbutil = new SQLUtils(this.domainModelService.GetConnStrForAfapter());
-      EnvelopsMailing res = dbutil.GetEnvelopeMailingDataByID(id);
-      return res;
+      return dbutil.GetEnvelopeMailingDataByID(id);
     }
   }
 }

@@ -10,7 +10,7 @@ namespace VELNOZO.CRM.Presentation.View
     /// </summary>
     public partial class AddSOMDialog11 : Window
     {
-        private int kkk;
+        private int selected_qty;
         public delegate void SelectionDone(int k, int docket, int mailing);
         public event SelectionDone OnSelectionDone;
 
@@ -59,7 +59,7 @@ namespace VELNOZO.CRM.Presentation.View
 
         private void dataGrid_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            kkk = this.SELQty;
+            selected_qty = this.SELQty;
             InitSelection();
             int nMag = 0;    // picks the correct docket no. when several SOM of the same mailing but different dockets are selected
             int nDocket = 0;
@@ -67,11 +67,11 @@ namespace VELNOZO.CRM.Presentation.View
             {
                 SOMEDTO dto = (SOMEDTO)dataGrid.SelectedItems[i];
                 dto.IsChecked = true;
-                kkk = kkk + dto.Circulation;
+                selected_qty = selected_qty + dto.Circulation;
                 nDocket = dto.Key;
                 nMag = dto.mailing_id;
             }
-            if (OnSelectionDone != null) { OnSelectionDone(kkk, nDocket, nMag); }
+            if (OnSelectionDone != null) { OnSelectionDone(selected_qty, nDocket, nMag); }
         }
 
         private void InitSelection()

@@ -94,12 +94,12 @@ namespace VELNOZO.CRM.Presentation.View
         private object m_sender6;
         private bool m_is_zone;
 
-        private string m_ssss1 = "";
-        private string m_ssss2 = "";
-        private string m_ssss3 = "";
-        private string m_ssss4 = "";
-        private string m_ssss5 = "";
-        private string m_ssss6 = "";
+        private string m_selected_size1 = "";
+        private string m_selected_size2 = "";
+        private string m_selected_size3 = "";
+        private string m_selected_size4 = "";
+        private string m_selected_size5 = "";
+        private string m_selected_size6 = "";
 
         private List<int> m_remove_areas_l1 = new List<int>();
         private List<int> m_remove_areas_l2 = new List<int>();

@@ -46,37 +46,37 @@ namespace VELNOZO.CRM.Presentation.View
                 comboBoxSize1.SelectedIndex= ((ComboBox)sender).SelectedIndex;
 
                 if (comboBoxSize1.SelectedValue != null)
-                    m_ssss1 = ((EnvSizes)comboBoxSize1.SelectedValue).Size.ToString();
+                    m_selected_size1 = ((EnvSizes)comboBoxSize1.SelectedValue).Size.ToString();
             }
             if (comboBoxSize2.Tag.ToString() == tag && comboBoxSize2.Visibility == Visibility.Visible)
             {
                 comboBoxSize2.SelectedIndex = ((ComboBox)sender).SelectedIndex;
                 if (comboBoxSize2.SelectedValue != null)
-                    m_ssss2 = ((EnvSizes)comboBoxSize2.SelectedValue).Size.ToString();
+                    m_selected_size2 = ((EnvSizes)comboBoxSize2.SelectedValue).Size.ToString();
             }
             if (comboBoxSize3.Tag.ToString() == tag && comboBoxSize3.Visibility == Visibility.Visible)
             {
                 comboBoxSize3.SelectedIndex = ((ComboBox)sender).SelectedIndex;
                 if (comboBoxSize3.SelectedValue != null)
-                    m_ssss3 = ((EnvSizes)comboBoxSize3.SelectedValue).Size.ToString();
+                    m_selected_size3 = ((EnvSizes)comboBoxSize3.SelectedValue).Size.ToString();
             }
             if (comboBoxSize4.Tag.ToString() == tag && comboBoxSize4.Visibility == Visibility.Visible)
             {
                 comboBoxSize4.SelectedIndex = ((ComboBox)sender).SelectedIndex;
                 if (comboBoxSize4.SelectedValue != null)
-                    m_ssss4 = ((EnvSizes)comboBoxSize4.SelectedValue).Size.ToString();
+                    m_selected_size4 = ((EnvSizes)comboBoxSize4.SelectedValue).Size.ToString();
             }
             if (comboBoxSize5.Tag.ToString() == tag && comboBoxSize5.Visibility == Visibility.Visible)
             {
                 comboBoxSize5.SelectedIndex = ((ComboBox)sender).SelectedIndex;
                 if (comboBoxSize5.SelectedValue != null)
-                    m_ssss5 = ((EnvSizes)comboBoxSize5.SelectedValue).Size.ToString();
+                    m_selected_size5 = ((EnvSizes)comboBoxSize5.SelectedValue).Size.ToString();
             }
             if (comboBoxSize6.Tag.ToString() == tag && comboBoxSize6.Visibility == Visibility.Visible)
             {
                 comboBoxSize6.SelectedIndex = ((ComboBox)sender).SelectedIndex;
                 if (comboBoxSize6.SelectedValue != null)
-                    m_ssss6 = ((EnvSizes)comboBoxSize6.SelectedValue).Size.ToString();
+                    m_selected_size6 = ((EnvSizes)comboBoxSize6.SelectedValue).Size.ToString();
             }
 
         }

@@ -124,33 +124,33 @@ namespace VELNOZO.CRM.Presentation.View
 
             if (is_new)
             {
-                string ssss = "";
+                string selected_size = "";
                 if (cb.Name == "comboBoxSize1")
                 {
-                    ssss = m_ssss1;
+                    selected_size = m_selected_size1;
                 }
                 else if (cb.Name == "comboBoxSize2")
                 {
-                    ssss = m_ssss2;
+                    selected_size = m_selected_size2;
                 }
                 else if (cb.Name == "comboBoxSize3")
                 {
-                    ssss = m_ssss3;
+                    selected_size = m_selected_size3;
                 }
                 else if (cb.Name == "comboBoxSize4")
                 {
-                    ssss = m_ssss4;
+                    selected_size = m_selected_size4;
                 }
                 else if (cb.Name == "comboBoxSize5")
                 {
-                    ssss = m_ssss5;
+                    selected_size = m_selected_size5;
                 }
                 else
                 {
-                    ssss = m_ssss6;
+                    selected_size = m_selected_size6;
                 }
 
-                EnvSizes itm = envSize.Where(p => p.Size == ssss).FirstOrDefault();
+                EnvSizes itm = envSize.Where(p => p.Size == selected_size).FirstOrDefault();
 
                 if (itm != null)
                 {

@@ -76,13 +76,13 @@ namespace VELNOZO.CRM.Presentation.View
 
                 hst_t = hst_t / ((List<IndividualMailingFinDTO>)dgIndiv.ItemsSource).Count;
                 textBoxHST.Text = hst_t.ToString();
-                decimal prate = (decimal)t_rate / ((List<IndividualMailingFinDTO>)dgIndiv.ItemsSource).Count;
-                decimal oprate = (decimal)t_po_rate / ((List<IndividualMailingFinDTO>)dgIndiv.ItemsSource).Count;
-                decimal scrate = (decimal)t_solo_rate / ((List<IndividualMailingFinDTO>)dgIndiv.ItemsSource).Count;
-                decimal amrate = (decimal)t_AM_rate / ((List<IndividualMailingFinDTO>)dgIndiv.ItemsSource).Count;
-                decimal mbrate = (decimal)t_MD_rate / ((List<IndividualMailingFinDTO>)dgIndiv.ItemsSource).Count;
-                decimal fbrate = (decimal)t_MOBO_rate / ((List<IndividualMailingFinDTO>)dgIndiv.ItemsSource).Count;
-                decimal ftbrate = (decimal)t_Fulfillment_rate / ((List<IndividualMailingFinDTO>)dgIndiv.ItemsSource).Count;
+                decimal prate = t_rate / ((List<IndividualMailingFinDTO>)dgIndiv.ItemsSource).Count;
+                decimal oprate = t_po_rate / ((List<IndividualMailingFinDTO>)dgIndiv.ItemsSource).Count;
+                decimal scrate = t_solo_rate / ((List<IndividualMailingFinDTO>)dgIndiv.ItemsSource).Count;
+                decimal amrate = t_AM_rate / ((List<IndividualMailingFinDTO>)dgIndiv.ItemsSource).Count;
+                decimal mbrate = t_MD_rate / ((List<IndividualMailingFinDTO>)dgIndiv.ItemsSource).Count;
+                decimal fbrate = t_MOBO_rate / ((List<IndividualMailingFinDTO>)dgIndiv.ItemsSource).Count;
+                decimal ftbrate = t_Fulfillment_rate / ((List<IndividualMailingFinDTO>)dgIndiv.ItemsSource).Count;
 
                 textBoxRate.Text = prate.ToString();
                 textBoxPORate.Text = oprate.ToString();
@@ -164,13 +164,13 @@ namespace VELNOZO.CRM.Presentation.View
 
                 hst_t = hst_t / ((List<IndividualMailingFinDTO>)dgIndiv.ItemsSource).Count;
                 textBoxHST.Text = hst_t.ToString();
-                decimal prate = (decimal)t_rate / ((List<IndividualMailingFinDTO>)dgIndiv.ItemsSource).Count;
-                decimal oprate = (decimal)t_po_rate / ((List<IndividualMailingFinDTO>)dgIndiv.ItemsSource).Count;
-                decimal scrate = (decimal)t_solo_rate / ((List<IndividualMailingFinDTO>)dgIndiv.ItemsSource).Count;
-                decimal amrate = (decimal)t_AM_rate / ((List<IndividualMailingFinDTO>)dgIndiv.ItemsSource).Count;
-                decimal mbrate = (decimal)t_MD_rate / ((List<IndividualMailingFinDTO>)dgIndiv.ItemsSource).Count;
-                decimal fbrate = (decimal)t_MOBO_rate / ((List<IndividualMailingFinDTO>)dgIndiv.ItemsSource).Count;
-                decimal ftbrate = (decimal)t_Fulfillment_rate / ((List<IndividualMailingFinDTO>)dgIndiv.ItemsSource).Count;
+                decimal prate = t_rate / ((List<IndividualMailingFinDTO>)dgIndiv.ItemsSource).Count;
+                decimal oprate = t_po_rate / ((List<IndividualMailingFinDTO>)dgIndiv.ItemsSource).Count;
+                decimal scrate = t_solo_rate / ((List<IndividualMailingFinDTO>)dgIndiv.ItemsSource).Count;
+                decimal amrate = t_AM_rate / ((List<IndividualMailingFinDTO>)dgIndiv.ItemsSource).Count;
+                decimal mbrate = t_MD_rate / ((List<IndividualMailingFinDTO>)dgIndiv.ItemsSource).Count;
+                decimal fbrate = t_MOBO_rate / ((List<IndividualMailingFinDTO>)dgIndiv.ItemsSource).Count;
+                decimal ftbrate = t_Fulfillment_rate / ((List<IndividualMailingFinDTO>)dgIndiv.ItemsSource).Count;
 
                 textBoxRate.Text = prate.ToString();
                 textBoxPORate.Text = oprate.ToString();

@@ -896,7 +896,7 @@ namespace VELNOZO.CRM.Presentation.View
                 return;
 
             bool? chekbox_flag = this.checkBoxIssueForAllItems.IsChecked;
-            bool chek_flag = (bool)((chekbox_flag == false) ? true : false);
+            bool chek_flag = (chekbox_flag == false) ? true : false;
             if (chek_flag == true && this.gridLines.SelectedItem == null)
             {
                 System.Windows.MessageBox.Show("Please select line");

@@ -272,7 +272,7 @@ namespace VELNOZO.CRM.Presentation.View
             }
             else
             {
-                int n = (int)(sumqty / m_max);
+                int n = sumqty / m_max;
                 ret = sumqty - m_max * n;
             }
 

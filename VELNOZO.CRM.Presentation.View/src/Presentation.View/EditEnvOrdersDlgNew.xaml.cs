@@ -450,15 +450,13 @@ namespace VELNOZO.CRM.Presentation.View
         private List<EnvelopsOrderArea> GetOrderAreas(int order_id, int mailing_id)
         {
             SQLUtils m_sqlUtils = new SQLUtils(m_con_str);
-            List<EnvelopsOrderArea> m_list = m_sqlUtils.GetAreasByOrderAndMailing(order_id, mailing_id);
-            return m_list;
+            return m_sqlUtils.GetAreasByOrderAndMailing(order_id, mailing_id);
         }
 
         private int GetDockNum(int order_id, int mailing_id)
         {
             SQLUtils m_sqlUtils = new SQLUtils(m_con_str);
-            int dockNum = m_sqlUtils.GetDocketNumBymailingAndOrder(order_id, mailing_id);
-            return dockNum;
+            return m_sqlUtils.GetDocketNumBymailingAndOrder(order_id, mailing_id);
         }
 
         private DocksDTO GetDock(int order_id, int mailing_id)

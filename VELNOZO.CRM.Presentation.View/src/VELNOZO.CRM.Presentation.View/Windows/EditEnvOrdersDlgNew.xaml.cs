@@ -110,7 +110,7 @@ namespace VELNOZO.CRM.Presentation.View
             cb.Items.Add("Premium");
             cb.Items.Add("Value Transition");
             cb.Items.Add("<N/A>");
-            //GPC-3185 - SOLO PI Banner Types - Add Shared
+            //SOLO PI Banner Types - Add Shared
             cb.Items.Add("Shared");
         }
 
@@ -125,7 +125,7 @@ namespace VELNOZO.CRM.Presentation.View
             listItems.Add(new SoloBannerTypeDTO { Id = 1, Name = "Premium", Active = true });
             listItems.Add(new SoloBannerTypeDTO { Id = 2, Name = "Value Transition", Active = false });
             listItems.Add(new SoloBannerTypeDTO { Id = 3, Name = "<N/A>", Active = false });
-            //GPC-3185 - SOLO PI Banner Types - Add Shared
+            //SOLO PI Banner Types - Add Shared
             listItems.Add(new SoloBannerTypeDTO { Id = 4, Name = "Shared", Active = true });
             cb.ItemsSource = listItems;
         }

@@ -1,5 +1,5 @@
 // Stand-in for the Atlassian Jira .NET SDK (namespace Atlassian.Jira; not served by any package registry here, and no Jira server is reachable):
-// 006 services/server/3rd_party/project-specific-utils/SQLUtils.cs declares a field of this type and uses none of its
+// VELNOZO.CRM.Utils services/server/3rd_party/project-specific-utils/SQLUtils.cs declares a field of this type and uses none of its
 // members, so the type has none.
 namespace Atlassian.Jira
 {

@@ -1,5 +1,6 @@
-// Stand-in for the QuickBooks SDK (QBFC 11) interop types that the CRM reads and fills and that the first commit's
-// interop files (004 VELNOZO.QuickBooks/QBFC11.0.0-beta-bc11607, 005 QBFC11Lib.cs, compiled into this project) name.
+// Stand-in for the QuickBooks SDK (QBFC 11) interop types that the CRM reads and fills and that the CRM's own
+// interop files (VELNOZO.CRM.Service.Contracts VELNOZO.QuickBooks/QBFC11.0.0-beta-bc11607, VELNOZO.CRM.Services QBFC11Lib.cs,
+// compiled into this project) name.
 // Only the members the CRM uses; the objects come from QuickBooks desktop, which is not here.
 using System;
 

@@ -1,4 +1,4 @@
-// Stand-in for the QuickBooks SDK (QBFC 11) interop assembly: the first commit's interop files (joined into this
+// Stand-in for the QuickBooks SDK (QBFC 11) interop assembly: the CRM's own interop files (joined into this
 // project) carry [TypeIdentifier], which marks a type embedded from a primary interop assembly; the C# compiler
 // hides such types from other assemblies. Here QBFC11Lib is an ordinary assembly, so inside namespace QBFC11Lib
 // the attribute name resolves to this plain marker and the interfaces stay usable by the CRM.

@@ -1,6 +1,6 @@
 // Stand-in for Telerik's OrientedAppointmentItemStyleSelector (Telerik UI for WPF, not served by any package registry):
 // a WPF StyleSelector whose SelectStyle also gets the active view definition; CustomAppointmentStyleSelector
-// (006 CRMScheduleManager.cs) overrides it and falls back to the base.
+// (VELNOZO.CRM.Utils CRMScheduleManager.cs) overrides it and falls back to the base.
 using System.Windows;
 using System.Windows.Controls;
 

@@ -1,5 +1,5 @@
 // Stand-in for Telerik's ScheduleView view definition base (Telerik UI for WPF, not served by any package registry):
-// holds the orientation of a schedule view; CustomAppointmentStyleSelector (006 CRMScheduleManager.cs) asks GetOrientation().
+// holds the orientation of a schedule view; CustomAppointmentStyleSelector (VELNOZO.CRM.Utils CRMScheduleManager.cs) asks GetOrientation().
 using System.Windows.Controls;
 
 namespace Telerik.Windows.Controls

@@ -292,7 +292,7 @@ namespace VELNOZO.CRM.Controllers
 
 
 
-                    string updateSql = "update meetings set timedateutc=timedate, timedate=DATEADD(ss," + offset.ToString() + ",timedate) where id=" + det.MeetingId.ToString();
+                    string updateSql = "update meetings set timedateutc=DATEADD(ss," + offset.ToString() + ",timedate) where id=" + det.MeetingId.ToString();
 
                     m_su.executeSql(updateSql);
                 }

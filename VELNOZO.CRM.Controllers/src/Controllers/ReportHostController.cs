@@ -111,10 +111,10 @@ namespace VELNOZO.CRM.Controllers
                                 TeamName = teamname
                             }
                     };
-                }
 
-                CreateReportDocument("Not In By Mailing", ReportTypes.NotInByMailingReport,
-                                     notInMailingGeneralReportViewModel);
+                    CreateReportDocument("Not In By Mailing", ReportTypes.NotInByMailingReport,
+                                         notInMailingGeneralReportViewModel);
+                }
             }
         }
 

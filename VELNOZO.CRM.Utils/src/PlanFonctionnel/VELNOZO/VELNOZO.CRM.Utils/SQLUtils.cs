@@ -20,6 +20,7 @@ namespace VELNOZO.CRM.Utils
         )
         {
             DropTempTable("InsertRepDataTable");
+            var listParameters = new List<SqlParameter>();
             string pmcond = "";
             if (payment_method == -99)
             {
@@ -30,7 +31,7 @@ namespace VELNOZO.CRM.Utils
                 pmcond = " and eo.PaymentMethodID = " + payment_method.ToString() + " ";
             }
             string paystr = " and eo.paymentdetail in("
-             + sl_paynents + ") ";
+             + AddListParameters(listParameters, "plist", sl_paynents) + ") ";
             string camp_cond_str = "";
             if (camp.Trim() != string.Empty)
             {
@@ -40,23 +41,23 @@ namespace VELNOZO.CRM.Utils
                 else if (!camp.Contains("'Print & Solo'"))
                 {
                     camp_cond_str = " and campaign in ("
-                    + camp + ") ";
+                    + AddListParameters(listParameters, "clist", camp) + ") ";
                 }
 
                 else
                 {
                     camp_cond_str = " and (campaign in ("
-                    + camp + ") or campaign is null) ";
+                    + AddListParameters(listParameters, "clist", camp) + ") or campaign is null) ";
                 }
             }
 
             string mailing_cond_str = " em.id in ("
-                           + mailings + ") ";
+                           + AddListParameters(listParameters, "mlist", mailings) + ") ";
             string rep_cond_str = "";
             if (reps.Trim() != string.Empty)
             {
                 rep_cond_str = " and u.id in ("
-                + reps + ") ";
+                + AddListParameters(listParameters, "rlist", reps) + ") ";
             }
             string rep_group_cond_str = "";
             if (rep_group == 0)
@@ -197,6 +198,7 @@ namespace VELNOZO.CRM.Utils
                 DataTable table = new DataTable();
                 SqlConnection conn = new SqlConnection(m_conn_str);
                 SqlCommand cmd = new SqlCommand(str, conn) { CommandTimeout = 1000 };
+                cmd.Parameters.AddRange(listParameters.ToArray());
                 conn.Open();
                 cmd.ExecuteNonQuery();
                 conn.Close();
@@ -225,13 +227,14 @@ namespace VELNOZO.CRM.Utils
             )
         {
             DropTempTable("InsertRepDataTable");
+            var listParameters = new List<SqlParameter>();
             string div_cond = "";
             if (is_fr)
             {
                 div_cond = " and cd.division = @div ";
             }
             string paystr = " and eo.paymentdetail IN ("
-                            + sl_payments + ") ";
+                            + AddListParameters(listParameters, "plist", sl_payments) + ") ";
 
             string camp_cond_str = "";
             bool pr_solo = true;
@@ -248,25 +251,25 @@ namespace VELNOZO.CRM.Utils
                     if (!camp.Contains("'Print & Solo'"))
                     {
                         camp_cond_str = " and campaign in ("
-                      + camp + ") ";
+                      + AddListParameters(listParameters, "clist", camp) + ") ";
                     }
 
                     else
                     {
                         camp_cond_str = " and (campaign in ("
-                        + camp + ") or campaign is null) ";
+                        + AddListParameters(listParameters, "clist", camp) + ") or campaign is null) ";
                     }
                     pr_solo = true;
                 }
             }
 
             string mailing_cond_str = " em.id in ("
-                                       + mailings + ") ";
+                                       + AddListParameters(listParameters, "mlist", mailings) + ") ";
             string rep_cond_str = "";
             if (reps.Trim() != string.Empty)
             {
                 rep_cond_str = " and u.id in ("
-                + reps + ") ";
+                + AddListParameters(listParameters, "rlist", reps) + ") ";
             }
 
             string str = "";
@@ -357,6 +360,7 @@ namespace VELNOZO.CRM.Utils
             DataTable ds = new DataTable();
             SqlConnection conn = new SqlConnection(m_conn_str);
             SqlCommand cmd = new SqlCommand(str, conn) { CommandTimeout = 0 };
+            cmd.Parameters.AddRange(listParameters.ToArray());
             if (is_fr)
             {
                 cmd.Parameters.AddWithValue("@div", (object)div ?? DBNull.Value);

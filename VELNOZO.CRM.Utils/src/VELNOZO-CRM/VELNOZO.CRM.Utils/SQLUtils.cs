@@ -67,6 +67,7 @@ namespace VELNOZO.CRM.Utils
             {
                 frparamstr = " and cd.division = @division ";
             }
+            field = "[" + field.Replace("]", "]]") + "]";
             if (type == "2")
             {
                 q_str = "select SUM(" + field + ") from contactdetails cd inner join salesheader sh on sh.lead_id = cd.id inner join salesdetails sd on sh.id = sd.salesheader_id inner join production p on p.salesdetail_id = sd.id inner join users u on sh.assignedto = u.id inner join releaseschedule rs on rs.id = sd.release_id left join categories c on c.id = sh.category_id left join pagerequest pr on pr.id = sd.pagerequest left join paymenttypedetail ptd on ptd.ptd_id = sd.paymenttypedetail_id where sd.release_id <> -1 and  release_id = " + prod_id.ToString() + " @frparamstr and sd.contractCanceled = 'P'";
@@ -109,6 +110,7 @@ namespace VELNOZO.CRM.Utils
                 frparamstr = " and cd.division = @division ";
             }
             string q_str = "";
+            field = "[" + field.Replace("]", "]]") + "]";
             if(type == "2")
             {
                 q_str = "select SUM(" + field + ") from contactdetails cd inner join salesheader sh on sh.lead_id = cd.id inner join salesdetails sd on sh.id = sd.salesheader_id inner join production p on p.salesdetail_id = sd.id inner join users u on sh.assignedto = u.id inner join releaseschedule rs on rs.id = sd.release_id left join categories c on c.id = sh.category_id left join pagerequest pr on pr.id = sd.pagerequest left join paymenttypedetail ptd on ptd.ptd_id = sd.paymenttypedetail_id where sd.release_id <> -1 and  release_id = " + prod_id.ToString() + " @frparamstr and ((sd.contractCanceled != 'C' and sd.contractCanceled != 'L' and sd.contractCanceled != 'Q' and sd.contractCanceled != 'A' and sd.contractCanceled != 'R' and sd.contractCanceled != 'S' and sd.contractCanceled != 'D') or sd.contractCanceled is null) and (sd.contractCanceled != 'P' or sd.contractCanceled is null)";
@@ -187,6 +189,7 @@ namespace VELNOZO.CRM.Utils
         public decimal? GetProductionPendingTotalValues(int prod_id, string field, string type)
         {
             string q_str = "";
+            field = "[" + field.Replace("]", "]]") + "]";
             if(type == "2")
             {
                 q_str = "select SUM(" + field + ") from contactdetails cd inner join salesheader sh on sh.lead_id = cd.id inner join salesdetails sd on sh.id = sd.salesheader_id inner join production p on p.salesdetail_id = sd.id inner join users u on sh.assignedto = u.id inner join releaseschedule rs on rs.id = sd.release_id left join categories c on c.id = sh.category_id left join pagerequest pr on pr.id = sd.pagerequest left join paymenttypedetail ptd on ptd.ptd_id = sd.paymenttypedetail_id where sd.release_id <> -1 and  release_id = " + prod_id.ToString() + " and sd.contractCanceled = 'P'";

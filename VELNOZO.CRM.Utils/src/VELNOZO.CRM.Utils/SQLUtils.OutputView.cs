@@ -19,25 +19,26 @@ namespace VELNOZO.CRM.Utils
             string campcondstr = "";
             string panelcondstr = "";
             string mailingcondstr = "";
+            SqlCommand cmd = new SqlCommand() { CommandTimeout = 0 };
             if (campList.Trim() != String.Empty)
             {
                 if (campList.Contains("Print & Solo"))
                 {
 
-                    campcondstr = " and (ea.campaign in (" + campList + ") or ea.campaign IS NULL)";
+                    campcondstr = " and (ea.campaign in (" + AddListParameters(cmd, "campitem", campList) + ") or ea.campaign IS NULL)";
                 }
                 else
                 {
-                    campcondstr = " and ea.campaign in (" + campList + ") ";
+                    campcondstr = " and ea.campaign in (" + AddListParameters(cmd, "campitem", campList) + ") ";
                 }
             }
             if (panelList.Trim() != String.Empty)
             {
-                panelcondstr = " and ea.panel in (" + panelList + ") ";
+                panelcondstr = " and ea.panel in (" + AddListParameters(cmd, "panelitem", panelList) + ") ";
             }
             if (mailingList.Trim() != String.Empty)
             {
-                mailingcondstr = " and ed.DocketMailingID in (" + mailingList + ") ";
+                mailingcondstr = " and ed.DocketMailingID in (" + AddInListParameters(cmd, "mailingitem", mailingList) + ") ";
             }
             if (filter.Trim() != String.Empty)
             {
@@ -199,7 +200,9 @@ group by ed.jira_id,ed.DocketOrderID, ed.DocketNumber, ea.campaign, ed.Inventory
 
 
             SqlConnection conn = new SqlConnection(m_conn_str);
-            SqlDataAdapter adap = new SqlDataAdapter(new SqlCommand(strsql, conn) { CommandTimeout = 0 });
+            cmd.CommandText = strsql;
+            cmd.Connection = conn;
+            SqlDataAdapter adap = new SqlDataAdapter(cmd);
             adap.Fill(dt);
             return dt;
         }

@@ -27,12 +27,13 @@ namespace VELNOZO.CRM.Utils
         public DataTable GetEnvSalesPerMailingReportRepSumData(string mailings, string reps, string camp, string year, string sl_payment, bool is_fr, string div)
         {
             DropTempTable("TempEnvSumPerRep");
+            var listParameters = new List<SqlParameter>();
             string frcondstr = "";
             if (is_fr)
             {
                 frcondstr = " and cd.division = @div ";
             }
-            string payparamstr = " and eo.paymentdetail in(" + sl_payment + ") ";
+            string payparamstr = " and eo.paymentdetail in(" + AddListParameters(listParameters, "plist", sl_payment) + ") ";
 
             string camp_param_str = "";
             Boolean is_camp = true;
@@ -47,22 +48,22 @@ namespace VELNOZO.CRM.Utils
                 {
                     if (!camp.Contains("'Print & Solo'"))
                     {
-                        camp_param_str = " and campaign in (" + camp + ") ";
+                        camp_param_str = " and campaign in (" + AddListParameters(listParameters, "clist", camp) + ") ";
                     }
                     else
                     {
-                        camp_param_str = " and (campaign in (" + camp + ") or campaign is null) ";
+                        camp_param_str = " and (campaign in (" + AddListParameters(listParameters, "clist", camp) + ") or campaign is null) ";
                     }
                     is_camp = true;
                 }
             }
 
-            string mailings_params_str = " em.id in (" + mailings + ") ";
+            string mailings_params_str = " em.id in (" + AddListParameters(listParameters, "mlist", mailings) + ") ";
 
             string rep_cond_param_str = "";
             if (reps.Trim() != String.Empty) //Reps
             {
-                rep_cond_param_str = " and u.id in (" + reps + ") ";
+                rep_cond_param_str = " and u.id in (" + ToIdList(reps) + ") ";
             }
 
             string sqlenvsumrep = "";
@@ -128,6 +129,7 @@ order by u.shortname, u.lname, u.fname ";
             DataTable dtenvsumrep = new DataTable();
             SqlConnection connenvsumrep = new SqlConnection(m_conn_str);
             SqlCommand cmdenvsumrep = new SqlCommand(sqlenvsumrep, connenvsumrep) { CommandTimeout = 0 };
+            cmdenvsumrep.Parameters.AddRange(listParameters.ToArray());
             if (is_fr)
             {
                 cmdenvsumrep.Parameters.AddWithValue("@div", div ?? String.Empty);

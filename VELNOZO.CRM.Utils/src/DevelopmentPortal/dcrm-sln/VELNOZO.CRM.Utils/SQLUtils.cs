@@ -159,10 +159,11 @@ namespace VELNOZO.CRM.Utils
 
         public DataTable GerSalesByRepJoint(string paymentTypesSelected, DateTime startDate, DateTime endDate, string st_date, string end_date, string reps, int type_id)
         {
+            SqlCommand cmd = new SqlCommand();
             string r_params_str = "";
             if (reps.Trim() != string.Empty)
             {
-                r_params_str = " and sh.assignedto in(" + reps + ") ";
+                r_params_str = " and sh.assignedto in(" + AddInListParameters(cmd, "rep", reps) + ") ";
             }
 
             string type_params_m_str = "";
@@ -184,10 +185,10 @@ namespace VELNOZO.CRM.Utils
                 type_params_e_str = " eo.status = 'C' ";
             }
 
-            string query = "select sd.entry_date As EntryDate, cd.companyname As ClientName, rs.displaycode as Mailing, rs.circulation As QTY, Null As ZQTY, Null as ZQTYA,  Null As Solo, Null AS PO,  \r\n                        Case When rs.release_day = 'GST'\r\n                             Then (rs.circulation * sd.rate) * 0.05\r\n                             Else (rs.circulation * sd.rate) * 0.13\r\n                             End As HST,  sd.rate As Rate, null as RatePO, null As RateSolo, (rs.circulation * sd.rate) as SuBT, \r\n                             ((rs.circulation * sd.rate) + Case When rs.release_day = 'GST'\r\n                             Then (rs.circulation * sd.rate) * 0.05\r\n                             Else (rs.circulation * sd.rate) * 0.13\r\n                             End) As Total, p.name As Publ, (u.fname + ' '+ u.lname) as REP, \r\n(pt.pt_text + ' ' + ptd.ptd_text) As Payment, 'A' as Flag from contactdetails cd \r\ninner join salesheader sh on sh.lead_id = cd.id \r\ninner join salesdetails sd on sd.salesheader_id = sh.id \r\ninner join users u on sh.assignedto = u.id \r\ninner join releaseschedule rs on sd.release_id = rs.id \r\ninner join publications p on p.id = rs.publication_id \r\ninner join paymenttypedetail ptd on ptd.ptd_id = sd.paymenttypedetail_id \r\ninner join paymenttype pt on pt.pt_id = ptd.ptd_paymenttype_id \r\nwhere  @type_params_m_str @r_params_str\r\nand sd.entry_date between '@startdate' and '@enddate' and ptd.ptd_id in (@paymenttypes) --order by ClientName, Mailing\r\n--sd.adsize,\r\n\r\nunion --all\r\n\r\nselect eo.date_created As EntryDate, cd.companyname As ClientName, em.code As Mailing, \r\n(sum(isnull(eoa.quantity,0)) + sum(isnull(eoa.quantity_a,0))) as QTY,  \r\nsum(isnull(eoa.quantity,0)) as ZQTY, sum(isnull(eoa.quantity_a,0)) as ZQTYA,  eo.solo As Solo, eo.print_only AS PO, \r\n((isnull(eo.hst,0)*(((sum(isnull(eoa.quantity,0)) + sum(isnull(eoa.quantity_a,0))) * isnull(eo.rate, 0)) + (isnull(eo.rate_po,0) * isnull(eo.print_only,0)) + (isnull(eo.solo,0) * (isnull(eo.rate_solo,0)) + isnull(eo.shipping,0)))/100)) as HST,\r\nisnull(eo.rate,0) as Rate, isnull(eo.rate_po,0) as RatePO, isnull(eo.rate_solo,0) as RateSolo,\r\n(((sum(isnull(eoa.quantity,0)) + sum(isnull(eoa.quantity_a,0))) * isnull(eo.rate, 0)) + (isnull(eo.rate_po,0) * isnull(eo.print_only,0) + (isnull(eo.solo,0) * (isnull(eo.rate_solo,0)) + isnull(eo.shipping,0)))) As SuBT,\r\n((isnull(eo.hst,0)*(((sum(isnull(eoa.quantity,0)) + sum(isnull(eoa.quantity_a,0))) * isnull(eo.rate, 0)) + (isnull(eo.rate_po,0) * isnull(eo.print_only,0)) + (isnull(eo.solo,0) * (isnull(eo.rate_solo,0)) + isnull(eo.shipping,0)))/100)) + ((sum(isnull(eoa.quantity,0)) + sum(isnull(eoa.quantity_a,0))) * isnull(eo.rate, 0)) + (isnull(eo.rate_po,0) * isnull(eo.print_only,0)) + (isnull(eo.solo,0) * (isnull(eo.rate_po,0) + isnull(eo.rate_solo,0)) + isnull(eo.shipping,0)) As Total,\r\n'ENV' As Publ,\r\n(u.fname + ' ' + u.lname) as REP, Null As Payment, 'Z' As Flag\r\n\r\nfrom envelope_order eo\r\nleft join salesheader sh on sh.id = eo.header_id\r\nleft join contactdetails cd on cd.id = sh.lead_id\r\nleft join envelope_mailing em on em.id = eo.mailing_id\r\nleft join envelope_order_area eoa on eoa.order_id = eo.order_num and eoa.mailing_id = eo.mailing_id\r\nleft join envelope_area ea on ea.id = eoa.area_id\r\nleft join users u on u.id = sh.assignedto\r\nwhere @type_params_e_str @r_params_str and eo.date_created between @stdate and '@enddate'\r\ngroup by u.fname, u.lname, ea.campaign, eo.order_num, eo.hst, cd.companyname, em.code, eo.solo, eo.print_only,eo.rate, eo.rate_po, eo.rate_solo,eo.shipping, eo.date_created\r\norder by REP, Flag, ClientName,Mailing--u.fname, u.lname, ea.campaign, eo.order_num  ";
+            string query = "select sd.entry_date As EntryDate, cd.companyname As ClientName, rs.displaycode as Mailing, rs.circulation As QTY, Null As ZQTY, Null as ZQTYA,  Null As Solo, Null AS PO,  \r\n                        Case When rs.release_day = 'GST'\r\n                             Then (rs.circulation * sd.rate) * 0.05\r\n                             Else (rs.circulation * sd.rate) * 0.13\r\n                             End As HST,  sd.rate As Rate, null as RatePO, null As RateSolo, (rs.circulation * sd.rate) as SuBT, \r\n                             ((rs.circulation * sd.rate) + Case When rs.release_day = 'GST'\r\n                             Then (rs.circulation * sd.rate) * 0.05\r\n                             Else (rs.circulation * sd.rate) * 0.13\r\n                             End) As Total, p.name As Publ, (u.fname + ' '+ u.lname) as REP, \r\n(pt.pt_text + ' ' + ptd.ptd_text) As Payment, 'A' as Flag from contactdetails cd \r\ninner join salesheader sh on sh.lead_id = cd.id \r\ninner join salesdetails sd on sd.salesheader_id = sh.id \r\ninner join users u on sh.assignedto = u.id \r\ninner join releaseschedule rs on sd.release_id = rs.id \r\ninner join publications p on p.id = rs.publication_id \r\ninner join paymenttypedetail ptd on ptd.ptd_id = sd.paymenttypedetail_id \r\ninner join paymenttype pt on pt.pt_id = ptd.ptd_paymenttype_id \r\nwhere  @type_params_m_str @r_params_str\r\nand sd.entry_date between '@startdate' and '@enddate' and ptd.ptd_id in (@paymenttypes) --order by ClientName, Mailing\r\n--sd.adsize,\r\n\r\nunion --all\r\n\r\nselect eo.date_created As EntryDate, cd.companyname As ClientName, em.code As Mailing, \r\n(sum(isnull(eoa.quantity,0)) + sum(isnull(eoa.quantity_a,0))) as QTY,  \r\nsum(isnull(eoa.quantity,0)) as ZQTY, sum(isnull(eoa.quantity_a,0)) as ZQTYA,  eo.solo As Solo, eo.print_only AS PO, \r\n((isnull(eo.hst,0)*(((sum(isnull(eoa.quantity,0)) + sum(isnull(eoa.quantity_a,0))) * isnull(eo.rate, 0)) + (isnull(eo.rate_po,0) * isnull(eo.print_only,0)) + (isnull(eo.solo,0) * (isnull(eo.rate_solo,0)) + isnull(eo.shipping,0)))/100)) as HST,\r\nisnull(eo.rate,0) as Rate, isnull(eo.rate_po,0) as RatePO, isnull(eo.rate_solo,0) as RateSolo,\r\n(((sum(isnull(eoa.quantity,0)) + sum(isnull(eoa.quantity_a,0))) * isnull(eo.rate, 0)) + (isnull(eo.rate_po,0) * isnull(eo.print_only,0) + (isnull(eo.solo,0) * (isnull(eo.rate_solo,0)) + isnull(eo.shipping,0)))) As SuBT,\r\n((isnull(eo.hst,0)*(((sum(isnull(eoa.quantity,0)) + sum(isnull(eoa.quantity_a,0))) * isnull(eo.rate, 0)) + (isnull(eo.rate_po,0) * isnull(eo.print_only,0)) + (isnull(eo.solo,0) * (isnull(eo.rate_solo,0)) + isnull(eo.shipping,0)))/100)) + ((sum(isnull(eoa.quantity,0)) + sum(isnull(eoa.quantity_a,0))) * isnull(eo.rate, 0)) + (isnull(eo.rate_po,0) * isnull(eo.print_only,0)) + (isnull(eo.solo,0) * (isnull(eo.rate_solo,0)) + isnull(eo.shipping,0)) As Total,\r\n'ENV' As Publ,\r\n(u.fname + ' ' + u.lname) as REP, Null As Payment, 'Z' As Flag\r\n\r\nfrom envelope_order eo\r\nleft join salesheader sh on sh.id = eo.header_id\r\nleft join contactdetails cd on cd.id = sh.lead_id\r\nleft join envelope_mailing em on em.id = eo.mailing_id\r\nleft join envelope_order_area eoa on eoa.order_id = eo.order_num and eoa.mailing_id = eo.mailing_id\r\nleft join envelope_area ea on ea.id = eoa.area_id\r\nleft join users u on u.id = sh.assignedto\r\nwhere @type_params_e_str @r_params_str and eo.date_created between @stdate and '@enddate'\r\ngroup by u.fname, u.lname, ea.campaign, eo.order_num, eo.hst, cd.companyname, em.code, eo.solo, eo.print_only,eo.rate, eo.rate_po, eo.rate_solo,eo.shipping, eo.date_created\r\norder by REP, Flag, ClientName,Mailing--u.fname, u.lname, ea.campaign, eo.order_num  ";
             query = query.Replace("@startdate", FormatUniversalDate(startDate));
             query = query.Replace("@enddate", FormatUniversalDate(endDate));
-            query = query.Replace("@paymenttypes", paymentTypesSelected);
+            query = query.Replace("@paymenttypes", AddInListParameters(cmd, "ptype", paymentTypesSelected));
 
             query = query.Replace("@enddate", end_date);
 
@@ -197,7 +198,9 @@ namespace VELNOZO.CRM.Utils
 
             DataTable dt = new DataTable();
             SqlConnection conn = new SqlConnection(m_conn_str);
-            SqlDataAdapter ad = new SqlDataAdapter(new SqlCommand() { Connection = conn, CommandText = query }); ;
+            cmd.Connection = conn;
+            cmd.CommandText = query;
+            SqlDataAdapter ad = new SqlDataAdapter(cmd); ;
             ad.SelectCommand.Parameters.AddWithValue("@stdate", st_date ?? string.Empty);
 
             ad.Fill(dt);
@@ -213,6 +216,7 @@ namespace VELNOZO.CRM.Utils
 
         public decimal GetTotalSubTotalsForEnvRevSummaryFR(string mailings, int ishause, string camp, string div)
         {
+            SqlCommand cmd = new SqlCommand();
             string query = "";
             string campcond = "";
             if (camp.Trim() == string.Empty)
@@ -221,7 +225,7 @@ namespace VELNOZO.CRM.Utils
             }
             else
             {
-                campcond = " and ea.campaign in(" + camp + ")";
+                campcond = " and ea.campaign in(" + AddListParameters(cmd, "camp", camp) + ")";
             }
 
             string frcondstr = " and cd.Division = @div ";
@@ -239,13 +243,15 @@ namespace VELNOZO.CRM.Utils
                 query = "select SUM((IsNull(eoa.quantity,0) + IsNull(eoa.quantity_a,0)) * eo.rate) as SubT\r\nfrom envelope_order eo\r\nleft join envelope_order_area eoa on eoa.order_id = eo.order_num and eoa.mailing_id = eo.mailing_id\r\nleft join envelope_area ea on ea.id = eoa.area_id\r\nleft join envelope_mailing em on em.id = eo.mailing_id\r\nleft join salesheader sh on sh.id = eo.header_id\r\nleft join contactdetails cd on cd.id = sh.lead_id\r\n\r\nwhere eo.mailing_id in(@mailingsstr) and ((eo.status <> 'C' and eo.status <> 'L' and eo.status <> 'Q' and eo.status <> 'A' and eo.status <> 'R' and eo.status <> 'S' and eo.status <> 'D') or eo.status is null) @campcond @frcondstr";
             }
 
-            query = query.Replace("@mailingsstr", mailings);
+            query = query.Replace("@mailingsstr", AddInListParameters(cmd, "mailing", mailings));
             query = query.Replace("@campcond", campcond);
             query = query.Replace("@frcondstr", frcondstr);
 
             DataTable dt = new DataTable();
             SqlConnection conn = new SqlConnection(m_conn_str);
-            SqlDataAdapter ad = new SqlDataAdapter(new SqlCommand() { Connection = conn, CommandText = query }); ;
+            cmd.Connection = conn;
+            cmd.CommandText = query;
+            SqlDataAdapter ad = new SqlDataAdapter(cmd); ;
             ad.SelectCommand.Parameters.AddWithValue("@div", div ?? string.Empty);
 
             ad.Fill(dt);
@@ -268,6 +274,7 @@ namespace VELNOZO.CRM.Utils
 
         public decimal GetTotalSubTotalsForEnvRevSummary(string mailings, int ishause, string camp)
         {
+            SqlCommand cmd = new SqlCommand();
             string query = "";
             string campcond = "";
             if (camp.Trim() == string.Empty)
@@ -276,7 +283,7 @@ namespace VELNOZO.CRM.Utils
             }
             else
             {
-                campcond = " and ea.campaign in(" + camp + ")";
+                campcond = " and ea.campaign in(" + AddListParameters(cmd, "camp", camp) + ")";
             }
 
             if (ishause == 1)
@@ -292,12 +299,14 @@ namespace VELNOZO.CRM.Utils
                 query = "select SUM((IsNull(eoa.quantity,0) + IsNull(eoa.quantity_a,0)) * eo.rate) as SubT\r\nfrom envelope_order eo\r\nleft join envelope_order_area eoa on eoa.order_id = eo.order_num and eoa.mailing_id = eo.mailing_id\r\nleft join envelope_area ea on ea.id = eoa.area_id\r\nleft join envelope_mailing em on em.id = eo.mailing_id\r\n\r\nwhere eo.mailing_id in(@mailingsstr) and ((eo.status <> 'C' and eo.status <> 'L' and eo.status <> 'Q' and eo.status <> 'A' and eo.status <> 'R' and eo.status <> 'S' and eo.status <> 'D') or eo.status is null) @campcond";
             }
             
-            query = query.Replace("@mailingsstr", mailings);
+            query = query.Replace("@mailingsstr", AddInListParameters(cmd, "mailing", mailings));
             query = query.Replace("@campcond", campcond);
             
             DataTable dt = new DataTable();
             SqlConnection conn = new SqlConnection(m_conn_str);
-            SqlDataAdapter ad = new SqlDataAdapter(new SqlCommand() { Connection = conn, CommandText = query }); ;
+            cmd.Connection = conn;
+            cmd.CommandText = query;
+            SqlDataAdapter ad = new SqlDataAdapter(cmd); ;
 
             ad.Fill(dt);
 
@@ -319,10 +328,11 @@ namespace VELNOZO.CRM.Utils
 
         public decimal GetCoversTotalSubTotalForCoversRevSum(string camp)
         {
+            SqlCommand cmd = new SqlCommand();
             string query = "";
             if (camp.Trim() != string.Empty)
             {
-                query = "select  sum(uf1.SubT) as SubT  \r\n            from unstuffcoversorder1 uf1\r\n            where campaign in(" + camp + ")";
+                query = "select  sum(uf1.SubT) as SubT  \r\n            from unstuffcoversorder1 uf1\r\n            where campaign in(" + AddListParameters(cmd, "camp", camp) + ")";
             }
             else
             {
@@ -331,7 +341,9 @@ namespace VELNOZO.CRM.Utils
 
             DataTable dt = new DataTable();
             SqlConnection conn = new SqlConnection(m_conn_str);
-            SqlDataAdapter ad = new SqlDataAdapter(new SqlCommand() { Connection = conn, CommandText = query }); ;
+            cmd.Connection = conn;
+            cmd.CommandText = query;
+            SqlDataAdapter ad = new SqlDataAdapter(cmd); ;
 
             ad.Fill(dt);
 
@@ -410,6 +422,7 @@ namespace VELNOZO.CRM.Utils
         {
             DataTable dt = new DataTable();
             SqlConnection conn = new SqlConnection(m_conn_str);
+            SqlCommand cmd = new SqlCommand() { Connection = conn };
             string query = "";
             string campcond = "";
             string coverscampcond = "";
@@ -420,8 +433,9 @@ namespace VELNOZO.CRM.Utils
             }
             else
             {
-                campcond = " and ea.campaign in(" + camp + ")";
-                coverscampcond = " where  campaign in (" + camp + ")";
+                string campParams = AddListParameters(cmd, "camp", camp);
+                campcond = " and ea.campaign in(" + campParams + ")";
+                coverscampcond = " where  campaign in (" + campParams + ")";
             }
 
             string frcondstr = " and cd.Division = @div ";
@@ -439,11 +453,12 @@ namespace VELNOZO.CRM.Utils
                 query = "select 'INS' as Dummy, ea.zone as Zone1, (ea.code + ' ' +  ea.name + ' ' +  ea.tag) As Zone, (IsNull(ea.circulationAPT,0) + IsNull(ea.circulation,0)) As Circ, COUNT(*) as Inserts, (SUM(IsNull(eoa.quantity,0) + IsNull(eoa.quantity_a,0))) As QTY, AVG(eo.rate) as Rate, em.code, SUM((IsNull(eoa.quantity,0) + IsNull(eoa.quantity_a,0)) * eo.rate) as SubT, ((SUM((IsNull(eoa.quantity_a,0) + IsNull(eoa.quantity,0)) * eo.rate) / NULLIF(IsNull(ea.circulationAPT,0) + IsNull(ea.circulation,0), 0) * 1000)) as Revenue, DATALENGTH(ea.zone) as KKK\r\nfrom envelope_order eo\r\nleft join envelope_order_area eoa on eoa.order_id = eo.order_num and eoa.mailing_id = eo.mailing_id\r\nleft join envelope_area ea on ea.id = eoa.area_id\r\nleft join envelope_mailing em on em.id = eo.mailing_id\r\nleft join salesheader sh on sh.id = eo.header_id\r\nleft join contactdetails cd on cd.id = sh.lead_id\r\n\r\nwhere eo.mailing_id in(@mailingsstr) and ((eo.status <> 'C' and eo.status <> 'L' and eo.status <> 'Q' and eo.status <> 'A' and eo.status <> 'R' and eo.status <> 'S' and eo.status <> 'D') or eo.status is null) @campcond @frcondstr group by em.code, ea.code, ea.name, ea.tag, ea.circulationAPT, ea.circulation, ea.zone union select 'COV' as Dummy, zones as Zone1, Name as Zone, QTY as Circ, null as Inserts, null as QTY, rate as rate, code as code, SubT as SubT, REV as Revenue, DATALENGTH(zones) as KKK from unstuffcoversorder1   @coverscampcond order by code,  KKK, ea.zone, Dummy";
             }
 
-            query = query.Replace("@mailingsstr", mailings);
+            query = query.Replace("@mailingsstr", AddInListParameters(cmd, "mailing", mailings));
             query = query.Replace("@campcond", campcond);
             query = query.Replace("@coverscampcond", coverscampcond);
             query = query.Replace("@frcondstr", frcondstr);
-            SqlDataAdapter ad = new SqlDataAdapter(new SqlCommand() { Connection = conn, CommandText = query }); ;
+            cmd.CommandText = query;
+            SqlDataAdapter ad = new SqlDataAdapter(cmd); ;
             ad.SelectCommand.Parameters.AddWithValue("@div", div ?? string.Empty);
 
             ad.Fill(dt);

@@ -291,21 +291,22 @@ namespace VELNOZO.CRM.Utils
         /// </summary>
         private System.Data.DataTable MakeCoversDetTempNew(String year, String mailings, String camp, String reps, String sl_payment, bool is_fr, String div)
         {
+            var listParameters = new List<SqlParameter>();
             String frconds = "";
             if (is_fr)
             {
                 frconds = " and cd.division = @div ";
             }
-            String payparamstr = " and eco.paymentdetail IN(" + sl_payment + ")";
+            String payparamstr = " and eco.paymentdetail IN(" + AddListParameters(listParameters, "plist", sl_payment) + ")";
             String campparam_str = "";
             if (camp.Trim() != String.Empty)
             {
-                campparam_str = " and ea.campaign in (" + camp + ") ";
+                campparam_str = " and ea.campaign in (" + AddListParameters(listParameters, "clist", camp) + ") ";
             }
             String repparam_str = "";
             if (reps.Trim() != String.Empty)
             {
-                repparam_str = " and u.id in (" + reps + ") ";
+                repparam_str = " and u.id in (" + AddListParameters(listParameters, "rlist", reps) + ") ";
             }
 
 
@@ -329,7 +330,7 @@ namespace VELNOZO.CRM.Utils
                                 "left join paymenttypedetail ptd on ptd.ptd_id = eco.paymentdetail\r\n" +
                                 "left join paymenttype pt on pt.pt_id = ptd.ptd_paymenttype_id \r\n" +
                                 "\r\n" +
-                                "where eco.status <> 'C' and eco.status <> 'L' and eco.status <> 'Q' and eco.status <> 'A' and eco.status <> 'R' and eco.status <> 'S' and eco.status <> 'D' and ea.Year = @year and eco.mailing_id in(" + mailings + ") " +
+                                "where eco.status <> 'C' and eco.status <> 'L' and eco.status <> 'Q' and eco.status <> 'A' and eco.status <> 'R' and eco.status <> 'S' and eco.status <> 'D' and ea.Year = @year and eco.mailing_id in(" + AddListParameters(listParameters, "mlist", mailings) + ") " +
                                 "@campparam_str @repparam_str @payparamstr @frcondstr group by ptd.ptd_text, pt.pt_text, c.statusName, em.code, eco.order_num, eco.flag, eco.Rate, u.fname, u.lname, u.shortname, cd.companyname, ec.name order by shortname";
 
             sql_query = sql_query.Replace("@campparam_str", campparam_str);
@@ -343,6 +344,7 @@ namespace VELNOZO.CRM.Utils
             SqlConnection conn = new SqlConnection(m_conn_str);
             SqlCommand com = new SqlCommand(sql_query, conn);
             com.CommandTimeout = 0;
+            com.Parameters.AddRange(listParameters.ToArray());
             com.Parameters.AddWithValue("@year", year);
             com.Parameters.AddWithValue("@div", div ?? String.Empty);
             SqlDataAdapter adapter = new SqlDataAdapter(com);
@@ -360,17 +362,18 @@ namespace VELNOZO.CRM.Utils
         /// </summary>
         private void MakeTempSunCovers1New(String year, String camp, String repcond, String sl_payment, String mailings, bool is_fr, String div)
         {
+            var listParameters = new List<SqlParameter>();
             String frconds = "";
             if (is_fr)
             {
                 frconds = " and cd.division = @div ";
             }
 
-            String payparamstr = " and eco.paymentdetail in(" + sl_payment + ") ";
+            String payparamstr = " and eco.paymentdetail in(" + AddListParameters(listParameters, "plist", sl_payment) + ") ";
             String campparam_str = "";
             if (camp.Trim() != String.Empty)
             {
-                campparam_str = " and ea.campaign in (" + camp + ") ";
+                campparam_str = " and ea.campaign in (" + AddListParameters(listParameters, "clist", camp) + ") ";
             }
 
             String sql_query2 = "select distinct ea.zone as zones, eco.order_num, eco.cover_id, eco.rate, (u.fname + ' ' + u.lname) As REP, u.shortname, cd.companyname,\r\n" +
@@ -384,7 +387,7 @@ namespace VELNOZO.CRM.Utils
                                 "left join users u on u.id = sh.assignedto\r\n" +
                                 "left join contactdetails cd on cd.id =sh.lead_id\r\n" +
                                 "left join envelope_area ea on ea.id = ecoa.ZoneID\r\n" +
-                                "where eco.status <> 'C' and eco.status <> 'L' and eco.status <> 'Q' and eco.status <> 'A' and eco.status <> 'R' and eco.status <> 'S' and eco.status <> 'D' and ea.Year = @year and eco.mailing_id in(" + mailings + ") " +
+                                "where eco.status <> 'C' and eco.status <> 'L' and eco.status <> 'Q' and eco.status <> 'A' and eco.status <> 'R' and eco.status <> 'S' and eco.status <> 'D' and ea.Year = @year and eco.mailing_id in(" + AddListParameters(listParameters, "mlist", mailings) + ") " +
                                 "@camp_param_str @rep_cond_param_str @payparamstr @frcondstr group by eco.flag, ea.zone, eco.order_num, eco.cover_id, eco.rate, u.fname, u.lname, u.shortname, cd.companyname";
 
 
@@ -401,6 +404,7 @@ namespace VELNOZO.CRM.Utils
             DataTable dt2 = new DataTable();
             SqlConnection conn2 = new SqlConnection(m_conn_str);
             SqlCommand com2 = new SqlCommand(sql_query2, conn2);
+            com2.Parameters.AddRange(listParameters.ToArray());
             com2.Parameters.AddWithValue("@year", year);
             com2.Parameters.AddWithValue("@div", div ?? String.Empty);
             SqlDataAdapter adapter2 = new SqlDataAdapter(com2);

@@ -495,7 +495,8 @@ namespace VELNOZO.CRM.Utils
 
         private void MakeUnstuffDetails2(string reps, string camps, bool incl_em, string sl_payment, int year)
         {
-            string pymnt_str = " and eco.paymentdetail IN(" + sl_payment + ") ";
+            SqlCommand cmd = new SqlCommand();
+            string pymnt_str = " and eco.paymentdetail IN(" + AddInListParameters(cmd, "@pay", sl_payment) + ") ";
 
             string rep_param_str = "";
             if (reps.Trim() == string.Empty)
@@ -504,7 +505,7 @@ namespace VELNOZO.CRM.Utils
             }
             else
             {
-                rep_param_str = " and u.id in (" + reps + ") ";
+                rep_param_str = " and u.id in (" + AddInListParameters(cmd, "@rep", reps) + ") ";
             }
 
 
@@ -517,7 +518,7 @@ namespace VELNOZO.CRM.Utils
             }
             else
             {
-                camps_param_str = " and ea.campaign in (" + camps + ") ";
+                camps_param_str = " and ea.campaign in (" + AddListParameters(cmd, "@camp", camps) + ") ";
             }
 
 
@@ -574,7 +575,6 @@ namespace VELNOZO.CRM.Utils
 
             DataTable dt = new DataTable();
             SqlConnection conn = new SqlConnection(m_conn_str);
-            SqlCommand cmd = new SqlCommand();
             cmd.CommandTimeout = 0;
             SqlDataAdapter da = new SqlDataAdapter(cmd);
             cmd.Connection = conn;
@@ -662,7 +662,8 @@ namespace VELNOZO.CRM.Utils
 
         private void MakeUnstuffDetails(string reps, string camps, string sl_payment)
         {
-            string pymnt_str = " and eco.paymentdetail IN(" + sl_payment + ") ";
+            SqlCommand cmd = new SqlCommand();
+            string pymnt_str = " and eco.paymentdetail IN(" + AddInListParameters(cmd, "@pay", sl_payment) + ") ";
 
             string rep_param_str = "";
             if (reps.Trim() == string.Empty)
@@ -671,7 +672,7 @@ namespace VELNOZO.CRM.Utils
             }
             else
             {
-                rep_param_str = " and u.id in (" + reps + ") ";
+                rep_param_str = " and u.id in (" + AddInListParameters(cmd, "@rep", reps) + ") ";
             }
 
 
@@ -684,7 +685,7 @@ namespace VELNOZO.CRM.Utils
             }
             else
             {
-                camps_param_str = " and ea.campaign in (" + camps + ") ";
+                camps_param_str = " and ea.campaign in (" + AddListParameters(cmd, "@camp", camps) + ") ";
             }
 
 
@@ -710,7 +711,6 @@ namespace VELNOZO.CRM.Utils
 
             DataTable dt = new DataTable();
             SqlConnection conn = new SqlConnection(m_conn_str);
-            SqlCommand cmd = new SqlCommand();
             cmd.CommandTimeout = 0;
             SqlDataAdapter da = new SqlDataAdapter(cmd);
             cmd.Connection = conn;

@@ -32,6 +32,11 @@ namespace VELNOZO.CRM.Utils
             bool solo_only,
             string sl_payment)
         {
+            SqlCommand cmd = new SqlCommand() { Connection = new SqlConnection(m_conn_str) };
+            string env_params = AddInListParameters(cmd, "@mailing", m_env);
+            string reps_params = AddInListParameters(cmd, "@rep", reps_str);
+            string camps_params = AddListParameters(cmd, "@camp", camps_str);
+            string pay_params = AddInListParameters(cmd, "@pay", sl_payment);
             string sql_3 = "";
             if (!mag_only && incl_covers)
             {
@@ -43,7 +48,7 @@ namespace VELNOZO.CRM.Utils
                 }
                 else
                 {
-                    mail_cncl_par_str = " and eco.mailing_id in (" + env_ms + ") ";
+                    mail_cncl_par_str = " and eco.mailing_id in (" + env_params + ") ";
                 }
 
 
@@ -78,12 +83,12 @@ where ";
                 sql_3 = sql_3 + " and ea.Year = " + year.ToString();
                 if (reps_str != null && reps_str != "")
                 {
-                    sql_3 = sql_3 + " and u.id in (" + reps_str + ") ";
+                    sql_3 = sql_3 + " and u.id in (" + reps_params + ") ";
                 }
 
                 if (camps_str != null && camps_str != "")
                 {
-                    sql_3 = sql_3 + " and ea.campaign in (" + camps_str + ") ";
+                    sql_3 = sql_3 + " and ea.campaign in (" + camps_params + ") ";
                 }
 
                 sql_3 += " and eco.subtotal > 0 ";
@@ -97,7 +102,7 @@ where ";
 
 
 
-            string pay_det_str = " and sd.paymenttypedetail_id in(" + sl_payment + ") ";
+            string pay_det_str = " and sd.paymenttypedetail_id in(" + pay_params + ") ";
             //magazines -----------------------------------------
             string sql_esche = "";
             string sql_1 = "";
@@ -109,7 +114,7 @@ where ";
             }
             else
             {
-                where_res = " and u.id in (" + reps_str + ")";
+                where_res = " and u.id in (" + reps_params + ")";
             }
 
 
@@ -145,7 +150,7 @@ where ";
             sql_1 = sql_1.Replace("@whereres", where_res);
             if (publ_str != "")
             {
-                sql_1 = sql_1.Replace("@publstr", publ_str);
+                sql_1 = sql_1.Replace("@publstr", AddInListParameters(cmd, "@publ", publ_str));
             }
             sql_1 = sql_1.Replace("@paymentparamstr", pay_det_str);
 
@@ -155,7 +160,7 @@ where ";
 
             string sql_2 = "";
 
-            pay_det_str = " and eo.paymentdetail IN(" + sl_payment + ") ";
+            pay_det_str = " and eo.paymentdetail IN(" + pay_params + ") ";
 
 
             //environment part 1 included--------------------------------------
@@ -168,7 +173,7 @@ where ";
             }
             else
             {
-                where_env_m_str = " and eo.mailing_id in(" + m_env + ") ";
+                where_env_m_str = " and eo.mailing_id in(" + env_params + ") ";
             }
 
             if (camps_str.Trim() == string.Empty)
@@ -186,11 +191,11 @@ where ";
             {
                 if (!is_solo_included)
                 {
-                    camp_str = " and ea.campaign in (" + camps_str + ") ";
+                    camp_str = " and ea.campaign in (" + camps_params + ") ";
                 }
                 else
                 {
-                    camp_str = " and (ea.campaign in (" + camps_str + ") or ea.campaign is null) ";
+                    camp_str = " and (ea.campaign in (" + camps_params + ") or ea.campaign is null) ";
                 }
             }
             if (reps_str.Trim() == string.Empty)
@@ -199,7 +204,7 @@ where ";
             }
             else
             {
-                rep_str = " and u.id in (" + reps_str + ") ";
+                rep_str = " and u.id in (" + reps_params + ") ";
             }
 
             if (!inclem)
@@ -308,7 +313,8 @@ where ";
                 GROUP BY Flag, REP, RepSt, repname, Publ";
             sql += " order by Flag, Publ, REP ";
 
-            DataTable ttab = querySqlToTable(sql);
+            cmd.CommandText = sql;
+            DataTable ttab = FillTable(cmd);
 
             List<ExtentionDataForSalesByRepSumData> tot_lst = new List<ExtentionDataForSalesByRepSumData>();
             for (int ii = 0; ii < ttab.Rows.Count; ii++)
@@ -662,7 +668,8 @@ where ";
         {
             
 
-            string pay_det_str = " and eo.paymentdetail IN("+sl_payment+") ";
+            SqlCommand cmd = new SqlCommand();
+            string pay_det_str = " and eo.paymentdetail IN("+AddInListParameters(cmd, "@pay", sl_payment)+") ";
 
 
 
@@ -687,7 +694,7 @@ where ";
             }
             else
             {
-                where_env_m_str = " and eo.mailing_id in(" + m_env + ") ";
+                where_env_m_str = " and eo.mailing_id in(" + AddInListParameters(cmd, "@mailing", m_env) + ") ";
             }
  
             if (camps_str.Trim() == string.Empty)
@@ -705,11 +712,11 @@ where ";
             {
                 if (!is_solo_included)
                 {
-                    camp_str = " and ea.campaign in (" + camps_str + ") ";
+                    camp_str = " and ea.campaign in (" + AddListParameters(cmd, "@camp", camps_str) + ") ";
                 }
                 else
                 {
-                    camp_str = " and (ea.campaign in (" + camps_str + ") or ea.campaign is null) ";
+                    camp_str = " and (ea.campaign in (" + AddListParameters(cmd, "@camp", camps_str) + ") or ea.campaign is null) ";
                 }
             }
             if (reps_str.Trim() == string.Empty)
@@ -718,7 +725,7 @@ where ";
             }
             else
             {
-                rep_str = " and u.id in (" + reps_str + ") ";
+                rep_str = " and u.id in (" + AddInListParameters(cmd, "@rep", reps_str) + ") ";
             }
 
             if (!inclem)
@@ -813,7 +820,8 @@ where ";
             DataTable dt = new DataTable();
 
             SqlConnection conn = new SqlConnection(m_conn_str);
-            SqlCommand cmd = new SqlCommand(sql, conn);
+            cmd.CommandText = sql;
+            cmd.Connection = conn;
             cmd.Parameters.AddWithValue("@startdate", (object)start_date ?? DBNull.Value);
             cmd.Parameters.AddWithValue("@enddate", (object)end_date ?? DBNull.Value);
             SqlDataAdapter dapt = new SqlDataAdapter(cmd);

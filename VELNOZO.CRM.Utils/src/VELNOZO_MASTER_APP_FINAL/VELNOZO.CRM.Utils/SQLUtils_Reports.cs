@@ -13,7 +13,8 @@ namespace VELNOZO.CRM.Utils
         {
             string sqlstr = "";
 
-            string paymentparamstr = " and eo.paymentdetail IN(" + sl_payment + ") ";
+            SqlCommand cmd1 = new SqlCommand();
+            string paymentparamstr = " and eo.paymentdetail IN(" + AddInListParameters(cmd1, "@pay", sl_payment) + ") ";
 
             string intoparam = "";
             if(covers_incl)
@@ -43,11 +44,11 @@ namespace VELNOZO.CRM.Utils
             {
                 if(!is_solo_included)
                 {
-                    wherecamp = " and ea.campaign in (" + camps_str + ") ";
+                    wherecamp = " and ea.campaign in (" + AddListParameters(cmd1, "@camp", camps_str) + ") ";
                 }
                 else
                 {
-                    wherecamp = " and (ea.campaign in (" + camps_str + ") or ea.campaign is null) ";
+                    wherecamp = " and (ea.campaign in (" + AddListParameters(cmd1, "@camp", camps_str) + ") or ea.campaign is null) ";
                 }
             }
 
@@ -57,7 +58,7 @@ namespace VELNOZO.CRM.Utils
             }
             else
             {
-                whererep = " and u.id in (" + reps_str + ") ";
+                whererep = " and u.id in (" + AddInListParameters(cmd1, "@rep", reps_str) + ") ";
             }
 
             if (!all_dates)
@@ -97,7 +98,8 @@ namespace VELNOZO.CRM.Utils
             dt1 = new DataTable();            
             SqlConnection sqlConnec = new SqlConnection(m_conn_str);
             
-            SqlCommand cmd1 = new SqlCommand(sqlstr, sqlConnec);
+            cmd1.CommandText = sqlstr;
+            cmd1.Connection = sqlConnec;
             cmd1.Parameters.AddWithValue("@startdate", (object)start_date ?? DBNull.Value);
             cmd1.Parameters.AddWithValue("@enddate", (object)end_date ?? DBNull.Value);
             
@@ -163,7 +165,8 @@ namespace VELNOZO.CRM.Utils
         private DataTable GetMagPart1(bool is_all_dates, string reps_str, string publ_str, string start_date, string end_date, string sl_payment)
         {
 
-            string paymentparamstr = " and sd.paymenttypedetail_id in(" + sl_payment + ") ";
+            SqlCommand cmd1 = new SqlCommand();
+            string paymentparamstr = " and sd.paymenttypedetail_id in(" + AddInListParameters(cmd1, "@pay", sl_payment) + ") ";
 
             string sqlstr = "";
 
@@ -175,7 +178,7 @@ namespace VELNOZO.CRM.Utils
             }
             else
             {
-                whererep = " and u.id in (" + reps_str + ")";
+                whererep = " and u.id in (" + AddInListParameters(cmd1, "@rep", reps_str) + ")";
             }
 
             if (!is_all_dates)
@@ -192,7 +195,7 @@ namespace VELNOZO.CRM.Utils
                 "                order by u.shortname, Publ";
 
                 sqlstr = sqlstr.Replace("@whereres", whererep);
-                sqlstr = sqlstr.Replace("@publstr", publ_str);
+                sqlstr = sqlstr.Replace("@publstr", AddInListParameters(cmd1, "@publ", publ_str));
                 sqlstr = sqlstr.Replace("@paymentparamstr", paymentparamstr);
             }
             else
@@ -209,7 +212,7 @@ namespace VELNOZO.CRM.Utils
                 "                order by u.shortname, Publ";
 
                 sqlstr = sqlstr.Replace("@whereres", whererep);
-                sqlstr = sqlstr.Replace("@publstr", publ_str);
+                sqlstr = sqlstr.Replace("@publstr", AddInListParameters(cmd1, "@publ", publ_str));
                 sqlstr = sqlstr.Replace("@paymentparamstr", paymentparamstr);
             }
 
@@ -217,7 +220,8 @@ namespace VELNOZO.CRM.Utils
             DataTable dt1 = new DataTable();
             SqlConnection sqlConnec = new SqlConnection(m_conn_str);
 
-            SqlCommand cmd1 = new SqlCommand(sqlstr, sqlConnec);
+            cmd1.CommandText = sqlstr;
+            cmd1.Connection = sqlConnec;
             cmd1.Parameters.AddWithValue("@startdate", (object)start_date ?? DBNull.Value);
             cmd1.Parameters.AddWithValue("@enddate", (object)end_date ?? DBNull.Value);
             
@@ -281,7 +285,8 @@ namespace VELNOZO.CRM.Utils
             string wherepubl = "";
             string whererep = "";
 
-            string paymentparamstr = " and sd.paymenttypedetail_id in(" + sl_payment + ") ";
+            SqlCommand cmd1 = new SqlCommand() { CommandTimeout = 0 };
+            string paymentparamstr = " and sd.paymenttypedetail_id in(" + AddInListParameters(cmd1, "@pay", sl_payment) + ") ";
 
             if (publ_str.Trim() == string.Empty)
             {
@@ -289,7 +294,7 @@ namespace VELNOZO.CRM.Utils
             }
             else
             {
-                wherepubl = " and pub.id in (" + publ_str + ")";
+                wherepubl = " and pub.id in (" + AddInListParameters(cmd1, "@publ", publ_str) + ")";
             }
 
             if (reps_str.Trim() == string.Empty)
@@ -298,7 +303,7 @@ namespace VELNOZO.CRM.Utils
             }
             else
             {
-                whererep = " and u.id in (" + reps_str + ")";
+                whererep = " and u.id in (" + AddInListParameters(cmd1, "@rep", reps_str) + ")";
             }
 
             if (!is_all_dates)
@@ -335,7 +340,8 @@ namespace VELNOZO.CRM.Utils
             DataTable dt1 = new DataTable();
             SqlConnection sqlConnec = new SqlConnection(m_conn_str);
 
-            SqlCommand cmd1 = new SqlCommand(sqlstr, sqlConnec) {CommandTimeout = 0 };
+            cmd1.CommandText = sqlstr;
+            cmd1.Connection = sqlConnec;
             cmd1.Parameters.AddWithValue("@startdate", (object)start_date ?? DBNull.Value);
             cmd1.Parameters.AddWithValue("@enddate", (object)end_date ?? DBNull.Value);
             
@@ -405,7 +411,8 @@ namespace VELNOZO.CRM.Utils
                 divfiler = " and (mt.Division = @div or u.user_division = @div) ";
             }
 
-            string paymentparamstr = " and sd.paymenttypedetail_id in(" + sl_payment + ") ";
+            SqlCommand cmd1 = new SqlCommand() { CommandTimeout = 0 };
+            string paymentparamstr = " and sd.paymenttypedetail_id in(" + AddInListParameters(cmd1, "@pay", sl_payment) + ") ";
 
             if (publ_str.Trim() == string.Empty)
             {
@@ -413,7 +420,7 @@ namespace VELNOZO.CRM.Utils
             }
             else
             {
-                wherepubl = " and pub.id in (" + publ_str + ")";
+                wherepubl = " and pub.id in (" + AddInListParameters(cmd1, "@publ", publ_str) + ")";
             }
 
             if (reps_str.Trim() == string.Empty)
@@ -422,7 +429,7 @@ namespace VELNOZO.CRM.Utils
             }
             else
             {
-                whererep = " and u.id in (" + reps_str + ")";
+                whererep = " and u.id in (" + AddInListParameters(cmd1, "@rep", reps_str) + ")";
             }
 
             if (!is_all_dates)
@@ -466,7 +473,8 @@ namespace VELNOZO.CRM.Utils
             DataTable dt1 = new DataTable();
             SqlConnection sqlConnec = new SqlConnection(m_conn_str);
 
-            SqlCommand cmd1 = new SqlCommand(sqlstr, sqlConnec) { CommandTimeout = 0 };
+            cmd1.CommandText = sqlstr;
+            cmd1.Connection = sqlConnec;
             cmd1.Parameters.AddWithValue("@startdate", (object)start_date ?? DBNull.Value);
             cmd1.Parameters.AddWithValue("@enddate", (object)end_date ?? DBNull.Value);
             cmd1.Parameters.AddWithValue("@div", div);

@@ -587,6 +587,7 @@ namespace VELNOZO.CRM.Utils
 
         private DataTable MakeCoversOrdersDataForSalesByRepMailings(int year, string st_date, string end_date, bool all_date, string mailings)
         {
+            SqlCommand cmd = new SqlCommand();
             string qry = "";
             string mailings_param_str = "";
             if(mailings.Trim() == string.Empty)
@@ -595,7 +596,7 @@ namespace VELNOZO.CRM.Utils
             }
             else
             {
-                mailings_param_str = " and eco.mailing_id in (" + mailings + ") ";
+                mailings_param_str = " and eco.mailing_id in (" + AddInListParameters(cmd, "@mailing", mailings) + ") ";
             }
             if (all_date)
             {
@@ -613,7 +614,6 @@ namespace VELNOZO.CRM.Utils
             qry = qry.Replace("@mailingsparam_str", mailings_param_str);
             DataTable dt = new DataTable();
             SqlConnection conn = new SqlConnection(m_conn_str);
-            SqlCommand cmd = new SqlCommand();
             SqlDataAdapter da = new SqlDataAdapter(cmd);
             cmd.Connection = conn;
 

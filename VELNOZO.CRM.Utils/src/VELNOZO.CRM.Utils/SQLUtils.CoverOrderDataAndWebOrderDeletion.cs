@@ -649,6 +649,7 @@ namespace VELNOZO.CRM.Utils
         /// </summary>
         private System.Data.DataTable MakeCoversOrdersDataForSalesByRepMailingsNew(int year, String st_date, String end_date, bool all_date, String mailings)
         {
+            SqlCommand com = new SqlCommand();
             String sql_query = "";
             String mailings_param = "";
             if (mailings.Trim() == String.Empty)
@@ -657,7 +658,7 @@ namespace VELNOZO.CRM.Utils
             }
             else
             {
-                mailings_param = " and eco.mailing_id in (" + mailings + ") ";
+                mailings_param = " and eco.mailing_id in (" + AddInListParameters(com, "@mailing", mailings) + ") ";
             }
             if (all_date)
             {
@@ -699,7 +700,6 @@ namespace VELNOZO.CRM.Utils
 
             DataTable dt = new DataTable();
             SqlConnection conn = new SqlConnection(m_conn_str);
-            SqlCommand com = new SqlCommand();
             com.Connection = conn;
             com.CommandText = sql_query;
             com.Parameters.AddWithValue("@st_date", st_date ?? String.Empty);

@@ -581,6 +581,11 @@ namespace VELNOZO.CRM.Presentation.View
             int curr_qty = selected_item.QTY;
             List<string> z_list = curr_zone.Split(new char[] { ',' }).ToList();
             m_zones_cover_list.Clear();
+            int flag = -1;
+            int is_pending_flag = 0;
+            string exception_zones0 = string.Join(",", new SQLUtils(ConnStr).GetExceptionCoverZones(selected_item.MailingID, Convert.ToInt32(selected_item.CoverID)).Select(p => "'" + p + "'"));
+            m_zones_cover_list = Controller.ShowZonesCoverDlg(2, exception_zones0, m_zones_cover_list, ref flag,
+                ((List<EnvelopsMailing>)(cbMailings.ItemsSource)).Where(p => p.Id == selected_item.MailingID).ToList(), 1, ref is_pending_flag);
             if (m_zones_cover_list.Count == 0)
             {
                 return;

@@ -305,10 +305,10 @@ namespace VELNOZO.CRM.Service.Contracts.Workflow
 
             
             var jobModel = drops.GroupBy(x => x.Docket).Select(group => group.OrderByDescending(entry => entry.SoloReqDate).First()).SingleOrDefault();
-            var docket = jobModel.Docket;
-            var dateReq = jobModel.SoloReqDate;
-            var noExpiryDate = jobModel.NoExpiryDate.Value;
-            var expiryDate = jobModel.ExpiryDate;
+            var docket = jobModel?.Docket;
+            var dateReq = jobModel?.SoloReqDate;
+            var noExpiryDate = jobModel?.NoExpiryDate.Value;
+            var expiryDate = jobModel?.ExpiryDate;
             bool expiryDateSet = false;
             if (expiryDate!= null)
             {

@@ -651,7 +651,7 @@ where   rs.mailingGroup in (@mailings) and sd.trackingNumber is not null and sd.
 
             if (div.Trim() != string.Empty)
             {
-                divstr = " and (mt.Division = '" + div + "' or u.user_division = '" + div + "') ";
+                divstr = " and (mt.Division = '" + EscapeSqlLiteral(div) + "' or u.user_division = '" + EscapeSqlLiteral(div) + "') ";
             }
 
             string paymentparamstr = " and sd.paymenttypedetail_id in(" + sl_payment + ") ";
@@ -685,6 +685,7 @@ where   rs.mailingGroup in (@mailings) and sd.trackingNumber is not null and sd.
                 left join users u on u.id = sh.assignedto
                 left join releaseschedule rs on rs.id = sd.release_id
                 left join publications pub on pub.id = rs.publication_id
+                left join Magazines_Tag mt on mt.ID = rs.MailingTagID
                 where sd.contractdate is not null and YEAR(sd.contractdate) <> 1900 and u.shortname is not  null and ((sd.contractCanceled <> 'C' and sd.contractCanceled <> 'L' and sd.contractCanceled <> 'Q' and sd.contractCanceled <> 'A' and sd.contractCanceled <> 'R' and sd.contractCanceled <> 'S' and sd.contractCanceled <> 'D') or sd.contractCanceled is null) --and u.active = 'Y'
                 ";
             
@@ -694,7 +695,7 @@ where   rs.mailingGroup in (@mailings) and sd.trackingNumber is not null and sd.
                 }
 
 
-                querymag = querymag + @" @wherepubl @whereres @paymentparamstr
+                querymag = querymag + @" @wherepubl @whereres @paymentparamstr @divparamstr
                 group by u.shortname, u.fname, u.lname, pub.name, u.active ";
 
 

@@ -143,6 +143,7 @@ namespace VELNOZO.CRM.Presentation.View
             for (Int32 i = 0; i < textboxAttach.LineCount; i++)
             {
                 string oldFileName = textboxAttach.GetLineText(i) as string;
+                if (oldFileName.Trim() == String.Empty) continue;
                 string newFileName = temp_path + textboxCompany.Text.Trim() + "_Agreement" + (i + 1) + Path.GetExtension(oldFileName.Trim());
                 if (textboxRename.Text.Trim() == String.Empty)
                     textboxRename.Text = newFileName;
@@ -209,6 +210,7 @@ namespace VELNOZO.CRM.Presentation.View
             {
                 for (Int32 i = 0; i < textboxRename.LineCount; i++)
                 {
+                    if (textboxRename.GetLineText(i).Trim() == String.Empty) continue;
                     Attachment at = new Attachment(textboxRename.GetLineText(i).Trim());
                     msg.Attachments.Add(at);
                 }

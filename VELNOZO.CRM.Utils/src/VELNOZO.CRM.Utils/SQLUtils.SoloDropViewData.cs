@@ -81,10 +81,27 @@ namespace VELNOZO.CRM.Utils
                             item.SoloReqDateStr = reader.GetString(47);
                             item.DueDateStr = reader.GetString(48);
                             item.ShipDeadlineStr = reader.GetString(49);
+                            item.REPId = reader.GetInt32(50);
+                            item.CoordId = reader.GetInt32(51);
 
                             result.Add(item);
                     }
                 }
+            }
+
+            if (!string.IsNullOrEmpty(mailingList))
+            {
+                result = result.Where(item => mailingList.Split(',').Select(s => s.Trim()).Contains(item.MailingId.ToString())).ToList();
+            }
+
+            if (!string.IsNullOrEmpty(coordList))
+            {
+                result = result.Where(item => coordList.Split(',').Select(s => s.Trim()).Contains(item.CoordId.ToString())).ToList();
+            }
+
+            if (!string.IsNullOrEmpty(repList))
+            {
+                result = result.Where(item => repList.Split(',').Select(s => s.Trim()).Contains(item.REPId.ToString())).ToList();
             }
 
             return result;

@@ -131,7 +131,7 @@ namespace VELNOZO.CRM.Utils
 
             }
 
-            return m_list_ecos[0];
+            return m_list_ecos.FirstOrDefault();
         }
 
         public FinalQBOrder GetOrderDataByTxnID(string txn_id)

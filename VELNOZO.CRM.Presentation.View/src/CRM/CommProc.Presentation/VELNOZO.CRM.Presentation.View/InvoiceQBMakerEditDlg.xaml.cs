@@ -784,6 +784,7 @@ namespace VELNOZO.CRM.Presentation.View
             {
                 ExpQBInvoicesOrdersLines il = l[i];
                 ExpQBInvoicesOrders tmp = m_qb_helper.GetMagazinesOrders1(il.LineID.ToString());
+                if (tmp == null) continue;
                 il.CRMDesc = tmp.Mailing + " " + tmp.Size;
                 double t = Convert.ToDouble(tmp.QTY) / 1000;
                 il.QTY = t.ToString();
